@@ -1,0 +1,5 @@
+using NordaLio.MusicServer.Library.McDatabase;
+
+namespace NordaLio.MusicServer.Library.McVirtualMan
+{
+}

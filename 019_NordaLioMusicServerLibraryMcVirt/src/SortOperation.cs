@@ -1,0 +1,97 @@
+using System;
+using NordaLio.MusicServer.Library.McDatabase;
+
+namespace NordaLio.MusicServer.Library.McVirtualMan
+{
+	// Macro SortOperation.
+	public class	SortOperation : ICloneable
+	{
+		/// <summary>
+		/// Shared with the shared statics and with every clone, so Add on any of them changes all
+		/// of them.
+		/// </summary>
+		private SortCondition	Sort	;
+
+		// Empty.
+		// Return		None.
+		// Description	SortOperation型のフィールドを返す.
+		//				<周辺情報>
+		//				 Empty ソートを表す値
+		//				 (Order / None).
+		public static readonly SortOperation	Empty	= new SortOperation();
+
+		/// <summary>
+		/// Shared read-only instances; Add still changes their condition lists, since the field is
+		/// only readonly as a reference.
+		/// </summary>
+		public static readonly SortOperation	OrdersSort	=
+							new SortOperation(SortCondition.OrdersSort);
+
+		public static readonly SortOperation	Title1Sort	=
+							new SortOperation(SortCondition.Title1Sort);
+
+		/// <summary>
+		/// Never assigned, so Title2Sort and Artist2Sort stay null.
+		/// </summary>
+		public static readonly SortOperation	Title2Sort;
+
+		public static readonly SortOperation	Artist1Sort	=
+							new SortOperation(SortCondition.Artist1Sort);
+
+		public static readonly SortOperation	Artist2Sort;
+
+		public static readonly SortOperation	GenreSort	=
+							new SortOperation(SortCondition.GenreSort);
+
+		// Constructor.
+		public	SortOperation(Property property, bool ascend)
+		{
+			// The Property value is taken as an OpenMG ID to look up the database property.
+			PropertyID	pid	= PropertyID.GetPropertyID_FromOmgID((int) property);
+			Sort			= new SortCondition(pid, ascend);
+		}
+		public	SortOperation()
+		{
+			Sort	= new SortCondition();
+		}
+		private	SortOperation(SortCondition sort)
+		{
+			Sort	= sort;
+		}
+
+		// Add.
+		// Return		None.
+		// Description	ソート条件を追加する.
+		public void	Add(SortOperation sort)
+		{
+			Sort.Add(sort.ToSortCondition());
+		}
+
+		// ToSortCondition.
+		// Return		SortCondition.
+		// Description	ソート条件を返す.
+		internal SortCondition	ToSortCondition()
+		{
+			return Sort;
+		}
+
+		// Clone.
+		// Return		object.
+		// Description	複製を返す.
+		public object	Clone()
+		{
+			// Shallow copy: the clone holds the same SortCondition, so Add on either one changes
+			// both.
+			SortOperation	NewSortOperation	= new SortOperation(Sort);
+			return			NewSortOperation;
+		}
+
+		// IsEmpty.
+		// Return		bool.
+		// Description	空かどうかを判定する.
+		public bool	IsEmpty
+		{
+			get{return Sort.IsEmpty;}
+		}
+	}
+}
