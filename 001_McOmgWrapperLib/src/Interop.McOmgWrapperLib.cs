@@ -154,6 +154,7 @@ namespace McOmgWrapperLib {
     /// order of the extern members must match the COM type library. Every method is implemented by
     /// the runtime through COM, so no body can be added here.
     /// </summary>
+#if !STANDIN // under Mono a managed stand-in from stubs/ takes the COM class's place
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("McOmgWrapperLib._IOmwPCFileEvents\0\0")]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
@@ -325,6 +326,7 @@ namespace McOmgWrapperLib {
         [System.Runtime.InteropServices.DispIdAttribute(29)]
         public virtual extern bool CheckDecryptPermited([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string path);
     }
+#endif
     
     /// <summary>
     /// Delegate types for the COM event sinks. They are marked not COM-visible because they exist
@@ -355,6 +357,7 @@ namespace McOmgWrapperLib {
     /// Runtime-callable wrapper for CD playback and ripping. As with the file class, the GUID, the
     /// DispIds and the member order must match the COM type library.
     /// </summary>
+#if !STANDIN // under Mono a managed stand-in from stubs/ takes the COM class's place
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("McOmgWrapperLib._IOmwPCCDEvents\0\0")]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
@@ -613,4 +616,5 @@ namespace McOmgWrapperLib {
         [System.Runtime.InteropServices.DispIdAttribute(48)]
         public virtual extern void Init2([System.Runtime.InteropServices.In()] byte use_module);
     }
+#endif
 }

@@ -10,6 +10,7 @@ namespace McOmgWrapperLib
     /// component, so the Guid, DispIds and signatures must match its type library exactly or
     /// binding fails at runtime.
     /// </summary>
+#if !STANDIN // under Mono a managed stand-in from stubs/ takes the COM class's place
     [ComImport]
     [Guid("C611A32F-71F7-49DA-B2E0-155F0F16D3EB")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
@@ -28,6 +29,7 @@ namespace McOmgWrapperLib
         [return: MarshalAs(UnmanagedType.IDispatch)]
         public virtual extern object GetPcObject([In] int interfaceId);
     }
+#endif
 
     /// <summary>
     /// Dual interface: calls may bind by vtable order, so members must stay in this declaration

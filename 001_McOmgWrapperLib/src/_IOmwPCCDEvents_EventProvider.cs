@@ -196,7 +196,7 @@ namespace McOmgWrapperLib
 		public _IOmwPCCDEvents_EventProvider(object container) { m_ConnectionPointContainer = (IConnectionPointContainer) container; }
 		public void Dispose()
 		{
-			Finalize();
+			typeof(object).GetMethod("Finalize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(this, null);
 			// Keeps the finalizer from running again after Dispose.
 			GC.SuppressFinalize(this);
 		}

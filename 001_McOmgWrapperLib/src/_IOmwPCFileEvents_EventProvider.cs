@@ -157,7 +157,7 @@ namespace McOmgWrapperLib
 		public _IOmwPCFileEvents_EventProvider(object container) { m_ConnectionPointContainer = (IConnectionPointContainer) container; }
 		public void Dispose()
 		{
-			Finalize();
+			typeof(object).GetMethod("Finalize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(this, null);
 			// Stops the finalizer from running again after Dispose.
 			GC.SuppressFinalize(this);
 		}

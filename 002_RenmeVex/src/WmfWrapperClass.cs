@@ -9,6 +9,7 @@ namespace RenmeVex {
     /// GUID and each DispId must match the registered component, or creation or calls fail.
     /// ComSourceInterfaces takes null-separated interface names ending in a double null.
     /// </summary>
+#if !STANDIN // under Mono a managed stand-in from stubs/ takes the COM class's place
     [ComImport]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [Guid("0442ECE9-A696-4B10-9633-FBB16BFB5D0D")]
@@ -210,4 +211,5 @@ namespace RenmeVex {
         [return: MarshalAs(UnmanagedType.BStr)]
         public virtual extern string Get_album();
     }
+#endif
 }

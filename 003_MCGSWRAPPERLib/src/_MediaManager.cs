@@ -10,6 +10,7 @@ namespace MCGSWRAPPERLib
 	/// reaches callers as a COMException. The Guid must match the registered class, or creating an
 	/// instance fails.
 	/// </summary>
+#if !STANDIN // under Mono a managed stand-in from stubs/ takes the COM class's place
 	[ComImport]
 	[ComSourceInterfaces("MCGSWRAPPERLib._IMediaManagerEvents\0\0")]
 	[ClassInterface(ClassInterfaceType.None)]
@@ -630,4 +631,5 @@ namespace MCGSWRAPPERLib
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		public virtual extern void AddPCMFileMetadata([In][MarshalAs(UnmanagedType.BStr)] string strFilename, [In] short nNrAudioChannels, [In] short nBitPerSample, [In] int nSampleFrequency);
 	}
+#endif
 }
