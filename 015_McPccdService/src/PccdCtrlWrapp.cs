@@ -28,7 +28,7 @@ namespace McPccdService
 		/// </summary>
 		~PccdCtrlWrapp()
 		{
-			if(CtrlCOM != null){
+			if(CtrlCOM != null && Marshal.IsComObject(CtrlCOM)){
 				Marshal.ReleaseComObject(CtrlCOM);
 			}
 		}
