@@ -43,7 +43,7 @@ void *CreateMutex(void *sa, int own, const mono_unichar2 *name)
 	MonoObject *m, *exc = NULL, *h;
 	MonoBoolean o = own != 0, created = 1;
 	void *args[3] = { &o, name ? ms(name) : NULL, &created };
-	if (!k) {
+	if (!handle) {
 		MonoMethodDesc *d = mono_method_desc_new("Mutex:.ctor(bool,string,bool&)", 0);
 		k = mono_class_from_name(mono_get_corlib(), "System.Threading", "Mutex");
 		ctor = mono_method_desc_search_in_class(d, k);
@@ -74,7 +74,7 @@ void FreeSid(void *sid) { free(sid); }
    at 8, trustee SID at 0x1c. Builds an ACL (header, then one ACE per granted/set/denied entry). */
 U SetEntriesInAcl(U n, unsigned char *ea, void *old, void **acl)
 {
-	unsigned char *a = calloc(1, 1024), *e, *sid;
+	unsigned char *a = calloc(1, 8 + 48 * n), *e, *sid;
 	unsigned short size = 8, cnt = 0;
 	U i, mode;
 	for (i = 0; i < n; i++, ea += 0x20) {
@@ -116,7 +116,8 @@ int AdjustTokenPrivileges(void *tok, int all, void *tp, int len, void *prev, voi
 /* Logging off or restarting the host is not done by the stand-in: the request fails as unsupported. */
 int ExitWindowsEx(int flags, int reason) { err = 50; return 0; } /* ERROR_NOT_SUPPORTED */
 
-/* A desktop with no other program's windows: no window is found, visible or in the foreground. */
+/* A desktop with no other program's windows; the programs' own forms belong to Mono's X11 driver,
+   not to this user32: no window is found, visible or in the foreground. */
 void *FindWindow(const char *cls, const char *title) { return NULL; }
 int IsWindowVisible(void *w) { return 0; }
 int SetForegroundWindow(void *w) { return 0; }
