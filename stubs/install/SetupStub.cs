@@ -1,0 +1,76 @@
+// Stand-in for the product's Windows setup (not in the code): writes the HKLM values the programs read
+// under the product key (taken from a built suite assembly) and lays out the install folder with both
+// databases created from the schema files of 008 (db/*.sql, copied to out/DB). Run again: same result.
+using System;
+using System.IO;
+using System.Reflection;
+using Microsoft.Win32;
+using Mono.Data.Sqlite;
+
+namespace SetupStub
+{
+    public static class Program
+    {
+        static readonly string Here = Path.GetDirectoryName(typeof(Program).Assembly.Location);
+
+        static int Main(string[] args)
+        {
+            Install(args.Length > 0 ? args[0] : Here);
+            return 0;
+        }
+
+        // The key as the suite's own code names it.
+        public static string ProductKey()
+        {
+            foreach (string[] t in new[] {
+                new[] { "McVirtualMan.dll", "NordaLio.MusicServer.Library.McVirtualMan.VirtualMusicLibrary" },
+                new[] { "McPccdService.exe", "McPccdService.PccdService" } })
+            {
+                string f = Path.Combine(Here, t[0]);
+                if (!File.Exists(f)) continue;
+                FieldInfo k = Assembly.LoadFrom(f).GetType(t[1], true).GetField("RegKeyName", BindingFlags.NonPublic | BindingFlags.Static);
+                return (string)k.GetRawConstantValue();
+            }
+            throw new FileNotFoundException("no suite assembly naming the product key in " + Here);
+        }
+
+        public static void Install(string dir)
+        {
+            dir = Path.GetFullPath(dir).TrimEnd('/') + "/";
+            foreach (string d in new[] { "DB", "Web", "CDDB/cache", "Content" }) Directory.CreateDirectory(dir + d);
+            string gdb = dir + "DB/Generic.mdb";
+            CreateDatabase(dir + "DB/McServer.mdb", Path.Combine(Here, "DB", "McServer.sql"));
+            CreateDatabase(gdb, Path.Combine(Here, "DB", "Generic.sql"));
+            string disc = Path.GetFullPath(Path.Combine(Here, "..", "run", "disc"));
+            Directory.CreateDirectory(disc);
+            using (RegistryKey k = Registry.LocalMachine.CreateSubKey(ProductKey()))
+            {
+                k.SetValue("InstallPath", dir);
+                k.SetValue("ContentPath", dir + "Content");
+                foreach (string[] p in new[] { new[] { "$port-fixed(UPnP)", "51000" }, new[] { "$port-fixed(HTTP)", "50000" },
+                                               new[] { "$port-fixed(SENA)", "52000" }, new[] { "$cx-port", "53000" } })
+                    k.SetValue(p[0], int.Parse(p[1]));
+                k.CreateSubKey("DB").SetValue("ConnectString", gdb);
+                RegistryKey import = k.CreateSubKey("Import");
+                if (import.GetValue("index") == null) import.SetValue("index", 0);
+                RegistryKey proxy = k.CreateSubKey("Proxy");
+                foreach (string v in new[] { "UseProxyServer", "UseIEProxy", "PortNo", "PortNoIE", "RequestUserName" })
+                    if (proxy.GetValue(v) == null) proxy.SetValue(v, 0);
+                foreach (string v in new[] { "ServerName", "ServerNameIE", "UserName", "Password" })
+                    if (proxy.GetValue(v) == null) proxy.SetValue(v, "");
+                k.CreateSubKey("CDDrive").SetValue("DiscFolder", disc);
+            }
+        }
+
+        // A database file from its schema; an existing file is kept.
+        public static void CreateDatabase(string file, string schema)
+        {
+            if (File.Exists(file)) return;
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + file))
+            {
+                c.Open();
+                using (SqliteCommand cmd = new SqliteCommand(File.ReadAllText(schema), c)) cmd.ExecuteNonQuery();
+            }
+        }
+    }
+}
