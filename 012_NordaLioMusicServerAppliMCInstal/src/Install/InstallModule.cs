@@ -379,6 +379,9 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Install
 		//コンストラクタ 
 		public InstallModule() 
 		{ 
+			// GetInstallPath below reports a missing key with these strings.
+			LocRM = new ResourceManager("MCInstall.Resource.Strings", Assembly.GetExecutingAssembly());
+
 			//OSバージョン取得
 			GetOSVerEx();
 
@@ -1487,8 +1490,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Install
 			try 
 			{ 
 				// Opened for writing, so this fails without admin rights as well as when the key
-				// is missing. Both cases show Error7 and return an empty string. The constructor
-				// calls this before LocRM exists.
+				// is missing. Both cases show Error7 and return an empty string.
 				RegistryKey rk = Registry.LocalMachine.OpenSubKey(GUIDGEN_REG_SUBKEY,true);
 				strRegData = (string)(rk.GetValue(INST_REG_VALNAME)); 
 				key = (string)(rk.GetValue(INSTKEY_REG_VALNAME)); 

@@ -115,7 +115,8 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			this.Size = new System.Drawing.Size(1, 1);
 			
 			SetStyle(ControlStyles.SupportsTransparentBackColor, true);
-			this.BackColor = Color.Transparent;
+			// No transparent BackColor: under Mono a transparent button repaints its parent into itself
+			// and is never drawn; the button images are opaque anyway.
 			this.NormalImage = null;
 			this.PushImage = null;
 			this.HoverImage  = null;
