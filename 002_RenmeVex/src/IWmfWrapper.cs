@@ -36,6 +36,7 @@ namespace RenmeVex
 		Reconnect = 25,
 		BufferingEnd = 26,
 		Connecting = 27,
+		WaitPlaying = 28,
 	}
 
 	public enum CODEC_TYPE : int
@@ -154,7 +155,7 @@ namespace RenmeVex
 		void ClearFastCache();
 
 		/// <summary>
-		/// Casting the result to PLAY_MODE gives a named value only for 0 through 3.
+		/// Casting the result to PLAY_MODE gives a named value only for 0 through 4.
 		/// </summary>
 		[DispId(27)]
 		int Get_playmode();
@@ -252,6 +253,7 @@ namespace RenmeVex
 		LOCAL = 1,
 		DOWNLOAD = 2,
 		STREAMING = 3,
+		NOT_PERMITTED = 4,
 	}
 
 	public enum McWMT_STATUS : int
@@ -305,6 +307,26 @@ namespace RenmeVex
 		McWMT_PREROLL_COMPLETE = 41,
 		McWMT_CLIENT_PROPERTIES = 42,
 		McWMT_LICENSEURL_SIGNATURE_STATE = 43,
+		McWMT_PLAYING = 44,
+		McWMT_SRV_UNAVAILABLE = 45,
+		McWMT_NONE = 46,
+		McWMT_SCANNING = 47,
+		McWMT_OUTPUT_REQUEST = 48,
+		McWMT_GATHERING_STARTED = 49,
+		McWMT_CONTAINER = 50,
+		McWMT_CONTAINED = 51,
+		McWMT_DISABLED = 52,
+		McWMT_AUTHORIZED = 53,
+		McWMT_USER_BACK = 54,
+		McWMT_USER_ENDED = 55,
+		McWMT_USER_START = 56,
+		McWMT_USER_BACK_CONTROL = 57,
+		McWMT_CORRUPT = 58,
+		McWMT_DISCORRUPT = 59,
+		McWMT_SYSTEM_CORRUPT = 60,
+		McWMT_PAUSE = 61,
+		McWMT_TO_PAUSE_OPENING = 62,
+		McWMT_TO_PAUSE_START = 63,
 	}
 
 }

@@ -45,4 +45,13 @@ namespace MCGSWRAPPERLib
         /// </summary>
         _AUDIO_ALL_TRACKS = 1,
     }
+
+    /// <summary>Search start (the callers pass it as the starting index): from the first direct child.</summary>
+    public enum SearchOption { SO_DIRECT_CHILDREN = 0 }
+
+    /// <summary>Sort priority the callers pass with SetSortAttribute.</summary>
+    public enum SortOption { SO_ASCENDING = 0 }
+
+    /// <summary>No attribute: SetSortAttribute with it clears the sort keys.</summary>
+    public enum MediaObjectAttribute { MOA_NONE = -1 }
 }

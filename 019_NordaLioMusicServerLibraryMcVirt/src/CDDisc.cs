@@ -400,7 +400,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 				if (TagID != "") {
 					bool isUpdate = false;
 					for (int i = 0; i < count; i++) {
-						disc = discs[i];
+						disc = (Disc)discs[i];
 						if (disc.IsNull(Property.TagID) ||
 							 ! disc.TagID.Equals(TagID)) {
 							disc.TagID = TagID;
@@ -423,7 +423,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 								tagId = TagID.Substring(0, 255);
 							}
 							for (int i = 0; i < count; i++) {
-								disc = discs[i];
+								disc = (Disc)discs[i];
 								disc.TagID = tagId;
 							}
 							discs.TrueCollection.Update();
@@ -510,7 +510,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			int count = discs.Count;
 			bool isUpdate = false;
 			for (int i = 0; i < count; i++) {
-				disc = discs[i];
+				disc = (Disc)discs[i];
 				arrayList.Add(disc.ObjectID);
 				// タグIDの更新
 				if (TagID != "") {
@@ -534,7 +534,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 						tagId = TagID.Substring(0, 255);
 					}
 					for (int i = 0; i < count; i++) {
-						disc = discs[i];
+						disc = (Disc)discs[i];
 						disc.TagID = tagId;
 					}
 					discs.TrueCollection.Update();
@@ -648,7 +648,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 		// ---------------------------------
 		private void OnGetCDDB(object sender, CDDBGetEventArgs args) {
 			if (CDDBInfoReceiveFlag) {
-				if (args.Mode == CDDBGetMode.UserInteraction) {
+				if (args.Mode == CDDBGetMode.Finish) {
 					// A single match is applied directly; otherwise the disc and tracks are
 					// cleared. Both paths drop the service results.
 					if (args.MatchedNum == 1) {

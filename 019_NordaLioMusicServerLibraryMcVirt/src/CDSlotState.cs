@@ -1,8 +1,6 @@
 using System.IO.Ports;
 using System.Windows.Forms;
 using NordaLio.MusicServer.Library.McDatabase;
-using VelroRix;
-using CDDBUICONTROLLibSony;
 
 namespace NordaLio.MusicServer.Library.McVirtualMan
 {

@@ -13,18 +13,18 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
         /// <summary>
         /// CDDBInfo受信イベントの通知先を保持するデリゲートです。
         /// </summary>
-        private NordaLio.MusicServer.Library.McDatabase.CDDBGetEventHandler CDDBEvent;
+        private CDDBGetEventHandler CDDBEvent;
         /// <summary>
         /// Backing store for the public CDDBGetEvent. Its add accessor skips delegates that are
         /// already in the invocation list.
         /// </summary>
-        private NordaLio.MusicServer.Library.McDatabase.CDDBGetEventHandler	CDDBGetEventHandlers;
+        private CDDBGetEventHandler	CDDBGetEventHandlers;
 
         /// <summary>
         /// Private event whose add/remove are synchronized on the instance. It writes the same
         /// backing field as CDDBGetEvent.
         /// </summary>
-        private event NordaLio.MusicServer.Library.McDatabase.CDDBGetEventHandler PCDDBGetEvent
+        private event CDDBGetEventHandler PCDDBGetEvent
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
             add		{ CDDBGetEventHandlers += value;  }
@@ -36,7 +36,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
         /// CDDBInfo受信イベントの通知先を登録／削除します。
         /// 同じ通知先は一度だけ登録されます。
         /// </summary>
-        public event NordaLio.MusicServer.Library.McDatabase.CDDBGetEventHandler CDDBGetEvent
+        public event CDDBGetEventHandler CDDBGetEvent
         {
             // Adds the handler only when an equal delegate (same target and method) is not already
             // registered, so a subscriber is never notified twice for one reply.
@@ -301,7 +301,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                 vvCDDBInfo = MusicLib.CDDB;
                 // Only a single exact match is applied automatically. Multiple or fuzzy matches
                 // are left for the application to choose via SelectCDDBMatchDisc.
-                if( (args.Mode == CDDBMatchMode.ExactMatch) && (args.MatchedNum == 1) )
+                if( (args.Mode == CDDBGetMode.Finish) && (args.MatchedNum == 1) )
                 {
                     // CDDB情報をディスクオブジェクトに反映
                     SetCDDBInfo();

@@ -137,6 +137,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		BothOpen	= 0,		/// 再生用と外周用の両方のパスからオープンする.
 		FringeOpen	= 1,		/// 外周用のパスからオープンする.
 		PlayOpen	= 2,		/// 再生用のパスからオープンする.
+		NoOpen		= 3,		/// オープンしない.
 	}
 	#endregion
 	#region RepeatMode
@@ -333,6 +334,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		ERROR_OUT_OF_MEMORY						= -705,
 		ERROR_CREATE_METADATA_ERROR				= -706,
 		ERROR_GET_METADATA_ERROR				= -707,
+		ERROR_METADATA_ALREADY_REGISTERED	= -708,
 	}
 	#endregion
 	#region DeviceChange
@@ -404,11 +406,9 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 	/// アルバム登録方法
 	/// </summary>
 	public enum RegisterMode {
-		/// <summary>
-		/// The value 1 is not defined, so a cast from 1 yields no named member.
-		/// </summary>
 		Undef				= -1,	/// 未定義
 		Auto				= 0,	/// 自動登録
+		AutoReject			= 1,	/// 自動登録(拒否)
 		Manual				= 2,	/// 手動登録
 	};
 	#endregion
@@ -631,12 +631,11 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		ADPCM_G726			= 17,
 		ATRAC3plus			= 18,
 		WMALossless			= 19,
-		/// <summary>
-		/// 20 has no member between WMALossless and AdvancedLossless.
-		/// </summary>
+		WMA_DRM				= 20,
 		AdvancedLossless	= 21,
 		AdvancedLosslessAT3	= 22,
-		AdvancedLosslessAT3plus	= 23
+		AdvancedLosslessAT3plus	= 23,
+		ALAC				= 24
 	}
 	#endregion
 	#region Format
@@ -662,7 +661,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		MediaDirect					= 0x2002,
 		LiquidAudio					= 0x2003,
 		Real						= 0x2004,
-		MPEG4Audio					= 0x2005		
+		MPEG4Audio					= 0x2005,		
+		PortableAlacSdk				= 0x2006
 	}
 	#endregion
 	#region ObjectType
@@ -770,6 +770,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		Metadata		= 1,
 		Folder			= 2,
 		XML				= 3,
+		XML_ESCAPE		= 4,
 	}
 	#endregion
 	#region 楽曲検索文字列トランケート制限超過通知用情報
@@ -789,4 +790,21 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		Genre				= 0x0008,		// ジャンル
 	}
 	#endregion
+	public enum ContainerProperty {
+		ContainerStartOffset	= 0x1300 + 0x0001,	/// トラック開始アドレス(フレーム)
+		ContainerEndOffset		= 0x1300 + 0x0002,	/// トラック終了アドレス(フレーム)
+	}
+	public enum ConvertCommand {
+		ConvertErr	= 0x1004,	/// 変換失敗
+		OMCreateRet	= 0x1006,	/// 変換ファイル作成
+		OMCancelRet	= 0x1007,	/// 変換中止
+	}
+	public enum TitleEditLocking {
+		Off	= 0,
+		On	= 1,
+	}
+	public enum ExistCode {
+		NotExist	= 0,	/// 実体なし
+		Exist		= 1,	/// 実体あり
+	}
 }

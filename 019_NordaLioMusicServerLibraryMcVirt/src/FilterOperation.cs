@@ -1,7 +1,6 @@
 using System;
 
 using System.Runtime.InteropServices;		// for DllImport
-using NordaLio.MusicServer.Library.McWmfWrapper;
 using NordaLio.MusicServer.Library.McDatabase;
 
 
@@ -102,7 +101,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				return;
 			}
 			PropertyID CondProp1 = PropertyID.GetPropertyID_FromOmgID((int)property);
-			FilterCondition = new Filter(CondProp1, compare, value);
+			FilterCondition = new Filter(CondProp1, (FilterOp)compare, value);
 		}
 
 	    public FilterOperation(Property property, Operator compare, string value)
@@ -114,7 +113,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			}
 		    string cond2 = value;
 		    PropertyID CondProp1 = PropertyID.GetPropertyID_FromOmgID((int)property);
-			FilterCondition = new Filter(CondProp1, compare, cond2);
+			FilterCondition = new Filter(CondProp1, (FilterOp)compare, cond2);
 		}
 
 		public FilterOperation(Property property, Operator compare, DateTime value)
@@ -125,7 +124,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				return;
 			}
 			PropertyID CondProp1 = PropertyID.GetPropertyID_FromOmgID((int)property);
-			FilterCondition = new Filter(CondProp1, compare, value);
+			FilterCondition = new Filter(CondProp1, (FilterOp)compare, value);
 		}
 
 		/// <summary>
@@ -136,7 +135,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		{
 			PropertyID CondProp1 = PropertyID.GetPropertyID_FromOmgID((int)property1);
 			PropertyID CondProp2 = PropertyID.GetPropertyID_FromOmgID((int)property2);
-			FilterCondition = new Filter(CondProp1, compare, CondProp2);
+			FilterCondition = new Filter(CondProp1, (FilterOp)compare, CondProp2);
 		}
 
 		/// <summary>

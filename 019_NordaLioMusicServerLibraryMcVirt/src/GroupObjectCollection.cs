@@ -54,7 +54,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
         {
             Error = ErrorCode.NoError;
             DataItemCollection dic = null;
-            Filter filter = new Filter(Collection.GroupPropertyID, op, param);
+            Filter filter = new Filter(Collection.GroupPropertyID, (FilterOp)op, param);
             // The query matches the group property value and, in addition, one fixed object class
             // ID.
             filter &= new Filter(PropertyID.ObjectClassID, FilterOp.Equal, 0x64);
@@ -83,7 +83,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
         {
             Error = ErrorCode.NoError;
             DataItemCollection dic = null;
-            Filter filter = new Filter(Collection.GroupPropertyID, op, param);
+            Filter filter = new Filter(Collection.GroupPropertyID, (FilterOp)op, param);
             filter &= new Filter(PropertyID.ObjectClassID, FilterOp.Equal, 0x64);
             dic = MusicLib.GetCollectionDirect(filter, null);
 

@@ -1,5 +1,4 @@
 using System;
-using Omg = Sony.OpenMG.WMFWrapper;
 using NordaLio.MusicServer.Library.McDatabase;
 
 namespace NordaLio.MusicServer.Library.McVirtualMan

@@ -56,11 +56,21 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		//MD Write
 		MCGSWRAPPERLib.MediaManager MediaMan;			//Server's MDPlayer
 
-		private FileMetadata Metadata = null;
+		private FileMetadata Metadata;
 		private bool MetadataFile = false;
 
 		private int PBitrate = 0;
 		private int PDuration = 0;
+
+		internal LocalFile(McOmgWrapperLib.OmwPCFile pcFile, MCGSWRAPPERLib.MediaManager mediaMan)
+		{
+			this.PCFile = pcFile;
+			this.MediaMan = mediaMan;
+			this.StateEvent = new McOmgWrapperLib._IOmwPCFileEvents_StateChangeEventHandler(OnState);
+			this.TimerEvent = new McOmgWrapperLib._IOmwPCFileEvents_PlayTimerEventHandler(OnTimer);
+			this.PCFile.StateChange += this.StateEvent;
+			this.PCFile.PlayTimer += this.TimerEvent;
+		}
 
 		internal void Exit()
 		{
@@ -181,7 +191,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						if(player != null)
 						{
 							player.Exit();
-							System.Runtime.InteropServices.Marshal.ReleaseComObject(player);
+							if (System.Runtime.InteropServices.Marshal.IsComObject(player)) System.Runtime.InteropServices.Marshal.ReleaseComObject(player);
 						}
 					}
 				}
@@ -342,7 +352,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						if(player != null)
 						{
 							player.Exit();
-							System.Runtime.InteropServices.Marshal.ReleaseComObject(player);
+							if (System.Runtime.InteropServices.Marshal.IsComObject(player)) System.Runtime.InteropServices.Marshal.ReleaseComObject(player);
 						}
 					}
 				}

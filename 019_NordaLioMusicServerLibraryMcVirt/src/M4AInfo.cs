@@ -410,8 +410,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                     {
                         case (int)GetM4AMetaMethod.XML:
                         case (int)GetM4AMetaMethod.XML_ESCAPE:
-                        case (int)GetM4AMetaMethod.FOLDER_EXPLORE:
-                        case (int)GetM4AMetaMethod.ULTRA_FCKER:
+                        case (int)GetM4AMetaMethod.Folder:
+                        case (int)GetM4AMetaMethod.Metadata:
                             return (GetM4AMetaMethod)table;
                         default:
                             return GetM4AMetaMethod.XML;

@@ -4,8 +4,6 @@ using System.Data.SqlClient;
 using System.Windows.Forms;
 
 using NordaLio.MusicServer.Library.McDatabase;
-using VelroRix;
-using CDDBUICONTROLLibSony;
 
 namespace NordaLio.MusicServer.Library.McVirtualMan
 {

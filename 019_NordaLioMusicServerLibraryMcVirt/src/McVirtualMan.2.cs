@@ -156,7 +156,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             {
                 // アーティスト検索
                 case CollectCondition.Artist:
-                    f2 = new McDatabase.Filter(McDatabase.PropertyID.Artist1, McDatabase.FilterOp.LIKE, param);
+                    f2 = new McDatabase.Filter(McDatabase.PropertyID.Artist1, McDatabase.FilterOp.Like, param);
                     f2 = f & f2;
                     s = new McDatabase.SortCondition
                     (
@@ -199,7 +199,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                                 linkid = MediaMan.GetNextObjectId(sh);
                                 int id3_play_count = MediaMan.GetAudioObjectPlayingCount(linkid);
 
-                                f2 = new McDatabase.Filter(McDatabase.PropertyID.GenericID, McDatabase.FilterOp.EQ, linkid);
+                                f2 = new McDatabase.Filter(McDatabase.PropertyID.GenericID, McDatabase.FilterOp.Equal, linkid);
 
                                 retLinkColl = tmpDBColl.GetConditionalCollection((string)f2, "");
 
@@ -234,7 +234,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 
                     // Only tracks played at least once qualify; the most played come first, ties
                     // in disc and track order.
-                    f2 = new McDatabase.Filter(McDatabase.PropertyID.PlayCount, McDatabase.FilterOp.GR, 0);
+                    f2 = new McDatabase.Filter(McDatabase.PropertyID.PlayCount, McDatabase.FilterOp.GreaterThan, 0);
                     s = new McDatabase.SortCondition
                     (
                         McDatabase.PropertyID.PlayCount, false
@@ -256,7 +256,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                     break;
                 // ジャンル
                 case CollectCondition.Genre:
-                    f2 = new McDatabase.Filter(McDatabase.PropertyID.Genre, McDatabase.FilterOp.LIKE, param);
+                    f2 = new McDatabase.Filter(McDatabase.PropertyID.Genre, McDatabase.FilterOp.Like, param);
                     s = new McDatabase.SortCondition
                     (
                         McDatabase.PropertyID.DiscName, true
@@ -276,7 +276,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                     f2 = (McDatabase.Filter)"";
                     MediaMan.ResetObjectList();
 
-                    f2 = new McDatabase.Filter(McDatabase.PropertyID.PlayCount, McDatabase.FilterOp.EQ, 0);
+                    f2 = new McDatabase.Filter(McDatabase.PropertyID.PlayCount, McDatabase.FilterOp.Equal, 0);
                     // Tracks with no GenericID cannot be looked up in the media manager and are
                     // left out of the check.
                     f2 = f2 & new McDatabase.Filter("Not IsNull( GenericID )");
@@ -316,7 +316,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                     }
 
                     // The final list holds all tracks with zero plays, with no SMART_COUNT limit.
-                    f2 = new McDatabase.Filter(McDatabase.PropertyID.PlayCount, McDatabase.FilterOp.EQ, 0);
+                    f2 = new McDatabase.Filter(McDatabase.PropertyID.PlayCount, McDatabase.FilterOp.Equal, 0);
                     s = new McDatabase.SortCondition
                     (
                         McDatabase.PropertyID.DiscName, true
@@ -355,7 +355,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                                 string id3_last_play_date =
                                             MediaMan.GetAudioObjectLastPlayDateTime(linkid);
 
-                                f2 = new McDatabase.Filter(McDatabase.PropertyID.GenericID, McDatabase.FilterOp.EQ, linkid);
+                                f2 = new McDatabase.Filter(McDatabase.PropertyID.GenericID, McDatabase.FilterOp.Equal, linkid);
 
                                 retLinkColl = tmpDBColl.GetConditionalCollection((string)f2, "");
 
@@ -424,10 +424,10 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                 case CollectCondition.Text:
                     // A text search matches the title, disc name, artist or genre containing the
                     // parameter.
-                    f2 = new McDatabase.Filter(McDatabase.PropertyID.Title1, McDatabase.FilterOp.IsContain, param);
-                    f2 |= new McDatabase.Filter(McDatabase.PropertyID.DiscName, McDatabase.FilterOp.IsContain, param);
-                    f2 |= new McDatabase.Filter(McDatabase.PropertyID.Artist1, McDatabase.FilterOp.IsContain, param);
-                    f2 |= new McDatabase.Filter(McDatabase.PropertyID.Genre, McDatabase.FilterOp.IsContain, param);
+                    f2 = new McDatabase.Filter(McDatabase.PropertyID.Title1, McDatabase.FilterOp.Like, param);
+                    f2 |= new McDatabase.Filter(McDatabase.PropertyID.DiscName, McDatabase.FilterOp.Like, param);
+                    f2 |= new McDatabase.Filter(McDatabase.PropertyID.Artist1, McDatabase.FilterOp.Like, param);
+                    f2 |= new McDatabase.Filter(McDatabase.PropertyID.Genre, McDatabase.FilterOp.Like, param);
                     f2 = f & f2;
                     s = new McDatabase.SortCondition
                     (
@@ -461,7 +461,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             if (ret == null)
             {
                 // 条件なし
-                f2 = new McDatabase.Filter(McDatabase.PropertyID.ObjectID, McDatabase.FilterOp.EQ, 0);
+                f2 = new McDatabase.Filter(McDatabase.PropertyID.ObjectID, McDatabase.FilterOp.Equal, 0);
                 ret = MusicLib.GetCollectionDirect(f2, (McDatabase.SortCondition)null);
             }
 
@@ -682,7 +682,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                         else
                         {
                             // A COMException whose code maps to ERROR_NONE is counted as success.
-                            if(VirtualServerControl.ConvertErrorCode(exp.ErrorCode) == ServerErrorCode.ERROR_NONE)
+                            if(VirtualServerControl.ConvertErrorCode(exp.ErrorCode) == ServerErrorCode.NOERROR)
                                 break;
 
                             ret = false;

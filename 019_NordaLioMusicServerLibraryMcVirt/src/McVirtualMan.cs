@@ -90,12 +90,12 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                         // the stored title is missing. An unchanged name is not renamed against
                         // itself.
                         if (state == System.Data.DataRowState.Modified) {
-                            condition = new Filter(PropertyID.ObjectID, FilterOp.Equals, ppoPlayList.ObjectID);
+                            condition = new Filter(PropertyID.ObjectID, FilterOp.Equal, ppoPlayList.ObjectID);
                             items = this.MusicLib.GetCollectionDirect(condition, (SortCondition) null);
                             if (items.Count > 0) {
                                 DataItem item = items[0];
                                 if (((item == null) || item.IsNull(PropertyID.Title1)) || (ppoPlayList.Title1 != item.Title1)) {
-                                    ppoPlayList.Title1 = base.DoublePrevention(ppoPlayList.ObjectID, base.Property.Title1, ppoPlayList.Title1);
+                                    ppoPlayList.Title1 = base.DoublePrevention(ppoPlayList.ObjectID, Property.Title1, ppoPlayList.Title1);
                                 }
                             }
                         }
@@ -127,7 +127,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             this.Error = ErrorCode.NoError;
             bool ppbRet = true;
             try {
-                playlist.Title1 = base.DoublePrevention(playlist.ObjectID, base.Property.Title1, playlist.Title1);
+                playlist.Title1 = base.DoublePrevention(playlist.ObjectID, Property.Title1, playlist.Title1);
                 ppbRet = playlist.AcceptToGenricDB(GenericAcceptMode.Modified, this.ProfileInfo);
                 if (ppbRet) {
                     base.Collection.Update();
@@ -239,7 +239,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             if (base.ParentClass == ObjectClass.Profile) {
                 try {
                     ObjectItem item = null;
-                    FilterOperation filter = new FilterOperation(base.Property.ObjectID, Operator.Equal, childObjectID);
+                    FilterOperation filter = new FilterOperation(Property.ObjectID, Operator.Equal, childObjectID);
                     // The playlist is looked up in the library-wide list, because it is not yet a
                     // child of this profile.
                     PlayListCollection filterCollection = (PlayListCollection) base.MusicLib.AllPlayLists.GetFilterCollection(filter, null);
@@ -251,7 +251,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                             string title = item.Title1;
                             // The title is made unique within this profile. The filtered copy is
                             // saved only when the name actually changed.
-                            item.Title1 = base.DoublePrevention(childObjectID, base.Property.Title1, item.Title1);
+                            item.Title1 = base.DoublePrevention(childObjectID, Property.Title1, item.Title1);
                             if (!item.Title1.Equals(title)) {
                                 filterCollection.Update();
                             }
@@ -306,7 +306,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             if (base.ParentClass == ObjectClass.Profile) {
                 try {
                     for (int i = 0; i < childObjectID.Length; i++) {
-                        filter = new FilterOperation(base.Property.ObjectID, Operator.Equal, childObjectID[i]);
+                        filter = new FilterOperation(Property.ObjectID, Operator.Equal, childObjectID[i]);
                         filterCollection = (MusicServer.Library.McVirtualMan.PlayListCollection) base.MusicLib.AllPlayLists.GetFilterCollection(filter, null);
                         item = null;
                         if ((filterCollection != null) && (filterCollection.Count > 0)) {
@@ -315,7 +315,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                         if (item != null) {
                             if ((item.ClassID == ObjectClass.NormalPlayList) || (item.ClassID == ObjectClass.SmartPlayList)) {
                                 string title = item.Title1;
-                                item.Title1 = base.DoublePrevention(childObjectID[i], base.Property.Title1, item.Title1);
+                                item.Title1 = base.DoublePrevention(childObjectID[i], Property.Title1, item.Title1);
                                 if (!item.Title1.Equals(title)) {
                                     filterCollection.Update();
                                 }
@@ -741,7 +741,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                         objectID = item3.ObjectID;
                         flag = ((PlayList) item3).AcceptToGenricDB(GenericAcceptMode.SetPlaylistOrder, newOrder + 1);
                         if (flag) {
-                            if (objectFromObjectID.IsNull(base.Property.ClientInfo)) {
+                            if (objectFromObjectID.IsNull(Property.ClientInfo)) {
                                 flag = ((PlayList) item3).AcceptToGenricDB(GenericAcceptMode.RemoveKeyword, "");
                             }
                             else {
@@ -822,7 +822,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                             objectID = itemFromObjectID.ObjectID;
                             flag = ((PlayList) itemFromObjectID).AcceptToGenricDB(GenericAcceptMode.SetPlaylistOrder, (newOrder + i) + 1);
                             if (flag) {
-                                if (objectFromObjectID.IsNull(base.Property.ClientInfo)) {
+                                if (objectFromObjectID.IsNull(Property.ClientInfo)) {
                                     flag = ((PlayList) itemFromObjectID).AcceptToGenricDB(GenericAcceptMode.RemoveKeyword, "");
                                 }
                                 else {

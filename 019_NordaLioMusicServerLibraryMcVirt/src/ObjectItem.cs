@@ -167,12 +167,12 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					{
 						// Smart playlists list children in reverse, albums and generic albums by
 						// OriginalTrackNo, and everything else in stored order.
-						if(ItemData.ObjectClassID == (int)ObjectClass.SmartPlaylist)	//スマートPLのみ逆順
+						if(ItemData.ObjectClassID == (int)ObjectClass.SmartPlayList)	//スマートPLのみ逆順
 						{
 							ChildCollection = ItemData.ChildItemsReverse;
 						}
-						else if(ItemData.ObjectClassID == (int)ObjectClass.Album ||
-							    ItemData.ObjectClassID == (int)ObjectClass.GenericAlbum)//「アルバム」「汎用アルバム」のみトラック番号順
+						else if(ItemData.ObjectClassID == (int)ObjectClass.CDDisc ||
+							    ItemData.ObjectClassID == (int)ObjectClass.ImportDisc)//「アルバム」「汎用アルバム」のみトラック番号順
 						{
 							ChildCollection = ItemData.GetChildItems(
 								new McDatabase.SortCondition(McDatabase.PropertyID.OriginalTrackNo,true));

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 
-using Omg = Sony.OpenMG.WMFWrapper;
-using TableAccessor = NordaLio.MusicServer.Library.McDatabase.TableAccessor;
 using NordaLio.MusicServer.Library.McDatabase;
 
 namespace NordaLio.MusicServer.Library.McVirtualMan

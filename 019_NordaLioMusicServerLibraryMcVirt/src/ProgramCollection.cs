@@ -72,7 +72,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 
 		private		ErrorCode		Error			  	=ErrorCode.NoError;	//ローカル内での最終エラー情報
 
-		private		RenmeVex.McWMT_STATUS	   PWMTStatus  =RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE;	//WMTの現在のステータス
+		private		RenmeVex.McWMT_STATUS	   PWMTStatus  =RenmeVex.McWMT_STATUS.McWMT_CLOSED;	//WMTの現在のステータス
 
 		private		int			PCurrentProgram =-1;			//-1は停止中
 		private		int			PSelectProgram  =-1;			//一時停止中の曲番号
@@ -738,7 +738,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 					WebPlay.Exit();
 					// The COM object is released and the field is cleared. After this, init must
 					// create a new wrapper.
-					Marshal.ReleaseComObject((RenmeVex.WmfWrapper)WebPlay);
+					if (Marshal.IsComObject(WebPlay)) Marshal.ReleaseComObject(WebPlay);
 				}
 				WebPlay = null;
 
@@ -793,6 +793,26 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				Error = ErrorCode.Failed;
 			}
 			return ret;
+		}
+
+		//WMFコンポーネントを作り、ステータスとバッファリングのイベントをつなぐ
+		private bool WebPlayInit()
+		{
+			try
+			{
+				if (WebPlay == null) WebPlay = new RenmeVex.WmfWrapperClass();
+				WebPlay.Init(WebRadio.WebProxyServer.ProxyServer, WebRadio.WebProxyServer.ProxyPort, false);
+				ChangeStatus = new _IWmfWrapperEvents_SendStatusEventHandler(OnStatus);
+				Buffering = new _IWmfWrapperEvents_SendBufferingEventHandler(OnBuffering);
+				WebPlay.SendStatus += ChangeStatus;
+				WebPlay.SendBuffering += Buffering;
+				return true;
+			}
+			catch (Exception)
+			{
+				Error = ErrorCode.WMFError;
+				return false;
+			}
 		}
 
 		// **********************************************************
@@ -1257,7 +1277,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 									{
 										WebPlay.Open2(PProgram[ProgramNO].REF, (uint)WMF_TIMEOUT);
 										playmode = (RenmeVex.PLAY_MODE)WebPlay.Get_playmode();
-										if(playmode == RenmeVex.PLAY_MODE.WMT_PLAY_MODE_NOT_PERMITTED)
+										if(playmode == RenmeVex.PLAY_MODE.NOT_PERMITTED)
 										{
 											SendStatusEvent(PlayStatus.ServerCannotPlay);
 										}
@@ -1335,9 +1355,9 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 								// playback advances.
 								if(PProgram[ProgramNO].REF2 == "" || PProgram[ProgramNO].REF2 == null || PProgram[ProgramNO].REF2.Length <= 0)
 								{
-									if(WMTStatus != RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE)cancelSendPlayTimeThread();
+									if(WMTStatus != RenmeVex.McWMT_STATUS.McWMT_CLOSED)cancelSendPlayTimeThread();
 
-									WMTStatus = RenmeVex.McWMT_STATUS.WMT_END_OF_FILE;
+									WMTStatus = RenmeVex.McWMT_STATUS.McWMT_END_OF_FILE;
 									Next();
 									preal_open=false;	//abortした場合もあるので
 									return;
@@ -1350,10 +1370,10 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 									PCurrentProgram = ProgramNO;
 									if(WebPlay != null)
 									{
-										if(WMTStatus != RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE)cancelSendPlayTimeThread();
+										if(WMTStatus != RenmeVex.McWMT_STATUS.McWMT_CLOSED)cancelSendPlayTimeThread();
 										WebPlay.Open2( PProgram[ProgramNO].REF2, (uint)WMF_TIMEOUT );
 										playmode = (RenmeVex.PLAY_MODE)WebPlay.Get_playmode();
-										if(playmode == RenmeVex.PLAY_MODE.WMT_PLAY_MODE_NOT_PERMITTED)
+										if(playmode == RenmeVex.PLAY_MODE.NOT_PERMITTED)
 										{
 											SendStatusEvent(PlayStatus.ServerCannotPlay);
 										}
@@ -1368,8 +1388,8 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 									if(ConnectingStop == false)
 									{
 										//２つ目のopenでエラー
-										if(WMTStatus  != RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE)cancelSendPlayTimeThread();
-										WMTStatus      = RenmeVex.McWMT_STATUS.WMT_END_OF_FILE;
+										if(WMTStatus  != RenmeVex.McWMT_STATUS.McWMT_CLOSED)cancelSendPlayTimeThread();
+										WMTStatus      = RenmeVex.McWMT_STATUS.McWMT_END_OF_FILE;
 										Next();
 									}
 									preal_open=false;	//abortした場合もあるので
@@ -1380,7 +1400,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 						else
 						{
 							//Connectingstop
-							WMTStatus      = RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE;
+							WMTStatus      = RenmeVex.McWMT_STATUS.McWMT_CLOSED;
 							preal_open=false;	//abortした場合もあるので
 							return;
 						}
@@ -1450,7 +1470,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 					cancelWmaOpenThread();
 					cancelPlayProgramThread();
 				}
-				WMTStatus = RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE;
+				WMTStatus = RenmeVex.McWMT_STATUS.McWMT_CLOSED;
 			}
 
 			return true;
@@ -1520,9 +1540,9 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				// end-of-file states keep the selection.
 				switch(WMTStatus)
 				{
-					case RenmeVex.McWMT_STATUS.WMT_BUFFERING_END:
-					case RenmeVex.McWMT_STATUS.WMT_PLAYING:
-					case RenmeVex.McWMT_STATUS.WMT_METADATA_READY:
+					case RenmeVex.McWMT_STATUS.McWMT_BUFFERING_STOP:
+					case RenmeVex.McWMT_STATUS.McWMT_PLAYING:
+					case RenmeVex.McWMT_STATUS.McWMT_NEW_METADATA:
 						PCurrentProgram = -1;
 						// WmfStop returns false when the player is already stopped or closed, or
 						// when there is no player. In that case the close is skipped.
@@ -1530,17 +1550,17 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 						WebPlayTime = 0;
 						WmfColse();
 						break;
-					case RenmeVex.McWMT_STATUS.WMT_OPENED:
-					case RenmeVex.McWMT_STATUS.WMT_BUFFERING_START:
-					case RenmeVex.McWMT_STATUS.WMT_END_OF_FILE:
-					case RenmeVex.McWMT_STATUS.WMT_PLAY_STARTED:
+					case RenmeVex.McWMT_STATUS.McWMT_OPENED:
+					case RenmeVex.McWMT_STATUS.McWMT_BUFFERING_START:
+					case RenmeVex.McWMT_STATUS.McWMT_END_OF_FILE:
+					case RenmeVex.McWMT_STATUS.McWMT_STARTED:
 						if(WmfStop() == false)break;
 						WebPlayTime = 0;
 						WmfColse();
 						break;
 //VM6855対応 2007.06.05
-					case RenmeVex.McWMT_STATUS.WMT_OPENING:
-					case RenmeVex.McWMT_STATUS.WMT_OPEN_START:
+					case RenmeVex.McWMT_STATUS.McWMT_CONNECTING:
+					case RenmeVex.McWMT_STATUS.McWMT_LOCATING:
 						// Raising ConnectingStop makes the retry loop in real_open give up. The
 						// wrapper is then torn down and rebuilt, because a stop during an open
 						// cannot be sent as a normal Stop.
@@ -1554,7 +1574,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 							WebPlay.SendStatus	 -= ChangeStatus;
 							WebPlay.SendBuffering-= Buffering;
 							WebPlay.Exit();
-							WMTStatus		  = RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE;
+							WMTStatus		  = RenmeVex.McWMT_STATUS.McWMT_CLOSED;
 						}
 						cancelAsxReadThread();
 						cancelSendStatusThread();
@@ -1565,7 +1585,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 						WebPlayInit();
 						break;
 //VM6855対応終わり
-					case RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE:
+					case RenmeVex.McWMT_STATUS.McWMT_CLOSED:
 					{
 						PlayStatus lastStatus = WebStatus;
 						PCurrentProgram = -1;
@@ -1583,28 +1603,28 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 						}
 						break;
 					}
-					case RenmeVex.McWMT_STATUS.WMT_ERROR:
-					case RenmeVex.McWMT_STATUS.WMT_CANNOT_PLAY:
-					case RenmeVex.McWMT_STATUS.WMT_PLAY_STOPPED:
+					case RenmeVex.McWMT_STATUS.McWMT_ERROR:
+					case RenmeVex.McWMT_STATUS.McWMT_MISSING_CODEC:
+					case RenmeVex.McWMT_STATUS.McWMT_STOPPED:
 						PCurrentProgram = -1;
 						WebStatus = PlayStatus.Stopped;
 						SendStatusEvent(WebStatus);
 						break;
-					case RenmeVex.McWMT_STATUS.WMT_USER_DISCONNECT:
-					case RenmeVex.McWMT_STATUS.WMT_USER_RECONNECT:
+					case RenmeVex.McWMT_STATUS.McWMT_CLIENT_DISCONNECT:
+					case RenmeVex.McWMT_STATUS.McWMT_RECONNECT_START:
 						PCurrentProgram = -1;
 						if(WmfStop() == false)break;
 						WebPlayTime   = 0;
 						WmfColse();
 						break;
 					default:
-						WMTStatus     = RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE;
+						WMTStatus     = RenmeVex.McWMT_STATUS.McWMT_CLOSED;
 						break;
 				}
 			}
 			else
 			{
-				WMTStatus     = RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE;
+				WMTStatus     = RenmeVex.McWMT_STATUS.McWMT_CLOSED;
 				try
 				{
 					// Without a playlist, a stop can only cancel an ASX read in progress.
@@ -1662,40 +1682,40 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			WaitPlayProgramThread();
 			switch(WMTStatus)
 			{
-				case RenmeVex.McWMT_STATUS.WMT_OPENED:
-				case RenmeVex.McWMT_STATUS.WMT_BUFFERING_START:
-				case RenmeVex.McWMT_STATUS.WMT_BUFFERING_END:
-				case RenmeVex.McWMT_STATUS.WMT_PLAY_STARTED:
-				case RenmeVex.McWMT_STATUS.WMT_OPENING:
-				case RenmeVex.McWMT_STATUS.WMT_OPEN_START:
-				case RenmeVex.McWMT_STATUS.WMT_PLAYING:
-				case RenmeVex.McWMT_STATUS.WMT_METADATA_READY:
-				case RenmeVex.McWMT_STATUS.WMT_USER_DISCONNECT:
-				case RenmeVex.McWMT_STATUS.WMT_USER_RECONNECT:
+				case RenmeVex.McWMT_STATUS.McWMT_OPENED:
+				case RenmeVex.McWMT_STATUS.McWMT_BUFFERING_START:
+				case RenmeVex.McWMT_STATUS.McWMT_BUFFERING_STOP:
+				case RenmeVex.McWMT_STATUS.McWMT_STARTED:
+				case RenmeVex.McWMT_STATUS.McWMT_CONNECTING:
+				case RenmeVex.McWMT_STATUS.McWMT_LOCATING:
+				case RenmeVex.McWMT_STATUS.McWMT_PLAYING:
+				case RenmeVex.McWMT_STATUS.McWMT_NEW_METADATA:
+				case RenmeVex.McWMT_STATUS.McWMT_CLIENT_DISCONNECT:
+				case RenmeVex.McWMT_STATUS.McWMT_RECONNECT_START:
 					// States where a stream is still open or opening count as a user-requested
 					// move.
 					NextSub_Play(false);
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_ERROR:
-				case RenmeVex.McWMT_STATUS.WMT_END_OF_FILE:
-				case RenmeVex.McWMT_STATUS.WMT_CANNOT_PLAY:
-				case RenmeVex.McWMT_STATUS.WMT_SRV_UNAVAILABLE:
+				case RenmeVex.McWMT_STATUS.McWMT_ERROR:
+				case RenmeVex.McWMT_STATUS.McWMT_END_OF_FILE:
+				case RenmeVex.McWMT_STATUS.McWMT_MISSING_CODEC:
+				case RenmeVex.McWMT_STATUS.McWMT_SRV_UNAVAILABLE:
 					// End and error states count as the track ending by itself.
 					NextSub_Play(true);
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_PLAY_STOPPED:
-				case RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE:
+				case RenmeVex.McWMT_STATUS.McWMT_STOPPED:
+				case RenmeVex.McWMT_STATUS.McWMT_CLOSED:
 					NextSub_Stop();
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_STATUS_NEW:
-				case RenmeVex.McWMT_STATUS.WMT_LICENSEREQUIRED:
-				case RenmeVex.McWMT_STATUS.WMT_SCANNING:
-				case RenmeVex.McWMT_STATUS.WMT_OUTPUT_REQUEST:
-				case RenmeVex.McWMT_STATUS.WMT_GATHERING_STARTED:
-				case RenmeVex.McWMT_STATUS.WMT_CONTAINER:
-				case RenmeVex.McWMT_STATUS.WMT_CONTAINED:
-				case RenmeVex.McWMT_STATUS.WMT_STATUS_DISABLED:
-				case RenmeVex.McWMT_STATUS.WMT_AUTHORIZED:
+				case RenmeVex.McWMT_STATUS.McWMT_NONE:
+				case RenmeVex.McWMT_STATUS.McWMT_ACQUIRE_LICENSE:
+				case RenmeVex.McWMT_STATUS.McWMT_SCANNING:
+				case RenmeVex.McWMT_STATUS.McWMT_OUTPUT_REQUEST:
+				case RenmeVex.McWMT_STATUS.McWMT_GATHERING_STARTED:
+				case RenmeVex.McWMT_STATUS.McWMT_CONTAINER:
+				case RenmeVex.McWMT_STATUS.McWMT_CONTAINED:
+				case RenmeVex.McWMT_STATUS.McWMT_DISABLED:
+				case RenmeVex.McWMT_STATUS.McWMT_AUTHORIZED:
 				default:
 					break;
 			}
@@ -1726,7 +1746,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				}
 
 				//プレイモードがステップ
-				if(WebRadio.WebRadioPlayMode == PlayMode.Step)
+				if(WebRadio.WebRadioPlayMode == PlayMode.One)
 				{
 					if(spontaneity == true)
 					{
@@ -1767,7 +1787,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 					return ret;
 				}
 				//mode is Step
-				if(WebRadio.WebRadioPlayMode == PlayMode.Step)
+				if(WebRadio.WebRadioPlayMode == PlayMode.One)
 				{
 				} 
 				else
@@ -1831,33 +1851,33 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			WaitPlayProgramThread();
 			switch(WMTStatus)
 			{
-				case RenmeVex.McWMT_STATUS.WMT_ERROR:
-				case RenmeVex.McWMT_STATUS.WMT_OPENED:
-				case RenmeVex.McWMT_STATUS.WMT_BUFFERING_START:
-				case RenmeVex.McWMT_STATUS.WMT_BUFFERING_END:
-				case RenmeVex.McWMT_STATUS.WMT_END_OF_FILE:
-				case RenmeVex.McWMT_STATUS.WMT_PLAY_STARTED:
-				case RenmeVex.McWMT_STATUS.WMT_OPENING:
-				case RenmeVex.McWMT_STATUS.WMT_OPEN_START:
-				case RenmeVex.McWMT_STATUS.WMT_CANNOT_PLAY:
-				case RenmeVex.McWMT_STATUS.WMT_PLAYING:
-				case RenmeVex.McWMT_STATUS.WMT_METADATA_READY:
-				case RenmeVex.McWMT_STATUS.WMT_USER_DISCONNECT:
-				case RenmeVex.McWMT_STATUS.WMT_USER_RECONNECT:
+				case RenmeVex.McWMT_STATUS.McWMT_ERROR:
+				case RenmeVex.McWMT_STATUS.McWMT_OPENED:
+				case RenmeVex.McWMT_STATUS.McWMT_BUFFERING_START:
+				case RenmeVex.McWMT_STATUS.McWMT_BUFFERING_STOP:
+				case RenmeVex.McWMT_STATUS.McWMT_END_OF_FILE:
+				case RenmeVex.McWMT_STATUS.McWMT_STARTED:
+				case RenmeVex.McWMT_STATUS.McWMT_CONNECTING:
+				case RenmeVex.McWMT_STATUS.McWMT_LOCATING:
+				case RenmeVex.McWMT_STATUS.McWMT_MISSING_CODEC:
+				case RenmeVex.McWMT_STATUS.McWMT_PLAYING:
+				case RenmeVex.McWMT_STATUS.McWMT_NEW_METADATA:
+				case RenmeVex.McWMT_STATUS.McWMT_CLIENT_DISCONNECT:
+				case RenmeVex.McWMT_STATUS.McWMT_RECONNECT_START:
 					PrevSub_Play();
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_PLAY_STOPPED:
-				case RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE:
+				case RenmeVex.McWMT_STATUS.McWMT_STOPPED:
+				case RenmeVex.McWMT_STATUS.McWMT_CLOSED:
 					PrevSub_STOP();
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_STATUS_NEW:
-				case RenmeVex.McWMT_STATUS.WMT_LICENSEREQUIRED:
-				case RenmeVex.McWMT_STATUS.WMT_SCANNING:
-				case RenmeVex.McWMT_STATUS.WMT_OUTPUT_REQUEST:
-				case RenmeVex.McWMT_STATUS.WMT_GATHERING_STARTED:
-				case RenmeVex.McWMT_STATUS.WMT_CONTAINER:
-				case RenmeVex.McWMT_STATUS.WMT_CONTAINED:
-				case RenmeVex.McWMT_STATUS.WMT_STATUS_DISABLED:
+				case RenmeVex.McWMT_STATUS.McWMT_NONE:
+				case RenmeVex.McWMT_STATUS.McWMT_ACQUIRE_LICENSE:
+				case RenmeVex.McWMT_STATUS.McWMT_SCANNING:
+				case RenmeVex.McWMT_STATUS.McWMT_OUTPUT_REQUEST:
+				case RenmeVex.McWMT_STATUS.McWMT_GATHERING_STARTED:
+				case RenmeVex.McWMT_STATUS.McWMT_CONTAINER:
+				case RenmeVex.McWMT_STATUS.McWMT_CONTAINED:
+				case RenmeVex.McWMT_STATUS.McWMT_DISABLED:
 					break;
 			}
 			// The field is cleared here, even when this method ran on EOFPrevThread.
@@ -1873,8 +1893,8 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				// current track instead of going back.
 				if(VirtualWebRadio.RevTime+PProgram[CurrentProgram].Starttime < GetFilePlayedtime)
 				{                              //曲が一定時間以上再生されていたならその曲の頭から再生
-					if(WMTStatus == RenmeVex.McWMT_STATUS.WMT_PLAYING ||
-					   WMTStatus == RenmeVex.McWMT_STATUS.WMT_METADATA_READY)
+					if(WMTStatus == RenmeVex.McWMT_STATUS.McWMT_PLAYING ||
+					   WMTStatus == RenmeVex.McWMT_STATUS.McWMT_NEW_METADATA)
 					{
 						return PlayProgram(CurrentProgram);
 					}
@@ -1886,7 +1906,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 						ret = PlayProgram(MaxPrograms - 1);
 						return ret;
 					}
-					if(WebRadio.WebRadioPlayMode == PlayMode.Step)
+					if(WebRadio.WebRadioPlayMode == PlayMode.One)
 					{
 						ret = PlayProgram(0);
 						// If playing 0 is refused, the following indexes are tried every 10 ms
@@ -1923,7 +1943,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 					PCurrentProgram = MaxPrograms - 1;
 				}
 				//mode is Step
-				if(WebRadio.WebRadioPlayMode == PlayMode.Step)
+				if(WebRadio.WebRadioPlayMode == PlayMode.One)
 				{
 					PCurrentProgram = 0;
 				} 
@@ -1961,17 +1981,17 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			PCurrentProgram = programno;
 			switch(WMTStatus)
 			{
-				case RenmeVex.McWMT_STATUS.WMT_ERROR:
-				case RenmeVex.McWMT_STATUS.WMT_OPENED:
-				case RenmeVex.McWMT_STATUS.WMT_BUFFERING_START:
-				case RenmeVex.McWMT_STATUS.WMT_BUFFERING_END:
-				case RenmeVex.McWMT_STATUS.WMT_END_OF_FILE:
-				case RenmeVex.McWMT_STATUS.WMT_PLAY_STARTED:
-				case RenmeVex.McWMT_STATUS.WMT_OPENING:
-				case RenmeVex.McWMT_STATUS.WMT_OPEN_START:
-				case RenmeVex.McWMT_STATUS.WMT_CANNOT_PLAY:
-				case RenmeVex.McWMT_STATUS.WMT_PLAYING:
-				case RenmeVex.McWMT_STATUS.WMT_METADATA_READY:
+				case RenmeVex.McWMT_STATUS.McWMT_ERROR:
+				case RenmeVex.McWMT_STATUS.McWMT_OPENED:
+				case RenmeVex.McWMT_STATUS.McWMT_BUFFERING_START:
+				case RenmeVex.McWMT_STATUS.McWMT_BUFFERING_STOP:
+				case RenmeVex.McWMT_STATUS.McWMT_END_OF_FILE:
+				case RenmeVex.McWMT_STATUS.McWMT_STARTED:
+				case RenmeVex.McWMT_STATUS.McWMT_CONNECTING:
+				case RenmeVex.McWMT_STATUS.McWMT_LOCATING:
+				case RenmeVex.McWMT_STATUS.McWMT_MISSING_CODEC:
+				case RenmeVex.McWMT_STATUS.McWMT_PLAYING:
+				case RenmeVex.McWMT_STATUS.McWMT_NEW_METADATA:
 					ret = PlayProgram(programno);
 					break;
 				default:
@@ -1991,47 +2011,47 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			WMTStatus = (RenmeVex.McWMT_STATUS)wmfstatus;
 			switch((RenmeVex.McWMT_STATUS)wmfstatus)
 			{
-				case RenmeVex.McWMT_STATUS.WMT_OPENED:
-				case RenmeVex.McWMT_STATUS.WMT_OPENING:
-				case RenmeVex.McWMT_STATUS.WMT_OPEN_START:
+				case RenmeVex.McWMT_STATUS.McWMT_OPENED:
+				case RenmeVex.McWMT_STATUS.McWMT_CONNECTING:
+				case RenmeVex.McWMT_STATUS.McWMT_LOCATING:
 					// Each open re-arms InitBuffering, so the first buffering end of the new
 					// stream does not produce an extra Playing.
 					InitBuffering = true;
 					WebStatus = PlayStatus.Opening;
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_PLAYING:
-				case RenmeVex.McWMT_STATUS.WMT_METADATA_READY:
+				case RenmeVex.McWMT_STATUS.McWMT_PLAYING:
+				case RenmeVex.McWMT_STATUS.McWMT_NEW_METADATA:
 					WebStatus = PlayStatus.Playing;
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE:
+				case RenmeVex.McWMT_STATUS.McWMT_CLOSED:
 					WebStatus = PlayStatus.Stopped;
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_PLAY_STOPPED:
+				case RenmeVex.McWMT_STATUS.McWMT_STOPPED:
 					WebStatus = PlayStatus.Stopped;
 					break;
 //VM6863対応　2007.06.22
-				case RenmeVex.McWMT_STATUS.WMT_ERROR:	// Error
+				case RenmeVex.McWMT_STATUS.McWMT_ERROR:	// Error
 					WebStatus = PlayStatus.WmfError;
 					// A wrapper error replays the current program.
 					PlayProgram(CurrentProgram);
 					break;
 //VM6863対応終わり
-				case RenmeVex.McWMT_STATUS.WMT_CANNOT_PLAY:
+				case RenmeVex.McWMT_STATUS.McWMT_MISSING_CODEC:
 					WebStatus = PlayStatus.WmfError;
 					PCurrentProgram = -1;
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_END_OF_FILE:
+				case RenmeVex.McWMT_STATUS.McWMT_END_OF_FILE:
 					WebStatus = PlayStatus.EndOfTrack;
 					PCurrentProgram = -1;
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_BUFFERING_START:// BUFFERING_START
+				case RenmeVex.McWMT_STATUS.McWMT_BUFFERING_START:// BUFFERING_START
 					WebStatus = PlayStatus.Buffering;
 					//バッファリング開始時にWebBufferを0にしておかないと
 					//Bufferingリクエストがきたとき前回の値で更新され
 					//Buffering 40%のあと0%が来ることが有る。
 					WebBuffer = 0;
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_BUFFERING_END:// BUFFERING_END
+				case RenmeVex.McWMT_STATUS.McWMT_BUFFERING_STOP:// BUFFERING_END
 					// The first buffering end after an open is reported as BufferingEnd only.
 					// Later ones, which come from rebuffering during playback, are followed by
 					// Playing.
@@ -2043,7 +2063,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 					InitBuffering = false;
 					break;
 //VM6853対応回避策
-				case RenmeVex.McWMT_STATUS.WMT_USER_DISCONNECT:
+				case RenmeVex.McWMT_STATUS.McWMT_CLIENT_DISCONNECT:
 					WebStatus = PlayStatus.Disconnect;
 					ReconnectThread = new Thread(new ThreadStart(ReconnectProc));
 					// The event is created before the thread starts, because ReconnectProc waits
@@ -2052,23 +2072,23 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 					ReconnectThread.Name = "Reconnect Thread";
 					ReconnectThread.Start();
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_USER_RECONNECT:
+				case RenmeVex.McWMT_STATUS.McWMT_RECONNECT_START:
 					WebStatus = PlayStatus.Reconnect;
 					if(ReconnectEvent != null)ReconnectEvent.Set();
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_USER_BACK:
+				case RenmeVex.McWMT_STATUS.McWMT_USER_BACK:
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_USER_ENDED:
+				case RenmeVex.McWMT_STATUS.McWMT_USER_ENDED:
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_USER_START:
+				case RenmeVex.McWMT_STATUS.McWMT_USER_START:
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_USER_BACK_CONTROL:
+				case RenmeVex.McWMT_STATUS.McWMT_USER_BACK_CONTROL:
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_CORRUPT:
+				case RenmeVex.McWMT_STATUS.McWMT_CORRUPT:
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_DISCORRUPT:
+				case RenmeVex.McWMT_STATUS.McWMT_DISCORRUPT:
 					break;
-				case RenmeVex.McWMT_STATUS.WMT_SYSTEM_CORRUPT:
+				case RenmeVex.McWMT_STATUS.McWMT_SYSTEM_CORRUPT:
 					break;
 			}
 
@@ -2080,7 +2100,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 
 			if(autoPause == true)
 			{
-				WMTStatus = RenmeVex.McWMT_STATUS.WMT_PLAYING;
+				WMTStatus = RenmeVex.McWMT_STATUS.McWMT_PLAYING;
 				WebStatus = PlayStatus.Playing;
 				SendStatusEvent(WebStatus);
 			}
@@ -2088,7 +2108,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			//init()=>cansel();でスレッドが破棄されるまえに再度イベントがくるとおこる
 			if(PStatusChangeEvent != null)
 			{
-				if(PWMTStatus == RenmeVex.McWMT_STATUS.WMT_OPENED)
+				if(PWMTStatus == RenmeVex.McWMT_STATUS.McWMT_OPENED)
 				{
 					if(SendPlayTimeThread == null || SendPlayTimeThread.IsAlive==false)
 					{
@@ -2175,10 +2195,10 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			bool moveFlag = false;
 			while(SendTimerEnd == false)
 			{
-				if(WMTStatus != RenmeVex.McWMT_STATUS.WMT_OPENED &&
-					WMTStatus != RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE &&
-					WMTStatus != RenmeVex.McWMT_STATUS.WMT_PLAY_STOPPED &&
-					WMTStatus != RenmeVex.McWMT_STATUS.WMT_OPENING)
+				if(WMTStatus != RenmeVex.McWMT_STATUS.McWMT_OPENED &&
+					WMTStatus != RenmeVex.McWMT_STATUS.McWMT_CLOSED &&
+					WMTStatus != RenmeVex.McWMT_STATUS.McWMT_STOPPED &&
+					WMTStatus != RenmeVex.McWMT_STATUS.McWMT_CONNECTING)
 				{
 					try
 					{
@@ -2198,9 +2218,9 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				{
 					switch(WMTStatus)
 					{
-						case RenmeVex.McWMT_STATUS.WMT_PLAY_STARTED:
-						case RenmeVex.McWMT_STATUS.WMT_PLAYING:
-						case RenmeVex.McWMT_STATUS.WMT_METADATA_READY:
+						case RenmeVex.McWMT_STATUS.McWMT_STARTED:
+						case RenmeVex.McWMT_STATUS.McWMT_PLAYING:
+						case RenmeVex.McWMT_STATUS.McWMT_NEW_METADATA:
 							// Play-time events are sent only for a positive time and a loaded
 							// playlist.
 							if(0 < WebPlayTime && PProgram != null)
@@ -2212,17 +2232,17 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 								}
 							}
 							break;
-						case RenmeVex.McWMT_STATUS.WMT_ERROR:
-						case RenmeVex.McWMT_STATUS.WMT_END_OF_FILE:
-						case RenmeVex.McWMT_STATUS.WMT_SRV_UNAVAILABLE:
+						case RenmeVex.McWMT_STATUS.McWMT_ERROR:
+						case RenmeVex.McWMT_STATUS.McWMT_END_OF_FILE:
+						case RenmeVex.McWMT_STATUS.McWMT_SRV_UNAVAILABLE:
 							// An end or error state must persist for 500 ms before the thread
 							// moves on. Prev or Next is chosen by PrevFlg, and a second mover
 							// thread is not started while one is alive.
 							Thread.Sleep(500);
 							//少し待っても終了状態のままなら次(前)の曲へ移動する
-							if(WMTStatus == RenmeVex.McWMT_STATUS.WMT_ERROR ||
-								WMTStatus == RenmeVex.McWMT_STATUS.WMT_END_OF_FILE ||
-								WMTStatus == RenmeVex.McWMT_STATUS.WMT_SRV_UNAVAILABLE)
+							if(WMTStatus == RenmeVex.McWMT_STATUS.McWMT_ERROR ||
+								WMTStatus == RenmeVex.McWMT_STATUS.McWMT_END_OF_FILE ||
+								WMTStatus == RenmeVex.McWMT_STATUS.McWMT_SRV_UNAVAILABLE)
 							{
 								if(PrevFlg == true)
 								{
@@ -2253,7 +2273,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 					}
 					// The loop ends on WMT_STATUS_CLOSE only while a timer listener is attached.
 					// Otherwise it runs until SendTimerEnd is set.
-					if(WMTStatus == RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE)
+					if(WMTStatus == RenmeVex.McWMT_STATUS.McWMT_CLOSED)
 					{
 						break;
 					}
@@ -2288,7 +2308,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			while(true)
 			{
 				//バッファリング中でなくなるか、通知が来なくなったらこのスレッドは終わる
-				if(WMTStatus != RenmeVex.McWMT_STATUS.WMT_BUFFERING_START || BufferEvent.WaitOne(800, false) == false)break;
+				if(WMTStatus != RenmeVex.McWMT_STATUS.McWMT_BUFFERING_START || BufferEvent.WaitOne(800, false) == false)break;
 				if(PBuffringEvent != null)
 				{
 					BuffringEventArgs e = new BuffringEventArgs(WebBuffer,CurrentProgram);
@@ -2368,7 +2388,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			bool ret = false;
 			// Stopping an already stopped or closed player does nothing and returns false. A
 			// failed Stop marks the state as stopped.
-			if(WMTStatus != RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE && WMTStatus != RenmeVex.McWMT_STATUS.WMT_PLAY_STOPPED)
+			if(WMTStatus != RenmeVex.McWMT_STATUS.McWMT_CLOSED && WMTStatus != RenmeVex.McWMT_STATUS.McWMT_STOPPED)
 			{
 
 				try
@@ -2381,7 +2401,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				}
 				catch(System.Exception)
 				{
-					WMTStatus = RenmeVex.McWMT_STATUS.WMT_PLAY_STOPPED;
+					WMTStatus = RenmeVex.McWMT_STATUS.McWMT_STOPPED;
 					Error = ErrorCode.WMFError;
 				}
 			}
@@ -2401,12 +2421,12 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				}
 				// The state is marked closed even when Close throws, so later stops treat the
 				// player as closed.
-				WMTStatus = RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE;
+				WMTStatus = RenmeVex.McWMT_STATUS.McWMT_CLOSED;
 			}
 			catch(System.Exception)
 			{
 				Trace.WriteLine("Close Error");
-				WMTStatus = RenmeVex.McWMT_STATUS.WMT_STATUS_CLOSE;
+				WMTStatus = RenmeVex.McWMT_STATUS.McWMT_CLOSED;
 				Error = ErrorCode.WMFError;
 			}
 
@@ -2629,10 +2649,10 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			bool ret = false;
 			switch(WMTStatus)
 			{
-				case RenmeVex.McWMT_STATUS.WMT_PLAY_STARTED:
-				case RenmeVex.McWMT_STATUS.WMT_OPENED:
-				case RenmeVex.McWMT_STATUS.WMT_OPENING:
-				case RenmeVex.McWMT_STATUS.WMT_OPEN_START:
+				case RenmeVex.McWMT_STATUS.McWMT_STARTED:
+				case RenmeVex.McWMT_STATUS.McWMT_OPENED:
+				case RenmeVex.McWMT_STATUS.McWMT_CONNECTING:
+				case RenmeVex.McWMT_STATUS.McWMT_LOCATING:
 					ret = true;
 					break;
 			}

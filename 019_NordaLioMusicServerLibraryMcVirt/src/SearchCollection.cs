@@ -2,7 +2,6 @@ using System;
 
 using System.Collections;					// ArrayList, Hashtable
 using System.Runtime.InteropServices;		// for DllImport
-using NordaLio.MusicServer.Library.McWmfWrapper;
 using NordaLio.MusicServer.Library.McDatabase;
 
 

@@ -530,17 +530,16 @@ public class StationCollection : ObjectCollection
 		{
 			switch( PPCollection.WMTStatus )
 			{
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_NONE:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_OPEN_SETTING:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_OPEN:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_BUFFERING:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_BUFFERING_NOW:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_OPENING:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_REOPENING:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_REOPEN:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_PAUSE:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_TO_PAUSE_OPENING:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_TO_PAUSE_START:
+			case RenmeVex.McWMT_STATUS.McWMT_NONE:
+			case RenmeVex.McWMT_STATUS.McWMT_LOCATING:
+			case RenmeVex.McWMT_STATUS.McWMT_OPENED:
+			case RenmeVex.McWMT_STATUS.McWMT_BUFFERING_START:
+			case RenmeVex.McWMT_STATUS.McWMT_CONNECTING:
+			case RenmeVex.McWMT_STATUS.McWMT_RECONNECT_START:
+			case RenmeVex.McWMT_STATUS.McWMT_RECONNECT_END:
+			case RenmeVex.McWMT_STATUS.McWMT_PAUSE:
+			case RenmeVex.McWMT_STATUS.McWMT_TO_PAUSE_OPENING:
+			case RenmeVex.McWMT_STATUS.McWMT_TO_PAUSE_START:
 				return;
 			default:
 				break;
@@ -594,17 +593,16 @@ public class StationCollection : ObjectCollection
 			// current collection is only stopped and released.
 			switch( PPCollection.WMTStatus )
 			{
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_NONE:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_OPEN_SETTING:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_OPEN:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_BUFFERING:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_BUFFERING_NOW:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_OPENING:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_REOPENING:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_REOPEN:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_PAUSE:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_TO_PAUSE_OPENING:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_TO_PAUSE_START:
+			case RenmeVex.McWMT_STATUS.McWMT_NONE:
+			case RenmeVex.McWMT_STATUS.McWMT_LOCATING:
+			case RenmeVex.McWMT_STATUS.McWMT_OPENED:
+			case RenmeVex.McWMT_STATUS.McWMT_BUFFERING_START:
+			case RenmeVex.McWMT_STATUS.McWMT_CONNECTING:
+			case RenmeVex.McWMT_STATUS.McWMT_RECONNECT_START:
+			case RenmeVex.McWMT_STATUS.McWMT_RECONNECT_END:
+			case RenmeVex.McWMT_STATUS.McWMT_PAUSE:
+			case RenmeVex.McWMT_STATUS.McWMT_TO_PAUSE_OPENING:
+			case RenmeVex.McWMT_STATUS.McWMT_TO_PAUSE_START:
 				StatuionChangePlaySub();
 				break;
 			default:
@@ -633,16 +631,15 @@ public class StationCollection : ObjectCollection
         {
 			switch( PPCollection.WMTStatus )
 			{
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_NONE:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_BUFFERING_NOW:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_OPENING:
-			case RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_PAUSE:
+			case RenmeVex.McWMT_STATUS.McWMT_NONE:
+			case RenmeVex.McWMT_STATUS.McWMT_CONNECTING:
+			case RenmeVex.McWMT_STATUS.McWMT_PAUSE:
 				// Polls every 100 ms for the stream to close. After 32 sleeps, about 3.2 seconds,
 				// the collection is force-cleared and dropped.
 				if( PPCollection != null ) PPCollection.Stop();
 
 				int count = 0;
-				while( PPCollection.WMTStatus != RenmeVex.McWMT_STATUS.McWMT_STATUS_WM_CLOSED )
+				while( PPCollection.WMTStatus != RenmeVex.McWMT_STATUS.McWMT_CLOSED )
 				{
 					Trace.WriteLine( "Stop Wait" );
 					Thread.Sleep( 100 );

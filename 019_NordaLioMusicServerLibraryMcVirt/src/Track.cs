@@ -141,7 +141,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					this.FillProperty_wav();
 					return true;
 				}
-				else if ((this.M4AInfo.Metod != GetM4AMetaMethod.Metadata) && file.Extension.ToLower().Equals(".m4a"))
+				else if ((M4AInfo.Metod != GetM4AMetaMethod.Metadata) && file.Extension.ToLower().Equals(".m4a"))
 				{
 					this.FillProperty_m4a();
 					return true;
@@ -190,7 +190,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 									// PCFile for one.
 									if (this.Codec == (int)TrackCodec.ALAC)
 									{
-										this.Format = (int)TrackFormat.Audio_PortableAlacSdk;
+										this.Format = (int)TrackFormat.PortableAlacSdk;
 									}
 									else
 									{
@@ -306,7 +306,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 								{
 									// MP3 duration comes from LocalFile.GetMp3Time. A positive cbr
 									// it reports replaces the bitrate read earlier.
-									if (this.Format == (int)TrackFormat.Audio_MP3)
+									if (this.Format == (int)TrackFormat.MP3)
 									{
 										int cbr;
 										Duration = LocalFile.GetMp3Time( FilePath, WmfPlayer, out cbr );
@@ -414,9 +414,9 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				FileMetadata meta = new FileMetadata(this.FilePath);
 				// XML mode falls back to folder metadata when the XML lookup fails. Only the XML
 				// result carries genre and track number.
-				if (this.M4AInfo.Metod == GetM4AMetaMethod.XML)
+				if (M4AInfo.Metod == GetM4AMetaMethod.XML)
 				{
-					if (this.M4AInfo.GetMetadataFrom_iTunesXml(ref meta) == true)
+					if (M4AInfo.GetMetadataFrom_iTunesXml(ref meta) == true)
 					{
 						if ( meta.Title.Equals("") == false ) Title = meta.Title;
 						if ( meta.DiscName.Equals("") == false ) DiscName = meta.DiscName;
@@ -426,7 +426,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					}
 					else
 					{
-						if (this.M4AInfo.GetMetadataFrom_Folder(ref meta) == true)
+						if (M4AInfo.GetMetadataFrom_Folder(ref meta) == true)
 						{
 							Title = meta.Title;
 							DiscName = meta.DiscName;
@@ -434,16 +434,16 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						}
 					}
 				}
-				else if (this.M4AInfo.Metod == GetM4AMetaMethod.Folder)
+				else if (M4AInfo.Metod == GetM4AMetaMethod.Folder)
 				{
-					if (this.M4AInfo.GetMetadataFrom_Folder(ref meta) == true)
+					if (M4AInfo.GetMetadataFrom_Folder(ref meta) == true)
 					{
 						Title = meta.Title;
 						DiscName = meta.DiscName;
 						Artist = meta.Artist;
 					}
 				}
-				else if (this.M4AInfo.Metod != 0)
+				else if (M4AInfo.Metod != 0)
 				{
 					return;
 				}
@@ -490,7 +490,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				}
 				catch (Exception) {}
 				if (this.IsNull(Property.Codec)	== true) 	this.Codec = (int)TrackCodec.ALAC;
-				if (this.IsNull(Property.Format) == true) this.Format = (int)TrackFormat.Audio_PortableAlacSdk;
+				if (this.IsNull(Property.Format) == true) this.Format = (int)TrackFormat.PortableAlacSdk;
 				try
 				{
 					if (this.IsNull(Property.FileSize) == true) this.FileSize = file.Length;
@@ -557,13 +557,13 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					int ChannelNum = (int)PCFile.GetProperty(4364);
 					if ( MediaMan.GetAudioObjectNrAudioChannels(objectID) != ChannelNum )
 					{
-						MediaMan.SetObjectAttributeValue( objectID, (int)MCGSWRAPPERLib.SearchKeyAttribute.SKA_MUSIC_NR_AUDIO_CHANNELS, ""+ChannelNum );
+						MediaMan.SetObjectAttributeValue( objectID, (int)MCGSWRAPPERLib.ATTRIBUTE.NrAudioChannels, ""+ChannelNum );
 						Modified = true;
 					}
 					int SampleRatePerSec = (int)PCFile.GetProperty(4368);
 					if ( MediaMan.GetAudioObjectSampleFrequency(objectID) != SampleRatePerSec )
 					{
-						MediaMan.SetObjectAttributeValue( objectID, (int)MCGSWRAPPERLib.SearchKeyAttribute.SKA_MUSIC_SAMPLE_FREQUENCY, ""+SampleRatePerSec );
+						MediaMan.SetObjectAttributeValue( objectID, (int)MCGSWRAPPERLib.ATTRIBUTE.Samplefrequency, ""+SampleRatePerSec );
 						Modified = true;
 					}
 					if (Modified == true) MediaMan.UpdateObject(objectID);
@@ -644,7 +644,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				}
 				catch (Exception) {}
 				if (this.IsNull(Property.Codec) == true) this.Codec = (int)TrackCodec.PCM;
-				if (this.IsNull(Property.Format) == true) this.Format = (int)TrackFormat.Audio_WAV;
+				if (this.IsNull(Property.Format) == true) this.Format = (int)TrackFormat.WAV;
 				try
 				{
 					if (this.IsNull(Property.FileSize) == true) this.FileSize = file.Length;
@@ -653,7 +653,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 
 				try
 				{
-					if (this.IsNull(Property.DiscName) == true) this.OriginalDiscName = this.MediaMan.GetObjectAttributeValue(objectID, (int)MCGSWRAPPERLib.SearchKeyAttribute.SKA_DC_ALBUM);
+					if (this.IsNull(Property.DiscName) == true) this.OriginalDiscName = this.MediaMan.GetObjectAttributeValue(objectID, (int)MCGSWRAPPERLib.ATTRIBUTE.Album);
 				}
 				catch (Exception) {}
 
@@ -673,7 +673,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				{
 					if (this.IsNull(Property.Artist1) == true)
 					{
-						value = this.MediaMan.GetObjectAttributeValue(objectID, (int)MCGSWRAPPERLib.SearchKeyAttribute.SKA_DC_CREATOR);
+						value = this.MediaMan.GetObjectAttributeValue(objectID, (int)MCGSWRAPPERLib.ATTRIBUTE.Creator);
 						this.Artist1 = value;
 					}
 				}
@@ -686,7 +686,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				{
 					if (this.IsNull(Property.Genre) == true)
 					{
-						value = this.MediaMan.GetObjectAttributeValue(objectID, (int)MCGSWRAPPERLib.SearchKeyAttribute.SKA_DC_GENRE);
+						value = this.MediaMan.GetObjectAttributeValue(objectID, (int)MCGSWRAPPERLib.ATTRIBUTE.Genre);
 						this.Genre = value;
 					}
 				}
@@ -785,14 +785,14 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				{
 					if (WmfPlayer.Get_codec() == 1)
 					{
-						this.Codec = (int)TrackCodec.WMA_Lossless;
-						this.Format = (int)TrackFormat.Audio_WMA;
+						this.Codec = (int)TrackCodec.WMALossless;
+						this.Format = (int)TrackFormat.WindowsMedia;
 						if (IsNull(Property.Duration) == true) this.Duration = (int)WmfPlayer.Get_duration();
 					}
 					else if (WmfPlayer.Get_codec() == 5)
 					{
-						this.Codec = (int)TrackCodec.MP3;
-						this.Format = (int)TrackFormat.Audio_MP3;
+						this.Codec = (int)TrackCodec.MPEG1L3;
+						this.Format = (int)TrackFormat.MP3;
 						// For MP3 content inside this path, duration comes from GetMp3Time, and a
 						// positive cbr replaces the player's bitrate.
 						if (IsNull(Property.Duration) == true)
@@ -807,15 +807,15 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					}
 					else
 					{
-						this.Codec = (int)TrackCodec.WMA_Standard;
-						this.Format = (int)TrackFormat.Audio_WMA;
+						this.Codec = (int)TrackCodec.WMF;
+						this.Format = (int)TrackFormat.WindowsMedia;
 						if (IsNull(Property.Duration) == true) this.Duration = (int)WmfPlayer.Get_duration();
 					}
 				}
 				catch (Exception) 
 				{
-					this.Codec = (int)TrackCodec.WMA_Standard;
-					this.Format = (int)TrackFormat.Audio_WMA;
+					this.Codec = (int)TrackCodec.WMF;
+					this.Format = (int)TrackFormat.WindowsMedia;
 					this.Duration = 0;
 				}
 				try
@@ -1025,7 +1025,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						// The play-permission check applies only to ATRAC content opened for
 						// PlayOpen or NoOpen. A refusal is turned into a false result by the catch
 						// below.
-						if (this.Format == (int)TrackFormat.Audio_ATRAC)
+						if (this.Format == (int)TrackFormat.OpenMG)
 						{
 							if ((mode == FileOpenMode.PlayOpen) || (mode == FileOpenMode.NoOpen))
 							{
@@ -1258,7 +1258,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			try
 			{
 				// Stop and Close are skipped when PCFile already reports DBStopped.
-				if (this.PCFile.GetState() != (int)PlayStatus.DBStopped)
+				if (this.PCFile.GetState() != (int)PlayStatus.Stopped)
 				{
 					// StopしてからCloseしないとエラーになるため
 					this.PCFile.Stop();
@@ -1529,20 +1529,20 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						}
 						// For the PortableAlacSdk format, channel count and sample rate are also
 						// copied from PCFile. Failures there are ignored and do not fail the add.
-						if (this.Format == (int)TrackFormat.Audio_PortableAlacSdk)
+						if (this.Format == (int)TrackFormat.PortableAlacSdk)
 						{
 							try
 							{
 								int ChannelNum = (int)PCFile.GetProperty(4364);
 								if ( MediaMan.GetAudioObjectNrAudioChannels(objectID) != ChannelNum )
 								{
-									MediaMan.SetObjectAttributeValue( objectID, (int)MCGSWRAPPERLib.SearchKeyAttribute.SKA_MUSIC_NR_AUDIO_CHANNELS, ""+ChannelNum );
+									MediaMan.SetObjectAttributeValue( objectID, (int)MCGSWRAPPERLib.ATTRIBUTE.NrAudioChannels, ""+ChannelNum );
 									modify = true;
 								}
 								int SampleRatePerSec = (int)PCFile.GetProperty(4368);
 								if ( MediaMan.GetAudioObjectSampleFrequency(objectID) != SampleRatePerSec )
 								{
-									MediaMan.SetObjectAttributeValue( objectID, (int)MCGSWRAPPERLib.SearchKeyAttribute.SKA_MUSIC_SAMPLE_FREQUENCY, ""+SampleRatePerSec );
+									MediaMan.SetObjectAttributeValue( objectID, (int)MCGSWRAPPERLib.ATTRIBUTE.Samplefrequency, ""+SampleRatePerSec );
 									modify = true;
 								}
 							}
@@ -1602,7 +1602,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						// The sort keys are set before any browse session, so sessions below
 						// return entries in playlist order.
 						this.MediaMan.SetSortAttribute((int)MCGSWRAPPERLib.MediaObjectAttribute.MOA_NONE, (int)MCGSWRAPPERLib.SortOption.SO_ASCENDING, true);
-						this.MediaMan.SetSortAttribute((int)MCGSWRAPPERLib.SortKeyAttribute.SOT_TRACK_IN_PLAYLIST, (int)MCGSWRAPPERLib.SortOption.SO_ASCENDING, true);
+						this.MediaMan.SetSortAttribute((int)MCGSWRAPPERLib.ATTRIBUTE.OrderOfPlaylist, (int)MCGSWRAPPERLib.SortOption.SO_ASCENDING, true);
 						int cleCount = prArry.Count;
 						if (cleCount > 0)
 						{
@@ -1720,7 +1720,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						int objID;
 						int currIndex;
 						this.MediaMan.SetSortAttribute((int)MCGSWRAPPERLib.MediaObjectAttribute.MOA_NONE, (int)MCGSWRAPPERLib.SortOption.SO_ASCENDING, true);
-						this.MediaMan.SetSortAttribute((int)MCGSWRAPPERLib.SortKeyAttribute.SOT_TRACK_IN_PLAYLIST, (int)MCGSWRAPPERLib.SortOption.SO_ASCENDING, true);
+						this.MediaMan.SetSortAttribute((int)MCGSWRAPPERLib.ATTRIBUTE.OrderOfPlaylist, (int)MCGSWRAPPERLib.SortOption.SO_ASCENDING, true);
 
 						int order_result;
 						// Order 1 starts a run at the top. Any later order goes right after
@@ -1877,7 +1877,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						int currIndex, cntIndex;
 						currIndex = 0;
 						this.MediaMan.SetSortAttribute((int)MCGSWRAPPERLib.MediaObjectAttribute.MOA_NONE, (int)MCGSWRAPPERLib.SortOption.SO_ASCENDING, true);
-						this.MediaMan.SetSortAttribute((int)MCGSWRAPPERLib.SortKeyAttribute.SOT_TRACK_IN_PLAYLIST, (int)MCGSWRAPPERLib.SortOption.SO_ASCENDING, true);
+						this.MediaMan.SetSortAttribute((int)MCGSWRAPPERLib.ATTRIBUTE.OrderOfPlaylist, (int)MCGSWRAPPERLib.SortOption.SO_ASCENDING, true);
 						// SetMaxCount(0) is called before the browse sessions below.
 						this.MediaMan.SetMaxCount(0);
 
@@ -2023,7 +2023,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					string objFileName = this.MediaMan.GetFilenameByObjectId(objectId);
 					if (objFileName.Equals(this.FilePath) == false )
 					{
-						this.MediaMan.SetObjectAttributeValue(objectId, (int)MCGSWRAPPERLib.SearchKeyAttribute.SKA_UPNP_RES, this.FilePath);
+						this.MediaMan.SetObjectAttributeValue(objectId, (int)MCGSWRAPPERLib.ATTRIBUTE.Res, this.FilePath);
 						this.MediaMan.UpdateObject(objectId);
 					}
 					// Each field is compared with the server value and written only when
@@ -2087,7 +2087,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					objFileName = this.MediaMan.GetFilenameByObjectId(this.GenericID);
 					if (objFileName.Equals(this.FilePath) == false)
 					{
-						this.MediaMan.SetObjectAttributeValue(this.GenericID, (int)MCGSWRAPPERLib.SearchKeyAttribute.SKA_UPNP_RES, this.FilePath);
+						this.MediaMan.SetObjectAttributeValue(this.GenericID, (int)MCGSWRAPPERLib.ATTRIBUTE.Res, this.FilePath);
 						this.MediaMan.UpdateObject(this.GenericID);
 					}
 					objectId = this.GenericID;
@@ -2173,7 +2173,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							filter = "dc:title = \"" + EscapeSearchValue(artist) + "\"";
 							try
 							{
-								browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.MediaContainer.MC_MUSIC_ARTISTS, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filter, out collectionCount);
+								browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_ARTISTS, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filter, out collectionCount);
 								if (collectionCount > 0)
 								{
 									int objID = this.MediaMan.GetNextObjectId(browseSession);
@@ -2202,7 +2202,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							filter = "dc:title = \"" + EscapeSearchValue(genre) + "\"";
 							try
 							{
-								browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.MediaContainer.MC_MUSIC_GENRES, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filter, out collectionCount);
+								browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_GENRE, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filter, out collectionCount);
 								if (collectionCount > 0)
 								{
 									int objID = this.MediaMan.GetNextObjectId(browseSession);
@@ -2301,7 +2301,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							// Empty strings from the old object are not written back, so the new
 							// object keeps its own defaults there.
 							if ( str.Equals("") == false ) this.MediaMan.SetAudioObjectLastPlayDateTime(this.GenericID, str);
-							if ( str2.Equals("") == false ) this.MediaMan.SetObjectAttributeValue(this.GenericID, (int)MCGSWRAPPERLib.SearchKeyAttribute.SKA_UPNP_DATE, str2);
+							if ( str2.Equals("") == false ) this.MediaMan.SetObjectAttributeValue(this.GenericID, (int)MCGSWRAPPERLib.ATTRIBUTE.RegisterdDateTime, str2);
 							if ( str3.Equals("") == false ) this.MediaMan.SetObjectDate(this.GenericID, str3);
 							this.MediaMan.UpdateObject(this.GenericID);
 							for (int i=0; i<containerList.Count; i++)
@@ -2682,7 +2682,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 									filterStr = "dc:title = \"" + EscapeSearchValue(this.ItemData.Artist1) + "\"";
 									try
 									{
-										browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.MediaContainer.MC_MUSIC_ARTISTS, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filterStr, out collectionCount);
+										browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_ARTISTS, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filterStr, out collectionCount);
 										if (collectionCount > 0)
 										{
 											int objID = this.MediaMan.GetNextObjectId(browseSession);
@@ -2714,7 +2714,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 										filterStr = "dc:title = \"" + EscapeSearchValue(NewKey.Artist1) + "\"";
 										try
 										{
-											browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.MediaContainer.MC_MUSIC_ARTISTS, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filterStr, out collectionCount);
+											browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_ARTISTS, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filterStr, out collectionCount);
 											if (collectionCount > 0)
 											{
 												int objID = this.MediaMan.GetNextObjectId(browseSession);
@@ -2744,7 +2744,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 										filterStr = "dc:title = \"" + EscapeSearchValue(Artist) + "\"";
 										try
 										{
-											browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.MediaContainer.MC_MUSIC_ARTISTS, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filterStr, out collectionCount);
+											browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_ARTISTS, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filterStr, out collectionCount);
 											if (collectionCount > 0)
 											{
 												int objID = this.MediaMan.GetNextObjectId(browseSession);
@@ -2823,7 +2823,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 									filterStr = "dc:title = \"" + EscapeSearchValue(this.ItemData.Genre) + "\"";
 									try
 									{
-										browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.MediaContainer.MC_MUSIC_GENRES, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filterStr, out collectionCount);
+										browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_GENRE, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filterStr, out collectionCount);
 										if (collectionCount > 0)
 										{
 											int objID = this.MediaMan.GetNextObjectId(browseSession);
@@ -2853,7 +2853,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 										filterStr = "dc:title = \"" + EscapeSearchValue(NewKey.Genre) + "\"";
 										try
 										{
-											browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.MediaContainer.MC_MUSIC_GENRES, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filterStr, out collectionCount);
+											browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_GENRE, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filterStr, out collectionCount);
 											if (collectionCount > 0)
 											{
 												int objID = this.MediaMan.GetNextObjectId(browseSession);
@@ -2879,7 +2879,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 										filterStr = "dc:title = \"" + EscapeSearchValue(Genre) + "\"";
 										try
 										{
-											browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.MediaContainer.MC_MUSIC_GENRES, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filterStr, out collectionCount);
+											browseSession = MediaMan.OpenSearchSession((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_GENRE, (int)MCGSWRAPPERLib.SearchOption.SO_DIRECT_CHILDREN, filterStr, out collectionCount);
 											if (collectionCount > 0)
 											{
 												int objID = this.MediaMan.GetNextObjectId(browseSession);
@@ -2916,7 +2916,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					result = ItemData.Codec;
 					if (ItemData.Codec == (int)TrackCodec.WMA_DRM)
 					{
-						result = (int)TrackCodec.WMA;
+						result = (int)TrackCodec.WMF;
 					}
 				}
 				return result;

@@ -181,7 +181,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			// ctrlTracks引っ越し
 			if(currentObjectID != -1) {
 				int currentOrder = -1;
-				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equals, ParentObjectID);
+				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equal, ParentObjectID);
 				SortCondition sort = null;
 				if(ParentClass == ObjectClass.FavoritePlayList) sort = new SortCondition(PropertyID.Orders,false);
 				else sort = new SortCondition(PropertyID.Orders,true);
@@ -282,7 +282,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			// ctrlTracks引っ越し
 			if(currentObjectID != -1) {
 				int currentOrder = -1;
-				Filter parentFilter = new Filter(PropertyID.ParentID, FilterOp.Equals, ParentObjectID);
+				Filter parentFilter = new Filter(PropertyID.ParentID, FilterOp.Equal, ParentObjectID);
 				SortCondition sort = null;
 				if(ParentClass == ObjectClass.FavoritePlayList) sort = new SortCondition(PropertyID.Orders,false);
 				else sort = new SortCondition(PropertyID.Orders,true);
@@ -683,9 +683,10 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 						}
 					}
 					else Error = ErrorCode.NotSupported;
-				} catch(Exception){ }
+				} catch(Exception exx){ Console.WriteLine("DBG2 " + exx); }
 			}
 			else Error = ErrorCode.Failed;
+			Console.WriteLine("DBG3 " + ParentClass + " " + Error + " " + (ret==null));
 			if(newOpen) ImportFileClose();
 			return ret;
 		}
@@ -1455,7 +1456,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 							}
 						}
 						ImportFileClose();
-					} catch(Exception) {
+					} catch(Exception exx) { Console.WriteLine("DBG " + exx);
 						Error = ErrorCode.OpenMGError;
 					}
 				}
@@ -1485,7 +1486,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			bool		ret = false;
 			if(ParentClass == ObjectClass.Unknown) {
 				Filter		filter = new Filter(	PropertyID.ObjectID,
-													FilterOp.Equals, parentObjectID );
+													FilterOp.Equal, parentObjectID );
 				DataItem	item = (DataItem)MusicLib.GetCollectionDirect(
 														filter, null )[0];
 				if(item != null) {
@@ -1545,7 +1546,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			// ctrlTracks引っ越し
 			if(currentObjectID != -1) {
 				int currentOrder = -1;
-				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equals, ParentObjectID);
+				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equal, ParentObjectID);
 				SortCondition sort = null;
 				if(ParentClass == ObjectClass.FavoritePlayList) sort = new SortCondition(PropertyID.Orders,false);
 				else sort = new SortCondition(PropertyID.Orders,true);
@@ -1600,7 +1601,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			// ctrlTracks引っ越し
 			if(currentObjectID != -1) {
 				int currentOrder = -1;
-				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equals, ParentObjectID);
+				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equal, ParentObjectID);
 				SortCondition sort = null;
 				if(ParentClass == ObjectClass.FavoritePlayList) sort = new SortCondition(PropertyID.Orders,false);
 				else sort = new SortCondition(PropertyID.Orders,true);
@@ -1621,7 +1622,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			bool	ret = false;
 			if(ParentClass == ObjectClass.Unknown) {
 				Filter		filter = new Filter(	PropertyID.ObjectID,
-													FilterOp.Equals, parentObjectID );
+													FilterOp.Equal, parentObjectID );
 				DataItem	item = (DataItem)MusicLib.GetCollectionDirect(
 														filter, null )[0];
 				if(item != null) {
@@ -1710,7 +1711,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			// ctrlTracks引っ越し
 			if(currentObjectID != -1) {
 				int currentOrder = -1;
-				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equals, ParentObjectID);
+				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equal, ParentObjectID);
 				SortCondition sort = null;
 				if(ParentClass == ObjectClass.FavoritePlayList) sort = new SortCondition(PropertyID.Orders,false);
 				else sort = new SortCondition(PropertyID.Orders,true);
@@ -1885,7 +1886,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			// ctrlTracks引っ越し
 			if(ret && currentObjectID != -1) {
 				int currentOrder = -1;
-				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equals, ParentObjectID);
+				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equal, ParentObjectID);
 				SortCondition sort = null;
 				if(ParentClass == ObjectClass.FavoritePlayList) sort = new SortCondition(PropertyID.Orders,false);
 				else sort = new SortCondition(PropertyID.Orders,true);
@@ -2000,7 +2001,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			// ctrlTracks引っ越し
 			if(ret && currentObjectID != -1) {
 				int currentOrder = -1;
-				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equals, ParentObjectID);
+				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equal, ParentObjectID);
 				SortCondition sort = null;
 				if(ParentClass == ObjectClass.FavoritePlayList) sort = new SortCondition(PropertyID.Orders,false);
 				else sort = new SortCondition(PropertyID.Orders,true);
@@ -2161,7 +2162,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			// ctrlTracks引っ越し
 			if(ret && currentObjectID != -1) {
 				int currentOrder = -1;
-				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equals, ParentObjectID);
+				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equal, ParentObjectID);
 				SortCondition sort = new SortCondition(PropertyID.Orders,true);
 				DataItemCollection col = MusicLib.GetCollectionDirect(filter,sort);
 				ChildListCollection	childList2 = new ChildListCollection(col.Count,col.CollectionChildList);
@@ -2305,7 +2306,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			// ctrlTracks引っ越し
 			if(ret && currentObjectID != -1) {
 				int currentOrder = -1;
-				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equals, ParentObjectID);
+				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equal, ParentObjectID);
 				SortCondition sort = new SortCondition(PropertyID.Orders,true);
 				DataItemCollection col = MusicLib.GetCollectionDirect(filter,sort);
 				ChildListCollection	childList2 = new ChildListCollection(col.Count,col.CollectionChildList);
@@ -2425,7 +2426,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 						else {
 							if(ParentClass == ObjectClass.FavoritePlayList) {
 								oldOrder = Count - oldOrder - 1;
-								Filter	filter = new Filter(PropertyID.ObjectID, FilterOp.Equals, ParentObjectID);
+								Filter	filter = new Filter(PropertyID.ObjectID, FilterOp.Equal, ParentObjectID);
 								DataItemCollection	col;
 								col = MusicLib.GetCollectionDirect(filter,null);
 								if(col.Count != 0) {
@@ -2445,7 +2446,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			// ctrlTracks引っ越し
 			if(ret && currentObjectID != -1) {
 				int currentOrder = -1;
-				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equals, ParentObjectID);
+				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equal, ParentObjectID);
 				SortCondition sort = null;
 				if(ParentClass == ObjectClass.FavoritePlayList) sort = new SortCondition(PropertyID.Orders,false);
 				else sort = new SortCondition(PropertyID.Orders,true);
@@ -2662,7 +2663,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			// ctrlTracks引っ越し
 			if(ret && currentObjectID != -1) {
 				int currentOrder = -1;
-				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equals, ParentObjectID);
+				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equal, ParentObjectID);
 				SortCondition sort = null;
 				if(ParentClass == ObjectClass.FavoritePlayList) sort = new SortCondition(PropertyID.Orders,false);
 				else sort = new SortCondition(PropertyID.Orders,true);
@@ -2777,7 +2778,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			// ctrlTracks引っ越し
 			if(ret && currentObjectID != -1) {
 				int currentOrder = -1;
-				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equals, ParentObjectID);
+				Filter filter = new Filter(PropertyID.ParentID, FilterOp.Equal, ParentObjectID);
 				SortCondition sort = new SortCondition(PropertyID.Orders,true);
 				DataItemCollection col2 = MusicLib.GetCollectionDirect(filter,sort);
 				ChildListCollection	childList = new ChildListCollection(col2.Count,col2.CollectionChildList);

@@ -306,6 +306,27 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			return errorCode;
 		}
 
+		internal VirtualMusicLibrary(DataItemSet itemSet, OmwManager omwMan, MediaManager mediaMan)
+		{
+			ItemSet = itemSet;
+			OmwMan = omwMan;
+			PMediaMan = mediaMan;
+			LocalFileArray = new ArrayList();
+			RippingCandidateID = new ArrayList();
+			PConvIndexToOMB = new ArrayList();
+			PConvFilesToOMB = new ArrayList();
+			PConvIndexToOMA = new ArrayList();
+			PConvFilesToOMA = new ArrayList();
+			PConvFilesTmp = new ArrayList();
+			PPCFile = (OmwPCFile)OmwMan.GetPcObject(128);
+			StateEvent = new McOmgWrapperLib._IOmwPCFileEvents_StateChangeEventHandler(OnState);
+			ConvertEvent = new McOmgWrapperLib._IOmwPCFileEvents_ConvertStateEventHandler(OnConvert);
+			PPCFile.StateChange += StateEvent;
+			PPCFile.ConvertState += ConvertEvent;
+			PWmfWrapper = new WmfWrapperClass();
+			PWmfWrapper.Init(null, 0, true);
+		}
+
 		/// <summary>
 		/// Stores the temp folder with a trailing backslash. The path must not be empty.
 		/// </summary>
@@ -354,13 +375,13 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					StartTimer(false);
 					PPCFile.Stop();
 				}
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(PPCFile);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(PPCFile)) System.Runtime.InteropServices.Marshal.ReleaseComObject(PPCFile);
 				PPCFile = null;
 			}	
 			if (PWmfWrapper != null)
 			{
 				PWmfWrapper.Exit();
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(PWmfWrapper);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(PWmfWrapper)) System.Runtime.InteropServices.Marshal.ReleaseComObject(PWmfWrapper);
 				PWmfWrapper = null;
 			}
 		}
@@ -2173,6 +2194,34 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		}
 
 		/// <summary>
+		/// 監視フォルダ処理スレッド: Begin、ProcType の処理、中断なら Aborted、最後に Finished を通知する。
+		/// </summary>
+		private void AsyncSuperviseProc()
+		{
+			SuperviseProcAbort = false;
+			SendSuperviseFolderEvent(0, 0, "", NotifySuperviseProc.Begin, ErrorCode.NoError);
+			try
+			{
+				switch (ProcType)
+				{
+					case SuperviseProcType.Import:				ImportProc(false);			break;
+					case SuperviseProcType.Delete:				DeleteProc();				break;
+					case SuperviseProcType.ModifiedRecommend:	ModifiedRecommendProc();	break;
+					case SuperviseProcType.ModifiedFolder:		ModifiedFolderProc();		break;
+				}
+			}
+			catch (Exception)
+			{
+				Error = ErrorCode.Failed;
+			}
+			if (SuperviseProcAbort)
+			{
+				SendSuperviseFolderEvent(0, 0, "", NotifySuperviseProc.Aborted, ErrorCode.NoError);
+			}
+			SendSuperviseFolderEvent(0, 0, "", NotifySuperviseProc.Finished, Error);
+		}
+
+		/// <summary>
 		/// Deletes come before imports, so an unwatched parent does not remove tracks of a child
 		/// that is being added.
 		/// </summary>
@@ -2761,7 +2810,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		internal void OnState(short status, int param)
 		{
 			bool fire = false;
-			if (status == (short)PlayStatus.Failed)
+			if (status == (short)PlayStatus.Error)
 			{
 				fire = true;
 			}
@@ -2775,7 +2824,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					// separate thread and this event is held back, because EndOfTrackNextPlay
 					// raises its own. On the last track, playback stops without closing and
 					// Stopped is sent with 0.
-					if (status == (short)PlayStatus.EndofTrack)
+					if (status == (short)PlayStatus.EndOfTrack)
 					{
 						int CurrentTrackIndex = param;
 						int TrackMax = PCurrentTracks.Count;
@@ -2860,13 +2909,13 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							throw new System.ApplicationException("fail");
 						}
 					}
-					status = (int)(PlayStatus.EndofTrack_PlayNext);
+					status = (int)(PlayStatus.TrackChange);
 					paramCurrentTrackIndex = this.PCurrentTrackIndex;
 				}
 				catch(Exception)
 				{
 					((Track)PCurrentTracks[CurrentTrackIndex]).Close(FileOpenMode.PlayOpen);
-					status = (int)(PlayStatus.Failed);
+					status = (int)(PlayStatus.Error);
 					paramCurrentTrackIndex = 0;
 				}
 			}
@@ -3087,7 +3136,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				// Failed. In every other state it clears the stop flag and keeps polling.
 				if (PlayTimerStop)
 				{
-					if (PCFile.GetState() != (int)PlayStatus.Failed)
+					if (PCFile.GetState() != (int)PlayStatus.Error)
 					{
 						PlayTimerStop = false;
 					}
@@ -3182,7 +3231,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 											{
 												throw new System.ApplicationException("fail");
 											}
-											OnState((int)PlayStatus.EndofTrack_PlayNext, -1);
+											OnState((int)PlayStatus.TrackChange, -1);
 											}
 											catch(Exception)
 											{
@@ -3191,7 +3240,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 												// and Failed is reported.
 												StartTimer(false);
 												((Track)PCurrentTracks[PrevCurrentTrack]).ReleaseFF_FR();
-												OnState((int)PlayStatus.Failed, -1);
+												OnState((int)PlayStatus.Error, -1);
 											}
 										}
 									}
@@ -3251,7 +3300,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 													throw new System.ApplicationException("fail");
 												}
 											}
-											if (PCurrentTracks.Seek(duration, SeekOrigin.Seek_Begin) == false)
+											if (PCurrentTracks.Seek(duration, System.IO.SeekOrigin.Begin) == false)
 											{
 												throw new System.ApplicationException("fail");
 											}
@@ -3259,13 +3308,13 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 											{
 												throw new System.ApplicationException("fail");
 											}
-											OnState((int)PlayStatus.EndofTrack_PlayNext, -1);
+											OnState((int)PlayStatus.TrackChange, -1);
 											}
 											catch(Exception)
 											{
 												StartTimer(false);
 												((Track)PCurrentTracks[PrevCurrentTrack]).ReleaseFF_FR();
-												OnState((int)PlayStatus.Failed, -1);
+												OnState((int)PlayStatus.Error, -1);
 											}
 										}
 									}

@@ -50,6 +50,35 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
         /// Deletes the disc before aborting ripping and dropping the COM object; afterwards every
         /// call takes its null-PCCD path.
         /// </summary>
+		/// <summary>
+		/// ドライブを初期化し、ディスク挿抜の通知をつなぐ。挿入済みのディスクがあればその情報を作る。
+		/// </summary>
+		public bool Init()
+		{
+			Error = ErrorCode.NoError;
+			if (PCCD == null) return false;
+			try
+			{
+				if (DeviceEvent == null)
+				{
+					DeviceEvent = new McOmgWrapperLib._IOmwPCCDEvents_DeviceChangeEventHandler(OnDeviceChange);
+					PCCD.DeviceChange += DeviceEvent;
+				}
+				PCCD.Init();
+				if (PDisc == null && SlotStatus == CDSlotState.HAVETOCSLOT)
+				{
+					PDisc = new CDDisc(PCCD, PTextInfo);
+					if (PCddb != null) PDisc.CDDB = PCddb;
+				}
+				return true;
+			}
+			catch (Exception)
+			{
+				Error = ErrorCode.OpenMGError;
+				return false;
+			}
+		}
+
         internal void Exit()
         {
 			if (PDisc != null)
@@ -329,7 +358,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		{
 			// A removed disc deletes its CDDisc. An inserted disc gets a new one that shares the
 			// current text setting and CDDB object.
-			if (change == (int)DeviceChange.remove)
+			if (change == (int)DeviceChange.Media_Ejected)
 			{
 				if (PDisc != null)
 				{
@@ -337,7 +366,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					PDisc = null;
 				}
 			}
-			else if (change == (int)DeviceChange.insert)
+			else if (change == (int)DeviceChange.Media_Insert)
 			{
 				PDisc = new CDDisc(PCCD, PTextInfo);
 				if (PCddb != null)

@@ -272,7 +272,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				{
 					// The wrapper is released here and the field nulled, so a second Exit skips
 					// it.
-					Marshal.ReleaseComObject(OmwMan);
+					if (Marshal.IsComObject(OmwMan)) Marshal.ReleaseComObject(OmwMan);
 					OmwMan = null;
 				}
 			}

@@ -50,6 +50,24 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		/// マスタサーバ停止時に呼び出す。ここでThreadに対するブロッキングを解除。
 		/// そうしないとThreadでデータベースまわり使っているため、残り続けるから。（気分的なもの）
 		/// </summary>
+		internal VirtualServerControl(DataItemSet itemSet, MediaManager mediaMan)
+		{
+			ItemSet = itemSet;
+			MediaMan = mediaMan;
+			// この構成で動くサービスは ServiceShortName ひとつ: 稼動判定([0])もプロファイル作成([2])もこれを見る
+			ServiceShortNames = new string[] { ServiceShortName, ServiceShortName, ServiceShortName };
+			Clients = new ClientCollection();
+			ManualRegistEvent = new _IMediaManagerEvents_ResultManualDeviceRegistrationEventHandler(OnManualRegist);
+			MediaMan.ResultManualDeviceRegistration += ManualRegistEvent;
+			RegisterCount = MediaMan.GetAccessListCount();
+			SuspendedEvent = new AutoResetEvent(false);
+			ResumeEvent = new AutoResetEvent(false);
+			WaitEvent = new AutoResetEvent(false);
+			AutoRegisterThread = new Thread(new ThreadStart(AutoRegiterThreadProp));
+			AutoRegisterThread.IsBackground = true;
+			AutoRegisterThread.Start();
+		}
+
 		internal void Exist(){
 			//登録状態が変化した事を通知するスレッドに対するブロック解除
 			if(AutoRegisterThread != null)
@@ -174,13 +192,13 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			try
 			{
 				string strMacAddr = GetMacAddress(nMacAddessID);
-				NordaLio.MusicServer.Library.McDatabase.ObjectCollection clients = null;
+				ObjectCollection clients = null;
 				try
 				{
 					// Errors from the database lookup are swallowed, and the name then comes from
 					// the server instead of the database title.
 					this.Clients.Set(ItemSet.ClientItems);												
-					NordaLio.MusicServer.Library.McDatabase.FilterOperation filter1 = new NordaLio.MusicServer.Library.McDatabase.FilterOperation(NordaLio.MusicServer.Library.McDatabase.Property.ClientInfo, NordaLio.MusicServer.Library.McDatabase.Operator.EqualNoCase, strMacAddr);
+					FilterOperation filter1 = new FilterOperation(Property.ClientInfo, Operator.EqualNoCase, strMacAddr);
 					clients = this.Clients.GetFilterCollection(filter1, null);
 				}
 				catch(Exception){}

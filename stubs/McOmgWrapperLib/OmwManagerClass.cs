@@ -1,11 +1,18 @@
-// TEMPORARY compile shell of the managed stand-in for the COM class OmwManagerClass (replaced by the real stand-in).
+// Stands in for the COM class OmwManagerClass (McOmgWrapperLib): hands out the audio-file (128) and
+// CD-drive (129) objects of this library's stand-ins.
 using System;
 
 namespace McOmgWrapperLib
 {
 	public class OmwManagerClass : IOmwManager, OmwManager
 	{
-		public virtual void InitOmg( int appId) { throw new NotImplementedException(); }
-		public virtual System.Object GetPcObject( int interfaceId) { throw new NotImplementedException(); }
+		public virtual void InitOmg(int appId) { }
+
+		public virtual object GetPcObject(int interfaceId)
+		{
+			if (interfaceId == (int)INTERFACE_ID.ID_PCFILE) return new OmwPCFileClass();
+			if (interfaceId == (int)INTERFACE_ID.ID_PCCD) return new OmwPCCDClass();
+			throw AudioFile.Error(ERR_RESULT.E_ERR_NOTSUPPORT);
+		}
 	}
 }
