@@ -20,7 +20,6 @@ using NordaLio.MusicServer.Appli.McWLANSearch.Resource;
 // // // サービス // // //
 using NordaLio.MusicServer.Service;
 using NordaLio.MusicServer.Service.MimeLia;
-using NordaLio.MusicServer.Service.MimeLia.CDService;				// ネットワークCD情報検索
 
 // // // ライブラリ // // //
 using NordaLio.MusicServer.Appli.McWLANSearch.MnControl.Lib;			// ライブラリ
@@ -704,9 +703,10 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Dialog
 
 		private void ServerMan_WLAN_URLGet(string Location)
 		{
-			// The result is set before the page opens, so the dialog ends even if the page does
-			// not open.
-			DialogResult = DialogResult.Cancel;		// ★ここの判定にて判断しています
+			// The result is queued before the page opens, so the dialog ends even if the page does
+			// not open. It is set on the UI thread: Mono raises Closing inside the setter, and
+			// Closing joins this parse thread.
+			BeginInvoke(new InvokeHandler(delegate { DialogResult = DialogResult.Cancel; }));		// ★ここの判定にて判断しています
 			this.Invalidate();
 
 			OpenDevicePage(Location);

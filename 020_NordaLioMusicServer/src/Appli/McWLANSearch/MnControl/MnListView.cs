@@ -840,7 +840,7 @@ System.EventArgs e);
                     }
                     else
                     {
-                        if ((LineMode == DispMode.LINE_NORMAL) || (LineMode == DispMode.LINE_SECOND) || (item.text2 == null))
+                        if ((LineMode == DispMode.LINE_FIRST) || (LineMode == DispMode.LINE_SECOND) || (item.text2 == null))
                         {
                             backRect.Height -= 1;
                             DrawBackInOption(gc, line, colNo, backRect, (Color)(colorary[(int)ColorID_String.BACKGROUND]));
@@ -878,11 +878,11 @@ System.EventArgs e);
                 else
                     fontx = this.Font;
                 	
-				// In one-row layout, LINE_SECOND shows text2. LINE_NORMAL, or a null text2, shows
+				// In one-row layout, LINE_SECOND shows text2. LINE_FIRST, or a null text2, shows
 				// text1. Any other mode with text2 present stacks text1 over text2, half a line
 				// apart. Vertical centring uses the control's FontHeight even when the column has
 				// its own font.
-				if ((LineMode == DispMode.LINE_NORMAL) || (LineMode == DispMode.LINE_SECOND) || (item.text2 == null))
+				if ((LineMode == DispMode.LINE_FIRST) || (LineMode == DispMode.LINE_SECOND) || (item.text2 == null))
                 {
 					drawRect.Y += CalcCenteringOffset(
 										drawRect.Height,
@@ -891,7 +891,7 @@ System.EventArgs e);
 
 					drawRect.Offset(columns[colNo].LeftMargin, 1);
 
-                    if ((LineMode == DispMode.LINE_NORMAL) || (item.text2 == null))
+                    if ((LineMode == DispMode.LINE_FIRST) || (item.text2 == null))
                         gc.DrawString(item.text1, fontx, new SolidBrush((Color)(colorary[(int)ColorID_String.TEXT])), drawRect, stringFormat);
                     else
                         gc.DrawString(item.text2, fontx, new SolidBrush((Color)(colorary[(int)ColorID_String.TEXT])), drawRect, stringFormat);

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using NordaLio.MusicServer.Appli.McWLANSearch.WndCommon;
 using NordaLio.MusicServer.Appli.McWLANSearch.Common;
 using NordaLio.MusicServer.Appli.McWLANSearch.Resource;
 using NordaLio.MusicServer.Appli.McWLANSearch.MnControl.Lib;
