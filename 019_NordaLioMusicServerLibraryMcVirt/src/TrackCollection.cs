@@ -683,10 +683,9 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 						}
 					}
 					else Error = ErrorCode.NotSupported;
-				} catch(Exception exx){ Console.WriteLine("DBG2 " + exx); }
+				} catch(Exception){ }
 			}
 			else Error = ErrorCode.Failed;
-			Console.WriteLine("DBG3 " + ParentClass + " " + Error + " " + (ret==null));
 			if(newOpen) ImportFileClose();
 			return ret;
 		}
@@ -1456,7 +1455,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 							}
 						}
 						ImportFileClose();
-					} catch(Exception exx) { Console.WriteLine("DBG " + exx);
+					} catch(Exception) {
 						Error = ErrorCode.OpenMGError;
 					}
 				}

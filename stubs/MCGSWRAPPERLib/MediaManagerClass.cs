@@ -152,12 +152,29 @@ namespace MCGSWRAPPERLib
 		public virtual void AddFileMetadata(string strFilename)
 		{
 			if (!System.IO.File.Exists(strFilename)) throw Err(VENUS_ERR_RESULT.E_ERR_FILE_NOT_FOUND);
+			if (!GetSupportedFileTypes((int)MEDIA_TYPE._AUDIO_ONLY).Split(',').Contains(System.IO.Path.GetExtension(strFilename).ToLower())) throw Err(VENUS_ERR_RESULT.E_ERR_UNSUPPORTED_FILETYPE);
 			if (Ids("SELECT id FROM gs_attr WHERE attr=@p0 AND value=@p1 COLLATE NOCASE", (int)ATTRIBUTE.Filelocation, strFilename).Count > 0)
 				throw new COMException("metadata already registered", (int)VENUS_ERR_RESULT.E_ERR_BASE_CODE + 708);
 			int id = New((int)OBJECT_ID.ID_AUDIO_ALL_TRACKS, OBJECT_TYPE.OBJECT_ITEM, Track, System.IO.Path.GetFileNameWithoutExtension(strFilename.Replace('\\', '/')));
 			Set(id, ATTRIBUTE.Filelocation, strFilename); Set(id, ATTRIBUTE.Res, strFilename);
 			Set(id, ATTRIBUTE.Res_Size, new System.IO.FileInfo(strFilename).Length); Set(id, ATTRIBUTE.MediaType, (int)MEDIA_TYPE._AUDIO_ONLY);
 			Set(id, ATTRIBUTE.Album, missing[0]); Set(id, ATTRIBUTE.Artist, missing[1]); Set(id, ATTRIBUTE.Genre, missing[2]);
+			// a PCM WAV's format and length from its header (res@bitrate in bytes per second)
+			using (System.IO.BinaryReader r = new System.IO.BinaryReader(System.IO.File.OpenRead(strFilename))) {
+				long len = r.BaseStream.Length;
+				if (len >= 12 && System.Text.Encoding.ASCII.GetString(r.ReadBytes(12)).StartsWith("RIFF"))
+					for (int rate = 0; r.BaseStream.Position + 8 <= len; ) {
+						string c = System.Text.Encoding.ASCII.GetString(r.ReadBytes(4));
+						uint n = r.ReadUInt32();
+						long next = r.BaseStream.Position + n + (n & 1);
+						if (c == "fmt ") {
+							r.ReadInt16(); Set(id, ATTRIBUTE.NrAudioChannels, r.ReadInt16()); Set(id, ATTRIBUTE.Samplefrequency, r.ReadInt32());
+							Set(id, ATTRIBUTE.Bitrate, rate = r.ReadInt32()); r.ReadInt16(); Set(id, ATTRIBUTE.BitsPerSample, r.ReadInt16());
+						}
+						else if (c == "data" && rate > 0) Set(id, ATTRIBUTE.Duration, Math.Min(n, len - r.BaseStream.Position) * 1000 / rate);
+						r.BaseStream.Position = next;
+					}
+			}
 			UpdateObject(id);
 		}
 

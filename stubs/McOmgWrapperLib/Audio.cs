@@ -178,11 +178,11 @@ namespace McOmgWrapperLib
 			if (changed) state((short)s);
 		}
 
-		/// <summary>Moves the position by distance ms from the SEEK_ORIGIN given.</summary>
+		/// <summary>Moves the position by distance ms from the origin, a System.IO.SeekOrigin as every caller passes it.</summary>
 		public void Seek(int distance, int origin)
 		{
 			lock (this) {
-				basePos = Math.Max(0, Math.Min(Duration, distance + (origin == (int)SEEK_ORIGIN.Seek_End ? Duration : origin == (int)SEEK_ORIGIN.Seek_Current ? Pos() : 0)));
+				basePos = Math.Max(0, Math.Min(Duration, distance + (origin == (int)SeekOrigin.End ? Duration : origin == (int)SeekOrigin.Current ? Pos() : 0)));
 				t0 = DateTime.UtcNow;
 			}
 		}
