@@ -39,7 +39,7 @@ static char *upath(const mono_unichar2 *w)
    named mutexes per process: the same name gives the same mutex and createdNew false. */
 void *CreateMutex(void *sa, int own, const mono_unichar2 *name)
 {
-	static MonoClass *k; static MonoMethod *ctor, *handle;
+	static MonoClass *k; static MonoMethod *ctor, *handle, *safe, *invalid;
 	MonoObject *m, *exc = NULL, *h;
 	MonoBoolean o = own != 0, created = 1;
 	void *args[3] = { &o, name ? ms(name) : NULL, &created };
@@ -49,12 +49,16 @@ void *CreateMutex(void *sa, int own, const mono_unichar2 *name)
 		ctor = mono_method_desc_search_in_class(d, k);
 		mono_method_desc_free(d);
 		handle = mono_property_get_get_method(mono_class_get_property_from_name(k, "Handle"));
+		safe = mono_property_get_get_method(mono_class_get_property_from_name(mono_class_get_parent(k), "SafeWaitHandle"));
+		invalid = mono_class_get_method_from_name(mono_class_get_parent(mono_class_get_parent(mono_class_from_name(mono_get_corlib(), "Microsoft.Win32.SafeHandles", "SafeWaitHandle"))), "SetHandleAsInvalid", 0);
 	}
 	m = mono_object_new(mono_domain_get(), k);
 	mono_runtime_invoke(ctor, m, args, &exc);
 	if (exc) { err = 6; return NULL; } /* ERROR_INVALID_HANDLE: the name belongs to another kind of object */
 	mono_gchandle_new(m, 0);
 	h = mono_runtime_invoke(handle, m, NULL, NULL);
+	/* the caller's SafeWaitHandle owns the handle from here: this Mutex must not close it too */
+	mono_runtime_invoke(invalid, mono_runtime_invoke(safe, m, NULL, NULL), NULL, NULL);
 	err = created ? 0 : 0xb7; /* ERROR_ALREADY_EXISTS */
 	return *(void **)mono_object_unbox(h);
 }
