@@ -60,6 +60,8 @@ namespace SetupStub
                     if (proxy.GetValue(v) == null) proxy.SetValue(v, "");
                 k.CreateSubKey("CDDrive").SetValue("DiscFolder", disc);
             }
+            // Windows always has the Run key that the setup's autolink entry goes under
+            Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run").Close();
         }
 
         // A database file from its schema; an existing file is kept.
