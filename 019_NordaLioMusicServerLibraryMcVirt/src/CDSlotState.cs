@@ -1,6 +1,7 @@
 using System.IO.Ports;
 using System.Windows.Forms;
 using NordaLio.MusicServer.Library.McDatabase;
+using VelroRix;
 
 namespace NordaLio.MusicServer.Library.McVirtualMan
 {

@@ -1198,7 +1198,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 						{}
 
 						// OpenWaitEvent is reset before real_open and set after it. real_Stop,
-						// when it stops during WMT_OPENING or WMT_OPEN_START, waits on this event,
+						// when it stops during McWMT_CONNECTING or McWMT_LOCATING, waits on this event,
 						// so the teardown never overlaps a running open.
 						if(OpenWaitEvent == null)OpenWaitEvent = new AutoResetEvent(false);
 						OpenWaitEvent.Reset();
@@ -2263,7 +2263,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 									}
 								}
 								// After starting a move, this thread returns. OnStatus starts a
-								// new one when the next stream reaches WMT_OPENED.
+								// new one when the next stream reaches McWMT_OPENED.
 								moveFlag = true;
 								WebStatus = PlayStatus.Aborted;
 							}
@@ -2271,7 +2271,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 						default:
 							break;
 					}
-					// The loop ends on WMT_STATUS_CLOSE only while a timer listener is attached.
+					// The loop ends on McWMT_CLOSED only while a timer listener is attached.
 					// Otherwise it runs until SendTimerEnd is set.
 					if(WMTStatus == RenmeVex.McWMT_STATUS.McWMT_CLOSED)
 					{

@@ -153,6 +153,9 @@ namespace McOmgWrapperLib
 		short st = (short)PLAY_STATE.state_Stopped;
 		DateTime t0 = DateTime.UtcNow;
 		Timer tick;
+		// events reach the sinks after the call that caused them, in order, as COM delivers them
+		System.Threading.Tasks.Task events = System.Threading.Tasks.Task.FromResult(0);
+		void Post(Action a) { lock (this) events = events.ContinueWith(t => a()); }
 
 		public PlayClock(Action<short> onState, Action<int, int> onTimer) { state = onState; timer = onTimer; }
 
@@ -175,7 +178,7 @@ namespace McOmgWrapperLib
 				if (r != 0 && tick == null) tick = new Timer(Tick, null, 500, 500);
 				if (r == 0 && tick != null) { tick.Dispose(); tick = null; }
 			}
-			if (changed) state((short)s);
+			if (changed) Post(() => state((short)s));
 		}
 
 		/// <summary>Moves the position by distance ms from the origin, a System.IO.SeekOrigin as every caller passes it.</summary>
@@ -191,7 +194,7 @@ namespace McOmgWrapperLib
 		{
 			int p, r;
 			lock (this) { if (rate == 0) return; p = Pos(); r = rate; }
-			timer(p, Duration);
+			Post(() => timer(p, Duration));
 			if (p >= Duration && r > 0) Set(PLAY_STATE.state_Stopped, 0);
 		}
 	}
