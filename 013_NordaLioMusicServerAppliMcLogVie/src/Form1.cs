@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Security.Principal;
 using NordaLio.MusicServer.Library.McVirtualMan;
 using NordaLio.MusicServer.Appli.McLogViewer.Dialog;
-using NordaLio.MusicServer.Appli.McLogViewer.LogViewerLib;
 using System.Threading;
 
 using NordaLio.MusicServer.Appli.McLogViewer.Resource;

@@ -14,6 +14,8 @@ namespace NordaLio.MusicServer.Appli.McLogViewer
             // Dialogを起動
             LogDlg temp = new LogDlg();
             temp.ShowDialog();
+            // Dispose writes the window position; left to the finalizer it runs as Mono shuts down and cannot write.
+            temp.Dispose();
         }
     }
 }

@@ -7,7 +7,6 @@ using NordaLio.MusicServer.Appli.NorvoLio.Screen;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
 using NordaLio.MusicServer.Library.McVirtualMan;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
-using NordaLio.MusicServer.Lib.Util.Env;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio
 {

@@ -76,5 +76,7 @@ namespace System.ServiceProcess
 		}
 
 		public void Close() { }
+
+		public void Dispose() { }
 	}
 }

@@ -38,7 +38,10 @@ namespace SetupStub
         {
             dir = Path.GetFullPath(dir).TrimEnd('/') + "/";
             foreach (string d in new[] { "DB", "Web", "CDDB/cache", "Content" }) Directory.CreateDirectory(dir + d);
-            string gdb = dir + "DB/Generic.mdb";
+            // the media server's database: where the compact tool (007) looks for it, beside UPnP\$home
+            string sdf = SuiteString(dir + "CompactDatabase.exe", @"\\Data\\(\w+\.sdf)");
+            string gdb = sdf == null ? dir + "DB/Generic.mdb" : dir + "Data/" + sdf;
+            Directory.CreateDirectory(Path.GetDirectoryName(gdb));
             CreateDatabase(dir + "DB/McServer.mdb", Path.Combine(Here, "DB", "McServer.sql"));
             CreateDatabase(gdb, Path.Combine(Here, "DB", "Generic.sql"));
             string disc = Path.GetFullPath(Path.Combine(Here, "..", "run", "disc"));
@@ -51,6 +54,7 @@ namespace SetupStub
                                                new[] { "$port-fixed(SENA)", "52000" }, new[] { "$cx-port", "53000" } })
                     k.SetValue(p[0], int.Parse(p[1]));
                 k.CreateSubKey("DB").SetValue("ConnectString", gdb);
+                k.CreateSubKey("UPnP").SetValue("$home", dir.TrimEnd('/') + "\\home");
                 RegistryKey import = k.CreateSubKey("Import");
                 if (import.GetValue("index") == null) import.SetValue("index", 0);
                 RegistryKey proxy = k.CreateSubKey("Proxy");
@@ -59,9 +63,31 @@ namespace SetupStub
                 foreach (string v in new[] { "ServerName", "ServerNameIE", "UserName", "Password" })
                     if (proxy.GetValue(v) == null) proxy.SetValue(v, "");
                 k.CreateSubKey("CDDrive").SetValue("DiscFolder", disc);
+                k.CreateSubKey("WinPos").Close(); // the programs keep their window positions here
+                RegistryKey http = k.CreateSubKey("HTTP"); // the server's error log, that 013 lists
+                if (http.GetValue("errorlog") == null) http.SetValue("errorlog", dir + "errorlog.xml");
             }
+            // the services the programs control, as their Windows setup registers them (some have no program here)
+            string tray = Path.Combine(dir, "McTaskTray.exe");
+            if (File.Exists(tray))
+                foreach (string n in (string[])Assembly.LoadFrom(tray).GetType("NordaLio.MusicServer.Appli.McTaskTray.TrayIconCtrl", true)
+                    .GetField("ServiceShortNames", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+                    Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Services\" + n).Close();
             // Windows always has the Run key that the setup's autolink entry goes under
             Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run").Close();
+        }
+
+        // A string as a suite program spells it (a UTF-16 literal in its file), or null
+        static string SuiteString(string file, string pattern)
+        {
+            if (!File.Exists(file)) return null;
+            byte[] b = File.ReadAllBytes(file);
+            for (int i = 0; i < 2; i++)
+            {
+                System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(System.Text.Encoding.Unicode.GetString(b, i, b.Length - i), pattern);
+                if (m.Success) return m.Groups[1].Value;
+            }
+            return null;
         }
 
         // A database file from its schema; an existing file is kept.

@@ -11,7 +11,6 @@ using cld=NordaLio.MusicServer.Appli.McLogViewer.MnControl.Lib;
 using scr=NordaLio.MusicServer.Appli.McLogViewer.Screen;
 using res=NordaLio.MusicServer.Appli.McLogViewer.Resource;
 
-using McLog;
 
 namespace NordaLio.MusicServer.Appli.McLogViewer.Dialog
 {
@@ -160,6 +159,8 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.Dialog
 
             // This is attached only after every control the handler moves exists.
             this.Resize += new EventHandler(this.LogDlg_Resize);
+            // Mono raises no Resize when the window appears: lay the list out for the size set above.
+            LogDlg_Resize(this, EventArgs.Empty);
 
             //--<TAB順を指定する>--------------
             int tabIdx = 0;

@@ -427,7 +427,7 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.Dialog
 
 						// The track is looked up in the library by the logged file path. The first
 						// match supplies the title, and with no match the row shows "---".
-						FilterOperation filterOP = new FilterOperation( Property.MediaPath, Operator.IdentifiedBy, sFile );
+						FilterOperation filterOP = new FilterOperation( Property.FilePath, Operator.EqualNoCase, sFile );
 						ObjectCollection colFile = MLibV.GetCollectionDirect( filterOP, null );
 						if( colFile.Count > 0 )
 						{

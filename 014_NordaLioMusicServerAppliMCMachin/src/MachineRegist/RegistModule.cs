@@ -12,6 +12,8 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MachineRegist
 	/// <summary>
 	/// 登録処理のイベント引数
 	/// </summary>
+	public delegate void RegistEventHandler(object sender, RegistEventArgs e);
+
 	public class RegistEventArgs : EventArgs
 	{
 		/// <summary>
@@ -193,7 +195,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MachineRegist
 			}
 
 			//--- インスタンス取得
-			VServer = (VirtualServerControl)PCMan.GetObject(ObjectType.VServer);
+			VServer = (VirtualServerControl)PCMan.GetObject(ObjectType.ServerControl);
 
 			//--- サーバ制御
 			if(VServer != null)
@@ -457,51 +459,51 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MachineRegist
 
 			// Codes not listed here refresh the cache but raise no event; E0080 reports FAILADD,
 			// the same as E2008.
-			if (args.Code == ServerErrorCode.Success)
+			if (args.Code == ServerErrorCode.NOERROR)
 			{
 				//--- 正常に登録されました
 				RegistEventArgs e = new RegistEventArgs();
-				e.RegisterMode = RegisterMode.MACREGIST;
+				e.RegisterMode = RegisterMode.Manual;
 				e.RegisterState = RegisterState.COMPLETE;
 				SendRegist(e);
 			}
-			else if(args.Code == ServerErrorCode.E2007_Mac_Addr_Already_Registered)
+			else if(args.Code == ServerErrorCode.ERROR_VNAC_CLIENT_ALREADY_REGISTERED)
 			{
 				//--- この端末は既に登録されています
 				RegistEventArgs e = new RegistEventArgs();
-				e.RegisterMode = RegisterMode.MACREGIST;
+				e.RegisterMode = RegisterMode.Manual;
 				e.RegisterState = RegisterState.ALREADY;
 				SendRegist(e);
 			}
-			else if(args.Code == ServerErrorCode.E2008_Mac_Addr_Add_Failure)
+			else if(args.Code == ServerErrorCode.ERROR_VNAC_CLIENT_REGN_FAILED)
 			{
 				//--- 追加に失敗しました
 				RegistEventArgs e = new RegistEventArgs();
-				e.RegisterMode = RegisterMode.MACREGIST;
+				e.RegisterMode = RegisterMode.Manual;
 				e.RegisterState = RegisterState.FAILADD;
 				SendRegist(e);
 			}
-			else if(args.Code == ServerErrorCode.E2009_MacAddr_Regist_Cancelled)
+			else if(args.Code == ServerErrorCode.ERROR_VNAC_CLIENT_CANCELLED_REGN)
 			{
 				//--- 端末登録は、キャンセルされました
 				RegistEventArgs e = new RegistEventArgs();
-				e.RegisterMode = RegisterMode.MACREGIST;
+				e.RegisterMode = RegisterMode.Manual;
 				e.RegisterState = RegisterState.CANCEL;
 				SendRegist(e);
 			}
-			else if(args.Code == ServerErrorCode.E2012_Max_Num_Of_Dev_Found)
+			else if(args.Code == ServerErrorCode.ERROR_VNAC_MULTI_CLIENTS)
 			{
 				//--- 登録可能端末数を超過しています
 				RegistEventArgs e = new RegistEventArgs();
-				e.RegisterMode = RegisterMode.MACREGIST;
+				e.RegisterMode = RegisterMode.Manual;
 				e.RegisterState = RegisterState.MULTIPULE;
 				SendRegist(e);
 			}
-			else if(args.Code == ServerErrorCode.E0080_Already_Registered)
+			else if(args.Code == ServerErrorCode.ERROR_FAILED)
 			{
 				//--- この端末はすでに別の端末で登録済み
 				RegistEventArgs e = new RegistEventArgs();
-				e.RegisterMode = RegisterMode.MACREGIST;
+				e.RegisterMode = RegisterMode.Manual;
 				e.RegisterState = RegisterState.FAILADD;
 				SendRegist(e);
 			}
@@ -528,19 +530,19 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MachineRegist
 			InitData();
 
 			// Two independent checks; any other status refreshes the cache but raises no event.
-			if(args.Status == AutoDeviceRegisterStatus.MacRegistrationFailed)
+			if(args.Status == AutoDeviceRegisterStatus.Add)
 			{
 				//--- 削除に失敗しました
 				RegistEventArgs e = new RegistEventArgs();
-				e.RegisterMode = RegisterMode.AUTOREGIST;
+				e.RegisterMode = RegisterMode.Auto;
 				e.RegisterState = RegisterState.FAILDEL;
 				SendRegist(e);
 			}
-			if(args.Status == AutoDeviceRegisterStatus.MacRregCancelOK)
+			if(args.Status == AutoDeviceRegisterStatus.Delete)
 			{
 				//--- 正常に削除されました
 				RegistEventArgs e = new RegistEventArgs();
-				e.RegisterMode = RegisterMode.AUTOREGIST;
+				e.RegisterMode = RegisterMode.Auto;
 				e.RegisterState = RegisterState.COMPLETE;
 				SendRegist(e);
 			}
@@ -622,7 +624,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MachineRegist
 			get
 			{
 				// Without a server the status reads as Idle.
-				ManualDeviceRegisterStatus state = ManualDeviceRegisterStatus.Idle;
+				ManualDeviceRegisterStatus state = ManualDeviceRegisterStatus.NotStarted;
 
 				if(VServer != null)
 				{

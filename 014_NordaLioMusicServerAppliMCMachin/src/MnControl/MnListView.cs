@@ -638,7 +638,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 			if(clist.Count > 0)
 			{
 				Brush b = new SolidBrush((Color)clist[(int)ColorID_String.BACKGROUND]);
-				if( LineMode == DispMode.LINE_ONE || LineMode == DispMode.LINE_SECOND || item.text2 == null)
+				if( LineMode == DispMode.LINE_FIRST || LineMode == DispMode.LINE_SECOND || item.text2 == null)
 				{
 				
 					backrect1.Height -=1;
@@ -669,10 +669,10 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 					stringFormat.Alignment = StringAlignment.Near;
 					break;
 				}
-				if( LineMode == DispMode.LINE_ONE || LineMode == DispMode.LINE_SECOND || item.text2 == null)
+				if( LineMode == DispMode.LINE_FIRST || LineMode == DispMode.LINE_SECOND || item.text2 == null)
 				{
 					drawRect.Y += CalcCenteringOffset(drawRect.Height , this.FontHeight , columns[colNo].v_Alignment);
-					if (LineMode==DispMode.LINE_ONE || item.text2==null)
+					if (LineMode==DispMode.LINE_FIRST || item.text2==null)
 					{
 						//１行表示
 						gc.DrawString(item.text1 , Font , new SolidBrush((Color)clist[(int)ColorID_String.TEXT])   , drawRect , stringFormat);

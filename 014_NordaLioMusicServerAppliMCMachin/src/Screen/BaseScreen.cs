@@ -143,7 +143,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 		private System.ComponentModel.Container components = null;
 
 		private string[] ModeStr				= new String[3];
-		private Library.McVirtualMan.RegisterMode RegMode = Library.McVirtualMan.RegisterMode.IllegalMode;
+		private Library.McVirtualMan.RegisterMode RegMode = Library.McVirtualMan.RegisterMode.Undef;
 		
 		private MachineRegist.RegistModule RegModule;
 		private MnControl.MnListView RegListView;
@@ -291,7 +291,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 			if(RegModule != null)
 			{
 				// A manual registration still executing is stopped before PCManExit.
-				if(RegModule.ManualRegistStatus == Library.McVirtualMan.ManualDeviceRegisterStatus.Exec)
+				if(RegModule.ManualRegistStatus == Library.McVirtualMan.ManualDeviceRegisterStatus.InProcess)
 				{
 					RegModule.ManualRegistStop();
 				}
@@ -462,7 +462,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 			RegisterBtn.OrgUpKeyEvent		+= OnKeyUp;
 			RegisterBtn.LostFocus			+= RegisterBtn_LostFocus;
 			
-			if(RegMode != Library.McVirtualMan.RegisterMode.Slave)
+			if(RegMode != Library.McVirtualMan.RegisterMode.Manual)
 			{
 				RegisterBtn.Enabled		= false;
 				RegisterBtn.ButtonStatus = MnButton.BtnStatus.Disable;
@@ -647,7 +647,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 
 			// Register is available only in Slave mode and while no manual registration is
 			// running.
-			if(RegMode != Library.McVirtualMan.RegisterMode.Slave || F_MODAL)
+			if(RegMode != Library.McVirtualMan.RegisterMode.Manual || F_MODAL)
 			{
 				RegisterBtn.Enabled		= false;
 				RegisterBtn.ButtonStatus = MnButton.BtnStatus.Disable;
@@ -758,13 +758,13 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 			
 			switch(mode)
 			{
-				case Library.McVirtualMan.RegisterMode.IllegalMode:
+				case Library.McVirtualMan.RegisterMode.Undef:
 					modeStr = ModeStr[2];
 					break;
 				case Library.McVirtualMan.RegisterMode.Auto:
 					modeStr = ModeStr[0];
 					break;
-				case Library.McVirtualMan.RegisterMode.Slave:
+				case Library.McVirtualMan.RegisterMode.Manual:
 					modeStr = ModeStr[1];
 					break;
 				default:
@@ -1418,7 +1418,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 			{
 				RegModeDown.DownBtnStr				= slave;
 				RegModeDown.DownButton.DropFocused	= true;
-				RegMode								= Library.McVirtualMan.RegisterMode.Slave;
+				RegMode								= Library.McVirtualMan.RegisterMode.Manual;
 				RegModule.RegistMode				= RegMode;
 				RegisterBtn.ButtonStatus			= MnButton.BtnStatus.Normal;
 				RegisterBtn.Enabled					= true;
@@ -1426,7 +1426,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 			}
 			else
 			{
-				RegMode = Library.McVirtualMan.RegisterMode.IllegalMode;
+				RegMode = Library.McVirtualMan.RegisterMode.Undef;
 				RegModeDown.DownBtnStr		= LocRM.GetString("MenuMode3");
 				RegisterBtn.ButtonStatus	= MnButton.BtnStatus.Disable;
 				RegisterBtn.Enabled			= false;
@@ -1540,7 +1540,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 			// In Slave mode this event closes a manual registration. COMPLETE keeps the progress
 			// dialog open at its maximum, while every failure state closes it and stops the
 			// registration.
-			if(svcReginfo == Library.McVirtualMan.RegisterMode.Slave)		// スレーブだったら登録終わっている
+			if(svcReginfo == Library.McVirtualMan.RegisterMode.Manual)		// スレーブだったら登録終わっている
 			{
 				string[] Messages = new String[10];
 
@@ -1581,7 +1581,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 
 					if(RegModule != null)
 					{
-						if(RegModule.ManualRegistStatus == Library.McVirtualMan.ManualDeviceRegisterStatus.Exec)
+						if(RegModule.ManualRegistStatus == Library.McVirtualMan.ManualDeviceRegisterStatus.InProcess)
 						{
 							int stlp;
 							// ManualRegistStop can return false. It is tried up to 20 times, and

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.IO;
 using NordaLio.MusicServer.Library.McVirtualMan;
-using NordaLio.MusicServer.MnLooksLib;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
@@ -177,20 +176,20 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// Start shows the stop button. Stop or finish shows start again. Other codes leave the
 			// buttons as they are.
 			switch(e.Code){
-				case NotifyConvert.SelConvertStart:
+				case NotifyConvert.Begin:
 					this.RecStartBtn.Visible = false;
 					this.RecStopBtn.Visible = true;
 					// The caption below depends on which button is visible, so the panel must
 					// repaint.
 					this.Invalidate();
 					break;
-				case NotifyConvert.SelConvertStop:
-				case NotifyConvert.CueConvertFinish:
+				case NotifyConvert.Succeeded:
+				case NotifyConvert.Finished:
 					this.RecStartBtn.Visible = true;
 					this.RecStopBtn.Visible = false;
 					this.Invalidate();
 					break;
-				case NotifyConvert.CueConvertStop:
+				case NotifyConvert.Aborted:
 					this.RecStartBtn.Visible = true;
 					this.RecStopBtn.Visible = false;
 					this.Invalidate();					

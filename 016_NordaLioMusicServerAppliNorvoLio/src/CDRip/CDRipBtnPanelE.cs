@@ -13,8 +13,6 @@ using NordaLio.MusicServer.Library.McVirtualMan;
 
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
-using NordaLio.MusicServer.Appli.NorvoLio.Streaming;
-using NordaLio.MusicServer.Appli.NorvoLio.Cursol;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.PanelCommon;
@@ -225,7 +223,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			switch( e.Code )
 			{
 				// Ripping has started, so stop is offered instead of start.
-				case NotifyConvert.CD_RIP_PARTITION:
+				case NotifyConvert.Progress:
 						RecStartBtn.Visible = false;
 						RecStopBtn.Visible = true;
 
@@ -234,7 +232,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 					break;
 				//読み込み終了時
-				case NotifyConvert.CD_RIP_COMPLETION:
+				case NotifyConvert.Finished:
 						// Completion, read error and read failure all return the panel to the idle
 						// start state.
 						RecStartBtn.Visible = true;
@@ -244,7 +242,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 					break;
 				//読み込み中断条件に
-				case NotifyConvert.CD_RIP_READ_ERROR:
+				case NotifyConvert.Failed:
 						RecStartBtn.Visible = true;
 						RecStopBtn.Visible = false;
 					//リフレッシュ
@@ -252,7 +250,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 					break;
 				//unmountなど
-				case NotifyConvert.CD_RIP_READ_FAILED:
+				case NotifyConvert.Aborted:
 						RecStartBtn.Visible = true;
 						RecStopBtn.Visible = false;
 					//リフレッシュ
@@ -260,13 +258,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 					break;
 
-				//リスタート要求不可能 もしくは　不要 はコマンド送信エラー
-				case NotifyConvert.CD_RIP_READ_RESTART:
-				case NotifyConvert.CD_RIP_MUSICOP_RESTART:
-				case NotifyConvert.CD_RIP_UNMOUNT_ERROR:
-				case NotifyConvert.CD_RIP_UMOUNT_COMPLITION:
-
-					break;
 			}
 		}
 

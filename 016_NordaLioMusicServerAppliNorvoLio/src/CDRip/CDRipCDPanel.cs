@@ -878,7 +878,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			e.Graphics.DrawString(DiskModeStr, SmallFont, new SolidBrush(ColDef.PANEL_STRING_GRAY), (AlbumArea.DrawRect).Left + 6, AlbumArea.DrawRect.Bottom + 27);
 			CliWidthGra = e.Graphics.MeasureString(DiskModeStr, SmallFont,new SizeF(this.Width, this.Height));
 			// Any value other than CDDB2 is labelled as CD-TEXT.
-			if (CDRipV.CurTextInfo == DiscTextInfo.CDDB2)
+			if (CDRipV.CurTextInfo == DiscTextInfo.CDDB)
 			{
 				DiskModeStr = MnResource.GetString("CDRip_CDDB2");
 			}
@@ -1067,7 +1067,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					}
 					// The source is switched to CDDB2 and the header repainted even when the
 					// lookup failed and the error box was shown.
-					CDRipV.CurTextInfo = DiscTextInfo.CDDB2;
+					CDRipV.CurTextInfo = DiscTextInfo.CDDB;
 					TopPanel.Invalidate();
 					break;
 				}
@@ -1242,7 +1242,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// アイテムテキスト中に状態が変わると
 			DownListView.EditFinishEnd();
 			// フォーカーシングは曲トラック
-			if (e.Status != PlayStatus.IDLE)
+			if (e.Status != PlayStatus.Stopped)
 			{
 				// The list is first reset and any in-place edit is closed, so the focus set here
 				// is not overwritten. CurrentTrack is 0-based and list lines are 1-based.
@@ -1253,7 +1253,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// time is reset instead of keeping the last position.
 			DownListView.Invalidate();
 			// 曲終了によって戻されたタイムは演奏曲に合わせる
-			if ((e.Status == PlayStatus.STOP) || (e.Status == PlayStatus.IDLE))
+			if ((e.Status == PlayStatus.Stopped) || (e.Status == PlayStatus.Stopped))
 			{
 				// FFRWの可能性もあるが
 				OnTimeUpdate(new CDRipVirtual.TimeUpdateEventArgs(0, 1));
@@ -1286,7 +1286,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			}
 
 			// Only connect events refresh the panel. Other device changes are ignored here.
-			if (e.Change == DeviceChange.CONNECT)
+			if (e.Change == DeviceChange.Media_Insert)
 			{
 				UpdateStatus();
 			}
@@ -1449,20 +1449,20 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 						return;
 					}
 
-					if (e.BStatus == MnImgRtnPanel.BtnStatus.Down)
+					if (e.BStatus == RunBtnPanel.BtnStatus.Down)
 					{
 						retF = CDRipV.FFDown();
 					}
-					else if ( CDRipV.Disc.Tracks.Status == PlayStatus.PLAY || 
-						CDRipV.Disc.Tracks.Status == PlayStatus.PLAY_SKIP_V ||
-						CDRipV.Disc.Tracks.Status == PlayStatus.PLAY_SKIP_A)
+					else if ( CDRipV.Disc.Tracks.Status == PlayStatus.Playing || 
+						CDRipV.Disc.Tracks.Status == PlayStatus.Playing ||
+						CDRipV.Disc.Tracks.Status == PlayStatus.Playing)
 					{
 						retF = CDRipV.FFFRUp();
 
 					}
-					else if ( CDRipV.Disc.Tracks.Status == PlayStatus.PAUSE || 
-						CDRipV.Disc.Tracks.Status == PlayStatus.PAUSE_SKIP_V ||
-						CDRipV.Disc.Tracks.Status == PlayStatus.PAUSE_SKIP_A  )
+					else if ( CDRipV.Disc.Tracks.Status == PlayStatus.Paused || 
+						CDRipV.Disc.Tracks.Status == PlayStatus.Paused ||
+						CDRipV.Disc.Tracks.Status == PlayStatus.Paused  )
 					{
 						retF = CDRipV.FFFRUp();
 					}
@@ -1476,20 +1476,20 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 						return;
 					}
 
-					if (e.BStatus == MnImgRtnPanel.BtnStatus.Down)
+					if (e.BStatus == RunBtnPanel.BtnStatus.Down)
 					{
 						retF = CDRipV.FRDown();
 					}
-					else if ( CDRipV.Disc.Tracks.Status == PlayStatus.PAUSE ||
-						CDRipV.Disc.Tracks.Status == PlayStatus.PAUSE_SKIP_V ||
-						CDRipV.Disc.Tracks.Status == PlayStatus.PAUSE_SKIP_A)
+					else if ( CDRipV.Disc.Tracks.Status == PlayStatus.Paused ||
+						CDRipV.Disc.Tracks.Status == PlayStatus.Paused ||
+						CDRipV.Disc.Tracks.Status == PlayStatus.Paused)
 					{
 						retF = CDRipV.FFFRUp();
 
 					}
-					else if (CDRipV.Disc.Tracks.Status == PlayStatus.PLAY ||
-						CDRipV.Disc.Tracks.Status == PlayStatus.PLAY_SKIP_V ||
-						CDRipV.Disc.Tracks.Status == PlayStatus.PLAY_SKIP_A)
+					else if (CDRipV.Disc.Tracks.Status == PlayStatus.Playing ||
+						CDRipV.Disc.Tracks.Status == PlayStatus.Playing ||
+						CDRipV.Disc.Tracks.Status == PlayStatus.Playing)
 					{
 						retF = CDRipV.FFFRUp();
 					}

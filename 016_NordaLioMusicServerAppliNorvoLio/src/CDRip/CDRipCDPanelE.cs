@@ -7,7 +7,6 @@ using System.Collections;
 
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
-using NordaLio.MusicServer.Library.PCManager;
 using NordaLio.MusicServer.Library.McVirtualMan;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
@@ -576,7 +575,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			e.Graphics.DrawString( SInfoString,  this.SmallFont, new SolidBrush(ColDef.PANEL_STRING_GRAY), this.AlbumArea.DrawRect.Left+6, this.AlbumArea.DrawRect.Bottom+27);
 
 			strsiz = e.Graphics.MeasureString( SInfoString, this.SmallFont, new System.Drawing.SizeF(this.TopPanel.Width, this.TopPanel.Height));
-			if (this.CDRipV.CurTextInfo == DiscTextInfo.CDDB2)
+			if (this.CDRipV.CurTextInfo == DiscTextInfo.CDDB)
 			{
 				SInfoString	 = MnResource.GetString("CDRip_CDDB2");
 			}
@@ -753,18 +752,18 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 					// FF and Rew are press and hold: DOWN starts seeking. On release, FFFRUp is
 					// sent only when the disc is playing or paused in one of the listed states.
-					if(e.BStatus == RunBtnPanel.BtnStatus.DOWN )
+					if(e.BStatus == RunBtnPanel.BtnStatus.Down )
 					{
 						ret = CDRipV.FFDown();
 					}
 					else
 					{
-						if ( CDRipV.Disc.Tracks.Status ==  PlayStatus.PLAY_S ||
-							CDRipV.Disc.Tracks.Status ==  PlayStatus.PLAY_R ||
-							CDRipV.Disc.Tracks.Status ==  PlayStatus.PLAY_SP ||
-							CDRipV.Disc.Tracks.Status ==  PlayStatus.PAUSE_S ||
-							CDRipV.Disc.Tracks.Status ==  PlayStatus.PAUSE_R ||
-							CDRipV.Disc.Tracks.Status ==  PlayStatus.PAUSE_SP )
+						if ( CDRipV.Disc.Tracks.Status ==  PlayStatus.Playing ||
+							CDRipV.Disc.Tracks.Status ==  PlayStatus.Playing ||
+							CDRipV.Disc.Tracks.Status ==  PlayStatus.Playing ||
+							CDRipV.Disc.Tracks.Status ==  PlayStatus.Paused ||
+							CDRipV.Disc.Tracks.Status ==  PlayStatus.Paused ||
+							CDRipV.Disc.Tracks.Status ==  PlayStatus.Paused )
 						{
 							ret = CDRipV.FFFRUp();
 						}
@@ -777,18 +776,18 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 						return;
 					}
 
-					if(e.BStatus == RunBtnPanel.BtnStatus.DOWN )
+					if(e.BStatus == RunBtnPanel.BtnStatus.Down )
 					{
 						ret = CDRipV.FRDown();
 					}
 					else
 					{
-						if ( CDRipV.Disc.Tracks.Status ==  PlayStatus.PLAY_S ||
-							CDRipV.Disc.Tracks.Status ==  PlayStatus.PLAY_R ||
-							CDRipV.Disc.Tracks.Status ==  PlayStatus.PLAY_SP ||
-							CDRipV.Disc.Tracks.Status ==  PlayStatus.PAUSE_S ||
-							CDRipV.Disc.Tracks.Status ==  PlayStatus.PAUSE_R ||
-							CDRipV.Disc.Tracks.Status ==  PlayStatus.PAUSE_SP )
+						if ( CDRipV.Disc.Tracks.Status ==  PlayStatus.Playing ||
+							CDRipV.Disc.Tracks.Status ==  PlayStatus.Playing ||
+							CDRipV.Disc.Tracks.Status ==  PlayStatus.Playing ||
+							CDRipV.Disc.Tracks.Status ==  PlayStatus.Paused ||
+							CDRipV.Disc.Tracks.Status ==  PlayStatus.Paused ||
+							CDRipV.Disc.Tracks.Status ==  PlayStatus.Paused )
 						{
 							ret = CDRipV.FFFRUp();
 						}
@@ -816,7 +815,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 					// When the track limit is exceeded, the warning is shown and the method
 					// returns, so ResetStatus is not called.
-					if (CDRipV.Tracks.GetLastError() == (System.Int32)BPM_RESULT.BPMEC_E_OVER_MAX_TRACKS)
+					if (CDRipV.Tracks.GetLastError() == ErrorCode.TrackMaxOver)
 					{
 						string mess = MnResource.GetString("VErr_TrackMaxOver");
 						
@@ -991,7 +990,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					}
 					// CurTextInfo is set to CDDB2 even when the lookup returned false. The repaint
 					// then updates the CD info label.
-					this.CDRipV.CurTextInfo = DiscTextInfo.CDDB2;
+					this.CDRipV.CurTextInfo = DiscTextInfo.CDDB;
 					TopPanel.Invalidate();
 					break;
 				case 5:
@@ -1041,8 +1040,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 							{
 								if ((aInfo.Attributes & FileAttributes.Directory) != 0 || isRoot)
 								{
-									DriveType driveType = DriveWatcher.GetDriveTypeEx(System.IO.Directory.GetDirectoryRoot(aFolderBrowserDlg.SelectedPath));
-									if (driveType == DriveType.Cannot)
+									NordaLio.MusicServer.Library.McVirtualMan.DriveType driveType = DriveWatcher.GetDriveTypeEx(System.IO.Directory.GetDirectoryRoot(aFolderBrowserDlg.SelectedPath));
+									if (driveType == NordaLio.MusicServer.Library.McVirtualMan.DriveType.Unknown)
 									{
 										env.ContentPath = aFolderBrowserDlg.SelectedPath + "\\";
 										isNasPathF = true;
@@ -1091,10 +1090,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			this.TrackView.EditFinishEnd();
 			// The focus follows the current track: CurrentTrack is 0-based, list lines are
 			// 1-based. This step is skipped when the disc is ejected.
-			if( e.Status != PlayStatus.READ_EJECTED )//ドライブのエラー等
+			if( e.Status != PlayStatus.Error )//ドライブのエラー等
 				this.TrackView.SetFocusByLine_Focus(CDRipV.Disc.Tracks.CurrentTrack+1);	
 			this.TrackView.Invalidate();
-			if ( e.Status == PlayStatus.STOP || e.Status == PlayStatus.READ_EJECTED)
+			if ( e.Status == PlayStatus.Stopped || e.Status == PlayStatus.Error)
 			{
 				// Stop and eject push one TimeUpdate with the fixed values (0, 1).
 				OnTimeUpdate( new CDRipVirtual.TimeUpdateEventArgs( 0, 1));
@@ -1131,7 +1130,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				return;
 			}
 
-			if( e.Change == DeviceChange.MEDIA )
+			if( e.Change == DeviceChange.Media_Insert )
 			{
 				UpdateStatus();
 			}

@@ -4,7 +4,6 @@ using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
-using NordaLio.MusicServer.Appli.NorvoLio.Utility;
 using NordaLio.MusicServer.Library.McVirtualMan;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
@@ -69,9 +68,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			onpuIcons[1] = CMNImageNode.CreateClipImage(img,168,69,12,12);// 黄音符
 			onpuIcons[2] = CMNImageNode.CreateClipImage(img,168,56,12,12);// 緑音符
 
-			TrackView.colors[MnListView.AliceBlue] = ColDef.PANEL_DOWNBACK;
-			TrackView.colors[MnListView.VAlice] = ColDef.SELECT_YELLOW;
-			TrackView.colors[MnListView.NoVAlice] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_DOWNBACK;
+			TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;
 			SmallFont = new Font("Arial", 12, FontStyle.Regular, GraphicsUnit.Pixel);
 
 			MakeColumn();

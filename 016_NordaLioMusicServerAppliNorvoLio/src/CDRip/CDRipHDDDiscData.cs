@@ -1,8 +1,6 @@
 using System;
 using NordaLio.MusicServer.Library;
 using NordaLio.MusicServer.Library.McVirtualMan;
-using NordaLio.MusicServer.Library.Mt;
-using NordaLio.MusicServer.Library.Rhap;
 using System.Windows.Forms;
 using System.Drawing;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
@@ -232,13 +230,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				TrackView.items[index].subitems.Add( new MnListView.MNLD_Image( onpuIcons[0], onpuIcons[1], onpuIcons[1] ) );
 				// ２タイトル
 				timedata = "";
-				if( !item.IsNull( Property.TITLE_1 ) )
+				if( !item.IsNull( Property.Title1 ) )
 					timedata = item.Title1;
 				TrackView.items[index].subitems.Add( new MnListView.MNLD_String( timedata, null ) );
 				
 				// ３時間
 				timedata = "";
-				if( !item.IsNull( Property.MT_DURATION ) )
+				if( !item.IsNull( Property.Duration ) )
 				{
 					timedata = MLibV.GetTimeString( item.Duration );
 					

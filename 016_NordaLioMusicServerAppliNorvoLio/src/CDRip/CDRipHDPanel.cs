@@ -996,10 +996,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			
 			switch (e.Code)
 			{
-				case NotifyConvert.RIP_START :
+				case NotifyConvert.Begin :
 					RipStart(e.StatusLong,e.ProgressNo);
 					break;
-				case NotifyConvert.RIP_FAIL :
+				case NotifyConvert.Failed :
 					string emsg = MnResource.GetString("CDRip_RipFail");
 					string title = MnResource.GetString("CDRip_ErrTitle");
 					if(Visible == true)
@@ -1011,18 +1011,18 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					RegistTotalPrg.Value = 0;
 					CurrentPrg.Value = 0;
 					break;
-				case NotifyConvert.RIP_PROG :
+				case NotifyConvert.Progress :
 					CurrentPrg.Value = e.StatusLong;
 					break;
-				case NotifyConvert.TRACK_END :
+				case NotifyConvert.TargetCreated :
 					RipUpdate(e.ProgressNo);
 					break;
-				case NotifyConvert.RIP_EXEC_FAIL :
+				case NotifyConvert.Aborted :
 					mbox = new MessageBoxDlg(INFOTITLE,MnResource.GetString("CDRip_Err"),"I",DialogResult.OK,"",
 						DialogResult.OK,OKBTN);
 					mbox.ShowDialog();
 					break;
-				case NotifyConvert.RIP_COMPLETE :
+				case NotifyConvert.Finished :
 				
 					// The summary dialog is skipped only when RegistComplete is exactly zero.
 					if(RegistComplete != 0)
@@ -1130,7 +1130,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			
 			// The library is reread so ripped tracks appear. The shown track list is refreshed
 			// only if one is already shown.
-			CDRipV.Mlib.Reading(ObjectClass.ALL);
+			CDRipV.Mlib.Reading(ObjectClass.Unknown);
 			ObjectItem obj = MLibV.AllDiscs.GetItemFromObjectID(CurDiscID);
 			if(obj != null && DownListMan.CurrentTracks != null)
 			{
@@ -1309,7 +1309,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				}
 				tracks.DeleteItems(int_lindexes);
 				// The library is reread after the delete, before the lists are rebuilt from it.
-				MLibV.Reading(ObjectClass.ALL);
+				MLibV.Reading(ObjectClass.Unknown);
 				AlbumTrackReset();
 				ProListMan.InitData();
 				ExecDlgClose();
@@ -1372,7 +1372,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				case "Prev" :
 					// When nothing is playing, Prev works on the track collection shown in this
 					// panel.
-					if(MLibV.CurrentTracks == null || MLibV.CurrentTracks.Status !=PlayStatus.PLAY)
+					if(MLibV.CurrentTracks == null || MLibV.CurrentTracks.Status !=PlayStatus.Playing)
 					{
 						MLibV.CurrentTracks = DownListMan.CurrentTracks;
 					}
@@ -1389,7 +1389,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					OnPlayStop(new PlayStopEventArgs());
 					break;
 				case "FF" :
-					if(e.BStatus == RunBtnPanel.ButtonStatus.DOWN)
+					if(e.BStatus == RunBtnPanel.BtnStatus.Down)
 					{
 						play = MLibV.FFDown();
 					}
@@ -1400,18 +1400,18 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 						// nothing.
 						if(MLibV.Mlib.CurrentTrackCollection != null)
 						{
-							if(MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FF ||
-								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FF_OFFTIME||
-								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FF_ONTIME||
-								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FR ||
-								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FR_OFFTIME||
-								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FR_ONTIME)
+							if(MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FastForward ||
+								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FastForward||
+								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FastForward||
+								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Rewind ||
+								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Rewind||
+								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Rewind)
 								play = MLibV.FFFRUp();
 						}
 					}
 					break;
 				case "Rew" :
-					if(e.BStatus == RunBtnPanel.ButtonStatus.DOWN)
+					if(e.BStatus == RunBtnPanel.BtnStatus.Down)
 					{
 						play = MLibV.FRDown();
 					}
@@ -1419,12 +1419,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					{
 						if(MLibV.Mlib.CurrentTrackCollection != null)
 						{
-							if(MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FF ||
-								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FF_OFFTIME||
-								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FF_ONTIME||
-								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FR ||
-								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FR_OFFTIME||
-								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FR_ONTIME)
+							if(MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FastForward ||
+								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FastForward||
+								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FastForward||
+								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Rewind ||
+								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Rewind||
+								MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Rewind)
 								play = MLibV.FFFRUp();
 						}
 					}
@@ -1592,7 +1592,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			CDRipV.Tracks.AddRippingCandidate(CurDiscID,(int)selTrack[0],CDRipV.Mlib);
 			// At the first TOO_MANY_RIPPING_CANDIDATE a warning is shown and the remaining
 			// selections are not added.
-			if(CDRipV.Tracks.GetLastError() == HCTASErrorNo.TOO_MANY_RIPPING_CANDIDATE)
+			if(CDRipV.Tracks.GetLastError() == ErrorCode.MaxOver)
 			{
 				string emsg = MnResource.GetString("VErr_TrackMaxOver");
 				MessageBoxDlg ckdlg = new MessageBoxDlg(WARNINGTITLE,emsg,
@@ -1606,7 +1606,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			for(int i=1;i<selTrack.Count;++i)
 			{
 				CDRipV.Tracks.AddRippingCandidate(CurDiscID,(int)selTrack[i],CDRipV.Mlib);
-				if(CDRipV.Tracks.GetLastError() == HCTASErrorNo.TOO_MANY_RIPPING_CANDIDATE)
+				if(CDRipV.Tracks.GetLastError() == ErrorCode.MaxOver)
 				{
 					string emsg2 = MnResource.GetString("VErr_TrackMaxOver");
 					MessageBoxDlg ckdlg2 = new MessageBoxDlg(WARNINGTITLE,emsg2,
@@ -1718,7 +1718,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			{
 				// With a disc in the drive, only a real device change clears the lists. The ids
 				// and progress are kept.
-				if(e.Change == DeviceChange.NONE)
+				if(e.Change == DeviceChange.Media_Ejected)
 				{
 					return;
 				}
@@ -1876,13 +1876,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			if(Visible == false)return;
 			// On stop the time display is reset and PlayStop is raised before the list marks are
 			// refreshed.
-			if(e.Status == PlayStatus.STOP				|| e.Status ==PlayStatus.STOP_OFFTIME)
+			if(e.Status == PlayStatus.Stopped				|| e.Status ==PlayStatus.Stopped)
 			{
 				OnTimeUpdate(new MLibVirtual.TimeUpdateEventArgs(0,1));
 				OnPlayStop(new PlayStopEventArgs());
 			}
 			DownListMan.ResetStatus();
-			if(DownListMan.CurrentTracks.Status != PlayStatus.STOP && DownListMan.CurrentTracks.Status != PlayStatus.PAUSE)
+			if(DownListMan.CurrentTracks.Status != PlayStatus.Stopped && DownListMan.CurrentTracks.Status != PlayStatus.Paused)
 			{
 				// The player's current track is a zero-based index, and focus lines are 1-based.
 				DownListView.SetFocusByLine_Focus((int)MLibV.CurrentTracks.CurrentTrack + 1);
@@ -1950,7 +1950,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 		private void DownListView_ListDrop(object sender, MnListView.ListDropEventArgs e)
 		{
 			// Only drops coming from LIB_TOP_POS add tracks.
-			if(e.DragData.ParentObjNo == DragAndDrop.LIB_TOP_POS)
+			if(e.DragData.ParentObjNo == (int)CDRipCDPanel.GroupID.PCCD)
 			{
 				AddTracks(e.DragData.SendData);
 			}
@@ -2110,8 +2110,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					DownListView.EditFinishEnd();
 					if(MLibV.CurrentTracks !=null)
 					{
-						if(MLibV.CurrentTracks.Status ==PlayStatus.PLAY||
-							MLibV.CurrentTracks.Status ==PlayStatus.PLAY)
+						if(MLibV.CurrentTracks.Status ==PlayStatus.Playing||
+							MLibV.CurrentTracks.Status ==PlayStatus.Playing)
 						{
 							bool play = MLibV.StopClick();
 							if(play == true)

@@ -501,13 +501,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
             switch (e.Code)
             {
-                case NotifyConvert.RIP_START:
+                case NotifyConvert.Begin:
 				{
 					//開始
 					RipStart(e.StatusLong, e.ProgressNo);
 					break;
 				}
-                case NotifyConvert.RIP_FAIL:
+                case NotifyConvert.Failed:
 				{
 					string message = MnResource.GetString("CDRip_RipFail");
 					string title =  MnResource.GetString("CDRip_ErrTitle");
@@ -524,26 +524,26 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 					break;
 				}
-                case NotifyConvert.RIP_PROGRESS:
+                case NotifyConvert.Progress:
 				{
 					//プログレス
 					//部分プログレスの時間
 					CurrentPrg.Value = e.StatusLong;
 					break;
 				}
-                case NotifyConvert.RIP_UPDATE:
+                case NotifyConvert.TargetCreated:
 				{
 					RipUpdate(e.ProgressNo);
 					break;
 				}
-				case NotifyConvert.RIP_ERROR:
+				case NotifyConvert.Aborted:
 				{
 					//不正な数値
 					MessageBoxDlg msDlg = new MessageBoxDlg(INFOTITLE, MnResource.GetString("CDRip_Err"), "I", DialogResult.OK, "", DialogResult.OK, OKBTN);
 					msDlg.ShowDialog();
 					break;
 				}
-				case NotifyConvert.RIP_END:
+				case NotifyConvert.Finished:
 				{
 					//リップ終わり
 					//登録済みのトラックがあれば完了画面を表示
@@ -662,7 +662,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			CurTrackObj = null;
 
 			// The disc list is reloaded so that the library reflects the newly created disc.
-			CDRipV.Mlib.Reading(ObjectClass.DISC);
+			CDRipV.Mlib.Reading(ObjectClass.Disc);
 
 			Invalidate();
 		}
@@ -705,7 +705,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			}
 
 			//デバイス取り出しのみ
-			if (e.Change == DeviceChange.CD_OUT)
+			if (e.Change == DeviceChange.Media_Ejected)
 			{
 				//描画消し
 				CurDisc = null;

@@ -176,7 +176,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 		{
 			ModeSel.Visible = true;
 			RunPanel.Visible = true;
-			RunPanel.ChangeStatus(PlayStatus.STOP, 0, true);
+			RunPanel.ChangeStatus(PlayStatus.Stopped, 0, true);
 			if (CurMode ==  ScreenManager.RegistMode.Easy)
 			{
 				HDPanelE.Visible = true;
@@ -372,13 +372,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
             // shown as PLAY.
             switch (CDRipV.Mlib.CurrentTrackCollection.Status)
 			{
-				case PlayStatus.PAUSE:
-				case PlayStatus.RECFF:
-				case PlayStatus.RECREW:
-					RunPanel.ChangeStatus(PlayStatus.PAUSE, per, true);
+				case PlayStatus.Paused:
+				case PlayStatus.FastForward:
+				case PlayStatus.Rewind:
+					RunPanel.ChangeStatus(PlayStatus.Paused, per, true);
 					break;
 				default:
-					RunPanel.ChangeStatus(PlayStatus.PLAY, per, true);
+					RunPanel.ChangeStatus(PlayStatus.Playing, per, true);
 					break;
 			}				
 		}
@@ -403,20 +403,20 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				
 			switch (CDRipV.Disc.Tracks.Status)			
 			{
-				case PlayStatus.PAUSE:
-				case PlayStatus.RECFF:
-				case PlayStatus.RECREW:
-					RunPanel.ChangeStatus(PlayStatus.PAUSE, per, true);
+				case PlayStatus.Paused:
+				case PlayStatus.FastForward:
+				case PlayStatus.Rewind:
+					RunPanel.ChangeStatus(PlayStatus.Paused, per, true);
 					break;
 				default:					
 					// Unlike the library handler, a stopped disc is shown as STOP.
-					if (CDRipV.Disc.Tracks.Status == PlayStatus.STOP)
+					if (CDRipV.Disc.Tracks.Status == PlayStatus.Stopped)
 					{
-						RunPanel.ChangeStatus(PlayStatus.STOP, per, true);
+						RunPanel.ChangeStatus(PlayStatus.Stopped, per, true);
 					}
 					else
 					{
-						RunPanel.ChangeStatus(PlayStatus.PLAY, per, true);
+						RunPanel.ChangeStatus(PlayStatus.Playing, per, true);
 					}
 					break;
 			}				
@@ -436,7 +436,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			//CDが再生中なら停止してから再生のボタンがおされたらなにもしない
 			if(
 				CDRipV.Mlib.CurrentTrackCollection != null && 
-				CDRipV.Mlib.CurrentTrackCollection.Status == PlayStatus.PLAY &&
+				CDRipV.Mlib.CurrentTrackCollection.Status == PlayStatus.Playing &&
 				e.BtnName == "Play"
 				)
 			{					
@@ -445,7 +445,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			if(
 				CDRipV.Disc				!= null && 
 				CDRipV.Disc.Tracks		!= null && 
-				CDRipV.Disc.Tracks.Status == PlayStatus.PLAY &&
+				CDRipV.Disc.Tracks.Status == PlayStatus.Playing &&
 				e.BtnName == "Play"
 				)
 			{					
@@ -469,10 +469,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
                 // the command goes to the disc.
                 if (curPanelID == PanelID.CDManual)
 				{
-                    if (CDRipV.Mlib.CurrentTrackCollection != null && CDRipV.Mlib.CurrentTrackCollection.Status == PlayStatus.PAUSE &&
+                    if (CDRipV.Mlib.CurrentTrackCollection != null && CDRipV.Mlib.CurrentTrackCollection.Status == PlayStatus.Paused &&
                         e.BtnName == "Play" ||
                         CDRipV.Mlib.CurrentTrackCollection != null && 
-						CDRipV.Mlib.CurrentTrackCollection.Status != PlayStatus.STOP &&
+						CDRipV.Mlib.CurrentTrackCollection.Status != PlayStatus.Stopped &&
                         e.BtnName != "Play")
 					{
 						this.HDPanel.RunButtonClick(sender, e);
@@ -483,7 +483,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 						// the two do not play at once.
 						if(
 							CDRipV.Mlib.CurrentTrackCollection		!= null && 
-							CDRipV.Mlib.CurrentTrackCollection.Status != PlayStatus.STOP &&
+							CDRipV.Mlib.CurrentTrackCollection.Status != PlayStatus.Stopped &&
 							e.BtnName == "Play" && CDRipV.Disc != null && CDRipV.Disc.Tracks != null)
 						{
 							//CDが再生中なら停止した上で再生
@@ -500,11 +500,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					if (
 						CDRipV.Disc != null && 
 						CDRipV.Disc.Tracks != null && 
-						CDRipV.Disc.Tracks.Status == PlayStatus.PAUSE   &&
+						CDRipV.Disc.Tracks.Status == PlayStatus.Paused   &&
 						e.BtnName == "Play" ||
 						CDRipV.Disc != null && 
 						CDRipV.Disc.Tracks != null &&
-						CDRipV.Disc.Tracks.Status != PlayStatus.STOP &&
+						CDRipV.Disc.Tracks.Status != PlayStatus.Stopped &&
  						e.BtnName != "Play")
 					{
 						this.CDPanel.RunButtonClick(sender, e);
@@ -515,7 +515,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 						if(
 							CDRipV.Disc				!= null && 
 							CDRipV.Disc.Tracks		!= null && 
-							CDRipV.Disc.Tracks.Status != PlayStatus.STOP &&
+							CDRipV.Disc.Tracks.Status != PlayStatus.Stopped &&
 							e.BtnName == "Play"
 							)
 						{
@@ -603,7 +603,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// goes to the library in the same states.
 			if(CDRipV.Tracks != null)
 			{
-				if(CDRipV.Tracks.Status == PlayStatus.PLAY || CDRipV.Tracks.Status == PlayStatus.PAUSE){
+				if(CDRipV.Tracks.Status == PlayStatus.Playing || CDRipV.Tracks.Status == PlayStatus.Paused){
 					CDRipV.Seek(e.Percent);
 					return;
 				}
@@ -611,7 +611,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			
 			if(CDRipV.Mlib.CurrentTrackCollection != null)
 			{
-                if (CDRipV.Mlib.CurrentTrackCollection.Status == PlayStatus.PLAY || CDRipV.Mlib.CurrentTrackCollection.Status == PlayStatus.PAUSE)
+                if (CDRipV.Mlib.CurrentTrackCollection.Status == PlayStatus.Playing || CDRipV.Mlib.CurrentTrackCollection.Status == PlayStatus.Paused)
 				{
 					CDRipV.Seek(e.Percent);
 					return;
@@ -619,7 +619,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			}
 
 			// With nothing playing or paused, the slider is put back to 0.
-			RunPanel.ChangeStatus(PlayStatus.STOP, 0, false);		
+			RunPanel.ChangeStatus(PlayStatus.Stopped, 0, false);		
 		}
 
 		protected void OnFuncStatus(ScreenManager.FuncStatusEventArgs e)
@@ -705,7 +705,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 							RunBtnPanel.BtnClickEventArgs status = new NordaLio.MusicServer.Appli.NorvoLio.PanelCommon.RunBtnPanel.BtnClickEventArgs("Rew", RunBtnPanel.BtnStatus.Down);
 							RunPanel_BtnClick(ParentForm, status);
 						}
-						RunPanel.ChangeStatus(PlayStatus.REW, -2, true);
+						RunPanel.ChangeStatus(PlayStatus.Rewind, -2, true);
 						break;
 
 					//FF
@@ -715,7 +715,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 							RunBtnPanel.BtnClickEventArgs status = new NordaLio.MusicServer.Appli.NorvoLio.PanelCommon.RunBtnPanel.BtnClickEventArgs("FF", RunBtnPanel.BtnStatus.Down);
 							RunPanel_BtnClick(ParentForm, status);
 						}
-						RunPanel.ChangeStatus(PlayStatus.FF, -2, true);
+						RunPanel.ChangeStatus(PlayStatus.FastForward, -2, true);
 						break;
 
 					//マイライブラリなど
@@ -828,13 +828,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			{
 				RunBtnPanel.BtnClickEventArgs newargs = new NordaLio.MusicServer.Appli.NorvoLio.PanelCommon.RunBtnPanel.BtnClickEventArgs("FF", RunBtnPanel.BtnStatus.Up);
 				RunPanel_BtnClick(ParentForm, newargs);
-				RunPanel.ChangeStatus(PlayStatus.FF, -2, false);
+				RunPanel.ChangeStatus(PlayStatus.FastForward, -2, false);
 			}
 			else if(e.KeyCode == Keys.Left || !e.Control)
 			{
 				RunBtnPanel.BtnClickEventArgs newargs = new NordaLio.MusicServer.Appli.NorvoLio.PanelCommon.RunBtnPanel.BtnClickEventArgs("Rew",  RunBtnPanel.BtnStatus.Up);
 				RunPanel_BtnClick(ParentForm, newargs);
-				RunPanel.ChangeStatus(PlayStatus.REW, -2,  false);
+				RunPanel.ChangeStatus(PlayStatus.Rewind, -2,  false);
 			}
 
 			this.CDPanel.RceiveParentKey(controlKeyF, shiftKeyF, e);
@@ -844,7 +844,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 		private void CDPanelE_PlayStop(object sender, CDRipCDPanelE.PlayStopEventArgs e)
 		{			
-			RunPanel.ChangeStatus(PlayStatus.STOP, 0, true);		
+			RunPanel.ChangeStatus(PlayStatus.Stopped, 0, true);		
 		}
 
 		/// <summary>
@@ -854,12 +854,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 		/// <param name="e"></param>
 		private void CDPanel_PlayStop(object sender, CDRipCDPanel.PlayStopEventArgs e)
 		{			
-			RunPanel.ChangeStatus(PlayStatus.STOP, 0, true);		
+			RunPanel.ChangeStatus(PlayStatus.Stopped, 0, true);		
 		}
 
 		private void HDPanel_PlayStop(object sender, CDRipHDPanel.PlayStopEventArgs e)
 		{			
-			RunPanel.ChangeStatus(PlayStatus.STOP, 0, true);		
+			RunPanel.ChangeStatus(PlayStatus.Stopped, 0, true);		
 		}
 
 		/// <summary>
@@ -942,7 +942,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
             // stopped.
             if (
                     CDRipV.Mlib.CurrentTrackCollection != null &&
-                    CDRipV.Mlib.CurrentTrackCollection.Status != PlayStatus.STOP)
+                    CDRipV.Mlib.CurrentTrackCollection.Status != PlayStatus.Stopped)
 			{
 				RunBtnPanel.BtnClickEventArgs newargs = new NordaLio.MusicServer.Appli.NorvoLio.PanelCommon.RunBtnPanel.BtnClickEventArgs("Stop");
 				HDPanel.RunButtonClick(sender, newargs);	
@@ -955,7 +955,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			if(
 				CDRipV.Disc				!= null && 
 				CDRipV.Disc.Tracks		!= null && 
-				CDRipV.Disc.Tracks.Status != PlayStatus.STOP
+				CDRipV.Disc.Tracks.Status != PlayStatus.Stopped
 				)
 			{
 				RunBtnPanel.BtnClickEventArgs newargs = new NordaLio.MusicServer.Appli.NorvoLio.PanelCommon.RunBtnPanel.BtnClickEventArgs("Stop");
@@ -994,8 +994,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
             {
                 // While the library is burning or stopped, the track parameter is replaced with
                 // -1, which the check below turns into -2.
-                if (MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.BURN ||
-                    MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.STOP)
+                if (MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Recording ||
+                    MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Stopped)
                 {
                     param = -1;
                 }

@@ -54,14 +54,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					MessageBoxDlg dlg;
 					// Only these two errors show a dialog; any other Init failure returns false
 					// with no message.
-					if(PCMan.GetLastError() == ErrorCode.VErr_FileNoExist)
+					if(PCMan.GetLastError() == ErrorCode.FileNoExist)
 					{
 						errmsg = MnResource.GetString("VErr_FileNoExist");
 						dlg = new MessageBoxDlg(ERRORTITLE, errmsg, "W", DialogResult.OK,
 																	"", DialogResult.OK, OKBTN);
 						dlg.ShowDialog();
 					}
-					else if(PCMan.GetLastError() == ErrorCode.VErr_DatabaseError)
+					else if(PCMan.GetLastError() == ErrorCode.DatabaseError)
 					{
 						errmsg = MnResource.GetString("VErr_DatabaseError");
 						dlg = new MessageBoxDlg(ERRORTITLE, errmsg, "W", DialogResult.OK,
@@ -79,7 +79,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				PCMan.SetErrorMessage(MnResource.GetString("VErr_WMFError"), MnResource.GetString("Application_Restart"));
 			}
 
-			PCCD = (VirtualPCCD)PCMan.GetObject(ObjectType.CD);
+			PCCD = (VirtualPCCD)PCMan.GetObject(ObjectType.PCCD);
 			MusicLib = (VirtualMusicLibrary)PCMan.GetObject(ObjectType.MusicLibrary);
 			WebRadioLib = (VirtualWebRadio)PCMan.GetObject(ObjectType.WebRadio);
 
@@ -96,12 +96,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// other stored rate, DEFAULT_BITRATE included, selects ATRAC3Plus.
 			if(CurBitrate == WAVE_BITRATE)
 			{
-				CodecType = Codec.Wave;
+				CodecType = Codec.PCM;
 			}
 			else
 			{
 				//デフォルトATRAC3Plus
-				CodecType = Codec.ATRAC3Plus;
+				CodecType = Codec.ATRAC3plus;
 			}
 
 			AutoEjectF = true;
@@ -119,6 +119,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 		public void InitCddb(int handle)
 		{
 			MnEnv env = new MnEnv();
+Console.Error.WriteLine("DBGCDRIP initcddb " + env.CDDBRegistCheck);
 			if(env.CDDBRegistCheck)
 			{
 				CDDBParam cddbval;
@@ -143,6 +144,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				}
 				
 				bool result = PCMan.AppliCDDB(cddbval,handle);
+Console.Error.WriteLine("DBGCDRIP appli " + result + cddbval.CDDBPath);
 				if(!result)
 				{
 					// A failed registration clears the flag, so later calls skip it until
@@ -194,7 +196,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					}
 					Atrac3Bitrate = new ArrayList(arybit);
 					break;
-				case Codec.ATRAC3Plus:
+				case Codec.ATRAC3plus:
 					num = PCCD.GetAvailableDstBitRates(type,out CdBitrate);
 					for(int cnt = 0; cnt < num; cnt++)
 					{
@@ -202,7 +204,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					}
 					Atrac3PlusBitrate = new ArrayList(arybit);
 					break;
-				case Codec.Wave:
+				case Codec.PCM:
 					num = PCCD.GetAvailableDstBitRates(type,out CdBitrate);
 					for(int cnt = 0; cnt < num; cnt++)
 					{
@@ -218,7 +220,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 		private void PCCDDisc_CDDBGetEvent(object sender, CDDBGetEventArgs args)
 		{
-			if(args.Mode == CDDBGetMode.Cache)
+			if(args.Mode == CDDBGetMode.Finish)
 			{
 				// Cache mode builds disc info whether or not anything matched; the no-match dialog
 				// appears only when titles come from CDDB.
@@ -230,7 +232,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				{
 					if(PCCD != null)
 					{
-						if(PCCD.TextInfo == DiscTextInfo.STATIC_CDDB)
+						if(PCCD.TextInfo == DiscTextInfo.CDDB)
 						{
 							string msg = MnResource.GetString("CDRip_CDDBInfoERR");//情報がありません
 							MessageBoxDlg dlg = new MessageBoxDlg(ERRORTITLE, msg, "E", DialogResult.OK,
@@ -241,7 +243,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					GetDiscInfo();
 				}
 			}
-			else if(args.Mode == CDDBGetMode.Normal)
+			else if(args.Mode == CDDBGetMode.SelectDisc)
 			{
 				if(args.MatchedNum != 0)
 				{
@@ -256,7 +258,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					GetDiscInfo();
 				}
 			}
-			else if(args.Mode == CDDBGetMode.Request)
+			else if(args.Mode == CDDBGetMode.PreSubmit)
 			{
 				if(args.MatchedNum == 0)
 				{
@@ -266,7 +268,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					dlg.ShowDialog();
 				}
 			}
-			else if(args.Mode == CDDBGetMode.Submit)
+			else if(args.Mode == CDDBGetMode.SubmitFinish)
 			{
 				if(args.MatchedNum == 0)
 				{
@@ -343,22 +345,24 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 		private void PCCD_CdDeviceChange(object sender, DeviceChangeEventArgs args)
 		{
-			if(args.Change == DeviceChange.MediaInsert)
+			if(args.Change == DeviceChange.Media_Insert)
 			{
-				if(PCCD.SlotStatus == CDSlotState.InsertInto)
+				if(PCCD.SlotStatus == CDSlotState.HAVETOCSLOT)
 				{
 					System.Diagnostics.Trace.WriteLine("DeviceChange Media_Insert");
+Console.Error.WriteLine("DBGCDRIP insert " + CurTextInfo + new MnEnv().CDDBAutoAccess);
 
 					// In this mode disc info waits for the lookup: when GetCDDBInfo returns true,
 					// PCCDDisc_CDDBGetEvent builds it; when it returns false or auto access is
 					// off, it is built at once below.
-					if(CurTextInfo == DiscTextInfo.STATIC_CDDB)
+					if(CurTextInfo == DiscTextInfo.CDDB)
 					{
 						bool cddbret = false;
 						MnEnv env = new MnEnv();
 						if(env.CDDBAutoAccess)
 						{
 							cddbret = PCCD.Disc.GetCDDBInfo();
+Console.Error.WriteLine("DBGCDRIP cddb " + cddbret + " " + PCCD.Disc.GetLastError());
 						}
 
 						CDTracks = PCCD.Disc.Tracks;
@@ -392,7 +396,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					}
 				}
 			}
-			else if(args.Change == DeviceChange.MediaEject)
+			else if(args.Change == DeviceChange.Media_Ejected)
 			{
 				System.Diagnostics.Trace.WriteLine("DeviceChange Media_Eject");
 				// Eject and any other change drop the track collection and mark "no album" with
@@ -477,7 +481,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					}
 					break;
 
-				case NotifyConvert.End:
+				case NotifyConvert.Finished:
 					// Clearing the flag here lets the next automatic rip auto-eject again.
 					ManualMode = false;
 					break;
@@ -698,7 +702,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					if(col.Status == PlayStatus.Playing || col.Status == PlayStatus.Paused)
 					{
 						int dur = ((ObjectCollection)col)[col.CurrentTrack].Duration;
-						ret = col.Seek(percent*dur*10, SeekOrigin.Current);
+						ret = col.Seek(percent*dur*10, System.IO.SeekOrigin.Current);
 					}
 				}
 			}
@@ -1167,10 +1171,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					case Codec.ATRAC3:
 						formatStr = MnResource.GetString("Prop_CodecAtrack3");
 						break;
-					case Codec.ATRAC3Plus:
+					case Codec.ATRAC3plus:
 						formatStr = MnResource.GetString("Prop_CodecAtrack3Plus");
 						break;
-					case Codec.Wave:
+					case Codec.PCM:
 						formatStr = MnResource.GetString("PropFormat_WAV");
 						break;
 					default:
@@ -1260,18 +1264,18 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				MnEnv env = new MnEnv();
 				if(env.CDInfoSetting)
 				{
-					curTextInfo = DiscTextInfo.STATIC_CDDB;
+					curTextInfo = DiscTextInfo.CDDB;
 				}
 				else
 				{
-					curTextInfo = DiscTextInfo.TRACK_TITLE;
+					curTextInfo = DiscTextInfo.Default;
 				}
 				return curTextInfo;
 			}
 			set
 			{
 				MnEnv env = new MnEnv();
-				if(value == DiscTextInfo.STATIC_CDDB)
+				if(value == DiscTextInfo.CDDB)
 				{
 					env.CDInfoSetting = true;
 				}

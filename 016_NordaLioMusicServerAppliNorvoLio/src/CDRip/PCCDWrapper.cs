@@ -91,7 +91,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
             {
                 // While paused, trackNo is ignored and playback resumes at the paused position.
                 // Use PlayTrack to jump to a given track regardless of pause state.
-                if (PCCD.Disc.Tracks.Status == PlayStatus.PAUSE)
+                if (PCCD.Disc.Tracks.Status == PlayStatus.Paused)
                 {
                     result = PCCD.Disc.Tracks.Unpause();
                 }
@@ -346,7 +346,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
             {
                 // distance is relative to the current position (SeekOrigin.CUR), not an absolute
                 // position.
-                result = PCCD.Disc.Tracks.Seek(distance, SeekOrigin.CUR);
+                result = PCCD.Disc.Tracks.Seek(distance, System.IO.SeekOrigin.Current);
                 if (!result)
                 {
                     ErrorCode errcode = PCCD.Disc.Tracks.GetLastError();
@@ -572,10 +572,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
             switch ((Codec)maskcodec)
             {
-                case Codec.AA3:  //Virtual_SDK_Interface.h　id = 16
+                case Codec.ATRAC3:  //Virtual_SDK_Interface.h　id = 16
                     codecStr = "ATRAC3(OpenMG)";
                     break;
-                case Codec.AA3PLUS:  //Virtual_SDK_Interface.h　id = 18
+                case Codec.ATRAC3plus:  //Virtual_SDK_Interface.h　id = 18
                     // For this codec the option must be exactly 1 to get the named string. Any
                     // other option value falls back to "DEF".
                     if (maskcodecoption == 1)
@@ -587,16 +587,16 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
                         codecStr = "DEF";
                     }
                     break;
-                case Codec.CD: //Virtual_SDK_Interface.h　id = 8
+                case Codec.MPEG1L3: //Virtual_SDK_Interface.h　id = 8
                     codecStr = "MP3";
                     break;
-                case Codec.WMT:   //Virtual_SDK_Interface.h　id = 14
+                case Codec.WMF:   //Virtual_SDK_Interface.h　id = 14
                     codecStr = "WMT(WMA)";
                     break;
-                case Codec.WAVE_PCM: //Virtual_SDK_Interface.h　id = 1
+                case Codec.PCM: //Virtual_SDK_Interface.h　id = 1
                     codecStr = "PCM(WAVE)";
                     break;
-                case Codec.CODEC_AVIX:   //Virtual_SDK_Interface.h　id = 0
+                case Codec.None:   //Virtual_SDK_Interface.h　id = 0
                     codecStr = "DEF";
                     break;
                 // Unknown codec ids map to "DEF" rather than throwing.

@@ -13,6 +13,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Common
 		{
 		}
 
+		// Scale of the art: clip and layout coordinates are multiplied by it (the art is drawn 1:1).
+		public const int BITMAP_ZOOM = 1;
 		public static Color WIN_BACK_WHITE = Color.FromArgb(211,217,229);
 		public static Color WIN_BACK_BLUE1 = Color.FromArgb(101,140,183);
 		public static Color WIN_BACK_BLUE2 = Color.FromArgb(80,124,172);

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using NordaLio.MusicServer.Appli.NorvoLio.Utility;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using System.Diagnostics;
 

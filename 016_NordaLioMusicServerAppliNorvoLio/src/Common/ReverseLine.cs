@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using NordaLio.MusicServer.Appli.NorvoLio.Utility;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.Common
 {

@@ -16,10 +16,7 @@ using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
 using NordaLio.MusicServer.Appli.NorvoLio;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
-using NordaLio.MusicServer.Appli.MnCommon.Log;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
-using NordaLio.MusicMixing;
-using NordaLio.MusicServer.Appli.MnCommon;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 {

@@ -5,13 +5,11 @@ using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
 using NordaLio.MusicServer.Library.McVirtualMan;
-using NordaLio.MusicServer.Library.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
-using NordaLio.MusicServer.Appli.NorvoLio.List;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog

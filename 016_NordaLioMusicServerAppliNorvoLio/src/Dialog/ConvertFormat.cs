@@ -516,7 +516,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			}
 
 			switch (args.Code) {
-				case NotifyConvert.ConvertStart:
+				case NotifyConvert.Begin:
 					// TrackLong holds the current track's total and is the divisor for Retrieved.
 					// Retrieved is only meaningful after a ConvertStart has been seen.
 					TrackLong = args.StatusLong;
@@ -529,7 +529,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 						ConvertProgress.Max = ConvertLength * 100;
 					}
 					break;
-				case NotifyConvert.Retrieved:
+				case NotifyConvert.Progress:
 
 					ConvertStatus.Text = MnResource.GetString ("Convert_Progress");
 					ConvertRatio.Text = DispConvertCount.ToString () + "/" + ConvertTracks.ToString ();
@@ -558,7 +558,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 					ConvertPercent.Text = ( ConvertProgress.Value * 100 / ConvertProgress.Max).ToString () + " %";
 					break;
 
-				case NotifyConvert.OMATrackFailed:
+				case NotifyConvert.OMAFailed:
 					// A failure can be the first notification, so this branch also does the
 					// one-time reset of the bar.
 					if (ConvertStart) {
@@ -584,7 +584,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 					ConvertRatio.Text = DispConvertCount.ToString () + "/" + ConvertTracks.ToString ();
 					break;
 
-				case NotifyConvert.AppaTrackFailed:
+				case NotifyConvert.Failed:
 					if (ConvertStart) {
 						ConvertStart = false;
 						Trace.WriteLine("ConvertStart(OMAFailed) = " + ConvertStart.ToString());
@@ -608,7 +608,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 					ConvertRatio.Text = DispConvertCount.ToString () + "/" + ConvertTracks.ToString ();
 					break;
 
-				case NotifyConvert.TrackConverted:
+				case NotifyConvert.TargetCreated:
 					// Capped so the counter never shows more than n/n. The failure branches
 					// increment without this cap.
 					if (DispConvertCount < ConvertTracks) {
@@ -631,12 +631,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 					// aborted.
 					ConvertAbortF = false;
 					this.Close ();
-					break;
-
-				case NotifyConvert.Prepared:
-					break;
-
-				case NotifyConvert.Preparing:
 					break;
 			}
 		}

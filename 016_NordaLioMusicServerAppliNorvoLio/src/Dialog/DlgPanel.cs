@@ -6,7 +6,6 @@ using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
-using NordaLio.MusicServer.Appli.NorvoLio.Control;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 {

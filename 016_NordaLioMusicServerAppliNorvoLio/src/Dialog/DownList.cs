@@ -148,7 +148,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			{
                                 if (CurrentTracks != null)
                                 {
-                                    SortOperation s1 = new SortOperation(Property.TRACK_TITLE, value);
+                                    SortOperation s1 = new SortOperation(Property.Title1, value);
                                    
                                     CurrentTracks = (TrackCollection)CurrentTracks.GetFilterCollection(null, s1);
 

@@ -6,15 +6,10 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
-using NordaLio.MusicServer.Library.File;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
-using NordaLio.MusicServer.Library.McOsInterface;
-using NordaLio.MusicServer.Appli.NorvoLio.Keyboard;
-using NordaLio.MusicServer.Appli.NorvoLio.Card;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
-using NordaLio.MusicServer.Appli.NorvoLio.PopupMenu;
 
 using System.Text;
 using System.IO;

@@ -5,15 +5,12 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Diagnostics;
-using NordaLio.MusicServer.Appli.NorvoLio.Balloon;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
-using NordaLio.MusicServer.Appli.NorvoLio.Utility;
 using NordaLio.MusicServer.Library.McVirtualMan;
-using NordaLio.MusicServer.Library.McVirtualNaming;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 {
@@ -272,13 +269,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			string disp_str = MnResource.GetString("File_Err0");
 			switch (Error)
 			{
-				case ErrorCode.OUT_OF_RANGE:
+				case ErrorCode.TrackMaxOver:
 					disp_str = MnResource.GetString("VErr_TrackMaxOver");
 					break;
-				case ErrorCode.FILE_NOT_OPEN:
+				case ErrorCode.PassLimitOver:
 					disp_str = MnResource.GetString("VErr_PassLimitOver");
 					break;
-				case ErrorCode.DUPLICATE_KEY:
+				case ErrorCode.AlreadyExist:
 					disp_str = MnResource.GetString("VErr_AlreadyExist");
 					break;
 			}

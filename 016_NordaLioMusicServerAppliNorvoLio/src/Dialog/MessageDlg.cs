@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
-using NordaLio.MusicServer.Appli.NorvoLio.Util;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;

@@ -595,8 +595,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
 			}
 
-			FilterOperation filter = new FilterOperation(Property.dc__title, Operator.Eq, cxName );
-			filter &= new FilterOperation(Property.upnp__class, Operator.DvExact, 1);
+			FilterOperation filter = new FilterOperation(Property.Title1, Operator.Equal, cxName );
+			filter &= new FilterOperation(Property.ObjectClassID, Operator.Equal, 1);
 			ObjectCollection ocol = mLibV.AllClients.GetFilterCollection(filter, null);
 			// A title match counts as a duplicate only when it belongs to another client. A match
 			// on this client's own ObjectID is allowed.

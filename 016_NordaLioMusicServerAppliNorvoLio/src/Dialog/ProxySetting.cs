@@ -9,16 +9,11 @@ using System.Net;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
-using NordaLio.MusicServer.Appli.NorvoLio.DataInterface;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
 
 using NordaLio.MusicServer.Library.McVirtualMan;
-using NordaLio.MusicServer.Library.McAccess;
-using NordaLio.MusicServer.Library.McDBAccess;
-using NordaLio.MusicServer.Library.Platform;
 
-using NordaLio.MusicServer.Appli.NorvoLio.Common.SingletonPattern;
 namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 {
 	/// <summary>

@@ -492,47 +492,47 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                 // order. Changing the item order there means changing this mapping too.
                 switch (this.FirstProperty)
                 {
-                    case Property.GENRE:
+                    case Property.Genre:
                         if (e.MenuNumber == 0)
                         {
-                            this.downProperty = Property.ARTIST;
-                            this.DownListMan.Fringe = Property.ARTIST;
+                            this.downProperty = Property.Artist1;
+                            this.DownListMan.Fringe = Property.Artist1;
                             this.SingleBtn.BarName = MnResource.GetString("Search_ARTIST");
                         }
                         else if (e.MenuNumber == 1)
                         {
-                            this.downProperty = Property.ALBUM;
-                            this.DownListMan.Fringe = Property.ALBUM;
+                            this.downProperty = Property.DiscName;
+                            this.DownListMan.Fringe = Property.DiscName;
                             this.SingleBtn.BarName = MnResource.GetString("Search_ALBUM");
                         }
                         break;
                     /////////////////////
-                    case Property.ARTIST:
+                    case Property.Artist1:
                         if (e.MenuNumber == 0)
                         {
-                            this.downProperty = Property.GENRE;
-                            this.DownListMan.Fringe = Property.GENRE;
+                            this.downProperty = Property.Genre;
+                            this.DownListMan.Fringe = Property.Genre;
                             this.SingleBtn.BarName = MnResource.GetString("Search_GENRE");
                         }
                         else if (e.MenuNumber == 1)
                         {
-                            this.downProperty = Property.ALBUM;
-                            this.DownListMan.Fringe = Property.ALBUM;
+                            this.downProperty = Property.DiscName;
+                            this.DownListMan.Fringe = Property.DiscName;
                             this.SingleBtn.BarName = MnResource.GetString("Search_ALBUM");
                         }
                         break;
                     //////////////////////
-                    case Property.ALBUM:
+                    case Property.DiscName:
                         if (e.MenuNumber == 0)
                         {
-                            this.downProperty = Property.GENRE;
-                            this.DownListMan.Fringe = Property.GENRE;
+                            this.downProperty = Property.Genre;
+                            this.DownListMan.Fringe = Property.Genre;
                             this.SingleBtn.BarName = MnResource.GetString("Search_GENRE");
                         }
                         else if (e.MenuNumber == 1)
                         {
-                            this.downProperty = Property.ARTIST;
-                            this.DownListMan.Fringe = Property.ARTIST;
+                            this.downProperty = Property.Artist1;
+                            this.DownListMan.Fringe = Property.Artist1;
                             this.SingleBtn.BarName = MnResource.GetString("Search_ARTIST");
                         }
                         break;
@@ -719,25 +719,25 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             Property p = prop;
             switch (p)
             {
-                case Property.GENRE:
+                case Property.Genre:
                     this.SingleBtn.FirstName = MnResource.GetString("Search_GENRE");
-                    this.FirstProperty = Property.GENRE;
+                    this.FirstProperty = Property.Genre;
                     this.DownSelBtn.ComboBox.Items.Add(MnResource.GetString("Search_ARTIST"));
                     this.DownSelBtn.ComboBox.Items.Add(MnResource.GetString("Search_ALBUM"));
                     this.DownSelBtnA.ComboBox.Items.Add(MnResource.GetString("Search_ARTIST"));
                     this.DownSelBtnA.ComboBox.Items.Add(MnResource.GetString("Search_ALBUM"));
                     break;
-                case Property.ARTIST:
+                case Property.Artist1:
                     this.SingleBtn.FirstName = MnResource.GetString("Search_ARTIST");
-                    this.FirstProperty = Property.ARTIST;
+                    this.FirstProperty = Property.Artist1;
                     this.DownSelBtn.ComboBox.Items.Add(MnResource.GetString("Search_GENRE"));
                     this.DownSelBtn.ComboBox.Items.Add(MnResource.GetString("Search_ALBUM"));
                     this.DownSelBtnA.ComboBox.Items.Add(MnResource.GetString("Search_GENRE"));
                     this.DownSelBtnA.ComboBox.Items.Add(MnResource.GetString("Search_ALBUM"));
                     break;
-                case Property.ALBUM:
+                case Property.DiscName:
                     this.SingleBtn.FirstName = MnResource.GetString("Search_ALBUM");
-                    this.FirstProperty = Property.ALBUM;
+                    this.FirstProperty = Property.DiscName;
                     this.DownSelBtn.ComboBox.Items.Add(MnResource.GetString("Search_GENRE"));
                     this.DownSelBtn.ComboBox.Items.Add(MnResource.GetString("Search_ARTIST"));
                     this.DownSelBtnA.ComboBox.Items.Add(MnResource.GetString("Search_GENRE"));
@@ -985,7 +985,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                 this.listVisibleFlag = true;
                 // For ALBUM the list is not built here. The AlbumKind setter builds it after
                 // SearchAlbum is set, so for albums AlbumKind must be assigned after DownList.
-                if (this.downProperty != Property.ALBUM)
+                if (this.downProperty != Property.DiscName)
                 {
                     this.DownListMan.InitData(downProperty);
                 }

@@ -11,7 +11,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
     using NordaLio.MusicServer.Appli.NorvoLio.Common;
 	using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 	using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
-	using NordaLio.MusicServer.Appli.NorvoLio.Media;
 	using NordaLio.MusicServer.Appli.NorvoLio.PanelCommon;
 	using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 	using NordaLio.MusicServer.Appli.NorvoLio.Screen;
@@ -453,47 +452,47 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                 // properties are equal, no case matches and proProperty keeps its old value.
                 switch (FirstProperty)
                 {
-                    case Property.MORE_FINE_GENRE:
+                    case Property.Genre:
                         switch (SecondProperty)
                         {
-                            case Property.MORE_FINE_ARTIST:
-                                proProperty = Property.MORE_FINE_ALBUM;
-                                ProListMan.Fringe = Property.MORE_FINE_ALBUM;
+                            case Property.Artist1:
+                                proProperty = Property.DiscName;
+                                ProListMan.Fringe = Property.DiscName;
                                 SingleBtn.BarName = MnResource.GetString("Search_ALBUM");
                                 break;
-                            case Property.MORE_FINE_ALBUM:
-                                proProperty = Property.MORE_FINE_ARTIST;
-                                ProListMan.Fringe = Property.MORE_FINE_ARTIST;
+                            case Property.DiscName:
+                                proProperty = Property.Artist1;
+                                ProListMan.Fringe = Property.Artist1;
                                 SingleBtn.BarName = MnResource.GetString("Search_ARTIST");
                                 break;
                         }
                         break;
-                    case Property.MORE_FINE_ARTIST:
+                    case Property.Artist1:
                         switch (SecondProperty)
                         {
-                            case Property.MORE_FINE_GENRE:
-                                proProperty = Property.MORE_FINE_ALBUM;
-                                ProListMan.Fringe = Property.MORE_FINE_ALBUM;
+                            case Property.Genre:
+                                proProperty = Property.DiscName;
+                                ProListMan.Fringe = Property.DiscName;
                                 SingleBtn.BarName = MnResource.GetString("Search_ALBUM");
                                 break;
-                            case Property.MORE_FINE_ALBUM:
-                                proProperty = Property.MORE_FINE_GENRE;
-                                ProListMan.Fringe = Property.MORE_FINE_GENRE;
+                            case Property.DiscName:
+                                proProperty = Property.Genre;
+                                ProListMan.Fringe = Property.Genre;
                                 SingleBtn.BarName = MnResource.GetString("Search_GENRE");
                                 break;
                         }
                         break;
-                    case Property.MORE_FINE_ALBUM:
+                    case Property.DiscName:
                         switch (SecondProperty)
                         {
-                            case Property.MORE_FINE_GENRE:
-                                proProperty = Property.MORE_FINE_ARTIST;
-                                ProListMan.Fringe = Property.MORE_FINE_ARTIST;
+                            case Property.Genre:
+                                proProperty = Property.Artist1;
+                                ProListMan.Fringe = Property.Artist1;
                                 SingleBtn.BarName = MnResource.GetString("Search_ARTIST");
                                 break;
-                            case Property.MORE_FINE_ARTIST:
-                                proProperty = Property.MORE_FINE_GENRE;
-                                ProListMan.Fringe = Property.MORE_FINE_GENRE;
+                            case Property.Artist1:
+                                proProperty = Property.Genre;
+                                ProListMan.Fringe = Property.Genre;
                                 SingleBtn.BarName = MnResource.GetString("Search_GENRE");
                                 break;
                         }
@@ -629,15 +628,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
             switch (prop)
             {
-                case Property.MORE_FINE_GENRE:
+                case Property.Genre:
                     ProSelBtn.ComboBox.Items.Add(MnResource.GetString("Search_GENRE"));
                     ProSelBtnA.ComboBox.Items.Add(MnResource.GetString("Search_GENRE"));
                     break;
-                case Property.MORE_FINE_ARTIST:
+                case Property.Artist1:
                     ProSelBtn.ComboBox.Items.Add(MnResource.GetString("Search_ARTIST"));
                     ProSelBtnA.ComboBox.Items.Add(MnResource.GetString("Search_ARTIST"));
                     break;
-                case Property.MORE_FINE_ALBUM:
+                case Property.DiscName:
                     ProSelBtn.ComboBox.Items.Add(MnResource.GetString("Search_ALBUM"));
                     ProSelBtnA.ComboBox.Items.Add(MnResource.GetString("Search_ALBUM"));
                     break;
@@ -658,17 +657,17 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             // unchanged.
             switch (prop)
             {
-                case Property.MORE_FINE_GENRE:
+                case Property.Genre:
                     SingleBtn.FirstName = MnResource.GetString("Search_GENRE");
-                    FirstProperty = Property.MORE_FINE_GENRE;
+                    FirstProperty = Property.Genre;
                     break;
-                case Property.MORE_FINE_ARTIST:
+                case Property.Artist1:
                     SingleBtn.FirstName = MnResource.GetString("Search_ARTIST");
-                    FirstProperty = Property.MORE_FINE_ARTIST;
+                    FirstProperty = Property.Artist1;
                     break;
-                case Property.MORE_FINE_ALBUM:
+                case Property.DiscName:
                     SingleBtn.FirstName = MnResource.GetString("Search_ALBUM");
-                    FirstProperty = Property.MORE_FINE_ALBUM;
+                    FirstProperty = Property.DiscName;
                     break;
             }
         }
@@ -683,17 +682,17 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             // unchanged.
             switch (prop)
             {
-                case Property.MORE_FINE_GENRE:                    
+                case Property.Genre:                    
                     SingleBtn.SecondName = MnResource.GetString("Search_GENRE");
-                    SecondProperty = Property.MORE_FINE_GENRE;
+                    SecondProperty = Property.Genre;
                     break;
-                case Property.MORE_FINE_ARTIST:
+                case Property.Artist1:
                     SingleBtn.SecondName = MnResource.GetString("Search_ARTIST");
-                    SecondProperty = Property.MORE_FINE_ARTIST;
+                    SecondProperty = Property.Artist1;
                     break;
-                case Property.MORE_FINE_ALBUM:
+                case Property.DiscName:
                     SingleBtn.SecondName = MnResource.GetString("Search_ALBUM");
-                    SecondProperty = Property.MORE_FINE_ALBUM;
+                    SecondProperty = Property.DiscName;
                     break;
             }
         }

@@ -187,20 +187,20 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				case ( int )SearchMenu.GENRE	:		// ジャンル
                     // Fringe and topProperty are always set together; the TopProperty setter keeps
                     // the same pairing.
-                    TopListMan.Fringe = _VirtualMan.Property.GENRE;            // MOD 2008/10/10 #157320＜400対応
-                    topProperty       = _VirtualMan.Property.GENRE;            // MOD 2008/10/10 #157320＜400対応
+                    TopListMan.Fringe = _VirtualMan.Property.Genre;            // MOD 2008/10/10 #157320＜400対応
+                    topProperty       = _VirtualMan.Property.Genre;            // MOD 2008/10/10 #157320＜400対応
                     SingleBtn.BarName = MnResource.GetString("Search_GENRE");
 					break;
 
 				case ( int )SearchMenu.ARTIST	:		// アーティスト
-                    TopListMan.Fringe = _VirtualMan.Property.ARTIST;           // MOD 2008/10/10 #157320＜400対応
-                    topProperty       = _VirtualMan.Property.ARTIST;           // MOD 2008/10/10 #157320＜400対応
+                    TopListMan.Fringe = _VirtualMan.Property.Artist1;           // MOD 2008/10/10 #157320＜400対応
+                    topProperty       = _VirtualMan.Property.Artist1;           // MOD 2008/10/10 #157320＜400対応
                     SingleBtn.BarName = MnResource.GetString("Search_ARTIST");
 					break;
 
 				case ( int )SearchMenu.ALBUM	:		// アルバム
-                    TopListMan.Fringe = _VirtualMan.Property.ALBUMNAME;        // MOD 2008/10/10 #157320＜400対応
-                    topProperty       = _VirtualMan.Property.ALBUMNAME;        // MOD 2008/10/10 #157320＜400対応
+                    TopListMan.Fringe = _VirtualMan.Property.DiscName;        // MOD 2008/10/10 #157320＜400対応
+                    topProperty       = _VirtualMan.Property.DiscName;        // MOD 2008/10/10 #157320＜400対応
                     SingleBtn.BarName = MnResource.GetString("Search_ALBUM");
 					break;
 			}
@@ -599,7 +599,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                 // This is set true on every list assignment and reset only in ClearTopPanel.
                 listVisibleFlag = true; // ADD 2008/12/05 IPOD VSTATE 未造盤54対応
                 // Top要素にALBUMNAMEが指定された場合のみ、非表示
-                if (topProperty != _VirtualMan.Property.ALBUMNAME)	// MOD 2008/10/10 #157320＜400対応
+                if (topProperty != _VirtualMan.Property.DiscName)	// MOD 2008/10/10 #157320＜400対応
 				{
 					// For ALBUMNAME the list is not built here; the AlbumKind setter builds it
 					// once the album kind is known.
@@ -624,15 +624,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
 				switch( topProperty )
 				{
-                    case _VirtualMan.Property.GENRE:            // MOD 2008/10/10 #157320＜400対応
+                    case _VirtualMan.Property.Genre:            // MOD 2008/10/10 #157320＜400対応
 						SingleBtn.BarName = MnResource.GetString("Search_GENRE" );
 						break;
 
-                    case _VirtualMan.Property.ARTIST:           // MOD 2008/10/10 #157320＜400対応
+                    case _VirtualMan.Property.Artist1:           // MOD 2008/10/10 #157320＜400対応
 						SingleBtn.BarName = MnResource.GetString("Search_ARTIST" );
 						break;
 
-                    case _VirtualMan.Property.ALBUMNAME:        // MOD 2008/10/10 #157320＜400対応
+                    case _VirtualMan.Property.DiscName:        // MOD 2008/10/10 #157320＜400対応
 						SingleBtn.BarName = MnResource.GetString("Search_ALBUM" );
 						break;
 				}

@@ -6,18 +6,14 @@ using System.Runtime.CompilerServices;
 using System.Text;
 
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
-using NordaLio.MusicServer.Appli.NorvoLio.AppControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
-using NordaLio.MusicServer.Appli.NorvoLio.MusicLib.IF;
-using NordaLio.MusicServer.Appli.NorvoLio.Mc;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.PanelCommon;
 
 using NordaLio.MusicServer.Library.McVirtualMan;
-using NordaLio.MusicServer.Library.Common;
 
 using System.Diagnostics;
 
@@ -511,17 +507,17 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		public void SetPlaylistID(int playlistID)
 		{
 			bool keyflag = false;
-			FilterOperation ft = new FilterOperation(Property.TRACK_PLAYLIST,
-						Operator.EQUAL, playlistID);
+			FilterOperation ft = new FilterOperation(Property.ParentID,
+						Operator.Equal, playlistID);
 			ObjectCollection hpl = MLibV.Mlib.GetCollectionDirect(ft, (SortOperation)null);
 
 			if (hpl != null && hpl.Count > 0)
 			{
 				// Only the first object matching the ID is checked. A null or empty result leaves
 				// keyflag false.
-				ObjectClass classid = ((ObjectBase)hpl[0]).ClassID;
-				if ((classid == ObjectClass.SPECIAL_PLAYLIST) ||
-				   (classid == ObjectClass.CONTENTS_PLAYLIST))
+				ObjectClass classid = ((ObjectItem)hpl[0]).ClassID;
+				if ((classid == ObjectClass.SmartPlayList) ||
+				   (classid == ObjectClass.NormalPlayList))
 				{
 					keyflag = true;
 				}

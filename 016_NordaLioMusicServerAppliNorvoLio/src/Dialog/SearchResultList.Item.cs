@@ -6,7 +6,6 @@ using System.Drawing;
 
 
 
-using MNU = Sony.Inc.MobileNavi.Util.UtilityMethod;
 
 using NordaLio.MusicServer.Library.McVirtualMan;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
@@ -259,7 +258,7 @@ public class SearchResultList {
 			{
 				if (CurrentTracks != null)
 				{
-					Sort = new SortOperation(Property.Title, value);
+					Sort = new SortOperation(Property.Title1, value);
 					InitData();
 				}
 			}

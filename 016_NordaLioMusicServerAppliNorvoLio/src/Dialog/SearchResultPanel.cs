@@ -365,7 +365,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog {
 						if (PAddTracks.Count > 0) {
 							// The playlist is looked up by ObjectID and only the first match is
 							// used.
-							FilterOperation filter = new FilterOperation(Property.ObjectID, Operator.NumericEqual, PlayListID);
+							FilterOperation filter = new FilterOperation(Property.ObjectID, Operator.Equal, PlayListID);
 							ObjectItem objItem = null;
 							ObjectCollection plCol = this.MLibV.Mlib.GetCollectionDirect(filter, null);
 							if (plCol != null && plCol.Count > 0){
@@ -558,40 +558,37 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog {
 			// Shows the error from the last finished run; PC_PCRWERR, PC_MCRWERR and any code not
 			// listed show nothing.
 			switch ((int)AsyncError) {
-				case (int)ErrorCode.PC_STOP:
+				case (int)ErrorCode.NowPlaying:
 					//ユーザーが停止しました。
 					str = MnResource.GetString("MusicLib_Err7");
 					MessageBoxDlg _msgDlg = new MessageBoxDlg(WARNINGTITLE, str, "W", DialogResult.OK, "", DialogResult.OK, OKBTN);
 					_msgDlg.ShowDialog();
 					break;
-				case (int)ErrorCode.PC_MCHANGE:
+				case (int)ErrorCode.NowRipping:
 					//媒体が変更されています。
 					str = MnResource.GetString("MusicLib_Err8");
 					MessageBoxDlg _msgDlg2 = new MessageBoxDlg(WARNINGTITLE, str, "W", DialogResult.OK, "", DialogResult.OK, OKBTN);
 					_msgDlg2.ShowDialog();
 					break;
-				case (int)ErrorCode.PC_PCRWERR:
-				case (int)ErrorCode.PC_MCRWERR:
-					break;
-				case (int)ErrorCode.PC_RDERR1:
+				case (int)ErrorCode.NotDeleteTrackOfAutoImport:
 					//自動吸い出し確認メッセージ
 					str = MnResource.GetString("AutoImportWarning");
 					MessageBoxDlg _msgDlg3 = new MessageBoxDlg(WARNINGTITLE, str, "W", DialogResult.OK, "", DialogResult.OK, OKBTN);
 					_msgDlg3.ShowDialog();
 					break;
-				case (int)ErrorCode.PC_RDERR2:
+				case (int)ErrorCode.NotDeleteDiscOfAutoImport:
 					//自動吸い出し確認メッセージ
 					str = MnResource.GetString("AutoImportWarning2");
 					MessageBoxDlg _msgDlg4 = new MessageBoxDlg(WARNINGTITLE, str, "W", DialogResult.OK, "", DialogResult.OK, OKBTN);
 					_msgDlg4.ShowDialog();
 					break;
-				case (int)ErrorCode.FILTER_TRACKMAX_OVER:
+				case (int)ErrorCode.TrackMaxOver:
 					//トラック数オーバー
 					str = MnResource.GetString("VErr_TrackMaxOver");
 					MessageBoxDlg _msgDlg5 = new MessageBoxDlg(ERRORTITLE, str, "E", DialogResult.OK, "", DialogResult.OK, OKBTN);
 					_msgDlg5.ShowDialog();
 					break;
-				case (int)ErrorCode.OBJ_COLLECTION_ALREADY_EXIST:
+				case (int)ErrorCode.AlreadyExist:
 					//重複エラー
 					str = MnResource.GetString("VErr_AlreadyExist");
 					MessageBoxDlg _msgDlg6 = new MessageBoxDlg(ERRORTITLE, str, "E", DialogResult.OK, "", DialogResult.OK, OKBTN);
@@ -622,7 +619,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog {
 		private void ObjCollect_AsyncProc(object sender, AsyncProcEventArgs args) {
 			// Only notices sent with this panel as sender are handled.
 			if (this.Equals(sender)) {
-				if ((int)args.Code == (int)ObjectCode.SYNC_PROC_END) {
+				if ((int)args.Code == (int)AsyncProcCode.Finished) {
 					AsyncError = args.Error;//  非同期処理が終了時のハンドリング
 					// Null when no stop was requested, meaning nobody is waiting.
 					if (AsyncErrorSetEvent != null) {

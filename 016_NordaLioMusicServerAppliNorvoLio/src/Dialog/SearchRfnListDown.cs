@@ -157,18 +157,18 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				// Only genre, artist and album add an icon subitem. For any other fringe the row
 				// holds just the string subitem.
 				switch(fringe){
-					case Property.DAAP_GENRE:
+					case Property.Genre:
 						// The S clip fills both the second and third image slots.
 						TrackView.items[i].subitems.Add(new MnListView.MNLD_Image(this.iconFringe[(int)icon.iconGenre], this.iconFringe[(int)icon.iconGenreS], this.iconFringe[(int)icon.iconGenreS]));
 						break;
-					case Property.DAAP_ARTIST:
+					case Property.Artist1:
 						TrackView.items[i].subitems.Add(new MnListView.MNLD_Image(this.iconFringe[(int)icon.iconArtist], this.iconFringe[(int)icon.iconArtistS], this.iconFringe[(int)icon.iconArtistS]));
 						break;
-					case Property.DAAP_ALBUM:
+					case Property.DiscName:
 						// For album searches, ClassID must run parallel to PList with at least
 						// PList.Length entries. Any class other than CCDDISC gets the file-disc
 						// icon.
-						if(searchAlbum.ClassID[j] == ObjectClass.CCDDISC)//アルバムの種類決定はCCDDISCクラス単位で判断
+						if(searchAlbum.ClassID[j] == ObjectClass.CDDisc)//アルバムの種類決定はCCDDISCクラス単位で判断
 						{
 							TrackView.items[i].subitems.Add(new MnListView.MNLD_Image(this.iconFringe[(int)icon.iconCDDisc], this.iconFringe[(int)icon.iconCDDiscS], this.iconFringe[(int)icon.iconCDDiscS]));
 						}
@@ -218,14 +218,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				TrackView.items[i].data = j;
 
 				switch(fringe){
-					case Property.DAAP_GENRE:
+					case Property.Genre:
 						TrackView.items[i].subitems.Add(new MnListView.MNLD_Image(this.iconFringe[(int)icon.iconGenre], this.iconFringe[(int)icon.iconGenreS], this.iconFringe[(int)icon.iconGenreS]));
 						break;
-					case Property.DAAP_ARTIST:
+					case Property.Artist1:
 						TrackView.items[i].subitems.Add(new MnListView.MNLD_Image(this.iconFringe[(int)icon.iconArtist], this.iconFringe[(int)icon.iconArtistS], this.iconFringe[(int)icon.iconArtistS]));
 						break;
-					case Property.DAAP_ALBUM:
-						if(searchAlbum.ClassID[j] == ObjectClass.CCDDISC)//アルバムの種類決定はCCDDISCクラス単位で判断
+					case Property.DiscName:
+						if(searchAlbum.ClassID[j] == ObjectClass.CDDisc)//アルバムの種類決定はCCDDISCクラス単位で判断
 						{
 							TrackView.items[i].subitems.Add(new MnListView.MNLD_Image(this.iconFringe[(int)icon.iconCDDisc], this.iconFringe[(int)icon.iconCDDiscS], this.iconFringe[(int)icon.iconCDDiscS]));
 						}

@@ -116,7 +116,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			col.colors[5].AddRange(col1[5]);
 			col.h_Alignment = MnListView.SubItem_Alignment.Far;
 			col.v_Alignment = MnListView.SubItem_Alignment.Center;
-			col.attribute[(int)MnListView.MNAttributeRowID.SEL_STATUS] = true;
 			TrackView.columns.Add(col);
 
 			// -----------------------------------------------------
@@ -130,7 +129,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			col.colors[3].AddRange(col2[3]);
 			col.colors[4].AddRange(col2[4]);
 			col.colors[5].AddRange(col2[5]);
-			col.attribute[(int)MnListView.MNAttributeRowID.SEL_STATUS] = true;
 			col.LeftMargin = 2;
 			TrackView.columns.Add(col);
 		}
@@ -163,7 +161,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
 			// アルバム名検索の場合には The が付いているアルバム名が有るため
 			// アイテムイメージ用のアルバム名判定用アルバム一覧
-			if (this.fringe == (Property)FneId.Tag.Album)
+			if (this.fringe == Property.DiscName)
 			{
 				sa		= ((ObjectCollection)MLibV.AllDiscs).ChildList;
 				SaTitle	= sa.Title1;
@@ -181,22 +179,22 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				// アイテムイメージの設定
 				switch (this.fringe)
 				{
-					case	(Property)FneId.Tag.Genre:
+					case	Property.Genre:
 						// The normal image comes first, and the "S" image is used for both
 						// remaining states.
 						TrackView.items[n].subitems.Add(new MnListView.MNLD_Image(iconFringe[(int)icon.iconGenre], iconFringe[(int)icon.iconGenreS] , iconFringe[(int)icon.iconGenreS]));
 						break;
-					case	(Property)FneId.Tag.Artist:
+					case	Property.Artist1:
 						TrackView.items[n].subitems.Add(new MnListView.MNLD_Image(iconFringe[(int)icon.iconArtist], iconFringe[(int)icon.iconArtistS] , iconFringe[(int)icon.iconArtistS]));
 						break;
-					case	(Property)FneId.Tag.Album:
+					case	Property.DiscName:
 						int	i2;
 						// The lookup needs SaTitle sorted in the order that ToLower().CompareTo
 						// gives, or names that are present can be missed. An empty list gives
 						// right = -1 and a result of -1.
 						if ((i2 = BinarysearchInsensitive(sTiitle,0,SaTitle.Length - 1,SaTitle)) >=0)
 						{
-							if (sa.ClassID[i2] == (ObjectClass)FneConst.MLIB_CLASSID_CDDISC)
+							if (sa.ClassID[i2] == ObjectClass.CDDisc)
 							{
 								TrackView.items[n].subitems.Add(new MnListView.MNLD_Image(iconFringe[(int)icon.iconCDDisc], iconFringe[(int)icon.iconCDDiscS] , iconFringe[(int)icon.iconCDDiscS]));
 							}
@@ -261,7 +259,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
 			// アルバム名検索の場合には The が付いているアルバム名が有るため
 			// アイテムイメージ用のアルバム名判定用アルバム一覧
-			if (this.fringe == (Property)FneId.Tag.Album)
+			if (this.fringe == Property.DiscName)
 			{
 				sa		= ((ObjectCollection)MLibV.AllDiscs).ChildList;
 				SaTitle	= sa.Title1;
@@ -278,17 +276,17 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				// アイテムイメージの設定
 				switch (this.fringe)
 				{
-					case	(Property)FneId.Tag.Genre:
+					case	Property.Genre:
 						TrackView.items[n].subitems.Add(new MnListView.MNLD_Image(iconFringe[(int)icon.iconGenre], iconFringe[(int)icon.iconGenreS] , iconFringe[(int)icon.iconGenreS]));
 						break;
-					case	(Property)FneId.Tag.Artist:
+					case	Property.Artist1:
 						TrackView.items[n].subitems.Add(new MnListView.MNLD_Image(iconFringe[(int)icon.iconArtist], iconFringe[(int)icon.iconArtistS] , iconFringe[(int)icon.iconArtistS]));
 						break;
-					case	(Property)FneId.Tag.Album:
+					case	Property.DiscName:
 						int	i2;
 						if ((i2 = BinarysearchInsensitive(sTiitle,0,SaTitle.Length - 1,SaTitle)) >=0)
 						{
-							if (sa.ClassID[i2] == (ObjectClass)FneConst.MLIB_CLASSID_CDDISC)
+							if (sa.ClassID[i2] == ObjectClass.CDDisc)
 							{
 								TrackView.items[n].subitems.Add(new MnListView.MNLD_Image(iconFringe[(int)icon.iconCDDisc], iconFringe[(int)icon.iconCDDiscS] , iconFringe[(int)icon.iconCDDiscS]));
 							}

@@ -153,7 +153,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
       col.colors[5].AddRange(col_icon[5]);
       col.h_Alignment = MnListView.SubItem_Alignment.Far ;
       col.v_Alignment = MnListView.SubItem_Alignment.Center;
-      col.attribute[(int)MnListView.Attribute.STRING] = true;
       TrackView.columns.Add(col);
 	
       //TRACK_NAME
@@ -164,7 +163,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
       col.colors[3].AddRange(col_string[3]);
       col.colors[4].AddRange(col_string[4]);
       col.colors[5].AddRange(col_string[5]);
-      col.attribute[(int)MnListView.Attribute.STRING] = true;
       col.LeftMargin = 2;
       TrackView.columns.Add(col);
     }
@@ -195,16 +193,16 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         // If fringe is none of GENRE, ARTIST or ALBUM, no image subitem is added, so the name
         // becomes the first subitem of the line.
         switch(fringe){
-          case NordaLio.MusicServer.Library.McVirtualMan.Property.GENRE:
+          case NordaLio.MusicServer.Library.McVirtualMan.Property.Genre:
                 TrackView.items[line_num].subitems.Add(new MnListView.MNLD_Image(iconFringe[(int)(icon.iconGenre)], iconFringe[(int)(icon.iconGenreS)], iconFringe[(int)(icon.iconGenreS)]));
             break;
-          case NordaLio.MusicServer.Library.McVirtualMan.Property.ARTIST:
+          case NordaLio.MusicServer.Library.McVirtualMan.Property.Artist1:
                 TrackView.items[line_num].subitems.Add(new MnListView.MNLD_Image(iconFringe[(int)(icon.iconArtist)], iconFringe[(int)(icon.iconArtistS)], iconFringe[(int)(icon.iconArtistS)]));
             break;
-          case NordaLio.MusicServer.Library.McVirtualMan.Property.ALBUM:                                                
+          case NordaLio.MusicServer.Library.McVirtualMan.Property.DiscName:                                                
             // For ALBUM, SearchAlbum must already be set and its ClassID must have at least as
             // many entries as PList, since it is read at the same index.
-            if (searchAlbum.ClassID[trackNo] == NordaLio.MusicServer.Library.McVirtualMan.ObjectClass.CDAlbum)
+            if (searchAlbum.ClassID[trackNo] == NordaLio.MusicServer.Library.McVirtualMan.ObjectClass.CDDisc)
             {
                 TrackView.items[line_num].subitems.Add(new MnListView.MNLD_Image(iconFringe[(int)(icon.iconCDDisc)], iconFringe[(int)(icon.iconCDDiscS)], iconFringe[(int)(icon.iconCDDiscS)]));
             }
@@ -260,14 +258,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         TrackView.items[line_num].data = trackNo;
         
         switch(fringe){
-          case NordaLio.MusicServer.Library.McVirtualMan.Property.GENRE:
+          case NordaLio.MusicServer.Library.McVirtualMan.Property.Genre:
                 TrackView.items[line_num].subitems.Add(new MnListView.MNLD_Image(iconFringe[(int)(icon.iconGenre)], iconFringe[(int)(icon.iconGenreS)], iconFringe[(int)(icon.iconGenreS)]));
             break;
-          case NordaLio.MusicServer.Library.McVirtualMan.Property.ARTIST:
+          case NordaLio.MusicServer.Library.McVirtualMan.Property.Artist1:
                 TrackView.items[line_num].subitems.Add(new MnListView.MNLD_Image(iconFringe[(int)(icon.iconArtist)], iconFringe[(int)(icon.iconArtistS)], iconFringe[(int)(icon.iconArtistS)]));
             break;
-          case NordaLio.MusicServer.Library.McVirtualMan.Property.ALBUM:                                                
-            if (searchAlbum.ClassID[trackNo] == NordaLio.MusicServer.Library.McVirtualMan.ObjectClass.CDAlbum)
+          case NordaLio.MusicServer.Library.McVirtualMan.Property.DiscName:                                                
+            if (searchAlbum.ClassID[trackNo] == NordaLio.MusicServer.Library.McVirtualMan.ObjectClass.CDDisc)
             {
                 TrackView.items[line_num].subitems.Add(new MnListView.MNLD_Image(iconFringe[(int)(icon.iconCDDisc)], iconFringe[(int)(icon.iconCDDiscS)], iconFringe[(int)(icon.iconCDDiscS)]));
             }

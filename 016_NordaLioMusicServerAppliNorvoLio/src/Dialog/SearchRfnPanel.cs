@@ -5,7 +5,6 @@ using System.Drawing;
 
 using NordaLio.MusicServer.Library.McVirtualMan;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
-using NordaLio.MusicServer.Appli.NorvoLio.Common.Log;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
@@ -94,7 +93,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         }
 
         // デフォルトのフィルター ------------------------------------
-        Property DefaultTopProp = Property.Artist;
+        Property DefaultTopProp = Property.Artist1;
 
         // --------- constractor ----------------------------------------
         public SearchRfnPanel(MLibVirtual mvir)
@@ -337,16 +336,16 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                         TopPanel.TopList = s;
                         RfnSearch.SetFilter(Property.Genre, s);
                         OnRfnSerch(new RfnSerchEventArgs(RfnSearch.AllTracks));
-                        RfnSearch.SetFilter(Property.Artist, null);
-                        RfnSearch.SetFilter(Property.Album, null);
+                        RfnSearch.SetFilter(Property.Artist1, null);
+                        RfnSearch.SetFilter(Property.DiscName, null);
 
                         break;
 
                     // アーティストのボタンが押された時
-                    case Property.Artist:
+                    case Property.Artist1:
 
-                        ProPanel.MakeFirstName(Property.Artist);
-                        DownPanel.MenuReMake(Property.Artist);
+                        ProPanel.MakeFirstName(Property.Artist1);
+                        DownPanel.MenuReMake(Property.Artist1);
 
                         s = new string[RfnSearch.AllArtists.Count];
                         for (int num = 0; num < RfnSearch.AllArtists.Count; num++)
@@ -356,18 +355,18 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
 
                         TopPanel.TopList = s;
-                        RfnSearch.SetFilter(Property.Artist, s);
+                        RfnSearch.SetFilter(Property.Artist1, s);
                         OnRfnSerch(new RfnSerchEventArgs(RfnSearch.AllTracks));
                         RfnSearch.SetFilter(Property.Genre, null);
-                        RfnSearch.SetFilter(Property.Album, null);
+                        RfnSearch.SetFilter(Property.DiscName, null);
 
                         break;
 
                     // アルバムのボタンが押された時
-                    case Property.Album:
+                    case Property.DiscName:
 
-                        ProPanel.MakeFirstName(Property.Album);
-                        DownPanel.MenuReMake(Property.Album);
+                        ProPanel.MakeFirstName(Property.DiscName);
+                        DownPanel.MenuReMake(Property.DiscName);
 
                         s = new string[RfnSearch.AllDiscs.Count];
                         for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
@@ -376,9 +375,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                         }
 
                         TopPanel.TopList = s;
-                        RfnSearch.SetFilter(Property.Album, s);
+                        RfnSearch.SetFilter(Property.DiscName, s);
                         OnRfnSerch(new RfnSerchEventArgs(RfnSearch.AllTracks));
-                        RfnSearch.SetFilter(Property.Artist, null);
+                        RfnSearch.SetFilter(Property.Artist1, null);
                         RfnSearch.SetFilter(Property.Genre, null);
 
                         break;
@@ -416,15 +415,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                     // トップがジャンルの場合
                     case Property.Genre:
 
-                        if (e.SelectProperty == Property.Artist)
+                        if (e.SelectProperty == Property.Artist1)
                         {
 
-                            ProPanel.MenuReMake(Property.Album);
-                            ProPanel.MakeSecondName(Property.Artist);
+                            ProPanel.MenuReMake(Property.DiscName);
+                            ProPanel.MakeSecondName(Property.Artist1);
                             // The filters are set before the name list is read, so the list holds
                             // only the values they leave.
                             RfnSearch.SetFilter(Property.Genre, TopPanel.Selstr);
-                            RfnSearch.SetFilter(Property.Album, null);
+                            RfnSearch.SetFilter(Property.DiscName, null);
 
                             plist = new string[RfnSearch.AllArtists.Count];
                             for (int num = 0; num < RfnSearch.AllArtists.Count; num++)
@@ -434,13 +433,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             DownPanel.DownList = plist;
 
                         }
-                        else if (e.SelectProperty == Property.Album)
+                        else if (e.SelectProperty == Property.DiscName)
                         {
 
-                            ProPanel.MenuReMake(Property.Artist);
-                            ProPanel.MakeSecondName(Property.Album);
+                            ProPanel.MenuReMake(Property.Artist1);
+                            ProPanel.MakeSecondName(Property.DiscName);
                             RfnSearch.SetFilter(Property.Genre, TopPanel.Selstr);
-                            RfnSearch.SetFilter(Property.Artist, null);
+                            RfnSearch.SetFilter(Property.Artist1, null);
 
                             plist = new string[RfnSearch.AllDiscs.Count];
                             for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
@@ -456,15 +455,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                         break;
 
                     // トップがアーティストの場合
-                    case Property.Artist:
+                    case Property.Artist1:
 
                         if (e.SelectProperty == Property.Genre)
                         {
 
-                            ProPanel.MenuReMake(Property.Album);
+                            ProPanel.MenuReMake(Property.DiscName);
                             ProPanel.MakeSecondName(Property.Genre);
-                            RfnSearch.SetFilter(Property.Artist, TopPanel.Selstr);
-                            RfnSearch.SetFilter(Property.Album, null);
+                            RfnSearch.SetFilter(Property.Artist1, TopPanel.Selstr);
+                            RfnSearch.SetFilter(Property.DiscName, null);
 
                             plist = new string[RfnSearch.AllGenres.Count];
                             for (int num = 0; num < RfnSearch.AllGenres.Count; num++)
@@ -474,12 +473,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             DownPanel.DownList = plist;
 
                         }
-                        else if (e.SelectProperty == Property.Album)
+                        else if (e.SelectProperty == Property.DiscName)
                         {
 
                             ProPanel.MenuReMake(Property.Genre);
-                            ProPanel.MakeSecondName(Property.Album);
-                            RfnSearch.SetFilter(Property.Artist, TopPanel.Selstr);
+                            ProPanel.MakeSecondName(Property.DiscName);
+                            RfnSearch.SetFilter(Property.Artist1, TopPanel.Selstr);
                             RfnSearch.SetFilter(Property.Genre, null);
 
                             plist = new string[RfnSearch.AllDiscs.Count];
@@ -493,15 +492,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                         break;
 
                     // トップがアルバムの場合
-                    case Property.Album:
+                    case Property.DiscName:
 
                         if (e.SelectProperty == Property.Genre)
                         {
 
-                            ProPanel.MenuReMake(Property.Artist);
+                            ProPanel.MenuReMake(Property.Artist1);
                             ProPanel.MakeSecondName(Property.Genre);
-                            RfnSearch.SetFilter(Property.Album, TopPanel.Selstr);
-                            RfnSearch.SetFilter(Property.Artist, null);
+                            RfnSearch.SetFilter(Property.DiscName, TopPanel.Selstr);
+                            RfnSearch.SetFilter(Property.Artist1, null);
 
                             plist = new string[RfnSearch.AllGenres.Count];
                             for (int num = 0; num < RfnSearch.AllGenres.Count; num++)
@@ -511,12 +510,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             DownPanel.DownList = plist;
 
                         }
-                        else if (e.SelectProperty == Property.Artist)
+                        else if (e.SelectProperty == Property.Artist1)
                         {
 
                             ProPanel.MenuReMake(Property.Genre);
-                            ProPanel.MakeSecondName(Property.Artist);
-                            RfnSearch.SetFilter(Property.Album, TopPanel.Selstr);
+                            ProPanel.MakeSecondName(Property.Artist1);
+                            RfnSearch.SetFilter(Property.DiscName, TopPanel.Selstr);
                             RfnSearch.SetFilter(Property.Genre, null);
 
                             plist = new string[RfnSearch.AllArtists.Count];
@@ -563,7 +562,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                 {
                     // トップがジャンルの場合
                     case Property.Genre:
-                        if (DownPanel.DownProperty == Property.Artist)
+                        if (DownPanel.DownProperty == Property.Artist1)
                         {
                             plist = new string[RfnSearch.AllDiscs.Count];
                             for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
@@ -572,7 +571,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             }
                             ProPanel.Prolist = plist;
                         }
-                        else if (DownPanel.DownProperty == Property.Album)
+                        else if (DownPanel.DownProperty == Property.DiscName)
                         {
                             plist = new string[RfnSearch.AllArtists.Count];
                             for (int num = 0; num < RfnSearch.AllArtists.Count; num++)
@@ -584,7 +583,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                         break;
 
                     // トップがアーティストの場合
-                    case Property.Artist:
+                    case Property.Artist1:
                         if (DownPanel.DownProperty == Property.Genre)
                         {
                             plist = new string[RfnSearch.AllDiscs.Count];
@@ -594,7 +593,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             }
                             ProPanel.Prolist = plist;
                         }
-                        else if (DownPanel.DownProperty == Property.Album)
+                        else if (DownPanel.DownProperty == Property.DiscName)
                         {
                             plist = new string[RfnSearch.AllGenres.Count];
                             for (int num = 0; num < RfnSearch.AllGenres.Count; num++)
@@ -606,7 +605,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                         break;
 
                     // トップがアルバムの場合
-                    case Property.Album:
+                    case Property.DiscName:
                         if (DownPanel.DownProperty == Property.Genre)
                         {
                             plist = new string[RfnSearch.AllArtists.Count];
@@ -616,7 +615,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             }
                             ProPanel.Prolist = plist;
                         }
-                        else if (DownPanel.DownProperty == Property.Artist)
+                        else if (DownPanel.DownProperty == Property.Artist1)
                         {
                             plist = new string[RfnSearch.AllGenres.Count];
                             for (int num = 0; num < RfnSearch.AllGenres.Count; num++)
@@ -721,7 +720,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             DownPanel.DownList = s;
                             break;
 
-                        case Property.Artist:
+                        case Property.Artist1:
                             s = new string[RfnSearch.AllArtists.Count];
                             for (int num = 0; num < RfnSearch.AllArtists.Count; num++)
                             {
@@ -730,7 +729,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             DownPanel.DownList = s;
                             break;
 
-                        case Property.Album:
+                        case Property.DiscName:
                             s = new string[RfnSearch.AllDiscs.Count];
                             for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
                             {
@@ -751,7 +750,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             ProPanel.Prolist = s;
                             break;
 
-                        case Property.Artist:
+                        case Property.Artist1:
                             s = new string[RfnSearch.AllArtists.Count];
                             for (int num = 0; num < RfnSearch.AllArtists.Count; num++)
                             {
@@ -760,7 +759,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             ProPanel.Prolist = s;
                             break;
 
-                        case Property.Album:
+                        case Property.DiscName:
                             s = new string[RfnSearch.AllDiscs.Count];
                             for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
                             {
@@ -794,7 +793,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             DownPanel.DownList = s;
                             break;
 
-                        case Property.Artist:
+                        case Property.Artist1:
                             s = new string[RfnSearch.AllArtists.Count];
                             for (int num = 0; num < RfnSearch.AllArtists.Count; num++)
                             {
@@ -803,7 +802,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             DownPanel.DownList = s;
                             break;
 
-                        case Property.Album:
+                        case Property.DiscName:
                             s = new string[RfnSearch.AllDiscs.Count];
                             for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
                             {
@@ -853,7 +852,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             ProPanel.Prolist = s;
                             break;
 
-                        case Property.Artist:
+                        case Property.Artist1:
                             s = new string[RfnSearch.AllArtists.Count];
                             for (int num = 0; num < RfnSearch.AllArtists.Count; num++)
                             {
@@ -862,7 +861,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             ProPanel.Prolist = s;
                             break;
 
-                        case Property.Album:
+                        case Property.DiscName:
                             s = new string[RfnSearch.AllDiscs.Count];
                             for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
                             {
@@ -979,9 +978,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                 ProPanel.MakeFirstName(DefaultTopProp);
                 DownPanel.MenuReMake(DefaultTopProp);
 
-                DownPanel.DownProperty = Property.Artist;
+                DownPanel.DownProperty = Property.Artist1;
 
-                ProPanel.ProProperty = Property.Album;
+                ProPanel.ProProperty = Property.DiscName;
 
                 switch (DefaultTopProp)
                 {
@@ -1011,13 +1010,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                         }
                         ProPanel.Prolist = Ps;
 
-                        RfnSearch.SetNullFilter(Property.Artist);
-                        RfnSearch.SetNullFilter(Property.Album);
+                        RfnSearch.SetNullFilter(Property.Artist1);
+                        RfnSearch.SetNullFilter(Property.DiscName);
 
                         break;
 
                     // アーティストのボタンが押された時
-                    case Property.Artist:
+                    case Property.Artist1:
 
                         Ts = new string[RfnSearch.AllArtists.Count];
                         for (int num = 0; num < RfnSearch.AllArtists.Count; num++)
@@ -1027,12 +1026,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
                         TopPanel.TopList = Ts;
                         RfnSearch.SetFilter(Property.Genre, null);
-                        RfnSearch.SetFilter(Property.Album, null);
+                        RfnSearch.SetFilter(Property.DiscName, null);
 
                         break;
 
                     // アルバムのボタンが押された時
-                    case Property.Album:
+                    case Property.DiscName:
 
                         Ts = new string[RfnSearch.AllDiscs.Count];
                         for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
@@ -1042,7 +1041,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
                         TopPanel.TopList = Ts;
                         RfnSearch.SetFilter(Property.Genre, null);
-                        RfnSearch.SetFilter(Property.Artist, null);
+                        RfnSearch.SetFilter(Property.Artist1, null);
 
                         break;
                 }

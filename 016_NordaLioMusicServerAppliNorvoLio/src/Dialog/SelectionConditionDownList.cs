@@ -8,15 +8,11 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 using NordaLio.MusicServer.Library.McVirtualMan;
-using NordaLio.MusicServer.Network;
-using NordaLio.MusicServer.Appli.NorvoLio.McForm;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
-using NordaLio.MusicServer.Appli.NorvoLio.WebRemocon;
-using NordaLio.MusicServer.Appli.NorvoLio.WebRadio.frendy;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 {
@@ -167,7 +163,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			obj.colors[3].AddRange(c2_array[3]);
 			obj.colors[4].AddRange(c2_array[4]);
 			obj.colors[5].AddRange(c2_array[5]);
-			obj.attribute[(int)MnListView.StringAttribute.Bold] = true;
 			obj.LeftMargin = 3;
 			TrackView.columns.Add(obj);
 
@@ -180,7 +175,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			obj.colors[3].AddRange(c2_array[3]);
 			obj.colors[4].AddRange(c2_array[4]);
 			obj.colors[5].AddRange(c2_array[5]);
-			obj.attribute[(int)MnListView.StringAttribute.Bold] = true;
 			TrackView.columns.Add(obj);
 		}
 		#region Summary
@@ -232,15 +226,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				// column repeats the title.
 				switch (CurFringe)
 				{
-					case Property.MC_True_MusicTrack_PlayTime: tempString = MLibV.GetTimeString(CurrentTracks, s); break;
-					case Property.MC_True_MusicTrack_Genre: tempString = obitem.Genre; break;
-					case Property.MC_True_MusicTrack_AlbumName: tempString = obitem.DiscName; break;
-					case Property.MC_True_MusicTrack_Artist: tempString = obitem.Artist1; break;
-					case Property.Internal_True_CuePlay_PlayCount: tempString = obitem.PlayCountNow.ToString(); break;
+					case Property.Duration: tempString = MLibV.GetTimeString(CurrentTracks, s); break;
+					case Property.Genre: tempString = obitem.Genre; break;
+					case Property.DiscName: tempString = obitem.DiscName; break;
+					case Property.Artist1: tempString = obitem.Artist1; break;
+					case Property.PlayCount: tempString = obitem.PlayCountNow.ToString(); break;
 					// Zero ticks is the default DateTime, taken as never played. It shows blank
 					// instead of year 1.
-					case Property.Internal_True_CuePlay_PlayAccessDate: if (obitem.LastPlayDateNow.Ticks == 0) tempString = ""; else tempString = obitem.LastPlayDateNow.ToString(); break;
-					case Property.Internal_True_CuePlay_NewReleaseNow: tempString = obitem.CreateDate.ToString(); break;
+					case Property.LastPlayDate: if (obitem.LastPlayDateNow.Ticks == 0) tempString = ""; else tempString = obitem.LastPlayDateNow.ToString(); break;
+					case Property.CreateDate: tempString = obitem.CreateDate.ToString(); break;
 					default: break;
 				}
 
@@ -329,7 +323,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			{
 				if (CurrentTracks != null)
 				{
-					SortOperation sort_ope = new SortOperation(Property.MC_True_MusicTrack_Title, value);
+					SortOperation sort_ope = new SortOperation(Property.Title1, value);
 					// The sorted result replaces CurrentTracks. Rows are rebuilt from it, and then
 					// the library is given the same collection so both keep the same order.
 					CurrentTracks = (TrackCollection)CurrentTracks.GetFilterCollection(null, sort_ope);

@@ -145,7 +145,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             ParentForm = parent;
 
             MLibV = mvir;
-            MLibV.Reading(ObjectClass.GENRE);
+            MLibV.Reading(ObjectClass.Genre);
 
             NewData = newdata;
             ObjectID = objectid;
@@ -214,7 +214,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         {
             //ジャンルリスト作り
             selectNo = 1;
-            MLibV.Reading(ObjectClass.GENRE_NAME);
+            MLibV.Reading(ObjectClass.Genre);
             for(int i=0;i<MLibV.AllGenres.Count;i++)
             {
                 GenreName.Add(MLibV.AllGenres[i].Name);
@@ -230,33 +230,33 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             // switch below. Any other condition leaves both at 0.
             switch(pfilter.Condition)
             {
-                case CollectCondition.REST:							    //ジャンル
+                case CollectCondition.Genre:							    //ジャンル
                     {
                         stParamG = pfilter.Param;
                         TabSelect = 0;
                         break;
                     }
-                case CollectCondition.DOWNLOAD_OR_NEW_TRACK:						//ダウンロード後1ヶ月、新規取込（１ヶ月）
+                case CollectCondition.WhatsNewSongs:						//ダウンロード後1ヶ月、新規取込（１ヶ月）
                     {
                         TrcksBtn = 0;
                         TabSelect = 1;
                         break;
                     }
-                case CollectCondition.TOP30_TRACK:						    //よく聞く楽曲（平均再生時間／再生時間）
+                case CollectCondition.BestListenSongs:						    //よく聞く楽曲（平均再生時間／再生時間）
                     {
                         TrcksBtn = 1; TabSelect = 1;
                         break;
                     }
-                case CollectCondition.LISTEN:					        //最近聞いた楽曲（最終再生日時）
+                case CollectCondition.RecentlyListenSongs:					        //最近聞いた楽曲（最終再生日時）
                     {
                         TrcksBtn = 2; TabSelect = 1;
                         break;
                     }
-                case CollectCondition.NOTPLAY:					            //一度も再生していない楽曲
+                case CollectCondition.NonListenSongs:					            //一度も再生していない楽曲
                     { TrcksBtn = 3; TabSelect = 1;
                         break;
                     }
-                case CollectCondition.KEYWORD:						    //キーワード（ｱｰﾃｨｽﾄ名／ｱﾙﾊﾞﾑ名／曲名）
+                case CollectCondition.Text:						    //キーワード（ｱｰﾃｨｽﾄ名／ｱﾙﾊﾞﾑ名／曲名）
                     {
                         stParamT = pfilter.Param;
                         TabSelect = 2;
@@ -564,7 +564,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             //下リスト管理人
             DownListMan = new SelectionConditionDownList(DownListView,MLibV);
             // Starts on ARTIST to match the right button's initial Simple_Menu_Artist label.
-            DownListMan.CurFringe = Property.ARTIST;
+            DownListMan.CurFringe = Property.Artist1;
             DownListMan.InitData();
 
             // The first preview runs during construction. On the generic database path it also
@@ -612,7 +612,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             // and saves it. CancelButtonClick therefore has to put the original condition back.
             if (genericDBUse){
                 // Genre conditions store the genre name, taken from the 1-based selectNo.
-                condition = new SmartCondition(CollectCondition.REST,GenreName[selectNo-1].ToString());
+                condition = new SmartCondition(CollectCondition.Genre,GenreName[selectNo-1].ToString());
                 ObjectItem pitem = MLibV.Mlib.AllPlayLists.GetItemFromObjectID(ObjectID);
                 pitem.SearchCondition = condition;
                 MLibV.Mlib.AllPlayLists.Update();
@@ -642,18 +642,18 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             }
             else
             {
-                SortOperation tSort = new SortOperation(Property.DISPLAY_NO,true);  
+                SortOperation tSort = new SortOperation(Property.Orders,true);  
                 DownListMan.CurrentTracks = MLibV.AllGenres.GetFilterChildCollection(GenreName[selectNo-1].ToString(),tSort);
                 currentTracks = DownListMan.CurrentTracks;
                 DownListMan.InitData();
-                condition = new SmartCondition(CollectCondition.REST,GenreName[selectNo-1].ToString());
+                condition = new SmartCondition(CollectCondition.Genre,GenreName[selectNo-1].ToString());
             }
             Calc_TRACKNOs_width(DownListView.AllLine);
         }
 
         private void TrackBestListen(){  //良く聞く
             if (genericDBUse){
-                condition = new SmartCondition(CollectCondition.TOP30_TRACK,"");
+                condition = new SmartCondition(CollectCondition.BestListenSongs,"");
                 ObjectItem pitem = MLibV.Mlib.AllPlayLists.GetItemFromObjectID(ObjectID);
                 pitem.SearchCondition = condition;
                 MLibV.Mlib.AllPlayLists.Update();
@@ -679,8 +679,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             }
             else
             {
-                FilterOperation tFilter = new FilterOperation(Property.PLAY_COUNT, Operator.GREATER_EQUAL, 0);
-                SortOperation tSort = new SortOperation(Property.PLAY_COUNT,false);
+                FilterOperation tFilter = new FilterOperation(Property.PlayCount, Operator.GreaterEqual, 0);
+                SortOperation tSort = new SortOperation(Property.PlayCount,false);
                 DownListMan.CurrentTracks = (TrackCollection)MLibV.Mlib.AllTracks.GetFilterCollection(tFilter,tSort);
                 currentTracks = DownListMan.CurrentTracks;
                 if(DownListMan.CurrentTracks.Count > 30)
@@ -690,19 +690,19 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                     // among ties, so it can hold fewer than 30. If tracks 29 to 33 all have 12
                     // plays, only the first 28 remain.
                     int _playcount = DownListMan.CurrentTracks[30].PlayCount;
-                    tFilter = new FilterOperation(Property.PLAY_COUNT, Operator.GREATER, _playcount);
+                    tFilter = new FilterOperation(Property.PlayCount, Operator.GreaterThan, _playcount);
                     DownListMan.CurrentTracks = (TrackCollection)MLibV.Mlib.AllTracks.GetFilterCollection(tFilter,tSort);
                     currentTracks = DownListMan.CurrentTracks;
                 }
                 DownListMan.InitData();
-                condition = new SmartCondition(CollectCondition.TOP30_TRACK,"");
+                condition = new SmartCondition(CollectCondition.BestListenSongs,"");
             }
             Calc_TRACKNOs_width(DownListView.AllLine);
         }
         private void TrackRecently(){
             if (genericDBUse){
                 TrackCollection _coll;
-                condition = new SmartCondition(CollectCondition.LISTEN,"");
+                condition = new SmartCondition(CollectCondition.RecentlyListenSongs,"");
                 ObjectItem pitem = MLibV.Mlib.AllPlayLists.GetItemFromObjectID(ObjectID);
                 pitem.SearchCondition = condition;
                 MLibV.Mlib.AllPlayLists.Update();
@@ -729,7 +729,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             else
             {
                 //フィルター作り
-                SortOperation basicSort = new SortOperation(Property.LAST_PLAY_DATE, false);
+                SortOperation basicSort = new SortOperation(Property.LastPlayDate, false);
                 DownListMan.CurrentTracks = (TrackCollection)MLibV.Mlib.AllTracks.GetFilterCollection(null,basicSort);
 
                 currentTracks = DownListMan.CurrentTracks;
@@ -738,13 +738,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                     // Same cut as in TrackBestListen, keyed on last play date. Tracks that share
                     // the 31st track's date are dropped, so fewer than 30 can remain.
                     System.DateTime dttime = DownListMan.CurrentTracks[30].LastPlayDate;
-                    FilterOperation tFilter = new FilterOperation(Property.LAST_PLAY_DATE, Operator.GREATER, dttime);
+                    FilterOperation tFilter = new FilterOperation(Property.LastPlayDate, Operator.GreaterThan, dttime);
                     DownListMan.CurrentTracks = (TrackCollection)MLibV.Mlib.AllTracks.GetFilterCollection(tFilter,basicSort);
                     currentTracks = DownListMan.CurrentTracks;
                 }
                 DownListMan.InitData();
 
-                condition = new SmartCondition(CollectCondition.LISTEN,"");
+                condition = new SmartCondition(CollectCondition.RecentlyListenSongs,"");
             }
             Calc_TRACKNOs_width(DownListView.AllLine);
 
@@ -752,7 +752,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         private void TrackWhatsNew(){
             if (genericDBUse){
                 ObjectItem pitem = MLibV.Mlib.AllPlayLists.GetItemFromObjectID(ObjectID);
-                condition = new SmartCondition(CollectCondition.DOWNLOAD_OR_NEW_TRACK, "");
+                condition = new SmartCondition(CollectCondition.WhatsNewSongs, "");
                 pitem.SearchCondition = condition;
                 MLibV.Mlib.AllPlayLists.Update();
                 pitem.AsyncProcEvent += new AsyncProcEventHandler(ObjItem_AsyncProc);
@@ -776,11 +776,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             else
             {
                 //フィルター作り
-                SortOperation tSort = new SortOperation(Property.CREATE_DATE, false);
+                SortOperation tSort = new SortOperation(Property.CreateDate, false);
                 // AddMonths keeps the day of the month where it can and otherwise clamps it. A
                 // 31st becomes the last day of a shorter previous month.
                 System.DateTime dt = System.DateTime.Now.AddMonths(-1);
-                FilterOperation tFilter = new FilterOperation(Property.CREATE_DATE, Operator.GREATER, dt);
+                FilterOperation tFilter = new FilterOperation(Property.CreateDate, Operator.GreaterThan, dt);
 
                 //新規楽曲 作り
                 DownListMan.CurrentTracks = (TrackCollection)MLibV.Mlib.AllTracks.GetFilterCollection(tFilter,tSort);
@@ -788,14 +788,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                 currentTracks = DownListMan.CurrentTracks;
                 DownListMan.InitData();
 
-                condition = new SmartCondition(CollectCondition.DOWNLOAD_OR_NEW_TRACK,"");
+                condition = new SmartCondition(CollectCondition.WhatsNewSongs,"");
 
             }
             Calc_TRACKNOs_width(DownListView.AllLine);
         }
         private void TrackNonListen(){
             if (genericDBUse){
-                condition = new SmartCondition(CollectCondition.NOTPLAY,"");
+                condition = new SmartCondition(CollectCondition.NonListenSongs,"");
                 ObjectItem pitem = MLibV.Mlib.AllPlayLists.GetItemFromObjectID(ObjectID);
                 pitem.SearchCondition = condition;
                 MLibV.Mlib.AllPlayLists.Update();
@@ -819,12 +819,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             }
             else
             {
-                FilterOperation tFilter = new FilterOperation(Property.PLAY_COUNT, Operator.EQUAL, 0);
-                SortOperation tSort = new SortOperation(Property.CREATE_DATE,true);
+                FilterOperation tFilter = new FilterOperation(Property.PlayCount, Operator.Equal, 0);
+                SortOperation tSort = new SortOperation(Property.CreateDate,true);
                 DownListMan.CurrentTracks = (TrackCollection)MLibV.Mlib.AllTracks.GetFilterCollection(tFilter,tSort);
                 currentTracks = DownListMan.CurrentTracks;
                 DownListMan.InitData();
-                condition = new SmartCondition(CollectCondition.NOTPLAY,"");
+                condition = new SmartCondition(CollectCondition.NonListenSongs,"");
             }
             Calc_TRACKNOs_width(DownListView.AllLine);
         }
@@ -832,7 +832,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             if (genericDBUse){
                 TextBox.Text = stParamT;
                 TextBox.baseTextBox.SelectionLength=0;
-                condition = new SmartCondition(CollectCondition.KEYWORD,stParamT);
+                condition = new SmartCondition(CollectCondition.Text,stParamT);
                 ObjectItem pitem = MLibV.Mlib.AllPlayLists.GetItemFromObjectID(ObjectID);
                 pitem.SearchCondition = condition;
                 MLibV.Mlib.AllPlayLists.Update();
@@ -859,13 +859,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                 TextBox.Text = stParamT;
                 TextBox.baseTextBox.SelectionLength=0;
                 //フィルター作り
-                SortOperation tSort = new SortOperation(Property.ALUBM, true);
-                tSort.Add(new SortOperation(Property.TRACK_NO, true));
+                SortOperation tSort = new SortOperation(Property.DiscName, true);
+                tSort.Add(new SortOperation(Property.OriginalTrackNo, true));
                 DownListMan.CurrentTracks = (TrackCollection)MLibV.AllTracks.GetFilterCollection(FilterOperation.GetSearchFilterString(TextBox.Text),tSort);
 
                 currentTracks = DownListMan.CurrentTracks;
                 DownListMan.InitData();
-                condition = new SmartCondition(CollectCondition.KEYWORD,stParamT);
+                condition = new SmartCondition(CollectCondition.Text,stParamT);
             }
             Calc_TRACKNOs_width(DownListView.AllLine);
         }
@@ -1059,22 +1059,22 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             switch(e.MenuNumber)
             {
                 case 0://時間
-                    CurFringe = Property.DURATION;
+                    CurFringe = Property.Duration;
                     break;
                 case 1://アーティスト
-                    CurFringe = Property.ARTIST;
+                    CurFringe = Property.Artist1;
                     break;
                 case 2://ジャンル
-                    CurFringe = Property.GENRE;
+                    CurFringe = Property.Genre;
                     break;
                 case 3://再生回数
-                    CurFringe = Property.PLAY_COUNT;
+                    CurFringe = Property.PlayCount;
                     break;
                 case 4://作成日
-                    CurFringe = Property.CREATE_DATE;
+                    CurFringe = Property.CreateDate;
                     break;
                 case 5:
-                    CurFringe = Property.ALUBM;
+                    CurFringe = Property.DiscName;
                     break;
             }
             DownListMan.CurFringe = CurFringe;
@@ -1174,7 +1174,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             }
             // Only a SUCCESS event whose sender is this panel closes the progress dialog. Any
             // other code leaves it open.
-            if (this.Equals(sender) && args.Code == AsyncProcEventArgs.CallBackCode.SUCCESS) {
+            if (this.Equals(sender) && args.Code == AsyncProcCode.Finished) {
                 int j;
                 // The dialog is polled up to 10 times at 100 ms, about 1 s in all, until it is
                 // visible. If it never appears in that time, it is not closed here.

@@ -7,11 +7,9 @@ using System.Diagnostics;
 
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
-using NordaLio.MusicServer.Appli.NorvoLio.Dialog.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
-using NordaLio.MusicServer.Appli.NorvoLio.Renderer.ColorPicker;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 
 using NordaLio.MusicServer.Appli.NorvoLio.WebRadio;

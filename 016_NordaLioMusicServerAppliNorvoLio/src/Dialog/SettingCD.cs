@@ -347,7 +347,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 						this.BitRateDrop.ComboBox.SelectedIndex	= 0;
 					}
 					break;
-				case	Library.McVirtualMan.Codec.ATRAC3PLUS:	//0x0012:
+				case	Library.McVirtualMan.Codec.ATRAC3plus:	//0x0012:
 					this.Atrac3plusbtn.CheckStatus	= MnControl.MnOnOffButton.BtnStatus.On;
 					this.CurBitrateArray	= CDRipV.Atrac3PlusBitrate;
 					for( i=0; i<CDRipV.Atrac3PlusBitrate.Count; i++ )
@@ -364,7 +364,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 						this.BitRateDrop.ComboBox.SelectedIndex	= 0;
 					}
 					break;
-				case	Library.McVirtualMan.Codec.WAVE:		//0x0001:
+				case	Library.McVirtualMan.Codec.PCM:		//0x0001:
 					this.Wavwbtn.CheckStatus		= MnControl.MnOnOffButton.BtnStatus.On;
 					// CurBitrateArray always tracks the list currently shown in the combo.
 					this.CurBitrateArray	= CDRipV.WaveBitrate;
@@ -381,7 +381,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 						this.BitRateDrop.ComboBox.SelectedIndex	= 0;
 					}
 					break;
-				case	Library.McVirtualMan.Codec.WAVE2:		//0x0011:
+				case	Library.McVirtualMan.Codec.ADPCM_G726:		//0x0011:
 					break;
 			}
 			// Items[SelectedIndex] needs one of the three cases above to have chosen an index. For
@@ -429,7 +429,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			this.DDboxCDInfo.MenuItems = menu;
 			// Any value other than CDDBmode selects index 1, the disc text entry. OK maps index 0
 			// back to CDDBmode and everything else to CDTEXTmode.
-			if (CurTextInfo == Library.McVirtualMan.DiscTextInfo.CDDBmode) {
+			if (CurTextInfo == Library.McVirtualMan.DiscTextInfo.CDDB) {
 				this.DDboxCDInfo.ComboBox.SelectedIndex = 0;
 			}
 			else {
@@ -516,7 +516,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 					if (	// 選択中Btn  値の引数の取得
 						this.Wavwbtn.CheckStatus == MnControl.MnOnOffButton.BtnStatus.On )
 					{
-						this.CodecType				= Library.McVirtualMan.Codec.WAVE;
+						this.CodecType				= Library.McVirtualMan.Codec.PCM;
 						this.CurBitrateArray 			= this.CDRipV.WaveBitrate;
 						this.CurBitrate 			= (int)CurBitrateArray[this.BitRateDrop.ComboBox.SelectedIndex];
 					}
@@ -528,17 +528,17 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 						this.CurBitrate 			= (int)CurBitrateArray[this.BitRateDrop.ComboBox.SelectedIndex];
 					}
 					else {
-						this.CodecType 				= Library.McVirtualMan.Codec.ATRAC3PLUS;
+						this.CodecType 				= Library.McVirtualMan.Codec.ATRAC3plus;
 						this.CurBitrateArray 			= this.CDRipV.Atrac3PlusBitrate;
 						this.CurBitrate 			= (int)CurBitrateArray[this.BitRateDrop.ComboBox.SelectedIndex];
 					}
 
 					// CDDBorCDText
 					if (this.DDboxCDInfo.ComboBox.SelectedIndex == 0) {
-						this.CurTextInfo	 		= Library.McVirtualMan.DiscTextInfo.CDDBmode;
+						this.CurTextInfo	 		= Library.McVirtualMan.DiscTextInfo.CDDB;
 					}
 					else {
-						this.CurTextInfo	 		= Library.McVirtualMan.DiscTextInfo.CDTEXTmode;
+						this.CurTextInfo	 		= Library.McVirtualMan.DiscTextInfo.CDText;
 					}
 
 					// AutoEject
@@ -583,7 +583,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			}
 
 			// 録音タイプの変更
-			this.ConvertCodec		= Library.McVirtualMan.Codec.WAVE;		// Waveで設定
+			this.ConvertCodec		= Library.McVirtualMan.Codec.PCM;		// Waveで設定
 			this.CurBitrateArray 	= this.CDRipV.WaveBitrate;
 
 			// bitrateの更新
@@ -620,7 +620,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			}
 
 			// 録音タイプの変更
-			this.ConvertCodec		= Library.McVirtualMan.Codec.ATRAC3PLUS;
+			this.ConvertCodec		= Library.McVirtualMan.Codec.ATRAC3plus;
 			this.CurBitrateArray		= this.CDRipV.Atrac3PlusBitrate;
 
 			// bitrateの更新
@@ -732,7 +732,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			// Each time the list opens, the selection snaps back to CurTextInfo. CurTextInfo
 			// changes only on OK, so an unconfirmed choice is replaced by the value the dialog
 			// opened with.
-			if (CurTextInfo == Library.McVirtualMan.DiscTextInfo.CDDBmode) {
+			if (CurTextInfo == Library.McVirtualMan.DiscTextInfo.CDDB) {
 				this.DDboxCDInfo.ComboBox.SelectedIndex	= 0;
 			}
 			else {

@@ -6,17 +6,10 @@ using System.Windows.Forms;
 using System.Diagnostics;
 
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
-using NordaLio.MusicServer.Appli.NorvoLio.UI;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
-using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Interface;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
-using NordaLio.MusicServer.Appli.NorvoLio.file;
-using NordaLio.MusicServer.Appli.NorvoLio.file.FileData;
-using NordaLio.MusicServer.Appli.NorvoLio.file.FileManager;
-using NordaLio.MusicServer.Appli.NorvoLio.file.Volume;
-using NordaLio.MusicServer.Appli.NorvoLio.file.GracenoteCDDBControl;
 namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 {
 	/// <summary>

@@ -7,10 +7,8 @@ using System.Diagnostics;
 
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
-using NordaLio.MusicServer.Appli.NorvoLio.Dialog.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
-using NordaLio.MusicServer.Appli.NorvoLio.Renderer.ColorPicker;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
@@ -59,7 +57,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			this.ObjectID = objectid;
 			
 			FilterOperation filter;
-			filter	 = new FilterOperation( Property.ObjectID, Operator.Same, this.ObjectID );
+			filter	 = new FilterOperation( Property.ObjectID, Operator.Equal, this.ObjectID );
 			ObjectItem PFItem = null;
 			// The object is looked up by its ID, and only the first match is used.
 			ObjectCollection col = this.MLibV.Mlib.GetCollectionDirect( filter, (SortOperation)null );
@@ -82,7 +80,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 							PFItem.Title1, PFItem.Title2, PFItem.SearchCondition);
 				this.newData = false;
 			}
-			else if ( PFItem.ClassID == ObjectClass.ProfileFolder)
+			else if ( PFItem.ClassID == ObjectClass.Profile)
 			{
 				// 新規作成
 				ObjectClass				NewClassID;

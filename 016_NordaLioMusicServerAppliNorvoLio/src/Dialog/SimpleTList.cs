@@ -2,10 +2,8 @@ using System.Net.Sockets;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.Remoting;
-using NordaLio.MusicServer.Appli.NorvoLio.DisplayCommand;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
-using NordaLio.MusicServer.Appli.NorvoLio.UserData;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 

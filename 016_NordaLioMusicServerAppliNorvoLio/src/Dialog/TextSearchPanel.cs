@@ -7,15 +7,12 @@ using System.IO;
 using System.Diagnostics;
 using System.Text;
 
-using NordaLio.MusicServer.Appli.Xml;
-using NordaLio.MusicServer.Appli.XmlChg;
 
 using NordaLio.MusicServer.Appli.NorvoLio;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
-using NordaLio.MusicServer.Appli.NorvoLio.MnControl.UPnP;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 
 using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
@@ -278,10 +275,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog {
 				case 0:
 					//Artist Serch
 					if ( ArtistPanel.TextBox.Text != null && ArtistPanel.TextBox.Text.Length != 0 ) {
-						fil		= new FilterOperation( Property.ARTIST, Operator.CONTAINS, ArtistPanel.TextBox.Text );
+						fil		= new FilterOperation( Property.Artist1, Operator.Like, ArtistPanel.TextBox.Text );
 						// Besides the text match, only tracks that have an online index are kept.
-						fil		&= new FilterOperation( Property.ONLINEINDEX, Operator.NOTEQ, "" );
-						sort	= new SortOperation( Property.TITLE, true );
+						fil		&= new FilterOperation( Property.TagID, Operator.NotEqual, "" );
+						sort	= new SortOperation( Property.Title1, true );
 						tcol	= (TrackCollection)MLibV.AllTracks.GetFilterCollection( fil, sort );
 
 						// The event is raised even when nothing matched, and before the warning
@@ -292,9 +289,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog {
 				case 1:
 					//Album Serch
 					if ( AlbumPanel.TextBox.Text != null && AlbumPanel.TextBox.Text.Length != 0 ) {
-						fil		= new FilterOperation( Property.ALBUM, Operator.CONTAINS, AlbumPanel.TextBox.Text );
-						fil		&= new FilterOperation( Property.ONLINEINDEX, Operator.NOTEQ, "" );
-						sort	= new SortOperation( Property.TITLE, true );
+						fil		= new FilterOperation( Property.DiscName, Operator.Like, AlbumPanel.TextBox.Text );
+						fil		&= new FilterOperation( Property.TagID, Operator.NotEqual, "" );
+						sort	= new SortOperation( Property.Title1, true );
 						tcol	= (TrackCollection)MLibV.AllTracks.GetFilterCollection( fil, sort );
 
 						OnTextSerch( new TextSerchEventArgs( tcol ) );
@@ -303,9 +300,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog {
 				case 2:
 					//Track Serch
 					if ( TrackPanel.TextBox.Text != null && TrackPanel.TextBox.Text.Length != 0 ) {
-						fil		= new FilterOperation( Property.TITLE, Operator.CONTAINS, TrackPanel.TextBox.Text );
-						fil		&= new FilterOperation( Property.ONLINEINDEX, Operator.NOTEQ, "" );
-						sort	= new SortOperation( Property.TITLE, true );
+						fil		= new FilterOperation( Property.Title1, Operator.Like, TrackPanel.TextBox.Text );
+						fil		&= new FilterOperation( Property.TagID, Operator.NotEqual, "" );
+						sort	= new SortOperation( Property.Title1, true );
 						tcol	= (TrackCollection)MLibV.AllTracks.GetFilterCollection( fil, sort );
 
 						OnTextSerch( new TextSerchEventArgs( tcol ) );

@@ -3,17 +3,11 @@ using System.Collections;
 using System.Windows.Forms;
 
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
-using NordaLio.MusicServer.Appli.NorvoLio.MnControl.ArtWorkClass;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
-using NordaLio.MusicServer.Appli.NorvoLio.MnControl.ArtWorkClass.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using IO = System.IO;
-using NordaLio.MusicServer.Appli.NorvoLio.Appli;
-using NordaLio.MusicServer.Appli.NorvoLio.Common.DispLog;
 
-using NordaLio.MusicServer.Appli.NorvoLio.Common.MPR;
-using NordaLio.MusicServer.Appli.NorvoLio.Common.LogMessage;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 
 

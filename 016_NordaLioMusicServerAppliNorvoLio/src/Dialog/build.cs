@@ -415,7 +415,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			this.TrackView.columns.Add(column);
 			// トラック名コラム
 			column = new NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MNColumn(col_w[(int)ListColumnID.TRACKNAME]);
-			column.attribute[(int)NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.ColumnAtt.Tips] = true;
 			column.colors[0].AddRange(c2[0]);
 			column.colors[1].AddRange(c2[1]);
 			column.colors[2].AddRange(c2[2]);
@@ -423,7 +422,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			column.colors[4].AddRange(c2[4]);
 			column.colors[5].AddRange(c2[5]);
 			column.colors[6].AddRange(c2[6]);
-			column.attribute[(int)NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.ColumnAtt.ColorBar] = true;
 			column.LeftMargin = 3;
 			this.TrackView.columns.Add(column);
 		}
@@ -490,7 +488,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			for (int i = 0; i < selectline.Count; i++)
 			{
 				// ファイル存在チェック
-				if (((NordaLio.MusicServer.Library.McVirtualMan.ObjectItem)this.CurrentTracks[(int)selectline[i]]).Existance != default(NordaLio.MusicServer.Library.McVirtualMan.ExistCode))
+				if (((NordaLio.MusicServer.Library.McVirtualMan.ObjectItem)this.CurrentTracks[(int)selectline[i]]).Existance != (int)default(NordaLio.MusicServer.Library.McVirtualMan.ExistCode))
 					selplay.Add(selectline[i]);																									// 選択リストに追加
 			}
 		}
@@ -527,7 +525,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 			int objectid = -1;
 			int parentId = -1;
-			NordaLio.MusicServer.Library.McVirtualMan.ObjectClass parentClass = NordaLio.MusicServer.Library.McVirtualMan.ObjectClass.UNKNOWN;
+			NordaLio.MusicServer.Library.McVirtualMan.ObjectClass parentClass = NordaLio.MusicServer.Library.McVirtualMan.ObjectClass.Unknown;
 			bool albumF = false;
 			// 再生対象ライブラリとディスプレイライブラリが一致している場合は、カレント行の反転表示を行う
 			int trackno = this.MLibV.Mlib.CurrentTrackIndex;
@@ -560,7 +558,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				// アイテムの状態によってリストの文字色を設定
 				else if (oi.LinkStatus == false)		// 存在しない様な者は一番に処理しないとだめ！
 					this.TrackView.SetLineStatus(i + 1, NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MaskStatus5, true);
-				else if (oi.Existance == default(NordaLio.MusicServer.Library.McVirtualMan.ExistCode))		// 実態のデータがないもの
+				else if (oi.Existance == (int)default(NordaLio.MusicServer.Library.McVirtualMan.ExistCode))		// 実態のデータがないもの
 					this.TrackView.SetLineStatus(i + 1, NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MaskStatus5, true);
 				else if (oi.CutStatus == true)		// レジュームデータ
 					this.TrackView.SetLineStatus(i + 1, NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MaskStatus5, true);
@@ -581,6 +579,33 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				MLibV.CurrentTracks = value;
 				InitData();
 			}
+		}
+
+		// InitData and ResetStatus written from their callers (CurrentTracks, CDRipHDPanel), as
+		// CDRipCData does for the CD side: one row per track (number, status icon, title), and
+		// the current-track mark follows UpdateLinkStatus.
+		public void InitData()
+		{
+			ClearData();
+			if (this.CurrentTracks == null)
+				return;
+			for (int i = 0; i < this.CurrentTracks.Count; i++)
+			{
+				NordaLio.MusicServer.Library.McVirtualMan.ObjectItem oi = (NordaLio.MusicServer.Library.McVirtualMan.ObjectItem)this.CurrentTracks[i];
+				int index = TrackView.items.Add(new NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MNListItem());
+				TrackView.items[index].data = i;
+				TrackView.items[index].subitems.Add(new NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MNLD_String((i + 1).ToString(), null));
+				TrackView.items[index].subitems.Add(new NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MNLD_Image(null, null, null));
+				TrackView.items[index].subitems.Add(new NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MNLD_String(oi.Title1, null));
+			}
+			TrackView.AllLine = TrackView.items.Count;
+			ResetStatus();
+		}
+
+		public void ResetStatus()
+		{
+			UpdateLinkStatus(1, TrackView.items.Count);
+			TrackView.Invalidate();
 		}
 
 		// 小フォントデータ取得

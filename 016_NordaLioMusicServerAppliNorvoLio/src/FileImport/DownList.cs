@@ -64,9 +64,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 						CMNImageNode.CreateClipImage( img, 168, 69, 12, 12 ),
 						CMNImageNode.CreateClipImage( img, 168, 56, 12, 12 )
 					} ;
-			this.TrackView.colors[(int)MnListView.StatusID.Normal] = ColDef.PANEL_DOWNBACK;
-			this.TrackView.colors[(int)MnListView.StatusID.Select] = ColDef.SELECT_YELLOW;
-			this.TrackView.colors[(int)MnListView.StatusID.NSelect] = ColDef.SELECT_YELLOW;
+			this.TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_DOWNBACK;
+			this.TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;
+			this.TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;
 
 			FontFamily FF = new FontFamily("Arial");
 			this.SmallFont = new Font(FF,12,FontStyle.Regular,GraphicsUnit.Pixel);
@@ -203,22 +203,22 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
             MnListView.MNColumn column;
             column = new MnListView.MNColumn(col_w[(int)ListColumnID.TRACKNO]);
             column = new MnListView.MNColumn(col_w[(int)ListColumnID.TRACKNO]);
-            column.colors[(int)MnListView.StatusID.Normal].AddRange(cColors[(int)MnListView.StatusID.Normal]);
-            column.colors[(int)MnListView.StatusID.Select].AddRange(cColors[(int)MnListView.StatusID.Select]);
-            column.colors[(int)MnListView.StatusID.NSelect].AddRange(cColors[(int)MnListView.StatusID.NSelect]);
-            column.colors[(int)MnListView.StatusID.Change].AddRange(cColors[(int)MnListView.StatusID.Change]);
-            column.colors[(int)MnListView.StatusID.DChange].AddRange(cColors[(int)MnListView.StatusID.DChange]);
-            column.colors[(int)MnListView.StatusID.Delete].AddRange(cColors[(int)MnListView.StatusID.Delete]);
+            column.colors[(int)MnListView.ColSetID.NORMAL].AddRange(cColors[(int)MnListView.ColSetID.NORMAL]);
+            column.colors[(int)MnListView.ColSetID.SELECT].AddRange(cColors[(int)MnListView.ColSetID.SELECT]);
+            column.colors[(int)MnListView.ColSetID.STATUS1].AddRange(cColors[(int)MnListView.ColSetID.STATUS1]);
+            column.colors[(int)MnListView.ColSetID.STATUS2].AddRange(cColors[(int)MnListView.ColSetID.STATUS2]);
+            column.colors[(int)MnListView.ColSetID.STATUS3].AddRange(cColors[(int)MnListView.ColSetID.STATUS3]);
+            column.colors[(int)MnListView.ColSetID.STATUS4].AddRange(cColors[(int)MnListView.ColSetID.STATUS4]);
             column.h_Alignment = MnListView.SubItem_Alignment.Far;
 			column.ColumFont = this.SmallFont;
             TrackView.columns.Add(column);
 			column = new MnListView.MNColumn( col_w[(int)ListColumnID.TRACKNAME] );
-			column.colors[(int)MnListView.StatusID.Normal].AddRange( Colors[(int)MnListView.StatusID.Normal] );
-			column.colors[(int)MnListView.StatusID.Select].AddRange( Colors[(int)MnListView.StatusID.Select] );
-			column.colors[(int)MnListView.StatusID.NSelect].AddRange( Colors[(int)MnListView.StatusID.NSelect] );
-			column.colors[(int)MnListView.StatusID.Change].AddRange( Colors[(int)MnListView.StatusID.Change] );
-			column.colors[(int)MnListView.StatusID.DChange].AddRange( Colors[(int)MnListView.StatusID.DChange] );
-			column.colors[(int)MnListView.StatusID.Delete].AddRange( Colors[(int)MnListView.StatusID.Delete] );
+			column.colors[(int)MnListView.ColSetID.NORMAL].AddRange( Colors[(int)MnListView.ColSetID.NORMAL] );
+			column.colors[(int)MnListView.ColSetID.SELECT].AddRange( Colors[(int)MnListView.ColSetID.SELECT] );
+			column.colors[(int)MnListView.ColSetID.STATUS1].AddRange( Colors[(int)MnListView.ColSetID.STATUS1] );
+			column.colors[(int)MnListView.ColSetID.STATUS2].AddRange( Colors[(int)MnListView.ColSetID.STATUS2] );
+			column.colors[(int)MnListView.ColSetID.STATUS3].AddRange( Colors[(int)MnListView.ColSetID.STATUS3] );
+			column.colors[(int)MnListView.ColSetID.STATUS4].AddRange( Colors[(int)MnListView.ColSetID.STATUS4] );
             column.attribute[2] = true;				//buttonの有効化
 			column.LeftMargin = 3;
             TrackView.columns.Add(column);

@@ -806,7 +806,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 				case "Import":
 					// Any playback on the HDD side is asked to stop first, so both sides do not
 					// play at once.
-					if(this.HDDsideStatus != PlayStatus.STOP)
+					if(this.HDDsideStatus != PlayStatus.Stopped)
 					{	//HDD側ステータスがストップ以外のとき
 						this.OnStopRequest(new EventArgs());
 					}
@@ -905,11 +905,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 					}
 					break;
 				case "Play":
-					if(this.PlayFile.Status == PlayStatus.PAUSE)
+					if(this.PlayFile.Status == PlayStatus.Paused)
 					{
 						bool status = PlayFile.Unpause();
 						if(status == false){break;}
-						this.OnStatusChg(new StatusChgEventArgs(PlayStatus.PLAY, -1));
+						this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Playing, -1));
 						break;
 					}
 
@@ -921,7 +921,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 					trackp = this.DownListMan.trackpath[FocusLine].ToString();
 
 					// Pressing Play on the file already playing or paused leaves it as it is.
-					if(trackp == this.PlayFile.FilePath && this.PlayFile.Status != PlayStatus.STOP && this.PlayFile.Status != PlayStatus.NONREADY)
+					if(trackp == this.PlayFile.FilePath && this.PlayFile.Status != PlayStatus.Stopped && this.PlayFile.Status != PlayStatus.Stopped)
 					{
 						break;
 					}
@@ -950,19 +950,19 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 					// cleared when playback stops.
 					this.DownListView.SetLineStatus(this.FocusLine + 1, MnListView.MaskStatus2, true);
 					this.PlayTrackNumber = this.FocusLine + 1;
-					this.OnStatusChg(new StatusChgEventArgs(PlayStatus.PLAY, -1));
+					this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Playing, -1));
 					break;
 				case "PlayD":
 					if(this.FocusLine < 0){return;}
 					if(this.DownListMan.trackpath.Count == 0){return;}
 					trackp = this.DownListMan.trackpath[this.FocusLine].ToString();
-					if(trackp == this.PlayFile.FilePath && this.PlayFile.Status != PlayStatus.STOP && this.PlayFile.Status != PlayStatus.NONREADY)
+					if(trackp == this.PlayFile.FilePath && this.PlayFile.Status != PlayStatus.Stopped && this.PlayFile.Status != PlayStatus.Stopped)
 					{
 						break;
 					}
 					// Double-click switches files: the current preview is stopped, closed and
 					// unmarked before the new file is opened.
-					if(this.PlayFile.Status == PlayStatus.PLAY || this.PlayFile.Status == PlayStatus.PAUSE)
+					if(this.PlayFile.Status == PlayStatus.Playing || this.PlayFile.Status == PlayStatus.Paused)
 					{
 						this.PlayFile.Stop();
 						this.PlayFile.Close();
@@ -981,20 +981,20 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 							DialogResult.OK,
 							OKBTN );
 						errdlg.ShowDialog();
-						this.OnStatusChg(new StatusChgEventArgs(PlayStatus.STOP, -1));
+						this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Stopped, -1));
 						break;
 					}
 
 					bool b4 = this.PlayFile.Play();
 					if(b4 == false)
 					{
-						this.OnStatusChg(new StatusChgEventArgs(PlayStatus.STOP, -1));
+						this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Stopped, -1));
 						break;
 					}
 
 					this.DownListView.SetLineStatus(this.FocusLine + 1, MnListView.MaskStatus2, true);
 					this.PlayTrackNumber = this.FocusLine + 1;
-					this.OnStatusChg(new StatusChgEventArgs(PlayStatus.PLAY, -1));
+					this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Playing, -1));
 					break;
 				case "Stop":
 					if(this.PlayFile.Stop() == false){break;}
@@ -1006,7 +1006,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 					// From STOP, the focused file is opened straight into pause. One timer update
 					// is pushed so the display shows its duration and position without waiting for
 					// a timer event.
-					if(this.PlayFile.Status == PlayStatus.STOP)
+					if(this.PlayFile.Status == PlayStatus.Stopped)
 					{
 						if(this.FocusLine < 0){ return;}
 						if(this.DownListMan.trackpath.Count == 0){return;}
@@ -1032,32 +1032,32 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 						this.DownListView.SetLineStatus(this.FocusLine + 1, MnListView.MaskStatus2, true);
 						this.PlayTrackNumber = this.FocusLine + 1;
 
-						this.OnStatusChg(new StatusChgEventArgs(PlayStatus.PAUSE,  -1));
+						this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Paused,  -1));
 						this.OnPlayTimerUpdate(new PlayTimerUpdateEventArgs(PlayFile.Duration, PlayFile.Position));
 						break;
 					}
 
-					if(this.PlayFile.Status == PlayStatus.PAUSE)
+					if(this.PlayFile.Status == PlayStatus.Paused)
 					{
 						bool b6 = PlayFile.Unpause();
 						if(b6 == false){break;}
-						this.OnStatusChg(new StatusChgEventArgs(PlayStatus.PLAY, -1));
+						this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Playing, -1));
 						break;
 					}
 
-					if(this.PlayFile.Status != PlayStatus.PLAY){break;}
+					if(this.PlayFile.Status != PlayStatus.Playing){break;}
 
 					bool b7 = PlayFile.Pause();
 					if(b7 == false){break;}
-					this.OnStatusChg(new StatusChgEventArgs(PlayStatus.PAUSE, -1));
+					this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Paused, -1));
 					break;
 				case "FF":
 					// Holding the button seeks; any other button status releases the seek.
-					if(e.BStatus == MnButton.BtnStatus.Push)
+					if(e.BStatus == RunBtnPanel.BtnStatus.Down)
 					{PlayFile.FastForward();}else{PlayFile.ReleaseFF_FR();}
 					break;
 				case "Rew":
-					if(e.BStatus == MnButton.BtnStatus.Push)
+					if(e.BStatus == RunBtnPanel.BtnStatus.Down)
 					{PlayFile.Rewind();}else{PlayFile.ReleaseFF_FR();}
 					break;
 			}
@@ -1209,7 +1209,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 				return;
 			}
 
-			if(this.PlayFile.Status == PlayStatus.STOP || this.PlayFile.Status == PlayStatus.NONREADY)
+			if(this.PlayFile.Status == PlayStatus.Stopped || this.PlayFile.Status == PlayStatus.Stopped)
 			{return;}
 
 			this.OnPlayTimerUpdate(new PlayTimerUpdateEventArgs(args.Duration, args.Position));
@@ -1231,7 +1231,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 			Trace.WriteLine("STATUS:" + args.Status);
 			// When the player stops by itself, the file is closed and the play mark is removed
 			// from the line saved in PlayTrackNumber. The status is forwarded in every case.
-			if(args.Status == PlayStatus.STOP || args.Status == PlayStatus.NONREADY)
+			if(args.Status == PlayStatus.Stopped || args.Status == PlayStatus.Stopped)
 			{
 				this.PlayFile.Close();
 				this.DownListView.SetLineStatus(PlayTrackNumber, MnListView.MaskStatus2, false);
@@ -1280,19 +1280,19 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 
 			switch(args.Code)
 			{
-				case NotifyImport.UP:
+				case NotifyImport.Succeeded:
 					this.OnImportUp(new ImportUpEventArgs(true));
 					break;
 
 				// The album name comes from ImportPlaceName, which DragDrop_ImportStart sets.
 				// Finish then drops the list selection so a second import does not resend the same
 				// lines.
-				case NotifyImport.FINISH:
+				case NotifyImport.Finished:
 					this.OnImportFinish(new ImportFinishEventArgs(this.ImportPlaceName));
 					Finish();
 					break;
 
-				case NotifyImport.ERROR:			//が来た場合はステータスのチェック処理を有効にする ここから
+				case NotifyImport.Failed:			//が来た場合はステータスのチェック処理を有効にする ここから
 					string errorMessage = args.FilePath.ToString() ;
 					FontFamily DrawFamily = new FontFamily("Arial");
 					Font DrawFont=new Font(DrawFamily,14.0F,FontStyle.Regular,GraphicsUnit.Pixel);
@@ -1322,7 +1322,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 					}
 					this.OnImportUp(new ImportUpEventArgs(false));
 					break;
-				case NotifyImport.CANCELLED:
+				case NotifyImport.Aborted:
 					MessageBoxDlg dlg2 = new MessageBoxDlg(
 						INFOTITLE,
 						MnResource.GetString("File_Err1"),
@@ -1578,13 +1578,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 				return;
 			}
 
-			if(args.Code == McVirtualMan.Notify.Start)
+			if(args.Code == NotifySuperviseProc.Begin)
 			{
 				Trace.WriteLine("Start");
 				if(this.CanOperation == false)
 				{return;}
 			}
-			else if(args.Code == McVirtualMan.Notify.Running)
+			else if(args.Code == NotifySuperviseProc.Searching)
 			{
 				// FileInfo is only used to cut the path down to its file name. A path it rejects
 				// is ignored, and the dialog keeps its previous name.
@@ -1596,7 +1596,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 				}
 				catch{}
 			}
-			else if(args.Code == McVirtualMan.Notify.Error)
+			else if(args.Code == NotifySuperviseProc.Failed)
 			{
 				try
 				{
@@ -1608,7 +1608,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 
 				// Only the NoAddress and NotExist errors show a dialog; other errors just update
 				// the file name. The message key is "VErr_" plus the enum member name.
-				if((int)args.Error == (int)McVirtualMan.Error.NoAddress || (int)args.Error == (int)McVirtualMan.Error.NotExist)
+				if((int)args.Error == (int)ErrorCode.FolderNoExist || (int)args.Error == (int)ErrorCode.FileNoExist)
 				{
 					string s = MnResource.GetString("VErr_" + args.Error.ToString());
 					MessageBoxDlg dlg = new MessageBoxDlg(
@@ -1621,12 +1621,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 					dlg.ShowDialog();
 				}
 			}
-			else if(args.Code == McVirtualMan.Notify.Finished)
+			else if(args.Code == NotifySuperviseProc.Finished)
 			{
 				Trace.WriteLine("Finished");
 				this.ExecDlgClose();
 			}
-			else if(args.Code == McVirtualMan.Notify.Abort)
+			else if(args.Code == NotifySuperviseProc.Aborted)
 			{
 				Trace.WriteLine("Abort");
 			}

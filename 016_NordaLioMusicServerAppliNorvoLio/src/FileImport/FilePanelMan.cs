@@ -7,9 +7,7 @@ using System.Diagnostics;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.FileImport;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
-using NordaLio.MusicServer.Appli.NorvoLio.MnWindow;
 using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
-using NordaLio.MusicServer.Appli.NorvoLio.MusicUploader;
 using NordaLio.MusicServer.Appli.NorvoLio.PanelCommon;
 
 using NordaLio.MusicServer.Library.McVirtualMan;
@@ -41,8 +39,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
         private int                 curStatus;
         //EasyモードUI
         ScreenManager.RegistMode    curMode;
-        PlayStatus                  beforeStatusFile = PlayStatus.init;
-        PlayStatus                  beforeStatusHDD = PlayStatus.init;
+        PlayStatus                  beforeStatusFile = PlayStatus.Stopped;
+        PlayStatus                  beforeStatusHDD = PlayStatus.Stopped;
 
         //CD登録とファイル登録を見る人のID　通常側を0とする
         private enum PanelID
@@ -199,7 +197,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
                 RunPanel.Visible = false;
                 // In Easy mode the hidden control is also reset, so it shows nothing stale when
                 // manual mode shows it again.
-                RunPanel.ChangeStatus(PlayStatus.init, 0, false);
+                RunPanel.ChangeStatus(PlayStatus.Stopped, 0, false);
             }
             else
             {
@@ -239,7 +237,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
                 this.FileM.Visible = false;
                 this.HDDM.Visible = false;
             }
-            RunPanel.ChangeStatus(PlayStatus.init, 0, false);
+            RunPanel.ChangeStatus(PlayStatus.Stopped, 0, false);
         }
 
 
@@ -461,12 +459,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
             RunBtnPanel.BtnClickEventArgs a = new RunBtnPanel.BtnClickEventArgs("Stop");
             // Play is ignored while either side is already playing. This keeps a second press, or
             // Ctrl+P, from restarting playback.
-            if (FileM.PlayFile != null && FileM.PlayFile.Status == PlayStatus.play && e.BtnName == "Play")
+            if (FileM.PlayFile != null && FileM.PlayFile.Status == PlayStatus.Playing && e.BtnName == "Play")
             {
                 return;
             }
             if (MLibVh.Mlib.CurrentTrackCollection != null && 
-                   MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.play && e.BtnName == "Play")
+                   MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.Playing && e.BtnName == "Play")
             {
                 return;
             }
@@ -477,8 +475,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
             // nothing.
             if (HDDM.ActiveF && (CurMode == ScreenManager.RegistMode.Manual))
             {
-                if ((FileM.PlayFile != null && FileM.PlayFile.Status == PlayStatus.pause && e.BtnName == "Play") ||
-                    (FileM.PlayFile != null && FileM.PlayFile.Status != PlayStatus.init && e.BtnName != "Play"))
+                if ((FileM.PlayFile != null && FileM.PlayFile.Status == PlayStatus.Paused && e.BtnName == "Play") ||
+                    (FileM.PlayFile != null && FileM.PlayFile.Status != PlayStatus.Stopped && e.BtnName != "Play"))
                 {
                     FileM.RunButtonClick(sender, e); 
                     return;
@@ -486,7 +484,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
                 // Play reaches here only when FileM is neither idle, playing nor paused. FileM is
                 // stopped first, and only when HDDM has tracks to play, so the two sides never
                 // play together.
-                if (FileM.PlayFile != null && FileM.PlayFile.Status != PlayStatus.init && e.BtnName == "Play")
+                if (FileM.PlayFile != null && FileM.PlayFile.Status != PlayStatus.Stopped && e.BtnName == "Play")
                 {
                     if (HDDM.TrackNo != null && HDDM.TrackNo.Count != 0)
                     {
@@ -498,15 +496,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
             else if (FileM.ActiveF && (CurMode == ScreenManager.RegistMode.Manual))
             {
                 if ((MLibVh.Mlib.CurrentTrackCollection != null && 
-                   MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.pause && e.BtnName == "Play") ||
+                   MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.Paused && e.BtnName == "Play") ||
                    (MLibVh.Mlib.CurrentTrackCollection != null &&
-                     MLibVh.Mlib.CurrentTrackCollection.Status != PlayStatus.init && e.BtnName != "Play"))
+                     MLibVh.Mlib.CurrentTrackCollection.Status != PlayStatus.Stopped && e.BtnName != "Play"))
                 {
                     HDDM.RunButtonClick(sender, e);
                     return;
                 }
                 if (MLibVh.Mlib.CurrentTrackCollection != null && 
-                    MLibVh.Mlib.CurrentTrackCollection.Status != PlayStatus.init && e.BtnName == "Play")
+                    MLibVh.Mlib.CurrentTrackCollection.Status != PlayStatus.Stopped && e.BtnName == "Play")
                 {
                     // The library side is stopped only when FileM has files. With FileNo at 0 it
                     // is left alone.
@@ -563,34 +561,34 @@ private void RunPanel_SlideUpdate(object sender, NordaLio.MusicServer.Appli.Norv
     // FileM's player takes priority over library playback. MLIB_COLLID_NOTUSE is treated like
     // init, meaning nothing to seek.
     if (FileM.PlayFile != null 
-        && (FileM.PlayFile.Status != PlayStatus.init && FileM.PlayFile.Status != PlayStatus.MLIB_COLLID_NOTUSE))
+        && (FileM.PlayFile.Status != PlayStatus.Stopped && FileM.PlayFile.Status != PlayStatus.Stopped))
     {
-        if (FileM.PlayFile.Status == PlayStatus.play || FileM.PlayFile.Status == PlayStatus.pause)
+        if (FileM.PlayFile.Status == PlayStatus.Playing || FileM.PlayFile.Status == PlayStatus.Paused)
         {
             // For example, Duration 240 and Percent 50 give 240*50/100*1000 = 120000.
-            FileM.PlayFile.Seek(FileM.PlayFile.Duration * e.Percent / 100 * 1000, SeekOrigin.Begin);
+            FileM.PlayFile.Seek(FileM.PlayFile.Duration * e.Percent / 100 * 1000, SeekOrigin.Seek_Begin);
         }
         else
         {
-            RunPanel.ChangeStatus(PlayStatus.init, 0, false);
+            RunPanel.ChangeStatus(PlayStatus.Stopped, 0, false);
         }
     }
     else if (MLibVh.Mlib.CurrentTrackCollection != null 
-            && (MLibVh.Mlib.CurrentTrackCollection.Status != PlayStatus.init && MLibVh.Mlib.CurrentTrackCollection.Status != PlayStatus.MLIB_COLLID_NOTUSE))
+            && (MLibVh.Mlib.CurrentTrackCollection.Status != PlayStatus.Stopped && MLibVh.Mlib.CurrentTrackCollection.Status != PlayStatus.Stopped))
     {
-        if (MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.play || MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.pause)
+        if (MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.Playing || MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.Paused)
         {
             // The library side takes the percentage directly.
             MLibVh.Seek(e.Percent);
         }
         else
         {
-            RunPanel.ChangeStatus(PlayStatus.init, 0, false);
+            RunPanel.ChangeStatus(PlayStatus.Stopped, 0, false);
         }
     }
     else
     {
-        RunPanel.ChangeStatus(PlayStatus.init, 0, false);
+        RunPanel.ChangeStatus(PlayStatus.Stopped, 0, false);
     }
 }
         #endregion
@@ -614,14 +612,14 @@ private void FileM_PlayTimerUpdate(object sender, FilePanelM.PlayTimerUpdateEven
     }
 
     // BlackS and BlackE are shown the same as pause.
-    if (FileM.PlayFile.Status == PlayStatus.pause || FileM.PlayFile.Status == PlayStatus.BlackS
-                                                  || FileM.PlayFile.Status == PlayStatus.BlackE)
+    if (FileM.PlayFile.Status == PlayStatus.Paused || FileM.PlayFile.Status == PlayStatus.Paused
+                                                  || FileM.PlayFile.Status == PlayStatus.Stopped)
     {
-        RunPanel.ChangeStatus(PlayStatus.pause, percent, true);
+        RunPanel.ChangeStatus(PlayStatus.Paused, percent, true);
     }
     else
     {
-        RunPanel.ChangeStatus(PlayStatus.play, percent, true);
+        RunPanel.ChangeStatus(PlayStatus.Playing, percent, true);
     }
 }
 
@@ -633,7 +631,7 @@ private void FileM_PlayTimerUpdate(object sender, FilePanelM.PlayTimerUpdateEven
 private void FileM_PlayStop(object sender, FilePanelM.PlayStopEventArgs e)
 {
     // 曲の終了／再生停止時はコントロールを全て停止状態にする。
-    RunPanel.ChangeStatus(PlayStatus.init, 0, true);
+    RunPanel.ChangeStatus(PlayStatus.Stopped, 0, true);
 }
 
 
@@ -714,7 +712,7 @@ private void FileM_StatusChg(object sender, FilePanelM.StatusChgEventArgs e)
     }
     // Only a repeated init is dropped, so the control is not reset again and again. Any other
     // repeated status still passes. The last status is not recorded while the control is hidden.
-    if (e.Status == beforeStatusFile && e.Status == PlayStatus.init)
+    if (e.Status == beforeStatusFile && e.Status == PlayStatus.Stopped)
     {
         return;
     }
@@ -727,7 +725,7 @@ private void FileM_StatusChg(object sender, FilePanelM.StatusChgEventArgs e)
     {
         hoge = (-2); 
     }
-    if (e.Status == PlayStatus.init)
+    if (e.Status == PlayStatus.Stopped)
     {
         hoge = (-1);
     }
@@ -790,13 +788,12 @@ private void MLibVh_TimeUpdate(object sender, NordaLio.MusicServer.Appli.NorvoLi
         {
         switch (MLibVh.Mlib.CurrentTrackCollection.Status)
         {
-        case PlayStatus.pause:
-        case PlayStatus.BlackS:
-        case PlayStatus.BlackE:
-            RunPanel.ChangeStatus(PlayStatus.pause, percent, true);
+        case PlayStatus.Paused:
+        case PlayStatus.Stopped:
+            RunPanel.ChangeStatus(PlayStatus.Paused, percent, true);
             break;
         default:
-            RunPanel.ChangeStatus(PlayStatus.play, percent, true);
+            RunPanel.ChangeStatus(PlayStatus.Playing, percent, true);
             break;
         }
         }
@@ -808,10 +805,10 @@ private void MLibVh_TimeUpdate(object sender, NordaLio.MusicServer.Appli.NorvoLi
 /// </summary>
 private void HDDM_PlayStop(object sender, SlidePanelHDD.PlayStopEventArgs e)
 {
-    if (MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.init)
+    if (MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.Stopped)
         return;
     // 曲の終了／再生停止時はコントロールを全て停止状態にする。
-    RunPanel.ChangeStatus(PlayStatus.init, 0, true);
+    RunPanel.ChangeStatus(PlayStatus.Stopped, 0, true);
 }
 
 /// <summary>
@@ -831,7 +828,7 @@ private void MLibVh_StatusChg(object sender, NordaLio.MusicServer.Appli.NorvoLio
     {
         return;
     }
-    if (e.Status == beforeStatusHDD && e.Status == PlayStatus.init)
+    if (e.Status == beforeStatusHDD && e.Status == PlayStatus.Stopped)
     {
         return;
     }
@@ -846,7 +843,7 @@ private void MLibVh_StatusChg(object sender, NordaLio.MusicServer.Appli.NorvoLio
     {
     // The library's init or init2 forces -1, overriding Param. Otherwise the value is Param, or -2
     // if Param is negative.
-    if (MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.init || MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.init2)
+    if (MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.Stopped || MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.Stopped)
     {
         hoge = (-1);
     }
@@ -984,7 +981,7 @@ public void ReceiveShortcutKey(bool controlKeyF, bool shiftKeyF, System.Windows.
                     RunBtnPanel.BtnClickEventArgs aa = new RunBtnPanel.BtnClickEventArgs("Rew", RunBtnPanel.BtnStatus.Down);
                     RunPanel_BtnClick(ParentForm, aa);
                 }
-                RunPanel.ChangeStatus(PlayStatus.rew, -2, true);
+                RunPanel.ChangeStatus(PlayStatus.Rewind, -2, true);
                 break;
             case Keys.Right :
                 if (RunPanel.FFBtn.ButtonStatus != MnButton.BtnStatus.High)
@@ -992,7 +989,7 @@ public void ReceiveShortcutKey(bool controlKeyF, bool shiftKeyF, System.Windows.
                     RunBtnPanel.BtnClickEventArgs aa = new RunBtnPanel.BtnClickEventArgs("FF", RunBtnPanel.BtnStatus.Down);
                     RunPanel_BtnClick(ParentForm, aa);
                 }
-                RunPanel.ChangeStatus(PlayStatus.ff, -2, true);
+                RunPanel.ChangeStatus(PlayStatus.FastForward, -2, true);
                 break;
         }
     }
@@ -1016,13 +1013,13 @@ public void ReceiveShortcutKeyUp(bool controlKeyF, bool shiftKeyF, System.Window
     {
         RunBtnPanel.BtnClickEventArgs aa = new RunBtnPanel.BtnClickEventArgs("FF", RunBtnPanel.BtnStatus.Up);
         RunPanel_BtnClick(ParentForm, aa);
-        RunPanel.ChangeStatus(PlayStatus.ff, -2, false);
+        RunPanel.ChangeStatus(PlayStatus.FastForward, -2, false);
     }
     else if (e.KeyCode == Keys.Left || e.Control == false)
     {
         RunBtnPanel.BtnClickEventArgs aa = new RunBtnPanel.BtnClickEventArgs("Rew", RunBtnPanel.BtnStatus.Up);
         RunPanel_BtnClick(ParentForm, aa);
-        RunPanel.ChangeStatus(PlayStatus.rew, -2, false);
+        RunPanel.ChangeStatus(PlayStatus.Rewind, -2, false);
     }
     FileM.RceiveParentKey(controlKeyF, shiftKeyF, e);
 }

@@ -1,12 +1,8 @@
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
-using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Event;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
-using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Resource;
-using NordaLio.MusicServer.Appli.NorvoLio.Property;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
-using NordaLio.MusicServer.Appli.NorvoLio.MusicOperation;
 using NordaLio.MusicServer.Library.McVirtualMan;
 
 using System;
@@ -123,7 +119,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 			ncol.colors[5].AddRange(c[5]);
 			ncol.h_Alignment = MnListView.SubItem_Alignment.Far;
 			ncol.v_Alignment = MnListView.SubItem_Alignment.Center;
-			ncol.attribute[(int)MnListView.Disp_Attribute.EnableClick] = true;
 			TrackView.columns.Add(ncol); // リストに追加
 
 			ncol = new MnListView.MNColumn(col_w[(int)ListColumnID.TRACKNAME]); // カラムの生成
@@ -133,7 +128,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 			ncol.colors[3].AddRange(d[3]);
 			ncol.colors[4].AddRange(d[4]);
 			ncol.colors[5].AddRange(d[5]);
-			ncol.attribute[(int)MnListView.Disp_Attribute.EnableClick] = true;
 			ncol.LeftMargin = 2;
 			TrackView.columns.Add(ncol); // リストに追加
 

@@ -245,39 +245,34 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
             int _CodecType = (int)(type & 0xffff);
             switch (_CodecType)
             {
-                case (int)Codec.CODEC_ATRAC3:
+                case (int)Codec.ATRAC3:
                     _Codec = MnResource.GetString("Prop_CodecAtrack3");
                     break;
-                case (int)Codec.CODEC_ATRAC3PLUS:
+                case (int)Codec.ATRAC3plus:
                     _Codec = MnResource.GetString("Prop_CodecAtrack3Plus");
                     break;
-                case (int)Codec.CODEC_LOSSLESS_AAC:
-                case (int)Codec.CODEC_LOSSLESS_ATRAC3:
-                case (int)Codec.CODEC_LOSSLESS_ATRAC3PLUS:
+                case (int)Codec.ALAC:
+                case (int)Codec.AdvancedLosslessAT3:
+                case (int)Codec.AdvancedLosslessAT3plus:
                     _Codec = MnResource.GetString("Prop_CodecATLossless");
                     break;
-                case (int)Codec.CODEC_MP3:
-                case (int)Codec.CODEC_MP3_TYPE0:
-                case (int)Codec.CODEC_MP3_TYPE1:
-                case (int)Codec.CODEC_MP3_TYPE2:
+                case (int)Codec.MPEG1L3:
                     _Codec = MnResource.GetString("Prop_CodecMP3");
                     break;
-                case (int)Codec.CODEC_WMA:
+                case (int)Codec.WMF:
                     _Codec = MnResource.GetString("Prop_CodecWMA");
                     break;
-                case (int)Codec.CODEC_NON_COMPRESS:
+                case (int)Codec.PCM:
                     _Codec = MnResource.GetString("Prop_CodecPCM");
                     break;
-                case (int)Codec.CODEC_NONE:
+                case (int)Codec.None:
                     _Codec = MnResource.GetString("Prop_CodecNone");
                     break;
-                case (int)Codec.CODEC_AAC:
-                case (int)Codec.CODEC_AAC_LC:
-                case (int)Codec.CODEC_ENH_AAC_PLUS:
-                case (int)Codec.CODEC_LOSSLESS_AAC_ENH_AAC_PLUS:
+                case (int)Codec.AAC:
+                case (int)Codec.AACLC:
                     _Codec = MnResource.GetString("Prop_CodecAAC");
                     break;
-                case (int)Codec.CODEC_LOSSLESS_WMA:
+                case (int)Codec.WMALossless:
                     _Codec = MnResource.GetString("Prop_CodecWMALossless");
                     break;
                 // An unknown codec reads as Prop_CodecNone, the same text as CODEC_NONE, so a
@@ -295,59 +290,59 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
             Format fmt = formatn;
             switch (fmt)
             {
-                case Format.eFormatCopyControlATP:
+                case Format.ATP:
                     str = MnResource.GetString("PropFormat_ATP");
                     return str;
 
-                case Format.eFormatFile1:
+                case Format.LiquidAudio:
                     str = MnResource.GetString("PropFormat_Liquid");
                     return str;
 
-                case Format.eFormatFile2:
+                case Format.MediaDirect:
                     str = MnResource.GetString("PropFormat_Media");
                     return str;
 
-                case Format.eFormatMSAudio:
+                case Format.MemoryStickAudio:
                     str = MnResource.GetString("PropFormat_MSAudio");
                     return str;
 
-                case Format.eFormatMSVoice:
+                case Format.MemoryStickVoice:
                     str = MnResource.GetString("PropFormat_MSVoice");
                     return str;
 
-                case Format.eFormatMp3:
+                case Format.MP3:
                     str = MnResource.GetString("PropFormat_MP3");
                     return str;
 
-                case Format.eFormatMQT:
+                case Format.MQT:
                     str = MnResource.GetString("PropFormat_MQT");
                     return str;
 
-                case Format.eFormatOMA:
+                case Format.OMA:
                     str = MnResource.GetString("PropFormat_OMA");
                     return str;
 
-                case Format.eFormatOpenMG:
+                case Format.OpenMG:
                     str = MnResource.GetString("PropFormat_OpenMG");
                     return str;
 
-                case Format.eFormatRaw:
+                case Format.Raw:
                     str = MnResource.GetString("PropFormat_Raw");
                     return str;
 
-                case Format.eFormatReal:
+                case Format.Real:
                     str = MnResource.GetString("PropFormat_Real");
                     return str;
 
-                case Format.eFormatWav:
+                case Format.WAV:
                     str = MnResource.GetString("PropFormat_WAV");
                     return str;
 
-                case Format.eFormatWindowsMedia:
+                case Format.WindowsMedia:
                     str = MnResource.GetString("PropFormat_WM");
                     return str;
 
-                case Format.eFormatMPEG4Audio:
+                case Format.MPEG4Audio:
                     str = MnResource.GetString("PropFormat_MPEG4A");
                     return str;
             }

@@ -16,7 +16,6 @@ using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
-using NordaLio.MusicServer.MnException;
 using NordaLio.MusicServer.Library.McVirtualMan;
 /// <summary>
 ///ファイルコピー等で除外ディレクトリを指定できます。
@@ -197,13 +196,13 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
         }
 
         for (int ii = 0; ii < infoCnt; ii++) {
-            if (FolderInfo[ii].Flag == SuperviseFlag.UnSuperviseFolder) {
+            if (FolderInfo[ii].Flag == SuperviseFlag.Off) {
                 // List line ii + 1 shows FolderInfo[ii], because Watchpath was filled in
                 // FolderInfo order. UnSuperviseFolder loads as selected, SuperviseFolder loads as
                 // the MaskStatus6 mark, and anything else loads unselected.
                 TopListView.SetLineStatus(ii + 1, MnListView.MaskSelect, true);
             }
-            else if (FolderInfo[ii].Flag == SuperviseFlag.SuperviseFolder) {
+            else if (FolderInfo[ii].Flag == SuperviseFlag.On) {
                 TopListView.SetLineStatus(ii + 1, MnListView.MaskStatus6, true);
             }
             else {
@@ -461,7 +460,7 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
                 // Every flag is reset first, so a folder that is neither selected nor marked is
                 // saved as Unknown, not as its loaded value.
                 for (count = 0; count < FolderInfo.Length; count++) {
-                    FolderInfo[count].Flag = SuperviseFlag.Unknown;
+                    FolderInfo[count].Flag = SuperviseFlag.OnGray;
                 }
                 
                 ArrayList shoulica = new ArrayList();
@@ -470,7 +469,7 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
                     // GetSelectline yields 0-based positions that index FolderInfo directly, while
                     // SetLineStatus takes 1-based line numbers (ii + 1). The line-select handler
                     // relies on the same offset (e.SelectLine - 1).
-                    FolderInfo[(int)shoulica[i]].Flag = SuperviseFlag.UnSuperviseFolder;
+                    FolderInfo[(int)shoulica[i]].Flag = SuperviseFlag.Off;
                 }
                 
                 ArrayList non = new ArrayList();
@@ -479,7 +478,7 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
                 TopListView.GetSelectlineMask(MnListView.MaskStatus6, out non);
                 
                 for (int i = 0; i < non.Count; i++) {
-                    FolderInfo[(int)non[i]].Flag = SuperviseFlag.UnSuperviseFolder;
+                    FolderInfo[(int)non[i]].Flag = SuperviseFlag.Off;
                 }
                 // Setting DialogResult closes the modal dialog. If the library rejects the change,
                 // it closes as Cancel.

@@ -6,7 +6,6 @@ using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;   
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
-using NordaLio.MusicServer.Appli.NorvoLio.Screen.SubWindow;
 using NordaLio.MusicServer.Library.McVirtualMan;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport

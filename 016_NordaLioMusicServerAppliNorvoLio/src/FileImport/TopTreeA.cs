@@ -7,11 +7,9 @@ using System.IO;
 using System.Diagnostics;
 using System.Resources;
 
-using MyUty = NordaLio.MusicServer.Appli.NorvoLio.Utility;
 using MyCom  = NordaLio.MusicServer.Appli.NorvoLio.Common;
 using MyMLib = NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
 using MyVMan = NordaLio.MusicServer.Library.McVirtualMan;
-using MyAtrb = NordaLio.MusicServer.Appli.NorvoLio.Atribute;
 using MnPanel    = NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using MyRes  = NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using MyScr  = NordaLio.MusicServer.Appli.NorvoLio.Screen;
@@ -184,7 +182,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 				// Optical drives are removed again, and continue skips the placeholder for them.
 				MyVMan.DriveType csdriveType = MyVMan.DriveWatcher.GetDriveTypeEx(diskNode.FullPath);
 
-				if (MyVMan.DriveType.CdRom == csdriveType)
+				if (MyVMan.DriveType.CDROM == csdriveType)
 				{
 					treeView.RemoveTreeNode(diskNode);
 					continue;

@@ -343,6 +343,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 				text2 = null;
 				this.canEditF=true;
 			}
+			// Added for 016, which builds single-text cells with one argument.
+			public MNLD_String(string t1) : this(t1, null)
+			{
+			}
+
 			public MNLD_String(string t1, string t2)
 			{
 				text1 = t1;
@@ -1007,7 +1012,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 							gc.DrawRectangle(sb4,temprect);
 						}
 					}else
-					if (LineMode==DispMode.NONED || LineMode==DispMode.LINE_SECOND || item.text2==null)
+					if (LineMode==DispMode.LINE_FIRST || LineMode==DispMode.LINE_SECOND || item.text2==null)
 					{
 						rr.Height -= 1;
 						DrawBackInOption(gc, line, colNo, rr, (Color)al[0]);
@@ -1050,12 +1055,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 				// NONED shows only text1, and LINE_SECOND shows only text2. Two lines, text1 over
 				// text2, appear in any other mode when text2 is not null.
-				if (this.LineMode==DispMode.NONED ||
+				if (this.LineMode==DispMode.LINE_FIRST ||
 					LineMode==DispMode.LINE_SECOND || item.text2 == null)
 				{
 					drawRect.Y += CalcCenteringOffset(drawRect.Height,FontHeight, columns[colNo].v_Alignment);
 					drawRect.Offset(columns[colNo].LeftMargin,1);
-					if (LineMode==DispMode.NONED || item.text2 == null)
+					if (LineMode==DispMode.LINE_FIRST || item.text2 == null)
 					{
 						gc.DrawString(
 							item.text1, ft, 
@@ -2475,6 +2480,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		}
 
 		#region プロパティ
+
+		// Added for 016 (ContentPanel): false while the list is rebuilt, so nothing is painted meanwhile.
+		public bool onPeint_f = true;
+		protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
+		{
+			if (onPeint_f) base.OnPaint(e);
+		}
 
 		private void MnListView_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{

@@ -5,8 +5,6 @@ using	System.Windows.Forms;
 
 using	System.Diagnostics;
 
-using	StdRes	= NordaLio.MusicServer.Resources.Strings;
-using	ConstString	= NordaLio.MusicServer.Appli.Def.DefConst;
 
 namespace	NordaLio.MusicServer.Appli.NorvoLio.MnControl
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 
-using NordaLio.MusicServer.Appli.NorvoLio.Controller;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 {

@@ -660,7 +660,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			ProListView.RightClickMenu = prbContext;
 
 			// Defaultのタブ設定
-			CurFringe = Property.TIME;
+			CurFringe = Property.Duration;
 			DownListMan.CurFringe = CurFringe;
 			// These are the minimum heights TopPanelSizeSet keeps. The Def values below apply
 			// before first paint.
@@ -687,28 +687,28 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 							 {
 								 new FringeData[]
 								 {
-									 new FringeData(fringtime,Property.TIME,false),
-									 new FringeData(fringartist,Property.ARTIST1,true),
-									 new FringeData(fringgenre,Property.GENRE,true)
+									 new FringeData(fringtime,Property.Duration,false),
+									 new FringeData(fringartist,Property.Artist1,true),
+									 new FringeData(fringgenre,Property.Genre,true)
 								 },
 								 new FringeData[]
 								 {
-									 new FringeData(fringtime,Property.TIME,false),
-									 new FringeData(fringalname,Property.ALBUM,false),
-									 new FringeData(fringgenre,Property.GENRE,true)
+									 new FringeData(fringtime,Property.Duration,false),
+									 new FringeData(fringalname,Property.DiscName,false),
+									 new FringeData(fringgenre,Property.Genre,true)
 								 },
 								 new FringeData[]
 								 {					
-									 new FringeData(fringtime,Property.TIME,false),
-									 new FringeData(fringalname,Property.ALBUM,false),
-									 new FringeData(fringartist,Property.ARTIST1,true)
+									 new FringeData(fringtime,Property.Duration,false),
+									 new FringeData(fringalname,Property.DiscName,false),
+									 new FringeData(fringartist,Property.Artist1,true)
 								 },
 								 new FringeData[]
 								 {					
-									 new FringeData(fringtime,Property.TIME,false),
-									 new FringeData(fringalname,Property.ALBUM,false),
-									 new FringeData(fringartist,Property.ARTIST1,true),
-									 new FringeData(fringgenre,Property.GENRE,true)
+									 new FringeData(fringtime,Property.Duration,false),
+									 new FringeData(fringalname,Property.DiscName,false),
+									 new FringeData(fringartist,Property.Artist1,true),
+									 new FringeData(fringgenre,Property.Genre,true)
 								 }
 							 };
 			CurTab = ContentTab.Album;
@@ -977,7 +977,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					{
 						DownListMan.ResetStatus();
 						// 再生できず停止状態になったときは停止を通知する
-						if(MLibV.Mlib.CurrentTrackCollection != null && MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Stoped)
+						if(MLibV.Mlib.CurrentTrackCollection != null && MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Stopped)
 						{
 							OnPlayStop(new PlayStopEventArgs());
 						}
@@ -1005,7 +1005,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					{
 						DownListMan.ResetStatus();
 						// 再生できず停止状態になったときは停止を通知する
-						if(MLibV.Mlib.CurrentTrackCollection != null && MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Stoped)
+						if(MLibV.Mlib.CurrentTrackCollection != null && MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Stopped)
 						{
 							OnPlayStop(new PlayStopEventArgs());
 						}
@@ -1056,7 +1056,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				case "FF":	// 早送り
 					// Holding FF or Rew starts the seek, and releasing it ends the seek. A release
 					// with no current collection does nothing.
-					if(e.BStatus == RunBtnPanel.ButtonStatus.Down)
+					if(e.BStatus == RunBtnPanel.BtnStatus.Down)
 					{
 						retflag = MLibV.FFDown();
 						break;
@@ -1068,7 +1068,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					retflag = MLibV.FFFRUp();
 					break;
 				case "Rew":	// 巻き戻し
-					if(e.BStatus == RunBtnPanel.ButtonStatus.Down)
+					if(e.BStatus == RunBtnPanel.BtnStatus.Down)
 					{
 						retflag = MLibV.FRDown();
 						break;
@@ -1160,7 +1160,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					// second lookup.
 					if(obj ==null)
 					{
-						MLibV.Mlib.Reading(ObjectClass.ALBUM);
+						MLibV.Mlib.Reading(ObjectClass.Disc);
 						obj = MLibV.AllDiscs.GetItemFromObjectID(CurAlbumID);
 					}
 					// 下側のリストアイテムを作る
@@ -1386,7 +1386,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				return;
 			}
 			int objid = tmpobj.ObjectID;
-			MLibV.Reading(ObjectClass.ALBUM);
+			MLibV.Reading(ObjectClass.Disc);
 			// アルバムリスト作成
 			AlbumListMan.InitData(KeywordText,true);
 			// 作成したアルバムにフォーカスと選択をつける
@@ -1747,9 +1747,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			else
 			{
 				// 全曲タブはキーワードで絞り込んだトラックを表示する
-				MLibV.Reading(ObjectClass.TRACK);
+				MLibV.Reading(ObjectClass.Track);
 				// The All tab shows every track whose title matches the keyword.
-				FilterOperation filter = new FilterOperation(Property.TITLE,Operator.WORD,KeywordText);
+				FilterOperation filter = new FilterOperation(Property.Title1,Operator.LikeNoCase,KeywordText);
 				MLibV.CurrentTracks = (TrackCollection)MLibV.AllTracks.GetFilterCollection(filter, null);
 				Calc_TRACKNOs_width(MLibV.CurrentTracks.Count);
 				DownListView.ParentObjNo = -3;
@@ -2278,27 +2278,27 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			string tmpstr;
 			switch(AsyncError)
 			{
-				case ErrorCode.THERE_IS_CDTRACK_NOT_IMPORT:
+				case ErrorCode.NowPlaying:
 					tmpstr = MnResource.GetString("MusicLib_Err7");
 					MessageBoxDlg errmsg3 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
 					errmsg3.ShowDialog();
 					break;
-				case ErrorCode.IMPORT_SUPPORTED_FORMAT:
+				case ErrorCode.NowRipping:
 					tmpstr = MnResource.GetString("MusicLib_Err8");
 					MessageBoxDlg errmsg9 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
 					errmsg9.ShowDialog();
 					break;
-				case ErrorCode.THRER_IS_IMPORTONLY_SPO:
+				case ErrorCode.NotDeleteTrackOfAutoImport:
 					tmpstr = MnResource.GetString("AutoImportWarning");
 					MessageBoxDlg errmsg10 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
 					errmsg10.ShowDialog();
 					break;
-				case ErrorCode.THERE_IS_ITUNES_MEDIA_NO_HEADER:
+				case ErrorCode.NotDeleteDiscOfAutoImport:
 					tmpstr = MnResource.GetString("AutoImportWarning2");
 					MessageBoxDlg errmsg11 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
 					errmsg11.ShowDialog();
 					break;
-				case ErrorCode.TRACK_MAX_OVER:
+				case ErrorCode.TrackMaxOver:
 					tmpstr = MnResource.GetString("VErr_TrackMaxOver");
 					MessageBoxDlg errmsg12 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
 					errmsg12.ShowDialog();
@@ -2357,27 +2357,27 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			MessageBoxDlg errmsg13;
 			switch(AsyncError)
 			{
-				case ErrorCode.THERE_IS_CDTRACK_NOT_IMPORT:
+				case ErrorCode.NowPlaying:
 					tmpstr = MnResource.GetString("MusicLib_Err7");
 					errmsg13 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
 					errmsg13.ShowDialog();
 					break;
-				case ErrorCode.IMPORT_SUPPORTED_FORMAT:
+				case ErrorCode.NowRipping:
 					tmpstr = MnResource.GetString("MusicLib_Err8");
 					errmsg13 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
 					errmsg13.ShowDialog();
 					break;
-				case ErrorCode.THRER_IS_IMPORTONLY_SPO:
+				case ErrorCode.NotDeleteTrackOfAutoImport:
 					tmpstr = MnResource.GetString("AutoImportWarning");
 					errmsg13 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
 					errmsg13.ShowDialog();
 					break;
-				case ErrorCode.THERE_IS_ITUNES_MEDIA_NO_HEADER:
+				case ErrorCode.NotDeleteDiscOfAutoImport:
 					tmpstr = MnResource.GetString("AutoImportWarning2");
 					errmsg13 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
 					errmsg13.ShowDialog();
 					break;
-				case ErrorCode.TRACK_MAX_OVER:
+				case ErrorCode.TrackMaxOver:
 					tmpstr = MnResource.GetString("VErr_TrackMaxOver");
 					errmsg13 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
 					errmsg13.ShowDialog();
@@ -2416,7 +2416,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			// 今自分が通しているオブジェクトならば
 			if(Equals(sender) != false)
 			{
-				if(args.Code == AsyncCode.FILE_ACCESS_END)				// 自分が発行したインスタンスでの非同期処理終了
+				if(args.Code == AsyncProcCode.Finished)				// 自分が発行したインスタンスでの非同期処理終了
 				{
 					// The error is stored and the waiter released before the dialogs are closed,
 					// so ExecDlgModalOpen and ExecDlgModalStopOpen read the final code.
@@ -2898,14 +2898,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			else if(DownListView.ParentObjNo > 0)
 			{
 				// 親オブジェクトを取りだしてタイプを参照
-				FilterOperation fil = new FilterOperation(Property.ID,Operator.EQUAL,DownListView.ParentObjNo);
+				FilterOperation fil = new FilterOperation(Property.ObjectID,Operator.Equal,DownListView.ParentObjNo);
 				ObjectCollection Collect = MLibV.Mlib.GetCollectionDirect(fil, null);
 				if(Collect != null)
 				{
 					if(Collect.Count > 0)
 					{
 						ObjectItem tmpobj = Collect[0];
-						if(tmpobj.ClassID == ObjectClass.PLAYLIST)
+						if(tmpobj.ClassID == ObjectClass.NormalPlayList)
 						{
 							tmpstr = MnResource.GetString("MusicLib_Err14");
 							MessageBoxDlg errmsg = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
@@ -2979,11 +2979,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			string tmpstr;
 			// A cut whose source class is not one of these is discarded by resetting CutPaste to
 			// class -1, ID -1 and no IDs.
-			if(MLibV.CutPaste.ParentClass != ObjectClass.ARTIST
-                && MLibV.CutPaste.ParentClass != ObjectClass.PLAYLIST
-                && MLibV.CutPaste.ParentClass != ObjectClass.DISC
-                && MLibV.CutPaste.ParentClass != ObjectClass.GENRE
-                && MLibV.CutPaste.ParentClass != ObjectClass.TRACK)
+			if(MLibV.CutPaste.ParentClass != ObjectClass.Artist
+                && MLibV.CutPaste.ParentClass != ObjectClass.NormalPlayList
+                && MLibV.CutPaste.ParentClass != ObjectClass.Disc
+                && MLibV.CutPaste.ParentClass != ObjectClass.Genre
+                && MLibV.CutPaste.ParentClass != ObjectClass.Track)
 			{
 				// クリアして捨てちゃう
 				CutPasteInfo tmpcut = new CutPasteInfo((ObjectClass)(-1),-1,null);
@@ -2995,7 +2995,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			if(MLibV.CutPaste.ParentObjectID > 0)
 			{
 				// 貼り付け先の親オブジェクトを取りだしてタイプを参照
-				FilterOperation fil = new FilterOperation(Property.ID,Operator.EQUAL,DownListView.ParentObjNo);
+				FilterOperation fil = new FilterOperation(Property.ObjectID,Operator.Equal,DownListView.ParentObjNo);
 				ObjectCollection Collect = MLibV.Mlib.GetCollectionDirect(fil, null);
 				ObjectItem tmpobj = null;
 				if(Collect != null)
@@ -3012,7 +3012,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					return;
 				}
 				// ディスク
-				if(tmpobj.ClassID == ObjectClass.DISC)
+				if(tmpobj.ClassID == ObjectClass.Disc)
 				{
 					if(DownListMan.CurrentTracks !=null)
 					{
@@ -3048,7 +3048,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				if(CurTab == ContentTab.Artist)
 				{
 					// コピー元タイプも見て対応可能か判別
-					if(MLibV.CutPaste.ParentClass == ObjectClass.ARTIST)
+					if(MLibV.CutPaste.ParentClass == ObjectClass.Artist)
 					{
 						if(DownListMan.CurrentTracks !=null)
 						{
@@ -3065,7 +3065,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				}
 				else if(CurTab == ContentTab.Genre)
 				{
-                    if (MLibV.CutPaste.ParentClass == ObjectClass.GENRE)
+                    if (MLibV.CutPaste.ParentClass == ObjectClass.Genre)
 					{
 						if(DownListMan.CurrentTracks !=null)
 						{
@@ -3182,13 +3182,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				// Column 2 writes only for ARTIST1 and GENRE. These are the fringes created with
 				// CanEdit true, while TIME and ALBUM are read-only.
-				if(CurFringe == Property.ARTIST1)
+				if(CurFringe == Property.Artist1)
 				{
 
 					tmpoj.Artist1 = e.ModText;
 					DownListMan.CurrentTracks.Update();
 				}
-				else if(CurFringe == Property.GENRE)
+				else if(CurFringe == Property.Genre)
 				{
 					tmpoj.Genre = e.ModText;
 					DownListMan.CurrentTracks.Update();
@@ -3203,7 +3203,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				// フィルター条件を満たさなくなったら、リストから削除する
 				if( (tabView.OnTab == 3) && ( tmpoj.Title1.ToLower().IndexOf(this.KeywordText.ToLower()) < 0) )
 				{
-					FilterOperation filter = new FilterOperation(Property.TITLE,Operator.WORD,this.KeywordText);
+					FilterOperation filter = new FilterOperation(Property.Title1,Operator.LikeNoCase,this.KeywordText);
 					MLibV.CurrentTracks = (TrackCollection)MLibV.AllTracks.GetFilterCollection(filter, null);
 
 					DownListMan.CurrentTracks = MLibV.CurrentTracks;
@@ -3215,11 +3215,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
 			else if(e.Column == 2)
 			{
-				if(CurFringe == Property.ARTIST1)
+				if(CurFringe == Property.Artist1)
 				{
 					((MnListView.MNLD_String)DownListView.items[e.Line - 1].subitems[e.Column]).text1 = tmpoj.Artist1;	// 表示アイテムの文字列の変更
 				}
-				else if(CurFringe == Property.GENRE)
+				else if(CurFringe == Property.Genre)
 				{
 					((MnListView.MNLD_String)DownListView.items[e.Line - 1].subitems[e.Column]).text1 = tmpoj.Genre;	// 表示アイテムの文字列の変更
 				}
@@ -3246,7 +3246,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			ObjectItem destalobj = MLibV.AllDiscs.GetItemFromObjectID(CurAlbumID);
 			// Tracks move only from a disc to a disc. Both ends are checked, and the invalidate
 			// clears the drop highlight.
-			if(destalobj.ClassID != ObjectClass.DISC)
+			if(destalobj.ClassID != ObjectClass.Disc)
 			{		
 				tmpstr = MnResource.GetString("MusicLib_Err10");
 				MessageBoxDlg errmsg9 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
@@ -3262,7 +3262,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				return;
 			}
-			if(sourobj.ClassID != ObjectClass.DISC)
+			if(sourobj.ClassID != ObjectClass.Disc)
 			{
 				tmpstr = MnResource.GetString("MusicLib_Err11");
 				MessageBoxDlg errmsg10 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
@@ -3394,7 +3394,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			}
 			ObjectItem destalobj = MLibV.AllDiscs.GetItemFromObjectID(CurAlbumID);
 			string tmpstr;
-			if(destalobj.ClassID != ObjectClass.DISC)
+			if(destalobj.ClassID != ObjectClass.Disc)
 			{
                 tmpstr = MnResource.GetString("MusicLib_Err15");
 				MessageBoxDlg errmsg10 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
@@ -3465,7 +3465,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			}
 
 			// 停止または終端がきたときは状態をリセットする
-			if(e.Status == PlayStatus.Stoped || e.Status == PlayStatus.Completed)
+			if(e.Status == PlayStatus.Stopped || e.Status == PlayStatus.Stopped)
 			{
 				DownListMan.ResetStatus();
 				return;

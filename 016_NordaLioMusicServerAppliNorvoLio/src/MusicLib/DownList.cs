@@ -12,7 +12,6 @@ using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource ;
 
-using NordaLio.MusicServer.Library.McGuiMan.Lib;
 using NordaLio.MusicServer.Library.McVirtualMan;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
@@ -174,7 +173,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			TrackView.columns.Add(colTmp);
 
 			colTmp = new MnListView.MNColumn(col_w[(int)ListColumnID.TRACKNAME]);
-			colTmp.attribute[(int)MnListView.Mask_Attribute.Number] = true;
 			colTmp.colors[0].AddRange(color_Blink[0]);
 			colTmp.colors[1].AddRange(color_Blink[1]);
 			colTmp.colors[2].AddRange(color_Blink[2]);
@@ -182,13 +180,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			colTmp.colors[4].AddRange(color_Blink[4]);
 			colTmp.colors[5].AddRange(color_Blink[5]);
 			colTmp.colors[6].AddRange(color_Blink[6]);
-			colTmp.attribute[(int)MnListView.Mask_Attribute.Friction] = true;
 			colTmp.LeftMargin = 3;
 			// Track title
 			TrackView.columns.Add(colTmp);
 
 			colTmp = new MnListView.MNColumn(col_w[(int)ListColumnID.FRINGE]);
-			colTmp.attribute[(int)MnListView.Mask_Attribute.Number] = true;
 			colTmp.colors[0].AddRange(color_Blink[0]);
 			colTmp.colors[1].AddRange(color_Blink[1]);
 			colTmp.colors[2].AddRange(color_Blink[2]);
@@ -196,7 +192,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			colTmp.colors[4].AddRange(color_Blink[4]);
 			colTmp.colors[5].AddRange(color_Blink[5]);
 			colTmp.colors[6].AddRange(color_Blink[6]);
-			colTmp.attribute[(int)MnListView.Mask_Attribute.Friction] = true;
 			colTmp.LeftMargin = 5;
 			TrackView.columns.Add(colTmp);
 
@@ -350,11 +345,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 
 						// add Frag Title
-						if (CurFringe==Property.Time)
+						if (CurFringe==Property.Duration)
 						{
 							buf =MLibV.GetTimeString(list, i);
 						}
-						else if(CurFringe==Property.Artist)
+						else if(CurFringe==Property.Artist1)
 						{
 							buf =item.Artist1;
 						}
@@ -434,7 +429,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				curObjID = MLibV.Mlib.CurrentTrackCollection[playId].ObjectID ;
 				if(MLibV.Mlib.CurrentTrackCollection.ChildList != null)
-								Debug.MNAssert(MLibV.Mlib.CurrentTrackCollection.ChildList.Count != 0);
+								System.Diagnostics.Debug.Assert(MLibV.Mlib.CurrentTrackCollection.ChildList.Count != 0);
 				curParentObj = MLibV.Mlib.CurrentTrackCollection.ParentObjectID ;
 				curParentCls = MLibV.Mlib.CurrentTrackCollection.ParentClass ;
 
@@ -603,7 +598,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				if(CurrentTracks != null)
 				{
-					Sort = new SortOperation(Property.Title, value) ;
+					Sort = new SortOperation(Property.Title1, value) ;
 					InitData() ;
 					// Push the re-sorted collection back to MLibV once the fill has returned.
 					MLibV.CurrentTracks = CurrentTracks ;
@@ -622,11 +617,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					// then Album, then Disc.
 					Sort = new SortOperation(CurFringe, value) ;
 
-					if(CurFringe != Property.Album)
+					if(CurFringe != Property.DiscName)
 					{
-						Sort.Add(new SortOperation(Property.Album, true)) ;
+						Sort.Add(new SortOperation(Property.DiscName, true)) ;
 					}
-					Sort.Add(new SortOperation(Property.Disc, true)) ;
+					Sort.Add(new SortOperation(Property.DiscName, true)) ;
 
 					InitData() ;
 					MLibV.CurrentTracks = CurrentTracks ;

@@ -48,7 +48,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				PCMan.AppliGS();
 			}
 			
-			this.MusicLib = (VirtualMusicLibrary)PCMan.GetObject(ObjectType.MC_MUSICLIBRARY);
+			this.MusicLib = (VirtualMusicLibrary)PCMan.GetObject(ObjectType.MusicLibrary);
 			this.MusicLib.Init(Env.ProgramPath + @"Content\");
 			this.MusicLib.PlayTimerEvent += new PlayTimerEventHandler(MusicLib_PlayTimerEvent);
 			this.MusicLib.StatusChangeEvent += new StatusChangeEventHandler(MusicLib_StatusChangeEvent);
@@ -67,7 +67,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			//使用しているマシン情報を取得(Codec, Bitrate)
 			GetCodecInfo();
 			//初期値ATRAC3+, 64Kbps(CDDAToolでディスク作成時使用)
-			CodecType = Codec.ATRAC3Plus;
+			CodecType = Codec.ATRAC3plus;
 			// This needs GetCodecInfo to have filled Atrac3PlusBitrate with at least one entry. A
 			// null list or an empty list makes this line throw.
 			CurBitrate = (int)Atrac3PlusBitrate[0];
@@ -115,7 +115,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					}
 					Atrac3Bitrate = new ArrayList(AL);
 					break;
-				case Codec.ATRAC3Plus:
+				case Codec.ATRAC3plus:
 					//64Kbps-Monoral
 					if(Major == 1)
 					{
@@ -157,7 +157,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			// A trackNo below 1 selects the disc's total duration instead of a track.
 			if(trackNo < 1)
 			{
-				if(discobj.IsNull(Property.MC_PROP_DURATION))
+				if(discobj.IsNull(Property.Duration))
 					sec = -1;
 				else
 					sec = discobj.Duration;
@@ -184,7 +184,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			if(trackNo < 1)
 			{
 				ObjectItem discobj = (ObjectItem)this.MusicLib.AllDiscs[discNo];
-				if(discobj.IsNull(Property.MC_PROP_DURATION))
+				if(discobj.IsNull(Property.Duration))
 					sec = -1;
 				else
 					sec = discobj.Duration;
@@ -205,7 +205,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		public string GetTimeString(TrackCollection tracks, int trackNo)
 		{
 			int sec;
-			if (tracks[trackNo].IsNull(Property.MC_PROP_DURATION ) )
+			if (tracks[trackNo].IsNull(Property.Duration ) )
 				sec = -1;
 			else
 				sec = tracks[trackNo].Duration;
@@ -249,7 +249,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 			ret = MLibWrap.Play(CurrentTracks, selno);
 			if(ret)
-				this.OnStatusChg(new StatusChgEventArgs(PlayStatus.PLAYING, -1));
+				this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Playing, -1));
 
 			return ret;
 		}
@@ -281,7 +281,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 				ret = MLibWrap.PlayTrack(CurrentTracks, selno);
 				if(ret)
-					this.OnStatusChg(new StatusChgEventArgs(PlayStatus.PLAYING, -1));
+					this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Playing, -1));
 			}
 
 			return ret;
@@ -295,7 +295,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 			ret = MLibWrap.Play(CurrentTracks, trackNo);
 			if(ret)
-				this.OnStatusChg(new StatusChgEventArgs(PlayStatus.PLAYING, 0));
+				this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Playing, 0));
 
 			return ret;
 		}
@@ -310,7 +310,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 			ret = MLibWrap.Stop(CurrentTracks);
 			if(ret)
-				this.OnStatusChg(new StatusChgEventArgs(PlayStatus.STOP, 0));
+				this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Stopped, 0));
 
 			return ret;
 		}
@@ -320,7 +320,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		public bool PauseClick(ArrayList selTrack)
 		{
 			bool ret = false;
-			PlayStatus Status = PlayStatus.STOP;			
+			PlayStatus Status = PlayStatus.Stopped;			
 
 			if(MLibWrap == null || CurrentTracks == null)
 				return ret;
@@ -330,16 +330,16 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			if(this.MusicLib.CurrentTrackCollection != null)
 				Status = this.MusicLib.CurrentTrackCollection.Status;
 			
-			if(Status == PlayStatus.PAUSE)
+			if(Status == PlayStatus.Paused)
 			{
 				ret = MLibWrap.Unpause(CurrentTracks);
 				if(ret)
-					this.OnStatusChg(new StatusChgEventArgs(PlayStatus.PLAYING, -1));
+					this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Playing, -1));
 			}
 			else
 			{
 				int p, selno;
-				if(Status == PlayStatus.PLAYING)
+				if(Status == PlayStatus.Playing)
 					selno = -1;
 				else if(selTrack.Count > 0)
 					selno = (int)selTrack[0];
@@ -354,7 +354,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 				ret = MLibWrap.Pause(CurrentTracks, selno);
 				if(ret)
-					this.OnStatusChg(new StatusChgEventArgs(PlayStatus.PAUSE, -1));
+					this.OnStatusChg(new StatusChgEventArgs(PlayStatus.Paused, -1));
 			}
 
 			return ret;
@@ -443,15 +443,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			if(this.MusicLib.CurrentTrackCollection != null){
 				// Seeking is attempted only while playing or paused; in any other state this
 				// returns false.
-				if(this.MusicLib.CurrentTrackCollection.Status == PlayStatus.PLAYING
-					|| this.MusicLib.CurrentTrackCollection.Status == PlayStatus.PAUSE){
+				if(this.MusicLib.CurrentTrackCollection.Status == PlayStatus.Playing
+					|| this.MusicLib.CurrentTrackCollection.Status == PlayStatus.Paused){
 					int dur = this.MusicLib.CurrentTrackCollection[this.MusicLib.CurrentTrackCollection.CurrentTrack].Duration;
 
 					// Duration is in seconds here, as GetTimeString reads it, so percent * dur *
 					// 10 is percent/100 of the track in thousandths of a second. For example, 50%
 					// of a 200-second track gives 100000. Percent is not clamped, and the int
 					// product overflows once dur passes about 2147483 seconds at 100%.
-					ret = MLibWrap.Seek(percent * dur * 10, SeekOrigin.CUR);
+					ret = MLibWrap.Seek(percent * dur * 10, System.IO.SeekOrigin.Current);
 				}
 			}
 
@@ -469,7 +469,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 	
 			Disc discobj = (Disc)this.MusicLib.AllDiscs.GetItemFromObjectID(objID);
 
-			if(discobj.ClassID == ObjectClass.MCCLSID_AUDIOCD) {
+			if(discobj.ClassID == ObjectClass.CDDisc) {
 				discobj.CDDBGetEvent+=new CDDBGetEventHandler(discobj_CDDBGetEvent);
 				ret = discobj.GetCDDBInfo();
 				this.CddbDisc = discobj;
@@ -483,7 +483,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			if(this.MusicLib == null || this.MusicLib.AllDiscs == null)
 				return ;
 
-			if(args.Mode == CDDBGetMode.FORCESET){
+			if(args.Mode == CDDBGetMode.Finish){
 				// Zero matches shows an error dialog, yet the collection is still refreshed and
 				// DataUpdate is still raised.
 				if(args.MatchedNum == 0){
@@ -497,7 +497,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				this.MusicLib.AllDiscs.Update();
 				this.OnDataUpdate();
 			}
-			else if(args.Mode == CDDBGetMode.SELECTSET){
+			else if(args.Mode == CDDBGetMode.SelectDisc){
 				//-----------------------------------------------------------------
 				// Set CDDB Browse Dlg
 				CDDBSel dlg = new CDDBSel(this.CddbDisc);
@@ -524,7 +524,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 	
 			Disc discobj = (Disc)this.MusicLib.AllDiscs.GetItemFromObjectID(objID);
 
-			if(discobj.ClassID == ObjectClass.MCCLSID_AUDIOCD) {
+			if(discobj.ClassID == ObjectClass.CDDisc) {
 				// The collection is refreshed and DataUpdate is raised whatever GetCDTextInfo
 				// returns.
 				ret = discobj.GetCDTextInfo();
@@ -652,7 +652,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		{
 			// With no library this returns an INVALID placeholder rather than null, and the setter
 			// does nothing.
-			get{ if(this.MusicLib == null) return new CutPasteInfo(ObjectClass.INVALID, -1, (int[])null); return this.MusicLib.CutPaste; }
+			get{ if(this.MusicLib == null) return new CutPasteInfo(ObjectClass.Unknown, -1, (int[])null); return this.MusicLib.CutPaste; }
 			set{ if(this.MusicLib != null) this.MusicLib.CutPaste = value; }
 		}
 

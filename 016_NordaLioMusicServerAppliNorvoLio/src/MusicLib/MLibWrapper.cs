@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
-using NordaLio.MusicServer.Appli.NorvoLio.Env;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Library.McVirtualMan;
 
@@ -92,7 +91,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 						ErrorCode lasterr = vobj.CurrentTrackCollection.GetLastError();
 						// Cancellation is a silent failure: false is returned but no dialog is
 						// shown.
-						if(lasterr != ErrorCode.Operation_Canceled ) //キャンセル以外の場合
+						if(lasterr != ErrorCode.Aborted ) //キャンセル以外の場合
 						{
 							// The dialog text is looked up by "VErr_" plus the ErrorCode member
 							// name, so each code reported here needs a matching resource key.
@@ -121,7 +120,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					if (!ret)
 					{
 						ErrorCode lasterr = tracks.GetLastError();
-						if(lasterr != ErrorCode.Operation_Canceled) //キャンセル以外の場合
+						if(lasterr != ErrorCode.Aborted) //キャンセル以外の場合
 						{
 							string errcode = "VErr_"+ lasterr.ToString();
 							string errMessage = MnResource.GetString(errcode);
@@ -170,7 +169,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				if (!ret)
 				{
 					ErrorCode lasterr = tracks.GetLastError();
-					if(lasterr != ErrorCode.Operation_Canceled) //キャンセル以外の場合
+					if(lasterr != ErrorCode.Aborted) //キャンセル以外の場合
 					{
 						string errcode = "VErr_"+ lasterr.ToString();
 						string errMessage = MnResource.GetString(errcode);
@@ -241,7 +240,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				// This starts as Success and is overwritten only on failure, so the single dialog
 				// block below serves both branches.
-				ErrorCode lasterr = ErrorCode.Success;
+				ErrorCode lasterr = ErrorCode.NoError;
 
 				VirtualMusicLibrary vobj = MusicLib;
 				// A current collection that is not Stopped takes priority over tracks. Tracks is
@@ -280,7 +279,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					} 
 				}
 
-				if (!ret && lasterr != ErrorCode.Operation_Canceled)
+				if (!ret && lasterr != ErrorCode.Aborted)
 				{
 					string errcode = "VErr_"+ lasterr.ToString();
 					string errMessage = MnResource.GetString(errcode);
@@ -326,7 +325,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					if (!ret)
 					{
 						ErrorCode lasterr = vUnPause.GetLastError();
-						if(lasterr != ErrorCode.Operation_Canceled)
+						if(lasterr != ErrorCode.Aborted)
 						{
 							string errcode = "VErr_"+ lasterr.ToString();
 							string errMessage = MnResource.GetString(errcode);
@@ -363,7 +362,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 			try
 			{
-				ErrorCode lasterr = ErrorCode.Success;
+				ErrorCode lasterr = ErrorCode.NoError;
 
 				VirtualMusicLibrary vobj = MusicLib;
 				// A current collection that is not Stopped takes priority over tracks. Tracks is
@@ -389,7 +388,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 						lasterr = tracks.GetLastError();
 					} 
 				}
-				if (!ret && lasterr != ErrorCode.Operation_Canceled)
+				if (!ret && lasterr != ErrorCode.Aborted)
 				{
 					string errcode = "VErr_"+ lasterr.ToString();
 					string errMessage = MnResource.GetString(errcode);
@@ -438,7 +437,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					if (!ret)
 					{
 						ErrorCode lasterr = vPrev.GetLastError();
-						if(lasterr != ErrorCode.Operation_Canceled)
+						if(lasterr != ErrorCode.Aborted)
 						{
 							string errcode = "VErr_"+ lasterr.ToString();
 							string errMessage = MnResource.GetString(errcode);
@@ -561,7 +560,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		/// <param name="distance">送り量ミリ秒</param>
 		/// <param name="origin">送り方法</param>
 		/// <returns>成功した場合はtrue</returns>
-		public bool Seek(int distance, SeekOrigin origin)
+		public bool Seek(int distance, System.IO.SeekOrigin origin)
 		{
 			bool ret = false;
 

@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using NordaLio.MusicServer.Library;
 using NordaLio.MusicServer.Library.McVirtualMan;
-using NordaLio.MusicServer.Library.Mt;
-using NordaLio.MusicServer.Library.Rhap;
 using System.Windows.Forms;
 using System.Drawing;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;

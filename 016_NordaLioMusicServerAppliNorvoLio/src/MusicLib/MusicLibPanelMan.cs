@@ -250,7 +250,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib {
                             ev = new RunBtnPanel.BtnClickEventArgs("Rew", RunBtnPanel.BtnStatus.Down);
                             RunPanel_BtnClick(ParentForm, ev);
                         }
-                        RunPanel.ChangeStatus(PlayStatus.Rew, -2, true);
+                        RunPanel.ChangeStatus(PlayStatus.Rewind, -2, true);
                         break;
                     case Keys.Right: // 次コンテンツ
                         // Same repeat guard as Ctrl+Left.
@@ -258,7 +258,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib {
                             ev = new RunBtnPanel.BtnClickEventArgs("FF", RunBtnPanel.BtnStatus.Down);
                             RunPanel_BtnClick(ParentForm, ev);
                         }
-                        RunPanel.ChangeStatus(PlayStatus.FF, -2, true);
+                        RunPanel.ChangeStatus(PlayStatus.FastForward, -2, true);
                         break;
                     case Keys.C: // コピー
                         if (CurPanelID == PanelID.Content) {
@@ -353,12 +353,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib {
             if (e.KeyCode == Keys.Right || e.Control == false) {
                 ev = new RunBtnPanel.BtnClickEventArgs("FF", RunBtnPanel.BtnStatus.Up);
                 RunPanel_BtnClick(ParentForm, ev);
-                RunPanel.ChangeStatus(PlayStatus.FF, -2, false);
+                RunPanel.ChangeStatus(PlayStatus.FastForward, -2, false);
 
             } else if (e.KeyCode == Keys.Left || e.Control == false) {
                 ev = new RunBtnPanel.BtnClickEventArgs("Rew", RunBtnPanel.BtnStatus.Up);
                 RunPanel_BtnClick(ParentForm, ev);
-                RunPanel.ChangeStatus(PlayStatus.Rew, -2, false);
+                RunPanel.ChangeStatus(PlayStatus.Rewind, -2, false);
             }
 
             Content.RceiveParentKey(controlKeyF, shiftKeyF, e);
@@ -433,7 +433,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib {
             if (this.Content.CanOperation == false || PListPanel.CanOperation == false) return;
 
             if (MLibV.Mlib.CurrentTrackCollection != null) {
-                if (MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Pause && e.BtnName == "Play") {
+                if (MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Paused && e.BtnName == "Play") {
                     // 停止の場合、再ロード後の処理
                     return;
                 }
@@ -460,12 +460,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib {
             // With no collection loaded, or while stopped or waiting, the slider snaps back to 0
             // instead of seeking.
             if (MLibV.Mlib.CurrentTrackCollection == null) {
-                RunPanel.ChangeStatus(PlayStatus.Stop, 0, false);
+                RunPanel.ChangeStatus(PlayStatus.Stopped, 0, false);
                 return;
             }
 
-            if (MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Stop || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Wait) {
-                RunPanel.ChangeStatus(PlayStatus.Stop, 0, false);
+            if (MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Stopped || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Stopped) {
+                RunPanel.ChangeStatus(PlayStatus.Stopped, 0, false);
             } else {
                 MLibV.Seek(e.Percent);
             }
@@ -512,18 +512,18 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib {
 
             if (MLibV.Mlib.CurrentTrackCollection != null) {
                 PlayStatus status = MLibV.Mlib.CurrentTrackCollection.Status;
-                if (status == PlayStatus.Stop) {
+                if (status == PlayStatus.Stopped) {
                     RunPanel.ChangeStatus(status, percent, false);
-                } else if (status == PlayStatus.Play || status == PlayStatus.Lock || status == PlayStatus.Seek) {
-                    RunPanel.ChangeStatus(PlayStatus.Play, percent, true);
+                } else if (status == PlayStatus.Playing || status == PlayStatus.Intermediate || status == PlayStatus.Seeking) {
+                    RunPanel.ChangeStatus(PlayStatus.Playing, percent, true);
                 } else {
-                    RunPanel.ChangeStatus(PlayStatus.Pause, percent, true);
+                    RunPanel.ChangeStatus(PlayStatus.Paused, percent, true);
                 }
             }
         }
 
         private void Content_PlayStop(object sender, ContentPanel.PlayStopEventArgs e) {
-            RunPanel.ChangeStatus(PlayStatus.Stop, 0, true);
+            RunPanel.ChangeStatus(PlayStatus.Stopped, 0, true);
         }
 
         private void MLibV_StatusChg(Object sender, MLibVirtual.StatusChgEventArgs e) {
@@ -541,8 +541,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib {
             if (param < 0) param = -2;
 
             if (MLibV.Mlib.CurrentTrackCollection != null) {
-                if ((MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Stop ||
-                    MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Wait)) {
+                if ((MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Stopped ||
+                    MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Stopped)) {
                     param = -1;
                 }
             }
@@ -551,7 +551,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib {
         }
 
         private void PListPanel_PlayStop(object sender, PListPanel.PlayStopEventArgs e) {
-            RunPanel.ChangeStatus(PlayStatus.Stop, 0, true);
+            RunPanel.ChangeStatus(PlayStatus.Stopped, 0, true);
         }
 
         private void Content_SlidePanelEnter(object sender, EventArgs e) {

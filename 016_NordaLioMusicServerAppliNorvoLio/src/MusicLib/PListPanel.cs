@@ -6,14 +6,12 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Threading;
 using System.IO;
-using NordaLio.MusicServer.Appli.NorvoLio.DataBaseIf;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
 using NordaLio.MusicServer.Appli.NorvoLio.PanelCommon;
-using NordaLio.MusicServer.Appli.NorvoLio.MusicServerIf;
 using System.Diagnostics;
 using NordaLio.MusicServer.Library.McVirtualMan;
 
@@ -749,7 +747,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
         private void SetClientBtn()
         {
 
-            MLibV.Reading(ObjectClass.CLIENTS);
+            MLibV.Reading(ObjectClass.Client);
 
             // With no clients, the selector text, both trees, the track list and the property list
             // are emptied. Their client ID is -1.
@@ -1085,51 +1083,51 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
             switch (AsyncError)
             {
-                case ErrorCode.NG_MAX_OVER_0:
+                case ErrorCode.NowPlaying:
                     curText = MnResource.GetString("MusicLib_Err7");
                     MessageBoxDlg mes4 = new MessageBoxDlg(WARNINGTITLE, curText, "W",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes4.ShowDialog();
                     break;
-                case ErrorCode.NG_MAX_OVER_1:
+                case ErrorCode.NowRipping:
                     curText = MnResource.GetString("MusicLib_Err8");
                     MessageBoxDlg mes5 = new MessageBoxDlg(WARNINGTITLE, curText, "W",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes5.ShowDialog();
                     break;
-                case ErrorCode.NG_MAX_OVER_2_MY:
+                case ErrorCode.NotDeleteTrackOfAutoImport:
                     curText = MnResource.GetString("AutoImportWarning");
                     MessageBoxDlg mes6 = new MessageBoxDlg(WARNINGTITLE, curText, "W",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes6.ShowDialog();
                     break;
-                case ErrorCode.NG_MAX_OVER_2:
+                case ErrorCode.NotDeleteDiscOfAutoImport:
                     // 自動登録時のMAX_OVERは限界まで登録するので、もう一度リトライオーバー
                     curText = MnResource.GetString("AutoImportWarning2");
                     MessageBoxDlg mes7 = new MessageBoxDlg(WARNINGTITLE, curText, "W",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes7.ShowDialog();
                     break;
-                case ErrorCode.NG_MAX_OVER_0_MY:
+                case ErrorCode.ProfileMaxOver:
                     curText = MnResource.GetString("VErr_ProfileMaxOver");
                     MessageBoxDlg mes8 = new MessageBoxDlg(ERRORTITLE, curText, "E",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes8.ShowDialog();
                     break;
-                case ErrorCode.NG_MAX_OVER_7:
+                case ErrorCode.AlbumMaxOver:
                     curText = MnResource.GetString("VErr_AlbumMaxOver");
                     MessageBoxDlg mes9 = new MessageBoxDlg(ERRORTITLE, curText, "E",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes9.ShowDialog();
                     break;
-                case ErrorCode.NG_MAX_OVER_8:
+                case ErrorCode.TrackMaxOver:
                     curText = MnResource.GetString("VErr_TrackMaxOver");
                     MessageBoxDlg mes10 = new MessageBoxDlg(ERRORTITLE, curText, "E",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes10.ShowDialog();
                     break;
 
-                case ErrorCode.NG_ALREADY_EXIST:
+                case ErrorCode.AlreadyExist:
                     curText = MnResource.GetString("VErr_AlreadyExist");
                     MessageBoxDlg mes11 = new MessageBoxDlg(ERRORTITLE, curText, "E",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
@@ -1212,51 +1210,51 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             // switches in step.
             switch (AsyncError)
             {
-                case ErrorCode.NG_MAX_OVER_0:
+                case ErrorCode.NowPlaying:
                     curText = MnResource.GetString("MusicLib_Err7");
                     MessageBoxDlg mes4 = new MessageBoxDlg(WARNINGTITLE, curText, "W",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes4.ShowDialog();
                     break;
-                case ErrorCode.NG_MAX_OVER_1:
+                case ErrorCode.NowRipping:
                     curText = MnResource.GetString("MusicLib_Err8");
                     MessageBoxDlg mes5 = new MessageBoxDlg(WARNINGTITLE, curText, "W",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes5.ShowDialog();
                     break;
-                case ErrorCode.NG_MAX_OVER_2_MY:
+                case ErrorCode.NotDeleteTrackOfAutoImport:
                     curText = MnResource.GetString("AutoImportWarning");
                     MessageBoxDlg mes6 = new MessageBoxDlg(WARNINGTITLE, curText, "W",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes6.ShowDialog();
                     break;
-                case ErrorCode.NG_MAX_OVER_2:
+                case ErrorCode.NotDeleteDiscOfAutoImport:
                     // 自動登録時のMAX_OVERは限界まで登録するので、もう一度リトライオーバー
                     curText = MnResource.GetString("AutoImportWarning2");
                     MessageBoxDlg mes7 = new MessageBoxDlg(WARNINGTITLE, curText, "W",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes7.ShowDialog();
                     break;
-                case ErrorCode.NG_MAX_OVER_0_MY:
+                case ErrorCode.ProfileMaxOver:
                     curText = MnResource.GetString("VErr_ProfileMaxOver");
                     MessageBoxDlg mes8 = new MessageBoxDlg(ERRORTITLE, curText, "E",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes8.ShowDialog();
                     break;
-                case ErrorCode.NG_MAX_OVER_7:
+                case ErrorCode.AlbumMaxOver:
                     curText = MnResource.GetString("VErr_AlbumMaxOver");
                     MessageBoxDlg mes9 = new MessageBoxDlg(ERRORTITLE, curText, "E",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes9.ShowDialog();
                     break;
-                case ErrorCode.NG_MAX_OVER_8:
+                case ErrorCode.TrackMaxOver:
                     curText = MnResource.GetString("VErr_TrackMaxOver");
                     MessageBoxDlg mes10 = new MessageBoxDlg(ERRORTITLE, curText, "E",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
                     mes10.ShowDialog();
                     break;
 
-                case ErrorCode.NG_ALREADY_EXIST:
+                case ErrorCode.AlreadyExist:
                     curText = MnResource.GetString("VErr_AlreadyExist");
                     MessageBoxDlg mes11 = new MessageBoxDlg(ERRORTITLE, curText, "E",
                         DialogResult.OK, "", DialogResult.OK, OKBTN);
@@ -1328,7 +1326,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 return;
             }
 
-            FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+            FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
             ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             ObjectItem srcObj = null;
             if (objcol != null && objcol.Count > 0)
@@ -1339,7 +1337,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
 
             // カレントオブジェクトによって処理をかえる
-            if (srcObj.ClassID == ObjectClass.PROFILE)
+            if (srcObj.ClassID == ObjectClass.Profile)
             {
                 System.Windows.Forms.TreeNode pNode = srcNode.Parent;
                 // A top-level profile cannot be deleted on the assigned tab.
@@ -1363,7 +1361,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
                 ProfileDelete(srcObj);
             }
-            else if (srcObj.ClassID == ObjectClass.FAVORITE)
+            else if (srcObj.ClassID == ObjectClass.FavoritePlayList)
             {
                 curText = MnResource.GetString("MusicLib_Err8");
                 MessageBoxDlg mes2 = new MessageBoxDlg(WARNINGTITLE, curText, "W",
@@ -1371,7 +1369,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 mes2.ShowDialog();
                 return;
             }
-            else if (srcObj.ClassID == ObjectClass.PLAYLIST || srcObj.ClassID == ObjectClass.SIMPLEPLAYLIST)
+            else if (srcObj.ClassID == ObjectClass.NormalPlayList || srcObj.ClassID == ObjectClass.SmartPlayList)
             {
                 curText = MnResource.GetString("MusicLib_DeletePlaylist");
                 string title = MnResource.GetString("CDRip_ErrTitle");
@@ -1388,7 +1386,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 // profile's object ID. The delete goes through the profile's child collection.
                 MNTreeViewNodeTag tag = (MNTreeViewNodeTag)pNode.Tag;
                 objno = (int)tag.Tag;
-                filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, objno);
+                filop = new FilterOperation(Property.ObjectID, Operator.Equal, objno);
                 objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
                 if (objcol != null && objcol.Count > 0)
                 {
@@ -1420,8 +1418,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 }
             }
             // The data is read again so that the rebuilt trees do not show the deleted object.
-            MLibV.Reading(ObjectClass.CLIENTS);
-            MLibV.Reading(ObjectClass.PLAYLISTS);
+            MLibV.Reading(ObjectClass.Client);
+            MLibV.Reading(ObjectClass.PlayList);
             if (MLibV.AllClients.Count > 0)
             {
                 if (CurTab == ContentTab.Assign)
@@ -1438,7 +1436,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
             if (CurTab == ContentTab.Assign)
             {
-                if (srcObj.ClassID == ObjectClass.PROFILE)
+                if (srcObj.ClassID == ObjectClass.Profile)
                 {
                     TreeData.TreeDataRemakeAllProfile();
                 }
@@ -1455,7 +1453,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
             else
             {
-                if (srcObj.ClassID == ObjectClass.PROFILE)
+                if (srcObj.ClassID == ObjectClass.Profile)
                 {
                     TreeDataAll.TreeDataRemakeAllProfile();
                     TreeViewAll.UpdateDisplayNode();
@@ -1483,7 +1481,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             // カレントオブジェクトによって処理をかえる
             string curText;
 
-            FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+            FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
             ObjectItem curObj = null;
             ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             if( objcol != null && objcol.Count > 0)
@@ -1509,7 +1507,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     return;
                 }
 
-                MLibV.Reading(ObjectClass.PROFILE);
+                MLibV.Reading(ObjectClass.Profile);
                 int[] selarray = new int[SelectRow.Count];
                 for (int i = 0; i < SelectRow.Count; i++)
                 {
@@ -1532,7 +1530,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 return;
             }
 
-            if (curObj.ClassID == ObjectClass.PROFILE)  // プレイリストを削除する
+            if (curObj.ClassID == ObjectClass.Profile)  // プレイリストを削除する
             {
                 PlayListCollection profplist = (PlayListCollection)curObj.ChildItems;
 
@@ -1543,12 +1541,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 {
                     objcol = null;
                     int objid = (int)TrackList.items[(int)SelectRow[i]].data;
-                    filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, objid);
+                    filop = new FilterOperation(Property.ObjectID, Operator.Equal, objid);
                     objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
                     if (objcol != null && objcol.Count > 0)
                     {
                         ObjectItem objitem = objcol[0];
-                        if (objitem.ClassID == ObjectClass.FAVORITE)
+                        if (objitem.ClassID == ObjectClass.FavoritePlayList)
                         {
                             curText = MnResource.GetString("MusicLib_Err8");
                             MessageBoxDlg mes2 = new MessageBoxDlg(WARNINGTITLE, curText, "W",
@@ -1588,7 +1586,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     TreeDataAll.TreeDataRemakeSyncro(TreeViewAll.SelectedNode);
                 }
             }
-            else if (curObj.ClassID == ObjectClass.PLAYLIST || curObj.ClassID == ObjectClass.FAVORITE)	// プレイリストの中の曲を削除
+            else if (curObj.ClassID == ObjectClass.NormalPlayList || curObj.ClassID == ObjectClass.FavoritePlayList)	// プレイリストの中の曲を削除
             {
                 TrackCollection tcol = (TrackCollection)curObj.ChildItems;
 
@@ -1602,7 +1600,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 tcol.DeleteItemsFromObjectID(selarray);
                 ExecDlgModalOpen();
             }
-            else if (curObj.ClassID == ObjectClass.SIMPLEPLAYLIST)	// シンプルプレイリスト
+            else if (curObj.ClassID == ObjectClass.SmartPlayList)	// シンプルプレイリスト
             {
                 // 注意メッセージを出して終了
                 curText = MnResource.GetString("MusicLib_Err9");
@@ -1614,7 +1612,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 
             // 削除して、リストプロパティもいっしょにでリフレッシュ
-            filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+            filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
             objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             if( objcol != null && objcol.Count > 0)
             {
@@ -1647,7 +1645,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             string curText;
 
             // プロファイルを削除する
-            if (obj.IsNull(Property.PT_CX_NAME) == true || obj.ClientInfo == "none")
+            if (obj.IsNull(Property.ClientInfo) == true || obj.ClientInfo == "none")
             {
                 ProfileCollection profcol = MLibV.AllProfiles;
                 profcol.AsyncProcEvent += new AsyncProcEventHandler(ObjCollect_AsyncProc);
@@ -1712,7 +1710,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
         private void CreatePlaylist()
         {
             //カレントオブジェクトのID取得
-            FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+            FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
             ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             ObjectItem curObj = null;
             if (objcol != null && objcol.Count > 0)
@@ -1728,13 +1726,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
             // A selected profile gets the new playlist as a child. A selected playlist gets it as
             // a sibling, under its parent profile.
-            if (curObj != null && curObj.ClassID == ObjectClass.PROFILE)
+            if (curObj != null && curObj.ClassID == ObjectClass.Profile)
             {
                 AddNewPlayList();
                 return;
             }
 
-            if (curObj != null && curObj.ClassID != ObjectClass.PROFILE)
+            if (curObj != null && curObj.ClassID != ObjectClass.Profile)
                 _AddNewPlaylist();
 
         }
@@ -1749,7 +1747,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             // 右にプレイリストを追加する
             string newname = MnResource.GetString("PList_PlaylistDefault");
 
-            PlayListParam pParam = new PlayListParam(ObjectClass.PLAYLIST, newname, "");
+            PlayListParam pParam = new PlayListParam(ObjectClass.NormalPlayList, newname, "");
 
             // Requires the shown list to be a profile's playlists, which is what TrackListUpdate
             // loads when a profile is selected.
@@ -1760,7 +1758,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             ExecDlgModalOpen();
 
             ErrorCode err = pcol.GetLastError();
-            if (err != ErrorCode.OK)
+            if (err != ErrorCode.NoError)
             {
                 return;
             }
@@ -1799,7 +1797,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
         {
             // 右にプレイリストを追加する
             string newname = MnResource.GetString("PList_PlaylistDefault");
-            PlayListParam pParam = new PlayListParam(ObjectClass.PLAYLIST, newname, "");
+            PlayListParam pParam = new PlayListParam(ObjectClass.NormalPlayList, newname, "");
 
             TreeNode curnode;
             if (CurTab == ContentTab.Assign)
@@ -1815,7 +1813,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             MNTreeViewNodeTag tag = (MNTreeViewNodeTag)parentnode.Tag;
             int obj_no = (int)tag.Tag;
 
-            FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, obj_no);
+            FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, obj_no);
             ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             ObjectItem parentobj = null;
             if (objcol != null && objcol.Count > 0)
@@ -1829,7 +1827,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             pcol.AddItem(pParam);
             ExecDlgModalOpen();
 
-            if (pcol.GetLastError() == ErrorCode.OK)
+            if (pcol.GetLastError() == ErrorCode.NoError)
             {
                 //生成したオブジェクトのデータを取得する
                 PlayList p = (PlayList)pcol[pcol.Count - 1];
@@ -1902,7 +1900,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             ExecDlgModalOpen();
             ErrorCode err = MLibV.AllProfiles.GetLastError();
 
-            if (err == ErrorCode.OK)
+            if (err == ErrorCode.NoError)
             {
                 Profile addProfile = (Profile)MLibV.AllProfiles.GetLastAddItem();
                 if (addProfile == null)
@@ -1918,26 +1916,26 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     // search condition. Update then stores them.
                     for (int i = 0; i < childCol.Count; i++)
                     {
-                        if (childCol[i].ClassID == ObjectClass.FAVORITE)
+                        if (childCol[i].ClassID == ObjectClass.FavoritePlayList)
                         {
                             childCol[i].Title1 = MnResource.GetString("PList_FavoriteString");
 
                         }
-                        else if (childCol[i].ClassID == ObjectClass.SIMPLEPLAYLIST)
+                        else if (childCol[i].ClassID == ObjectClass.SmartPlayList)
                         {
-                            if (childCol[i].SearchCondition.Condition == CollectCondition.NEW)
+                            if (childCol[i].SearchCondition.Condition == CollectCondition.WhatsNewSongs)
                             {
                                 childCol[i].Title1 = MnResource.GetString("PList_SimpleListWhatnew");
                             }
-                            else if (childCol[i].SearchCondition.Condition == CollectCondition.BEST)
+                            else if (childCol[i].SearchCondition.Condition == CollectCondition.BestListenSongs)
                             {
                                 childCol[i].Title1 = MnResource.GetString("PList_SimpleListMyBest");
                             }
-                            else if (childCol[i].SearchCondition.Condition == CollectCondition.NOTPLAYED)
+                            else if (childCol[i].SearchCondition.Condition == CollectCondition.NonListenSongs)
                             {
                                 childCol[i].Title1 = MnResource.GetString("PList_SimplePlaylistNeverPlay");
                             }
-                            else if (childCol[i].SearchCondition.Condition == CollectCondition.RECENTLYPLAYED)
+                            else if (childCol[i].SearchCondition.Condition == CollectCondition.RecentlyListenSongs)
                             {
                                 childCol[i].Title1 = MnResource.GetString("PList_SimpleListRecentlyplay");
                             }
@@ -1948,7 +1946,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
             // The trees are not rebuilt when the profile could not be added because of these
             // limits.
-            if( err != ErrorCode.NG_MAX_OVER_0_MY && err != ErrorCode.NG_MAX_OVER_1_MY )
+            if( err != ErrorCode.ProfileMaxOver && err != ErrorCode.MaxOver )
             {
                 TrackList.ParentObjNo = TreeData.CurClientID;
                 TreeData.TreeDataRemakeAllProfile();
@@ -1993,8 +1991,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     break;
                 case 4:		// プロファイル設定
                     {
-                        MLibV.Reading(ObjectClass.CLIENTS);
-                        MLibV.Reading(ObjectClass.PROFILE);
+                        MLibV.Reading(ObjectClass.Client);
+                        MLibV.Reading(ObjectClass.Profile);
                         // Profile settings need at least one client.
                         if (MLibV.Mlib.AllClients.ChildList.Count != 0)
                         {
@@ -2002,8 +2000,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                             DialogResult dres = proSet.ShowDialog();
                             if (dres == DialogResult.OK)
                             {
-                                MLibV.Reading(ObjectClass.CLIENTS);
-                                MLibV.Reading(ObjectClass.PLAYLISTS);
+                                MLibV.Reading(ObjectClass.Client);
+                                MLibV.Reading(ObjectClass.PlayList);
 
                                 TreeData.MakeTree();
                                 TreeDataAll.MakeTree();
@@ -2030,7 +2028,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             SmartCondition smcd = null;
             bool stopValueF = false;
 
-            FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+            FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
             ObjectItem curitem = null;
             ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             if( objcol != null && objcol.Count > 0)
@@ -2038,7 +2036,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             else
                 return;
 
-            if (curitem.ClassID == ObjectClass.SIMPLEPLAYLIST || curitem.ClassID == ObjectClass.PROFILE)
+            if (curitem.ClassID == ObjectClass.SmartPlayList || curitem.ClassID == ObjectClass.Profile)
             {
                 parentID = CurTreeObjID;
                 if (CurTab == ContentTab.Assign)
@@ -2052,14 +2050,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
                 // The condition is cloned, so after the dialog it can be compared with the stored
                 // one to tell whether it was changed.
-                if (curitem.ClassID == ObjectClass.SIMPLEPLAYLIST)
+                if (curitem.ClassID == ObjectClass.SmartPlayList)
                 {
                     smcd = (SmartCondition)curitem.SearchCondition.Clone();
 
                     // 再生中のリストの条件変更で、停止したことを渡すためのチェック
                     if (MLibV.Mlib.CurrentTrackCollection != null
                         && parentID == MLibV.Mlib.CurrentTrackCollection.ParentObjectID
-                        && MLibV.Mlib.CurrentTrackCollection.Status != PlayStatus.STOP)
+                        && MLibV.Mlib.CurrentTrackCollection.Status != PlayStatus.Stopped)
                     {
                         stopValueF = true;
                     }
@@ -2096,7 +2094,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             {
                 if (smcd != null)
                 {
-                    filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+                    filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
                     objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
                     if( objcol != null && objcol.Count > 0 )
                         currentSearchObj = objcol[0];
@@ -2133,7 +2131,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 }
                 else
                 {
-                    filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+                    filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
                     objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
                     if( objcol != null && objcol.Count > 0)
                     {
@@ -2178,7 +2176,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 TreeData.CurClientID = MLibV.AllClients[CurClient].ObjectID;
                 TreeDataAll.CurClientID = MLibV.AllClients[CurClient].ObjectID;
             }
-            MLibV.Reading(ObjectClass.CLIENTS);
+            MLibV.Reading(ObjectClass.Client);
             TreeData.MakeTree();
             TreeDataAll.MakeTree();
             TracklistData.InitData();
@@ -2239,8 +2237,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
             // Another client already shown under this name blocks the rename; clients with
             // CONFIG_CX equal to 1 are not counted.
-            FilterOperation filop = new FilterOperation(Property.NETWORK_CONNECTED_CX_NAME, Operator.Equal, cxName);
-            filop = filop & new FilterOperation(Property.CONFIG_CX, Operator.NotEqual, 1);
+            FilterOperation filop = new FilterOperation(Property.Title1, Operator.Equal, cxName);
+            filop = filop & new FilterOperation(Property.RegistMeans, Operator.NotEqual, 1);
             ObjectCollection checkCol = MLibV.AllClients.GetFilterCollection(filop, null);
             if (checkCol.Count > 0 && checkCol[0].ObjectID != cx.ObjectID)
             {
@@ -2319,7 +2317,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             // Any negative ID shows the profile list; ParentObjNo -4 marks it.
             if (CurTreeObjID < 0)	// プロファイル一覧
             {
-                MLibV.Reading(ObjectClass.PROFILE);
+                MLibV.Reading(ObjectClass.Profile);
                 TracklistData.CurrentTracks = MLibV.AllProfiles;
                 TrackList.ParentObjNo = -4;
                 TracklistData.InitData();
@@ -2328,7 +2326,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
             else
             {
-                FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+                FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
                 ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
                 ObjectItem curitme = null;
                 if( objcol != null && objcol.Count > 0)
@@ -2340,7 +2338,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
                 TrackList.ParentObjNo = CurTreeObjID;
                 ObjectCollection trackCollection = null;
-                if (curitme.ClassID == ObjectClass.SIMPLEPLAYLIST)
+                if (curitme.ClassID == ObjectClass.SmartPlayList)
                 {
                     //GetAsyncChildItemsはプロファイル生成時にダミーとして"---"を入れるので、時間がかかるとそれがめだってしまう。
                     //見た目が悪くなるので、入れるまでに時間がかかった場合のみ、ダミーを挿入をする
@@ -2370,7 +2368,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 TracklistData.InitData();
                 // Only a track collection is handed to the player. The names of playlists are
                 // editable in the list, but track rows are not.
-                if (trackCollection.CollectionID != ObjectClass.PLAYLISTS)
+                if (trackCollection.CollectionID != ObjectClass.PlayList)
                 {
                     MLibV.CurrentTracks = (TrackCollection)trackCollection;
                     SetListCanEditFlag(false);
@@ -2380,7 +2378,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     SetListCanEditFlag(true);
                 }
 
-                if (curitme.ClassID == ObjectClass.PROFILE)
+                if (curitme.ClassID == ObjectClass.Profile)
                 {
                     SingleBtn.BarName = MnResource.GetString("MusicLib_TitleBarPlaylist");
                 }
@@ -2492,7 +2490,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
         /// </summary>
         private void AddPlaylist(ArrayList selObjID)
         {
-            FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+            FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
             ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             ObjectItem curObj = null;
             if (objcol != null && objcol.Count > 0)
@@ -2513,7 +2511,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             {
                 return;
             }
-            else if (curObj.ClassID == ObjectClass.PROFILE)
+            else if (curObj.ClassID == ObjectClass.Profile)
             {
                 string curText;
                 curText = MnResource.GetString("MusicLib_Err2");
@@ -2522,7 +2520,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 mnes2.ShowDialog();
                 return;
             }
-            else if (curObj.ClassID == ObjectClass.SIMPLEPLAYLIST)
+            else if (curObj.ClassID == ObjectClass.SmartPlayList)
             {
                 string curText;
                 curText = MnResource.GetString("MusicLib_Err3");
@@ -2538,7 +2536,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
             // A favourite is always reloaded. For other lists the collection is reloaded in the
             // NOMAL and DOWN states and otherwise kept as it is.
-            if (curObj.ClassID == ObjectClass.FAVORITE)
+            if (curObj.ClassID == ObjectClass.FavoritePlayList)
             {
                 TracklistData.CurrentTracks = curObj.ChildItems;
             }
@@ -2567,7 +2565,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 ExecDlgModalStopOpen();
 
 				//お気に入りと最近聞いた曲の表示を更新させる
-				filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+				filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
 				objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
 				if( objcol != null && objcol.Count > 0 )
 				{
@@ -2602,14 +2600,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
         /// </summary>
         public void AddPlaylist(int playlistID, int[] trackIDs)
         {
-            FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, playlistID);
+            FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, playlistID);
             ObjectItem curObj = null;
             ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             if( objcol != null && objcol.Count > 0)
                 curObj = objcol[0];
             if (curObj != null)
             {
-                if (curObj.ClassID == ObjectClass.FAVORITE)
+                if (curObj.ClassID == ObjectClass.FavoritePlayList)
                 {
                     TracklistData.CurrentTracks = curObj.ChildItems;
                 }
@@ -2627,7 +2625,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 col.AddContainments(col.Count, trackIDs);
                 ExecDlgModalStopOpen();
                 //お気に入りと最近聞いた曲の表示を更新させる
-				filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+				filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
 				objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
 				if( objcol != null && objcol.Count > 0 )
 				{
@@ -2653,7 +2651,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
         private void SingleBtn_SortStatusChange(object sender, MnSingleBarBtn.SortStatusChangeEventArgs e)
         {
             ObjectItem curObj = null;
-            FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+            FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
             ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             if( objcol != null && objcol.Count > 0)
             {
@@ -2661,7 +2659,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
 
             // Simple playlists cannot be sorted; their status is forced back to NOMAL.
-            if (curObj != null && curObj.ClassID != ObjectClass.SIMPLEPLAYLIST)
+            if (curObj != null && curObj.ClassID != ObjectClass.SmartPlayList)
             {
                 if (e.Status == MnSingleBarBtn.SortBtnStatus.DOWN)
                 {
@@ -2724,7 +2722,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     // While paused, the paused collection is kept, so resuming continues it even
                     // if another list is shown.
                     if ( MLibV.CurrentTracks == null ||
-                         MLibV.CurrentTracks.Status != PlayStatus.PAUSE )
+                         MLibV.CurrentTracks.Status != PlayStatus.Paused )
                     {
                         SetCurrentTracks();
                     }
@@ -2750,12 +2748,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                         // one of these winding states.
                         if (MLibV.Mlib.CurrentTrackCollection != null)
                         {
-                            if (MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FF
-                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.PAUSE_FF
-                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FF_STOP
-                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.REW
-                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.PAUSE_REW
-                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.REW_STOP)
+                            if (MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FastForward
+                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FastForwardPaused
+                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FastForward
+                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Rewind
+                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.RewindPaused
+                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Rewind)
                             {
                                 result = MLibV.FFFRUp();
                             }
@@ -2771,12 +2769,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     {
                         if (MLibV.Mlib.CurrentTrackCollection != null)
                         {
-                            if (MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.REW
-                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.PAUSE_REW
-                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.REW_STOP
-                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FF
-                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.PAUSE_FF
-                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FF_STOP)
+                            if (MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Rewind
+                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.RewindPaused
+                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.Rewind
+                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FastForward
+                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FastForwardPaused
+                                || MLibV.Mlib.CurrentTrackCollection.Status == PlayStatus.FastForward)
                             {
                                 result = MLibV.FFFRUp();
                             }
@@ -2798,7 +2796,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 return;
             }
 
-            FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+            FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
             ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             ObjectItem curObj = null;
             if( objcol != null && objcol.Count > 0 )
@@ -2808,7 +2806,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 return;
             }
 
-            if (curObj.ClassID == ObjectClass.PROFILE)
+            if (curObj.ClassID == ObjectClass.Profile)
             {
                 MLibV.CurrentTracks = null;
                 return;
@@ -2909,7 +2907,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             {
                 return;
             }
-            FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, e.OjbID);
+            FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, e.OjbID);
             ObjectItem curol = null;
             ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             if( objcol != null && objcol.Count > 0)
@@ -2918,7 +2916,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 return;
 
             string curText;
-            if (curol.ClassID == ObjectClass.FAVORITE)
+            if (curol.ClassID == ObjectClass.FavoritePlayList)
             {
                 curText = MnResource.GetString("MusicLib_Err4");
                 MessageBoxDlg mes3 = new MessageBoxDlg(WARNINGTITLE, curText, "W",
@@ -2926,7 +2924,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 mes3.ShowDialog();
                 return;
             }
-            if (curol.ClassID == ObjectClass.PROFILE)
+            if (curol.ClassID == ObjectClass.Profile)
             {
                 curol = MLibV.AllProfiles.GetItemFromObjectID(e.OjbID);
                 // Profile names are limited to PRIFILELEN characters; longer names are refused.
@@ -2977,7 +2975,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
             // The node takes the stored title, so a rejected or altered name is not kept on
             // screen. A node must be selected on the active tab.
-            filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, e.OjbID);
+            filop = new FilterOperation(Property.ObjectID, Operator.Equal, e.OjbID);
             objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             if( objcol != null && objcol.Count > 0)
                 curol = objcol[0];
@@ -3053,7 +3051,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				ObjectItem tmItem = TracklistData.CurrentTracks[e.Line-1];
                 ObjectItem curol = tmItem;
                 int curID = curol.ObjectID;
-                if (curol.ClassID == ObjectClass.FAVORITE)
+                if (curol.ClassID == ObjectClass.FavoritePlayList)
                 {
                     curText = MnResource.GetString("MusicLib_Err4");
                     MessageBoxDlg mes3 = new MessageBoxDlg(WARNINGTITLE, curText, "W",
@@ -3065,7 +3063,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     }
                     return;
                 }
-                if (curol.ClassID == ObjectClass.PROFILE)
+                if (curol.ClassID == ObjectClass.Profile)
                 {
                     if (e.ModText.Length > PRIFILELEN)
                     {
@@ -3087,7 +3085,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				TrackListScl.VsclBar.TopLine = tmTopLine;
 
                 // ノード表示を直す
-                FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, curID);
+                FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, curID);
                 ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
                 curol = null;
                 if( objcol != null && objcol.Count > 0)
@@ -3097,9 +3095,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     return;
                 }
                 // Renaming a playlist or profile in the list also updates its node in the tree.
-                if (curol.ClassID == ObjectClass.PLAYLIST
-                    || curol.ClassID == ObjectClass.SIMPLEPLAYLIST
-                    || curol.ClassID == ObjectClass.PROFILE)
+                if (curol.ClassID == ObjectClass.NormalPlayList
+                    || curol.ClassID == ObjectClass.SmartPlayList
+                    || curol.ClassID == ObjectClass.Profile)
                 {
                     if (CurTab == ContentTab.Assign)
                     {
@@ -3137,7 +3135,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
             else
             {
-                FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, e.DragData.ParentObjNo);
+                FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, e.DragData.ParentObjNo);
                 ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
                 ObjectItem srcParent = null;
                 if( objcol != null && objcol.Count > 0 )
@@ -3145,16 +3143,16 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 else
                     return;
 
-                if (srcParent.ClassID == ObjectClass.ARTIST
-                    || srcParent.ClassID == ObjectClass.SUBARTIST)
+                if (srcParent.ClassID == ObjectClass.Artist
+                    || srcParent.ClassID == ObjectClass.Artist)
                 {
                     AddPlaylist(e.DragData.SendData);
                     return;
                 }
 
-                if (srcParent.ClassID == ObjectClass.PROFILE
-                    || srcParent.ClassID == ObjectClass.PLAYLIST
-                    || srcParent.ClassID == ObjectClass.FAVORITE)
+                if (srcParent.ClassID == ObjectClass.Profile
+                    || srcParent.ClassID == ObjectClass.NormalPlayList
+                    || srcParent.ClassID == ObjectClass.FavoritePlayList)
                 {
                     // リスト内の並び替え
                     ObjectCollection col = srcParent.ChildItems;
@@ -3165,7 +3163,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     if (SelectRow.Count > 1)
                     {
                         string warningText;
-                        if (srcParent.ClassID == ObjectClass.PROFILE)
+                        if (srcParent.ClassID == ObjectClass.Profile)
                         {
                             warningText = MnResource.GetString("MusicLib_Err6");
                         }
@@ -3201,7 +3199,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                         ExecDlgModalOpen();
                     }
 
-                    if (col.GetLastError() == ErrorCode.OK)
+                    if (col.GetLastError() == ErrorCode.NoError)
                     {
                         TrackListUpdate();
                         if (CurTab == ContentTab.Assign)
@@ -3247,7 +3245,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
             if (targetNodeID != -1)
             {
-                FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, targetNodeID);
+                FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, targetNodeID);
                 ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
                 ObjectItem targetObj = null;
                 if( objcol != null && objcol.Count > 0)
@@ -3261,15 +3259,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 }
 
                 //プレイリストへのドロップ
-                if (targetObj.ClassID == ObjectClass.PLAYLIST
-                    || targetObj.ClassID == ObjectClass.FAVORITE)
+                if (targetObj.ClassID == ObjectClass.NormalPlayList
+                    || targetObj.ClassID == ObjectClass.FavoritePlayList)
                 {
                     DropToPlaylist(targetObj, e.DragData);
                     return;
                 }
 
                 //プロファイルへのドロップ
-                if (targetObj.ClassID == ObjectClass.PROFILE)
+                if (targetObj.ClassID == ObjectClass.Profile)
                 {
                     ArrayList SelectRow;
                     TrackList.GetSelectline(out SelectRow);
@@ -3297,7 +3295,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     {
                         srcNodeArray = TreeDataAll.GetTreeNodeFromObjID(srcParentNodeID);
                     }
-                    if (srcParentNodeID < 0 && TracklistData.CurrentTracks.GetLastError() == ErrorCode.NG_MAX_OVER_1)
+                    if (srcParentNodeID < 0 && TracklistData.CurrentTracks.GetLastError() == ErrorCode.NowRipping)
                     {
                         string warningText;
                         warningText = MnResource.GetString("MusicLib_Err8");
@@ -3307,7 +3305,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                         return;
                     }
 
-                    filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, targetNodeID);
+                    filop = new FilterOperation(Property.ObjectID, Operator.Equal, targetNodeID);
                     objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
                     ObjectItem tarItem = null;
                     if( objcol != null && objcol.Count > 0)
@@ -3383,7 +3381,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
             else
             {
-                FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, dragData.ParentObjNo);
+                FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, dragData.ParentObjNo);
                 ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
 
                 ObjectItem oItem = null;
@@ -3391,16 +3389,16 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     oItem = objcol[0];
                 else
                     return;
-                if (oItem.ClassID == ObjectClass.ARTIST
-                    || oItem.ClassID == ObjectClass.SUBARTIST)
+                if (oItem.ClassID == ObjectClass.Artist
+                    || oItem.ClassID == ObjectClass.Artist)
                 {
                     TrackCollection col = (TrackCollection)targetObj.ChildItems;
                     PlayListRegist(col, SelArray);
                     TrackListUpdate();
                     return;
                 }
-                else if (oItem.ClassID == ObjectClass.PLAYLIST
-                    || oItem.ClassID == ObjectClass.FAVORITE)
+                else if (oItem.ClassID == ObjectClass.NormalPlayList
+                    || oItem.ClassID == ObjectClass.FavoritePlayList)
                 {
                     TrackCollection col = (TrackCollection)targetObj.ChildItems;
                     if (SelArray.Count > 0)
@@ -3471,8 +3469,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
 
             // On stop or buffering only the row marks are reset; focus stays where it is.
-            if (e.Status == PlayStatus.STOP 
-                || e.Status == PlayStatus.BUFF_STREAM)
+            if (e.Status == PlayStatus.Stopped 
+                || e.Status == PlayStatus.Buffering)
             {
                 TracklistData.ResetStatus();
                 return;
@@ -3486,7 +3484,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
             if (onF)
             {
-                if (e.Status == PlayStatus.PAUSE || e.Status == PlayStatus.PREPARE )
+                if (e.Status == PlayStatus.Paused || e.Status == PlayStatus.Opening )
                 {
                     return;
                 }
@@ -3512,7 +3510,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             {
                 return;
             }
-            if (args.Code == ProcessCode.PROC_TERMINATE)
+            if (args.Code == AsyncProcCode.Finished)
             {
                 AsyncError = args.Error;
                 // The error is stored and the event is set before either dialog is closed.
@@ -3562,7 +3560,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
             else
             {
-                FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, curid);
+                FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, curid);
                 ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
                 ObjectItem curol = null;
                 if( objcol != null && objcol.Count > 0 )
@@ -3570,10 +3568,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 else
                     return;
 
-                if (curol.ClassID == ObjectClass.PROFILE)	// プロファイル
+                if (curol.ClassID == ObjectClass.Profile)	// プロファイル
                 {
                     CNT = (int)MenuStatusID.Proifle;
-                    if (curol.IsNull(Property.PT_CX_NAME) == true)
+                    if (curol.IsNull(Property.ClientInfo) == true)
                     {
                         enableF = false;
                     }
@@ -3582,15 +3580,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                         enableF = false;
                     }
                 }
-                else if (curol.ClassID == ObjectClass.FAVORITE)	// お気にイリ
+                else if (curol.ClassID == ObjectClass.FavoritePlayList)	// お気にイリ
                 {
                     CNT = (int)MenuStatusID.Favorite;
                 }
-                else if (curol.ClassID == ObjectClass.SIMPLEPLAYLIST) // シンプルプレイリスト
+                else if (curol.ClassID == ObjectClass.SmartPlayList) // シンプルプレイリスト
                 {
                     CNT = (int)MenuStatusID.SimplePlaylist;
                 }
-                else if (curol.ClassID == ObjectClass.PLAYLIST)	// プレイリスト
+                else if (curol.ClassID == ObjectClass.NormalPlayList)	// プレイリスト
                 {
                     CNT = (int)MenuStatusID.NormalPlaylist;
                 }
@@ -3843,14 +3841,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				return;
 			}
 
-			FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+			FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
 			ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
 			ObjectItem curObj = null;
 			if (objcol != null && objcol.Count > 0)
 				curObj = objcol[0];
 			else
 				return;
-			if (curObj.ClassID == ObjectClass.SIMPLEPLAYLIST)	// シンプルプレイリストの中ではCUT禁止
+			if (curObj.ClassID == ObjectClass.SmartPlayList)	// シンプルプレイリストの中ではCUT禁止
 			{
 				string curText;
 				curText = MnResource.GetString("MusicLib_Err9");
@@ -3869,7 +3867,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 			if (!TracklistData.CurrentTracks.Cut(index))
 			{
-				if (TracklistData.CurrentTracks.GetLastError() == ErrorCode.NG_MAX_OVER_1)
+				if (TracklistData.CurrentTracks.GetLastError() == ErrorCode.NowRipping)
 				{
 					string warningText;
 					warningText = MnResource.GetString("MusicLib_Err8");
@@ -3918,19 +3916,19 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
 
             // アーティスト等へは絶対に登録できないようにする。
-            if (MLibV.CutPaste.ParentClass != ObjectClass.PROFILE
-                && MLibV.CutPaste.ParentClass != ObjectClass.PLAYLIST
-                && MLibV.CutPaste.ParentClass != ObjectClass.FAVORITE
-                && MLibV.CutPaste.ParentClass != ObjectClass.SIMPLEPLAYLIST)
+            if (MLibV.CutPaste.ParentClass != ObjectClass.Profile
+                && MLibV.CutPaste.ParentClass != ObjectClass.NormalPlayList
+                && MLibV.CutPaste.ParentClass != ObjectClass.FavoritePlayList
+                && MLibV.CutPaste.ParentClass != ObjectClass.SmartPlayList)
             {
                 // A buffer from any other kind of parent, such as an artist, is cleared and
                 // nothing is pasted.
-                CutPasteInfo sourceinfo = new CutPasteInfo(ObjectClass.UNLIMITTED, -1, null);
+                CutPasteInfo sourceinfo = new CutPasteInfo(ObjectClass.Unknown, -1, null);
                 MLibV.CutPaste = sourceinfo;
                 return;
             }
 
-            FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+            FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
             ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             ObjectItem curObj = null;
             if (objcol != null && objcol.Count > 0)
@@ -3940,21 +3938,21 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
             // Cut playlists can be pasted only into a profile. Pasted anywhere else, nothing
             // happens and the buffer is kept.
-            if (MLibV.CutPaste.ParentClass == ObjectClass.PROFILE)
+            if (MLibV.CutPaste.ParentClass == ObjectClass.Profile)
             {
-                if (curObj.ClassID == ObjectClass.PROFILE)
+                if (curObj.ClassID == ObjectClass.Profile)
                 {
                     PasteExecPlaylist();
                     return;
                 }
             }
-            else if (curObj.ClassID == ObjectClass.SIMPLEPLAYLIST)	// シンプルプレイリストの内部はPASTE禁止
+            else if (curObj.ClassID == ObjectClass.SmartPlayList)	// シンプルプレイリストの内部はPASTE禁止
             {
                 string curText = MnResource.GetString("MusicLib_Err9");
                 MessageBoxDlg mes5 = new MessageBoxDlg(WARNINGTITLE, curText, "W",
                     DialogResult.OK, "", DialogResult.OK, OKBTN);
                 mes5.ShowDialog();
-                CutPasteInfo sourceinfo = new CutPasteInfo(ObjectClass.UNLIMITTED, -1, null);
+                CutPasteInfo sourceinfo = new CutPasteInfo(ObjectClass.Unknown, -1, null);
                 MLibV.CutPaste = sourceinfo;
                 return;
             }
@@ -4039,7 +4037,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
 
             //カレントオブジェクトのID取得
-            FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+            FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
             ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
             ObjectItem curObj = null;
             if( objcol != null && objcol.Count > 0)
@@ -4047,7 +4045,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             else
                 return;
 
-            if (CurTreeObjID < 0 || curObj.ClassID == ObjectClass.SIMPLEPLAYLIST)
+            if (CurTreeObjID < 0 || curObj.ClassID == ObjectClass.SmartPlayList)
             {
                 TrackList.RightClickMenu.MenuItems[0].Enabled = false;
                 TrackList.RightClickMenu.MenuItems[1].Enabled = false;
@@ -4098,15 +4096,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
             // Double-clicking a track plays from that row. Double-clicking a container opens its
             // node in the tree.
-            if (item.ClassID == ObjectClass.TRACK)
+            if (item.ClassID == ObjectClass.Track)
             {
                 RunBtnPanel.BtnClickEventArgs args = new RunBtnPanel.BtnClickEventArgs("PlayD");
                 RunButtonClick(this, args);
             }
-            else if (item.ClassID == ObjectClass.SIMPLEPLAYLIST
-                || item.ClassID == ObjectClass.FAVORITE
-                || item.ClassID == ObjectClass.PLAYLIST
-                || item.ClassID == ObjectClass.PROFILE)
+            else if (item.ClassID == ObjectClass.SmartPlayList
+                || item.ClassID == ObjectClass.FavoritePlayList
+                || item.ClassID == ObjectClass.NormalPlayList
+                || item.ClassID == ObjectClass.Profile)
             {
                 // The pending property update is cancelled, so it does not show the clicked row
                 // after navigation.
@@ -4367,7 +4365,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             // If the lookup fails, item 3 falls back to creating a new simple playlist.
             try
             {
-                FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+                FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
                 ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
                 if( objcol != null && objcol.Count > 0)
                     curObj = objcol[0];
@@ -4381,7 +4379,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             menuItems[0] = MnResource.GetString("PList_Menu_Trash");
             menuItems[1] = MnResource.GetString("PList_Menu_NewPlaylist");
             menuItems[2] = MnResource.GetString("PList_Menu_NewProfile");
-            if (curObj != null && curObj.ClassID == ObjectClass.SIMPLEPLAYLIST)
+            if (curObj != null && curObj.ClassID == ObjectClass.SmartPlayList)
             {
                 menuItems[3] = MnResource.GetString("PList_Menu_SimplePlayList");
             }
@@ -4403,7 +4401,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 ObjectItem curObj = null;
                 try
                 {
-                    FilterOperation filop = new FilterOperation(Property.OBJECT_ID, Operator.Equal, CurTreeObjID);
+                    FilterOperation filop = new FilterOperation(Property.ObjectID, Operator.Equal, CurTreeObjID);
                     ObjectCollection objcol = MLibV.Mlib.GetCollectionDirect(filop, null);
                     if( objcol != null && objcol.Count > 0)
                         curObj = objcol[0];
@@ -4431,9 +4429,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                         PlistTrash.ButtonStatus = MnButton.BtnStatus.Disable;
                     }
                 }
-                if (curObj.ClassID == ObjectClass.PROFILE)
+                if (curObj.ClassID == ObjectClass.Profile)
                 {
-                    if (curObj.IsNull(Property.PT_CX_NAME) == true)
+                    if (curObj.IsNull(Property.ClientInfo) == true)
                     {
                         return;
                     }
@@ -4443,7 +4441,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     }
                     PlistTrash.ButtonStatus = MnButton.BtnStatus.Disable;
                 }
-                else if (curObj.ClassID == ObjectClass.FAVORITE)
+                else if (curObj.ClassID == ObjectClass.FavoritePlayList)
                 {
                     PlistTrash.ButtonStatus = MnButton.BtnStatus.Disable;
                 }

@@ -332,7 +332,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 							link.SuffixImageIndexArraySelected.Add( assignImageID[ 1 ] );
 							link.SuffixImageIndexArraySelectedNoneFocus.Add( assignImageID[ 2 ] );
 						}
-						else if (info.Type == ProfileType.Button)
+						else if (info.Type == ProfileType.ProfileBtn)
 						{
 							for(int n = 0; n < info.ProfileBtnIndex.Length; n++)
 							{
@@ -386,12 +386,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				// Favourites always show the localized label, whatever title is stored. Classes
 				// not listed here keep the PLAYLIST icon and their own title.
-				case ObjectClass.Favorite:
+				case ObjectClass.FavoritePlayList:
 					strTitle = MnResource.GetString( "PList_FavoriteString" );
 					normalImage = (int)IconImageID.FAVORITE;
 					selectImage = (int)IconImageID.FAVORITE_S;
 					break;
-				case ObjectClass.SimplePlayList:
+				case ObjectClass.SmartPlayList:
 					normalImage = (int)IconImageID.SPPLAYLIST;
 					selectImage = (int)IconImageID.SPPLAYLIST_S;
 					break;
@@ -421,7 +421,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			// Classes other than these three add no node, so that index position is left unused.
 			switch( obj.ClassID )
 			{
-				case ObjectClass.Favorite:
+				case ObjectClass.FavoritePlayList:
 					strTitle = MnResource.GetString( "PList_FavoriteString" );
 					normalImage = (int)IconImageID.FAVORITE;
 					selectImage = (int)IconImageID.FAVORITE_S;
@@ -434,25 +434,25 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 					AddNode( parent, index, node1 );
 					break;
-				case ObjectClass.SimplePlayList:
+				case ObjectClass.SmartPlayList:
 					// An untitled simple playlist is named from its search condition. A condition
 					// not listed here keeps the null title.
 					if( obj.Title1 == null )
 					{
 						//データ有無に関らずに処理を行う。
-						if( ((PlayList)obj).SearchCondition.Condition == CollectCondition.MyBest )
+						if( ((PlayList)obj).SearchCondition.Condition == CollectCondition.BestListenSongs )
 						{
 							strTitle = MnResource.GetString( "PList_SimpleListMyBest" );
 						}
-						else if(((PlayList)obj).SearchCondition.Condition == CollectCondition.New)
+						else if(((PlayList)obj).SearchCondition.Condition == CollectCondition.WhatsNewSongs)
 						{
 							strTitle = MnResource.GetString( "PList_SimpleListWhatnew" );
 						}
-						else  if(((PlayList)obj).SearchCondition.Condition == CollectCondition.NeverPlay)
+						else  if(((PlayList)obj).SearchCondition.Condition == CollectCondition.NonListenSongs)
 						{
 							strTitle = MnResource.GetString( "PList_SimplePlaylistNeverPlay" );
 						}
-						else if(((PlayList)obj).SearchCondition.Condition == CollectCondition.PlayHistory)
+						else if(((PlayList)obj).SearchCondition.Condition == CollectCondition.RecentlyListenSongs)
 						{
 							strTitle = MnResource.GetString( "PList_SimpleListRecentlyplay" );
 						}

@@ -48,9 +48,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			this.TrackView = list;
 			this.MLibV = mvir;
 			// ListView用カラーセット
-			this.TrackView.colors[(int)inherit.CellColorStatus.NORMAL] = NordaLio.MusicServer.Appli.NorvoLio.Common.ColDef.PANEL_DOWNBACK;
-			this.TrackView.colors[(int)inherit.CellColorStatus.SELECT] = NordaLio.MusicServer.Appli.NorvoLio.Common.ColDef.SELECT_YELLOW;
-			this.TrackView.colors[(int)inherit.CellColorStatus.NORMALUNSELECT]= NordaLio.MusicServer.Appli.NorvoLio.Common.ColDef.SELECT_YELLOW;
+			this.TrackView.colors[(int)inherit.ColSetID.NORMAL] = NordaLio.MusicServer.Appli.NorvoLio.Common.ColDef.PANEL_DOWNBACK;
+			this.TrackView.colors[(int)inherit.ColSetID.SELECT] = NordaLio.MusicServer.Appli.NorvoLio.Common.ColDef.SELECT_YELLOW;
+			this.TrackView.colors[(int)inherit.ColSetID.STATUS1]= NordaLio.MusicServer.Appli.NorvoLio.Common.ColDef.SELECT_YELLOW;
 			// スモールフォント作成
 			FontFamily fmly1 = new FontFamily("Arial");
 			// A pixel unit keeps the number column's text the same height whatever the display
@@ -179,7 +179,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				return;
 			}
-			if(this.CurrentTracks.CollectionID==ObjectClass.PlList)
+			if(this.CurrentTracks.CollectionID==ObjectClass.NormalPlayList)
 			{
 				InitSimpleData();
 				return;
@@ -249,7 +249,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 						TrackView.SetLineStatus(i+1,inherit.MaskStatus5,true);
 					}
 				}
-				else if(this.CurrentTracks.CollectionID==ObjectClass.Album)
+				else if(this.CurrentTracks.CollectionID==ObjectClass.Disc)
 				{
 					// For albums, the cut state is asked per child. Collection kinds other than
 					// Track and Album get no line status.
@@ -375,7 +375,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				return false;
 			}
-			if(this.CurrentTracks.CollectionID==ObjectClass.PlList)
+			if(this.CurrentTracks.CollectionID==ObjectClass.NormalPlayList)
 			{
 				return ResetStatusSimple();
 			}
@@ -507,7 +507,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				return;
 			}
 			if(this.CurrentTracks.CollectionID!=ObjectClass.Track &&
-				this.CurrentTracks.CollectionID!=ObjectClass.PlList)
+				this.CurrentTracks.CollectionID!=ObjectClass.NormalPlayList)
 			{
 				return;
 			}
@@ -606,14 +606,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				if(this.CurrentTracks!=null)
 				{
 					SortOperation sortOp = new SortOperation(
-						Property.Track_Title1,value);
+						Property.Title1,value);
 					CurrentTracks = CurrentTracks.GetFilterCollection(
 						null,sortOp);
 					this.InitData();
 					// Except for album and search results, the sorted list is also handed to MLibV
 					// as its track collection.
-					if(this.CurrentTracks.CollectionID!=ObjectClass.Album &&
-						this.CurrentTracks.CollectionID!=ObjectClass.Search)
+					if(this.CurrentTracks.CollectionID!=ObjectClass.Disc &&
+						this.CurrentTracks.CollectionID!=ObjectClass.Unknown)
 					{
 						this.MLibV.CurrentTracks = 
 							(TrackCollection)this.CurrentTracks;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Diagnostics;
 using NordaLio.MusicServer.Library.McVirtualMan;
-using NordaLio.MusicServer.Library.McError;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
@@ -182,12 +181,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			TrackView.items.Clear();
 
 			// とりあえず取る
-			MLibV.Mlib.Reading(ObjectClass.CLS_NONE);
+			MLibV.Mlib.Reading(ObjectClass.Unknown);
 
 			/* filter条件を設定(disclistの中からTitle１名で抽出) AR2422 対応 */
 			FilterOperation filler1 = new FilterOperation(
-				Property.TITLE1,
-				Operator.LIKE, keyword );
+				Property.Title1,
+				Operator.Like, keyword );
 			// Filters on TITLE1. ChildList exposes parallel arrays (ObjectID, ClassID, Title1,
 			// Duration) that are all read with the same index ii.
 			DiscCollection disc = (DiscCollection)MLibV.AllDiscs.GetFilterCollection( filler1, null );
@@ -216,7 +215,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				mlist.data = ary_list_.ObjectID[ii];
 
 				// 音符アイコン
-				if( ary_list_.ClassID[ii] == ObjectClass.CLS_DISC_CLASS )
+				if( ary_list_.ClassID[ii] == ObjectClass.Disc )
 				{
 					// Disc-class rows: the selected icon comes first, and the unselected one fills
 					// the last two arguments.
@@ -297,8 +296,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 			/* filter条件を設定(disclistの中からTitle１名で抽出) */
 			FilterOperation filler1 = new FilterOperation(
-				Property.TITLE1,
-				Operator.LIKE, keyword );
+				Property.Title1,
+				Operator.Like, keyword );
 			// Uses the same TITLE1 filter as InitData, so the measured durations belong to the
 			// listed rows.
 			DiscCollection disc = (DiscCollection)MLibV.AllDiscs.GetFilterCollection( filler1, null );

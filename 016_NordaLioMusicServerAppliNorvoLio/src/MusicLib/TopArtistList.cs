@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Diagnostics;
 using NordaLio.MusicServer.Library.McVirtualMan;
-using NordaLio.MusicServer.Library.McError;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
@@ -182,10 +181,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			TrackView.items.Clear();
 
 			// とりあえず取る
-			MLibV.Mlib.Reading(ObjectClass.CLS_ARTIST_CLASS);
+			MLibV.Mlib.Reading(ObjectClass.Artist);
 
 			/* filter条件を設定(Artistリストの中からArtist名で抽出) */
-			MLibV.AllArtists.SetFilterCollection( keyword, Operator.LIKE);
+			MLibV.AllArtists.SetFilterCollection( keyword, Operator.Like);
 			// 取れたアーティスト数
 			int cnt = MLibV.AllArtists.Count;
 
@@ -286,7 +285,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			bool change = false;
 
 			/* filter条件を設定(Artistリストの中からArtist名で抽出) */
-			MLibV.AllArtists.SetFilterCollection( keyword, Operator.LIKE);
+			MLibV.AllArtists.SetFilterCollection( keyword, Operator.Like);
 
 			GroupObjectItem item;
 			int cnt = MLibV.AllArtists.Count;

@@ -186,8 +186,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			TrackView.items.Clear();
 
 			// 全件登録
-			MLibV.Mlib.Reading(ObjectClass.GENRE);		//全件取得
-			MLibV.AllGenres.SetFilterCollection(keyword, Operator.FIRST_CHAR_OR);
+			MLibV.Mlib.Reading(ObjectClass.Genre);		//全件取得
+			MLibV.AllGenres.SetFilterCollection(keyword, Operator.Like);
 
 			int	genre_num = MLibV.AllGenres.Count;
 
@@ -269,7 +269,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			if (TrackView == null) return;
 
 			// 全件登録
-			MLibV.AllGenres.SetFilterCollection(keyword, Operator.FIRST_CHAR_OR);
+			MLibV.AllGenres.SetFilterCollection(keyword, Operator.Like);
 			int	genre_num = MLibV.AllGenres.Count;
 
 			bool	increase_width = false;	//	最長幅変更があった場合にtrue

@@ -117,22 +117,22 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 			TrackView.items.Clear();
 			int x;
 
-			if (item.ClassID == ObjectClass.ITEM_MFILE)
+			if (item.ClassID == ObjectClass.Track)
 			{	//object_class=itm:track
 
-				if (!item.IsNull(Property.P_TITLE1))
+				if (!item.IsNull(Property.Title1))
 				{//title1の有無で分岐
 					SetFringeData("Prop_TrackName", item.Title1);
 				}
-				if (!item.IsNull(Property.P_ALBUMNAME))
+				if (!item.IsNull(Property.DiscName))
 				{
 					SetFringeData("Prop_AlbumName", item.DiscName);
 				}
-				if (!item.IsNull(Property.P_ARTIST))
+				if (!item.IsNull(Property.Artist1))
 				{
 					SetFringeData("Prop_ArtistName", item.Artist1);
 				}
-				if (!item.IsNull(Property.P_DURATION))
+				if (!item.IsNull(Property.Duration))
 				{
 					x = item.Duration;
 					// Duration is taken as whole seconds: 125 gives "02'05"". Minutes are not
@@ -141,78 +141,78 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 
 					SetFringeData("Prop_Time", prop_time);// [分]:[秒]
 				}
-				if (!item.IsNull(Property.P_GENRE))
+				if (!item.IsNull(Property.Genre))
 				{
 					SetFringeData("Prop_GenreName", item.Genre);
 				}
-				if (!item.IsNull(Property.P_FILEPATH))
+				if (!item.IsNull(Property.FilePath))
 				{
 					SetFringeData("Prop_FilePath", item.FilePath);
 				}
-				if (!item.IsNull(Property.P_REGIST_DATE))
+				if (!item.IsNull(Property.CreateDate))
 				{
 					SetFringeData("Prop_RegistDate", item.CreateDate.ToString());
 				}
-				if (!item.IsNull(Property.P_FORMAT))
+				if (!item.IsNull(Property.Format))
 				{
 					string str=GetFormatString((Format)item.Format);
 					
 					SetFringeData("Prop_Format", str);
 				}
-				if (!item.IsNull(Property.P_RELEASE_DATE))
+				if (!item.IsNull(Property.ReleaseDate))
 				{
 					SetFringeData("Prop_ReleaseDate", item.ReleaseDate.ToString());
 				}
-				if (!item.IsNull(Property.P_COMPOSER))
+				if (!item.IsNull(Property.Composer))
 				{
 					SetFringeData("Prop_Composer", item.Composer);
 				}
 				// copyrights
-				if (!item.IsNull(Property.P_RESERVED1))
+				if (!item.IsNull(Property.Copyright))
 				{
 					SetFringeData("Prop_Copyright", item.Copyright);
 				}
-				if (!item.IsNull(Property.P_OBJ_REF))
+				if (!item.IsNull(Property.URL))
 				{//オブジェクト参照
 					SetFringeData("Prop_URL", item.URL);
 				}
-				if (!item.IsNull(Property.P_LISTUP_DATE))
+				if (!item.IsNull(Property.ModifiedDate))
 				{
 					SetFringeData("Prop_ModifiedDate", item.ModifiedDate.ToString());
 				}
-				if (!item.IsNull(Property.P_DATATYPE))
+				if (!item.IsNull(Property.Codec))
 				{
 					string str = GetCodecString((uint)item.Codec);
 
 						SetFringeData("Prop_Codec", str);
 				}
-				if (!item.IsNull(Property.P_BITRATE))
+				if (!item.IsNull(Property.Bitrate))
 				{
 					SetFringeData("Porp_Bitrate", item.Bitrate.ToString());
 				}
-				if (!item.IsNull(Property.P_UNCOMPRESSEDSIZE))
+				if (!item.IsNull(Property.PCMSize))
 				{
 					SetFringeData("Prop_PCMSize", item.PCMSize.ToString());
 				}
-				if (item.ClassID == ObjectClass.ITEM_MFILE && !item.IsNull(Property.P_PLAYCOUNT))
+				if (item.ClassID == ObjectClass.Track && !item.IsNull(Property.PlayCount))
 				{
 					SetFringeData("Prop_PlayCount", item.PlayCount.ToString());
 				}
-				if (!item.IsNull(Property.P_REGISTTYPE))
+				if (!item.IsNull(Property.RegistMeans))
 				{
 					string str = GetRegisterType(item.RegistMeans);
 					SetFringeData("Prop_RegisterType", str);
 
 				}
 			}
-			else if (item.ClassID == ObjectClass.ITEM_MFOLDER)
+			else if (item.ClassID == ObjectClass.ImportDisc)
 			{
-				if (!item.IsNull(Property.P_TITLE1))
+				if (!item.IsNull(Property.Title1))
 				{//title1の有無で分岐
 					SetFringeData("Prop_TrackName", item.Title1);
 				}
 
-				if (!item.IsNull(Property.P_DURATION))
+				if (!item.IsNull(Property.Duration))
 				{
 					x = item.Duration;
 					string prop_time = string.Format("{0:00}'{1:00}\"", x / 60, x % 60);
@@ -222,20 +222,20 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 				// This row is always added, even when the count is 0.
 				x = item.ChildCount;
 				SetFringeData("Prop_TrackNumber", x.ToString());
-				if (!item.IsNull(Property.P_REGIST_DATE))
+				if (!item.IsNull(Property.CreateDate))
 				{
 					SetFringeData("Prop_RegistDate", item.CreateDate.ToString());
 				}
 
 			}
-			else if (item.ClassID == ObjectClass.ITEM_ALBUM)
+			else if (item.ClassID == ObjectClass.Disc)
 			{
-				if (!item.IsNull(Property.P_TITLE1))
+				if (!item.IsNull(Property.Title1))
 				{//title1の有無で分岐
 					SetFringeData("Prop_TrackName", item.Title1);
 				}
 
-				if (!item.IsNull(Property.P_DURATION))
+				if (!item.IsNull(Property.Duration))
 				{
 					x = item.Duration;
 					string prop_time = string.Format("{0:00}'{1:00}\"", x / 60, x % 60);
@@ -244,20 +244,20 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 				}
 				x = item.ChildCount;
 				SetFringeData("Prop_TrackNumber", x.ToString());
-				if (!item.IsNull(Property.P_REGIST_DATE))
+				if (!item.IsNull(Property.CreateDate))
 				{
 					SetFringeData("Prop_RegistDate", item.CreateDate.ToString());
 				}
 
 			}
-			else if (item.ClassID == ObjectClass.ITEM_ARTIST || item.ClassID == ObjectClass.ITEM_GENRE)
+			else if (item.ClassID == ObjectClass.Artist || item.ClassID == ObjectClass.Genre)
 			{
-				if (!item.IsNull(Property.P_TITLE1))
+				if (!item.IsNull(Property.Title1))
 				{//title1の有無で分岐
 					SetFringeData("Prop_TrackName", item.Title1);
 				}
 
-				if (!item.IsNull(Property.P_DURATION))
+				if (!item.IsNull(Property.Duration))
 				{
 					x = item.Duration;
 					string prop_time = string.Format("{0:00}'{1:00}\"", x / 60, x % 60);
@@ -270,14 +270,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 
 			}
             //プレイリスト作成
-			else if (item.ClassID == ObjectClass.ITEM_PLAYLIST || item.ClassID == ObjectClass.ITEM_FOLDER)
+			else if (item.ClassID == ObjectClass.NormalPlayList || item.ClassID == ObjectClass.PlayList)
 			{
-				if (!item.IsNull(Property.P_TITLE1))
+				if (!item.IsNull(Property.Title1))
 				{//title1の有無で分岐
 					SetFringeData("Prop_Plistname", item.Title1);
 				}
 
-				if (!item.IsNull(Property.P_DURATION))
+				if (!item.IsNull(Property.Duration))
 				{
 					x = item.Duration;
 					string prop_time = string.Format("{0:00}'{1:00}\"", x / 60, x % 60);
@@ -286,21 +286,21 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 				}
 				x = item.ChildCount;
 				SetFringeData("Prop_TotalTrack", x.ToString());
-				if (!item.IsNull(Property.P_REGIST_DATE))
+				if (!item.IsNull(Property.CreateDate))
 				{
 					SetFringeData("Prop_RegistDate", item.CreateDate.ToString());
 				}
 
 			}
 			//プレイリストアイテム用プロパティ作成
-			else if (item.ClassID == ObjectClass.ITEM_PLAY_LIST_FILE)
+			else if (item.ClassID == ObjectClass.FavoritePlayList)
 			{
-				if (!item.IsNull(Property.P_TITLE1))
+				if (!item.IsNull(Property.Title1))
 				{//title1の有無で分岐
 					SetFringeData("Prop_Plistname", item.Title1);
 				}
 
-				if (!item.IsNull(Property.P_DURATION))
+				if (!item.IsNull(Property.Duration))
 				{
 					x = item.Duration;
 					string prop_time = string.Format("{0:00}'{1:00}\"", x / 60, x % 60);
@@ -309,19 +309,19 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 				}
 				x = item.ChildCount;
 				SetFringeData("Prop_TotalTrack", x.ToString());
-				if (!item.IsNull(Property.P_REGIST_DATE))
+				if (!item.IsNull(Property.CreateDate))
 				{
 					SetFringeData("Prop_RegistDate", item.CreateDate.ToString());
 				}
 			}
             // bookmark
-            else if (item.ClassID == ObjectClass.ITEM_BOOKMARK)
+            else if (item.ClassID == ObjectClass.SmartPlayList)
             {
-                if (!item.IsNull(Property.P_TITLE1))
+                if (!item.IsNull(Property.Title1))
                 {//title1の有無で分岐
                     SetFringeData("Prop_TrackName", item.Title1);
                 }
-                if (!item.IsNull(Property.P_REGIST_DATE))
+                if (!item.IsNull(Property.CreateDate))
                 {
                     SetFringeData("Prop_RegistDate", item.CreateDate.ToString());
                 }
@@ -329,45 +329,45 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
                 SetFringeData("Prop_PlaylistNumber", x.ToString());
             }
             //web
-			else if (item.ClassID == ObjectClass.ITEM_WEBRADIO)
+			else if (item.ClassID == ObjectClass.Station)
 			{//コンテナ
-				if (!item.IsNull(Property.P_TITLE1))
+				if (!item.IsNull(Property.Title1))
 				{//title1の有無で分岐
 					SetFringeData("WebRadio_Station", item.Title1);
 				}
 			
-				if (!item.IsNull(Property.P_OBJ_REF))
+				if (!item.IsNull(Property.URL))
 				{//オブジェクト参照
 					SetFringeData("WebRadio_URL", item.URL);
 				}
-				if (!item.IsNull(Property.P_TEXT_ENCODE))
+				if (!item.IsNull(Property.TextEncode))
 				{
 					SetFringeData("WebRadio_Encode", GetEncodingString(item.TextEncode)); 
 				}		
 
 			}
-			else if (item.ClassID == ObjectClass.ITEM_PROGRAM)
+			else if (item.ClassID == ObjectClass.Program)
 			{//アイテム
-				if (!item.IsNull(Property.P_TITLE1))
+				if (!item.IsNull(Property.Title1))
 				{//title1の有無で分岐
 					SetFringeData("WebRadio_Title", item.Title1);
 				}
-				if (!item.IsNull(Property.P_AUTHOR))
+				if (!item.IsNull(Property.Author))
 				{
 					// ITEM_PROGRAM entries must really be Program instances, or these casts throw
 					// InvalidCastException.
 					SetFringeData("WebRadio_Author", ((Program)item).Author.ToString());
 				}
-				if (!item.IsNull(Property.P_COPYRIGHTS))
+				if (!item.IsNull(Property.Copyright))
 				{
 					SetFringeData("WebRadio_Copyright", item.Copyright);
 				}
-				if (!item.IsNull(Property.P_REF))
+				if (!item.IsNull(Property.REF))
 				{
 					SetFringeData("WebRadio_Ref", ((Program)item).REF.ToString());
 				}
 			
-				if (!item.IsNull(Property.P_STARTTIME))
+				if (!item.IsNull(Property.Starttime))
 				{
 					string strtime;
 					long x_Start = ((Program)item).Starttime;
@@ -383,7 +383,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 					}
 					SetFringeData("WebRadio_Start_Time", strtime);
 				}
-				if (!item.IsNull(Property.P_DURATION))
+				if (!item.IsNull(Property.Duration))
 				{
 					string strtime;
 					// WMFDuration is in milliseconds here, unlike the seconds used for Duration in
@@ -400,7 +400,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 					}
 					SetFringeData("WebRadio_Duration_Time", strtime);
 				}
-				if (!item.IsNull(Property.P_BITRATE))
+				if (!item.IsNull(Property.Bitrate))
 				{
 					// The bitrate is shown as a plain number with "bps" added, without scaling to
 					// kbps.
@@ -487,39 +487,34 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 				string str;
 				switch ((Codec)bitmask)
 				{
-				case Codec.AT3:      // ATRAC3
+				case Codec.ATRAC3:      // ATRAC3
 					str = MnResource.GetString("Prop_CodecAtrack3");
 					break;
-				case Codec.AT3P:     // ATRAC3Plus
+				case Codec.ATRAC3plus:     // ATRAC3Plus
 					str = MnResource.GetString("Prop_CodecAtrack3Plus");
 					break;
-				case Codec.ATRAC_L1: // ATRAC Lossless
-				case Codec.ATRAC_L2:
-				case Codec.ATRAC_L3:
+				case Codec.AdvancedLossless: // ATRAC Lossless
+				case Codec.AdvancedLosslessAT3:
+				case Codec.AdvancedLosslessAT3plus:
 					str = MnResource.GetString("Prop_CodecATLossless");
 					break;
-				case Codec.MP1:      // MP3と思われる
-				case Codec.MP2:
-				case Codec.MP3:
-				case Codec.MP25:
+				case Codec.MPEG1L3:      // MP3と思われる
 					str = MnResource.GetString("Prop_CodecMP3");
 					break;
-				case Codec.WMA:      // WMAと思われる
+				case Codec.WMF:      // WMAと思われる
 					str = MnResource.GetString("Prop_CodecWMA");
 					break;
 				case Codec.PCM:	       // PCMと思われる
 					str = MnResource.GetString("Prop_CodecPCM");
 					break;
-				case Codec.NONE:
+				case Codec.None:
 					str = MnResource.GetString("Prop_CodecNone");
 					break;
-				case Codec.AAC_LC:   // AAC-LC
-				case Codec.AACPLUS:
-				case Codec.MP4AAC:
-				case Codec.AACPLUS2:
+				case Codec.AACLC:   // AAC-LC
+				case Codec.AAC:
 					str = MnResource.GetString("Prop_CodecAAC");
 					break;
-				case Codec.WMA_L:    // WMA Lossless
+				case Codec.WMALossless:    // WMA Lossless
 					str = MnResource.GetString("Prop_CodecWMALossless");
 					break;
 				// Unlisted codec values show the same text as Codec.NONE.
@@ -542,16 +537,16 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 				case Format.ATP:          //  4
 					str = MnResource.GetString("PropFormat_ATP");
 					break;
-				case Format.LIQD:         //  8195
+				case Format.LiquidAudio:         //  8195
 					str = MnResource.GetString("PropFormat_Liquid");
 					break;
-				case Format.MEDIA:        //  8194
+				case Format.MediaDirect:        //  8194
 					str = MnResource.GetString("PropFormat_Media");
 					break;
-				case Format.MS_AUDIO:     //  2
+				case Format.MemoryStickAudio:     //  2
 					str = MnResource.GetString("PropFormat_MSAudio");
 					break;
-				case Format.MS_VOICE:     //  3
+				case Format.MemoryStickVoice:     //  3
 					str = MnResource.GetString("PropFormat_MSVoice");
 					break;
 				case Format.MP3:          //  4097
@@ -563,22 +558,22 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 				case Format.OMA:          //  6
 					str = MnResource.GetString("PropFormat_OMA");
 					break;
-				case Format.OPENMG:       //  1
+				case Format.OpenMG:       //  1
 					str = MnResource.GetString("PropFormat_OpenMG");
 					break;
-				case Format.RAW:            //  0
+				case Format.Raw:            //  0
 					str = MnResource.GetString("PropFormat_Raw");
 					break;
-				case Format.RM:           //  8196
+				case Format.Real:           //  8196
 					str = MnResource.GetString("PropFormat_Real");
 					break;
 				case Format.WAV:          //  4098
 					str = MnResource.GetString("PropFormat_WAV");
 					break;
-				case Format.WM:           // 8193
+				case Format.WindowsMedia:           // 8193
 					str = MnResource.GetString("PropFormat_WM");
 					break;
-				case Format.MP4A:         // 8197
+				case Format.MPEG4Audio:         // 8197
 					str = MnResource.GetString("PropFormat_MPEG4A");
 					break;
 			}
@@ -591,16 +586,16 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 			string rtnString = "";
 			switch(type)
 			{
-				case RegistType.NULLTYPE:
+				case RegistType.Unknown:
 					rtnString = MnResource.GetString("RegisterType_Unknown");
 					break;
-				case RegistType.CDTYPE:
+				case RegistType.CDRip:
 					rtnString = MnResource.GetString("RegisterType_CD");
 					break;
-				case RegistType.AUTOTYPE:
+				case RegistType.AutoImport:
 					rtnString = MnResource.GetString("RegisterType_AutoImport");
 					break;
-				case RegistType.MANUALTYPE:
+				case RegistType.ManualImport:
 					rtnString = MnResource.GetString("RegisterType_ManualImport");
 					break;
 			}

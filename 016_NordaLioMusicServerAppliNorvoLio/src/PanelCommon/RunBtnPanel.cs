@@ -311,7 +311,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon{
 			// sliderValue gets the same handling: -1 gives 0, and -5 leaves the slider unchanged.
 			int val = sliderValue;
 			switch(status) {
-				case PlayStatus.PLAYING:				// ポーズから復帰
+				case PlayStatus.Playing:				// ポーズから復帰
 					// PauseF remembers that a pause was shown, so the Pause highlight is cleared
 					// only when playback resumes from it.
 					if(PauseF) {
@@ -326,7 +326,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon{
 					HighlightF = true;
 					break;
 
-				case PlayStatus.PAUSING:
+				case PlayStatus.Paused:
 					PauseF = true;
 					// ハイライト
 					if(PauseBtn.ButtonStatus != MnButton.BtnStatus.Push) {
@@ -339,7 +339,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon{
 					HighlightF = true;
 					break;
 
-				case PlayStatus.STOPPED:				// 停止
+				case PlayStatus.Stopped:				// 停止
 					PlayBtn.ButtonStatus = MnButton.BtnStatus.Normal;
 					PauseBtn.ButtonStatus = MnButton.BtnStatus.Normal;
 					FFBtn.ButtonStatus = MnButton.BtnStatus.Normal;
@@ -351,7 +351,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon{
 					val = -1;
 					break;
 
-				case PlayStatus.UNKNOWN:
+				case PlayStatus.Error:
 					PlayBtn.ButtonStatus = MnButton.BtnStatus.Normal;
 					PauseBtn.ButtonStatus = MnButton.BtnStatus.Normal;
 					FFBtn.ButtonStatus = MnButton.BtnStatus.Normal;
@@ -361,7 +361,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon{
 					HighlightF = false;
 					break;
 
-				case PlayStatus.AUTHORING:
+				case PlayStatus.Intermediate:
 					// Authoring leaves Play and Pause as they are and does not move the slider.
 					FFBtn.ButtonStatus = MnButton.BtnStatus.Normal;
 					RewBtn.ButtonStatus = MnButton.BtnStatus.Normal;
@@ -371,17 +371,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon{
 					val = -2;
 					break;
 
-				case PlayStatus.STOPPING:
-					PlayBtn.ButtonStatus = MnButton.BtnStatus.Normal;
-					PauseBtn.ButtonStatus = MnButton.BtnStatus.Normal;
-					FFBtn.ButtonStatus = MnButton.BtnStatus.Normal;
-					RewBtn.ButtonStatus = MnButton.BtnStatus.Normal;
-					NextBtn.ButtonStatus = MnButton.BtnStatus.Normal;
-					PrevBtn.ButtonStatus = MnButton.BtnStatus.Normal;
-					HighlightF = false;
-					break;
 				#region FF,REWボタン
-				case PlayStatus.FASTFORWARDING:		// FFボタンハイライト
+				case PlayStatus.FastForward:		// FFボタンハイライト
 					// keyStatus true highlights only the active key. false returns both FF and Rew
 					// to Normal. HighlightF is not changed here.
 					if(keyStatus) {
@@ -392,7 +383,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon{
 					}
 					break;
 
-				case PlayStatus.REWINDING:			// REWボタンハイライト
+				case PlayStatus.Rewind:			// REWボタンハイライト
 					if(keyStatus) {
 						RewBtn.ButtonStatus = MnButton.BtnStatus.High;
 					}else {
@@ -403,10 +394,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon{
 				#endregion
 
 				// No button changes for these states, but the slider still takes sliderValue.
-				case PlayStatus.RESUME_PLAY:
+				case PlayStatus.BeginOfTrack:
 					break;
 
-				case PlayStatus.RECORDING:
+				case PlayStatus.Recording:
 					break;
 			}
 			if(val > -1) {

@@ -275,10 +275,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
       Stream               XMLfile;             // xmlﾌｧｲﾙのストリーム
 
       MLibV = mvir;
-      FilterOperation FilterOp_Disc  = new FilterOperation( Property.P_PlayFileStatus,
+      FilterOperation FilterOp_Disc  = new FilterOperation( Property.Existance,
                                                             Operator.Equal,
                                                             300 );
-      SortOperation   SortOp_Disc    = new SortOperation( Property.P_IndexName,        true );
+      SortOperation   SortOp_Disc    = new SortOperation( Property.Title1,        true );
 
       StaticDataMake();
 
@@ -1098,33 +1098,33 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
           // Pressing the button starts a seek. Releasing it ends the seek only while the current
           // collection is in one of the FF or FR states, so a release with no seek in progress
           // does nothing.
-          if( MnButton.BtnStatus.Down == e.BStatus )
+          if( RunBtnPanel.BtnStatus.Down == e.BStatus )
           {
             ChgF = MLibV.FFDown();
           }
           else if( null != MLibV.Mlib.CurrentTrackCollection &&
-                   ( PlayStatus.FR       == MLibV.Mlib.CurrentTrackCollection.Status ||
-                     PlayStatus.FRStop   == MLibV.Mlib.CurrentTrackCollection.Status ||
-                     PlayStatus.FRPause  == MLibV.Mlib.CurrentTrackCollection.Status ||
-                     PlayStatus.FF       == MLibV.Mlib.CurrentTrackCollection.Status ||
-                     PlayStatus.FFStop   == MLibV.Mlib.CurrentTrackCollection.Status ||
-                     PlayStatus.FFPause  == MLibV.Mlib.CurrentTrackCollection.Status ) )
+                   ( PlayStatus.Rewind       == MLibV.Mlib.CurrentTrackCollection.Status ||
+                     PlayStatus.Rewind   == MLibV.Mlib.CurrentTrackCollection.Status ||
+                     PlayStatus.RewindPaused  == MLibV.Mlib.CurrentTrackCollection.Status ||
+                     PlayStatus.FastForward       == MLibV.Mlib.CurrentTrackCollection.Status ||
+                     PlayStatus.FastForward   == MLibV.Mlib.CurrentTrackCollection.Status ||
+                     PlayStatus.FastForwardPaused  == MLibV.Mlib.CurrentTrackCollection.Status ) )
           {
             ChgF = MLibV.FFFRUp();
           }
           break;
         case "Rew":
-          if( MnButton.BtnStatus.Down == e.BStatus )
+          if( RunBtnPanel.BtnStatus.Down == e.BStatus )
           {
             ChgF = MLibV.FRDown();
           }
           else if( null != MLibV.Mlib.CurrentTrackCollection &&
-                   ( PlayStatus.FR       == MLibV.Mlib.CurrentTrackCollection.Status ||
-                     PlayStatus.FRStop   == MLibV.Mlib.CurrentTrackCollection.Status ||
-                     PlayStatus.FRPause  == MLibV.Mlib.CurrentTrackCollection.Status ||
-                     PlayStatus.FF       == MLibV.Mlib.CurrentTrackCollection.Status ||
-                     PlayStatus.FFStop   == MLibV.Mlib.CurrentTrackCollection.Status ||
-                     PlayStatus.FFPause  == MLibV.Mlib.CurrentTrackCollection.Status ) )
+                   ( PlayStatus.Rewind       == MLibV.Mlib.CurrentTrackCollection.Status ||
+                     PlayStatus.Rewind   == MLibV.Mlib.CurrentTrackCollection.Status ||
+                     PlayStatus.RewindPaused  == MLibV.Mlib.CurrentTrackCollection.Status ||
+                     PlayStatus.FastForward       == MLibV.Mlib.CurrentTrackCollection.Status ||
+                     PlayStatus.FastForward   == MLibV.Mlib.CurrentTrackCollection.Status ||
+                     PlayStatus.FastForwardPaused  == MLibV.Mlib.CurrentTrackCollection.Status ) )
           {
             ChgF = MLibV.FFFRUp();
           }
@@ -1248,19 +1248,19 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
             }
             DiscID = objItem.ObjectID;
             // 登録成功ならアルバム一覧を読み直す
-            MLibV.Reading( ObjectClass.C_Disc );
+            MLibV.Reading( ObjectClass.Disc );
             UpdateImportDisc();
             AlbumListMan.InitData();
             // 選択位置を"新規追加アルバム"行に変更
             DiscIndex = AlbumListMan.GetLineNoFromID( DiscID );
             AlbumList.SetLineStatus( DiscIndex, MnListView.MaskSelect, true );
             AlbumList.SetFocusByLine( DiscIndex );
-            MLibV.CurrentTracks = ImportDisc[DiscIndex - 1].ChildItems;
+            MLibV.CurrentTracks = (TrackCollection)ImportDisc[DiscIndex - 1].ChildItems;
             Album_Track_Show( DiscIndex );
             // ミュージックライブラリのディスク数に変更があったことを伝える
             if( false == ImportingF )
             {
-              OnSelectLine( new SelectDiscEventArgs( ImportDisc[DiscIndex - 1].ChildItems, tabView.OnTab, ImportDisc[DiscIndex - 1].Title1 ) );
+              OnSelectLine( new SelectDiscEventArgs( (TrackCollection)ImportDisc[DiscIndex - 1].ChildItems, tabView.OnTab, ImportDisc[DiscIndex - 1].Title1 ) );
             }
             // アルバムリストの選択位置を保存
             AlbumSelLineID = ImportDisc[DiscIndex-1].ObjectID;
@@ -1309,12 +1309,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
             DiscIndex = AlbumListMan.GetLineNoFromID( DiscID );
             AlbumList.SetLineStatus( DiscIndex, MnListView.MaskSelect, true );
             AlbumList.SetFocusByLine( DiscIndex );
-            MLibV.CurrentTracks = ImportDisc[DiscIndex - 1].ChildItems;
+            MLibV.CurrentTracks = (TrackCollection)ImportDisc[DiscIndex - 1].ChildItems;
             Album_Track_Show( DiscIndex );
             // ミュージックライブラリのディスク数に変更があったことを伝える
             if( false == ImportingF )
             {
-              OnSelectLine( new SelectDiscEventArgs( ImportDisc[DiscIndex - 1].ChildItems, tabView.OnTab, ImportDisc[DiscIndex - 1].Title1 ) );
+              OnSelectLine( new SelectDiscEventArgs( (TrackCollection)ImportDisc[DiscIndex - 1].ChildItems, tabView.OnTab, ImportDisc[DiscIndex - 1].Title1 ) );
             }
             // アルバムリストの選択位置を保存
             AlbumSelLineID = ImportDisc[DiscIndex-1].ObjectID;
@@ -1384,7 +1384,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 
       if(  (int)TabID.ALBUM == e.Tabindex )
       {
-        MLibV.Reading( ObjectClass.C_Disc );
+        MLibV.Reading( ObjectClass.Disc );
         AlbumListMan.ResetAlbumData();
         AlbumList.Invalidate();
 
@@ -1397,11 +1397,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
             //選択中のアルバム行を選択状態にする
             AlbumList.SetLineStatus( SelectAlbum+1, MnListView.MaskSelect, true );
             AlbumList.SetFocusByLine( SelectAlbum+1 );
-            MLibV.CurrentTracks   = ImportDisc[SelectAlbum].ChildItems;
-            DownListMan.CurrentTracks     = ImportDisc[SelectAlbum].ChildItems;
+            MLibV.CurrentTracks   = (TrackCollection)ImportDisc[SelectAlbum].ChildItems;
+            DownListMan.CurrentTracks     = (TrackCollection)ImportDisc[SelectAlbum].ChildItems;
             if( false == ImportingF )
             {
-              OnSelectLine( new SelectDiscEventArgs( ImportDisc[SelectAlbum].ChildItems,    tabView.OnTab, ImportDisc[SelectAlbum].Title1 ) ); 
+              OnSelectLine( new SelectDiscEventArgs( (TrackCollection)ImportDisc[SelectAlbum].ChildItems,    tabView.OnTab, ImportDisc[SelectAlbum].Title1 ) ); 
             }
             AlbumSelLineID  = ImportDisc[SelectAlbum].ObjectID;
           }
@@ -1421,7 +1421,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
       }
       else if(  (int)TabID.ARTIST == e.Tabindex )
       {
-        MLibV.Reading( ObjectClass.C_Artist );
+        MLibV.Reading( ObjectClass.Artist );
         ArtistListMan.ResetArtistData();
         ArtistList.Invalidate();
 
@@ -1437,11 +1437,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
           ArtistList.SetLineStatus( SelectArtist+1, MnListView.MaskSelect, true );
           ArtistList.SetFocusByLine( SelectArtist+1 );
 
-          MLibV.CurrentTracks   = MLibV.AllArtists[SelectArtist].ChildItems;
-          DownListMan.CurrentTracks     = MLibV.AllArtists[SelectArtist].ChildItems;
+          MLibV.CurrentTracks   = (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems;
+          DownListMan.CurrentTracks     = (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems;
           if( false == ImportingF )
           {
-            OnSelectLine( new SelectDiscEventArgs( MLibV.AllArtists[SelectArtist].ChildItems, tabView.OnTab, MLibV.AllArtists[SelectArtist].Name ) );
+            OnSelectLine( new SelectDiscEventArgs( (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems, tabView.OnTab, MLibV.AllArtists[SelectArtist].Name ) );
           }
         }
         else
@@ -1613,7 +1613,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
         AlbumListMan.ResetAlbumData();
         AlbumList.Invalidate();
         // The saved 0-based index is reused as it stands; the list line is that index plus 1.
-        DownListMan.CurrentTracks = ImportDisc[SelectAlbum].ChildItems;
+        DownListMan.CurrentTracks = (TrackCollection)ImportDisc[SelectAlbum].ChildItems;
         AlbumList.SetLineStatus( SelectAlbum+1, MnListView.MaskSelect, true );
         AlbumList.SetFocusByLine( SelectAlbum+1 );
       }
@@ -1623,7 +1623,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
         AlbumListMan.ResetAlbumData();
         ArtistListMan.ResetArtistData();
         ArtistList.Invalidate();
-        DownListMan.CurrentTracks = MLibV.AllArtists[SelectArtist].ChildItems;
+        DownListMan.CurrentTracks = (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems;
         ArtistList.SetLineStatus( SelectArtist+1, MnListView.MaskSelect, true );
         ArtistList.SetFocusByLine( SelectArtist+1 );
       } 
@@ -1668,8 +1668,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
          // アルバムの楽曲数バーがクリックされたら
           if( ImportDisc.Count > 0 )
           {
-            DownListMan.CurrentTracks= ImportDisc[SelectAlbum].ChildItems;
-            MLibV.CurrentTracks  = ImportDisc[SelectAlbum].ChildItems;
+            DownListMan.CurrentTracks= (TrackCollection)ImportDisc[SelectAlbum].ChildItems;
+            MLibV.CurrentTracks  = (TrackCollection)ImportDisc[SelectAlbum].ChildItems;
           }
         }
         else
@@ -1677,8 +1677,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
          // アーティストの楽曲数バーがクリックされたら
           if( MLibV.AllArtists.Count > 0 )
           {
-            DownListMan.CurrentTracks= MLibV.AllArtists[SelectArtist].ChildItems;
-            MLibV.CurrentTracks  = MLibV.AllArtists[SelectArtist].ChildItems;
+            DownListMan.CurrentTracks= (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems;
+            MLibV.CurrentTracks  = (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems;
           }
         }
         DownListMan.InitData();
@@ -1803,12 +1803,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
     /// </summary>
     private void UpdateImportDisc()
     {
-      MLibV.Reading( ObjectClass.C_Disc );
+      MLibV.Reading( ObjectClass.Disc );
 
-      FilterOperation FilterOp_Disc  = new FilterOperation( Property.P_PlayFileStatus,
+      FilterOperation FilterOp_Disc  = new FilterOperation( Property.Existance,
                                                             Operator.Equal,
                                                             300 );
-      SortOperation   SortOp_Disc    = new SortOperation( Property.P_IndexName,        true );
+      SortOperation   SortOp_Disc    = new SortOperation( Property.Title1,        true );
 
       // ImportDisc holds only the discs that pass the filter, sorted by index name. List line n is
       // ImportDisc[n - 1].
@@ -1833,11 +1833,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
       // sorted list.
       UpdateImportDisc();
 
-      MLibV.CurrentTracks = ImportDisc[e.SelectNum-1].ChildItems;
+      MLibV.CurrentTracks = (TrackCollection)ImportDisc[e.SelectNum-1].ChildItems;
       Album_Track_Show( e.SelectNum );
       if( false == ImportingF )
       {
-        OnSelectLine( new SelectDiscEventArgs( ImportDisc[e.SelectNum - 1].ChildItems, tabView.OnTab, ImportDisc[e.SelectNum - 1].Title1 ) );
+        OnSelectLine( new SelectDiscEventArgs( (TrackCollection)ImportDisc[e.SelectNum - 1].ChildItems, tabView.OnTab, ImportDisc[e.SelectNum - 1].Title1 ) );
       }
       AlbumSelLineID = ImportDisc[e.SelectNum-1].ObjectID;
     }
@@ -1853,11 +1853,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
     {
       if( !CanOperation ) return;
 
-      MLibV.CurrentTracks = MLibV.AllArtists[e.SelectNum-1].ChildItems;
+      MLibV.CurrentTracks = (TrackCollection)MLibV.AllArtists[e.SelectNum-1].ChildItems;
       Artist_Track_Show( e.SelectNum );
       if( false == ImportingF )
       {
-        OnSelectLine( new SelectDiscEventArgs( MLibV.AllArtists[e.SelectNum - 1].ChildItems, tabView.OnTab, MLibV.AllArtists[e.SelectNum - 1].Name ) );
+        OnSelectLine( new SelectDiscEventArgs( (TrackCollection)MLibV.AllArtists[e.SelectNum - 1].ChildItems, tabView.OnTab, MLibV.AllArtists[e.SelectNum - 1].Name ) );
       }
     }
     #endregion
@@ -1924,7 +1924,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
         // 当選択曲情報の項目編集を確定させる
         DownListView.EditFinishEnd();
 
-        DownListMan.CurrentTracks= ImportDisc[e - 1].ChildItems;
+        DownListMan.CurrentTracks= (TrackCollection)ImportDisc[e - 1].ChildItems;
         DownListMan.InitData();
         LastClickTrack = 0;
         ProListMan.InitData();
@@ -1943,7 +1943,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
         // 当選択曲情報の項目編集を確定させる
         DownListView.EditFinishEnd();
 
-        DownListMan.CurrentTracks= MLibV.AllArtists[e - 1].ChildItems;
+        DownListMan.CurrentTracks= (TrackCollection)MLibV.AllArtists[e - 1].ChildItems;
         DownListMan.InitData();
         LastClickTrack = 0;
         ProListMan.InitData();
@@ -2060,7 +2060,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
         // only if StopClick reported a change.
         for( int i=0; i<discTracks.Count; i++ )
         {
-          if( discTracks[i].Status != PlayStatus.Locked )
+          if( discTracks[i].Status != PlayStatus.Intermediate )
           {
             ChgF = MLibV.StopClick();
             if( true == ChgF )
@@ -2093,10 +2093,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
         // carries null and a single space.
         if( ImportDisc.Count > 0 )
         {
-          OnSelectLine( new SelectDiscEventArgs( ImportDisc[0].ChildItems, tabView.OnTab, ImportDisc[0].Title1 ) );
+          OnSelectLine( new SelectDiscEventArgs( (TrackCollection)ImportDisc[0].ChildItems, tabView.OnTab, ImportDisc[0].Title1 ) );
           AlbumSelLineID  = ImportDisc[0].ObjectID;
           SelectAlbum    = 0;
-          MLibV.CurrentTracks   = ImportDisc[0].ChildItems;
+          MLibV.CurrentTracks   = (TrackCollection)ImportDisc[0].ChildItems;
           DownListMan.CurrentTracks     = MLibV.CurrentTracks;
         }
         else
@@ -2124,7 +2124,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
           ObjectItem OItem    = MLibV.AllDiscs.GetItemFromObjectID( ID );
           TrackCollection discTracks = (TrackCollection)OItem.ChildItems;
           // Playback is stopped unless the disc's track collection is Locked.
-          if( PlayStatus.Locked != discTracks.Status )
+          if( PlayStatus.Intermediate != discTracks.Status )
           {
             ChgF = MLibV.StopClick();
             if( true == ChgF )
@@ -2242,8 +2242,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
         AlbumList.SetFocusByLine( DiscIndex );
 
         SelectAlbum    = DiscIndex-1;                 // アルバムの選択位置を保存
-        MLibV.CurrentTracks   = ImportDisc[SelectAlbum].ChildItems;
-        DownListMan.CurrentTracks     = ImportDisc[SelectAlbum].ChildItems;
+        MLibV.CurrentTracks   = (TrackCollection)ImportDisc[SelectAlbum].ChildItems;
+        DownListMan.CurrentTracks     = (TrackCollection)ImportDisc[SelectAlbum].ChildItems;
       }
       // The top line saved before the re-sort is restored, so the view does not jump while the
       // renamed album moves.
@@ -2284,7 +2284,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
       // テキスト変更前のライン
       int BeforeLastTopLineNo = ArtistList.TopLine;
 
-      MLibV.Reading( ObjectClass.C_Artist );
+      MLibV.Reading( ObjectClass.Artist );
       ArtistListMan.ResetArtistData();
 
       ArtistList.Invalidate();
@@ -2298,8 +2298,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 
       // アーティストの選択位置を保存
       SelectArtist = ArtistSelect-1;
-      MLibV.CurrentTracks       = MLibV.AllArtists[SelectArtist].ChildItems;
-      DownListMan.CurrentTracks         = MLibV.AllArtists[SelectArtist].ChildItems;
+      MLibV.CurrentTracks       = (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems;
+      DownListMan.CurrentTracks         = (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems;
 
       // 再描画しなおす
       DownListMan.InitData();
@@ -2334,9 +2334,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 
       if( null != DownListMan.CurrentTracks )
       {
-        if( PlayStatus.InEnumDisc != DownListMan.CurrentTracks.Status )
+        if( PlayStatus.Intermediate != DownListMan.CurrentTracks.Status )
         {
-          if( PlayStatus.Locked != DownListMan.CurrentTracks.Status )
+          if( PlayStatus.Intermediate != DownListMan.CurrentTracks.Status )
           {
             // CurrentTrack is 0-based, so the list line is one higher. Focus follows the playing
             // track unless the collection is InEnumDisc or Locked.
@@ -2631,15 +2631,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
                 {
                   SelectAlbum    = 0;
                 }
-                MLibV.CurrentTracks = ImportDisc[SelectAlbum].ChildItems;
-                DownListMan.CurrentTracks     = ImportDisc[SelectAlbum].ChildItems;
+                MLibV.CurrentTracks = (TrackCollection)ImportDisc[SelectAlbum].ChildItems;
+                DownListMan.CurrentTracks     = (TrackCollection)ImportDisc[SelectAlbum].ChildItems;
 
                 AlbumList.SetLineStatus( SelectAlbum+1, MnListView.MaskSelect, true );
                 AlbumList.SetFocusByLine( SelectAlbum+1 );
 
                 if( false == ImportingF )
                 {
-                  OnSelectLine( new SelectDiscEventArgs( ImportDisc[SelectAlbum].ChildItems, tabView.OnTab, ImportDisc[SelectAlbum].Title1 ) );
+                  OnSelectLine( new SelectDiscEventArgs( (TrackCollection)ImportDisc[SelectAlbum].ChildItems, tabView.OnTab, ImportDisc[SelectAlbum].Title1 ) );
                 }
               }
               else
@@ -2665,7 +2665,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
           }
           else
           {
-            MLibV.Reading( ObjectClass.C_Artist );
+            MLibV.Reading( ObjectClass.Artist );
             ArtistListMan.ResetArtistData();
             ArtistList.Invalidate();
             if( MLibV.AllArtists.Count > 0 )
@@ -2674,15 +2674,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
               {
                 SelectArtist = 0;
               }
-              MLibV.CurrentTracks   = MLibV.AllArtists[SelectArtist].ChildItems;
-              DownListMan.CurrentTracks     = MLibV.AllArtists[SelectArtist].ChildItems;
+              MLibV.CurrentTracks   = (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems;
+              DownListMan.CurrentTracks     = (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems;
 
               ArtistList.SetLineStatus( SelectArtist+1, MnListView.MaskSelect, true );
               ArtistList.SetFocusByLine( SelectArtist+1 );
 
               if( false == ImportingF )
               {
-                OnSelectLine( new SelectDiscEventArgs( MLibV.AllArtists[SelectArtist].ChildItems, tabView.OnTab, MLibV.AllArtists[SelectArtist].Name ) );
+                OnSelectLine( new SelectDiscEventArgs( (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems, tabView.OnTab, MLibV.AllArtists[SelectArtist].Name ) );
               }
             }
             else
@@ -2771,7 +2771,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
       // warning; any other value shows nothing.
       switch( AsyncError )
       {
-        case ErrorCode.FDE_SEQUENCEERR ://デリートのみ
+        case ErrorCode.NowPlaying ://デリートのみ
           string ErrMessage7;
 
           ErrMessage7 = MnResource.GetString( "MusicLib_Err7" );
@@ -2779,7 +2779,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
                            WARNINGTITLE, ErrMessage7, "W", DialogResult.OK, "", DialogResult.OK, OKBTN );
           MessageDlg.ShowDialog();
           break;
-        case ErrorCode.FSE_SEQUENCEERR://シーケンスのみ
+        case ErrorCode.NowRipping://シーケンスのみ
           string ErrMessage8;
 
           ErrMessage8 = MnResource.GetString( "MusicLib_Err8" );
@@ -2787,7 +2787,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
                            WARNINGTITLE, ErrMessage8, "W", DialogResult.OK, "", DialogResult.OK, OKBTN );
           MessageDlg.ShowDialog();
           break;
-        case ErrorCode.FDE_STOP :
+        case ErrorCode.NotDeleteTrackOfAutoImport :
           string ErrMessageStop;
 
           ErrMessageStop = MnResource.GetString( "AutoImportWarning" );
@@ -2795,7 +2795,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
                            WARNINGTITLE, ErrMessageStop, "W", DialogResult.OK, "", DialogResult.OK, OKBTN );
           MessageDlg.ShowDialog();
           break;
-        case ErrorCode.FDE_GOODBYE :
+        case ErrorCode.NotDeleteDiscOfAutoImport :
           string ErrMessageGood;
 
           ErrMessageGood = MnResource.GetString( "AutoImportWarning2" );
@@ -2874,7 +2874,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 
       switch( AsyncError )
       {
-        case ErrorCode.FDE_SEQUENCEERR ://デリートのみ
+        case ErrorCode.NowPlaying ://デリートのみ
           string ErrMessage7;
 
           ErrMessage7 = MnResource.GetString( "MusicLib_Err7" );
@@ -2882,7 +2882,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
                            WARNINGTITLE, ErrMessage7, "W", DialogResult.OK, "", DialogResult.OK, OKBTN );
           MessageDlg.ShowDialog();
           break;
-        case ErrorCode.FSE_SEQUENCEERR://シーケンスのみ
+        case ErrorCode.NowRipping://シーケンスのみ
           string ErrMessage8;
 
           ErrMessage8 = MnResource.GetString( "MusicLib_Err8" );
@@ -2890,7 +2890,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
                            WARNINGTITLE, ErrMessage8, "W", DialogResult.OK, "", DialogResult.OK, OKBTN );
           MessageDlg.ShowDialog();
           break;
-        case ErrorCode.FDE_STOP :
+        case ErrorCode.NotDeleteTrackOfAutoImport :
           string ErrMessageStop;
 
           ErrMessageStop = MnResource.GetString( "AutoImportWarning" );
@@ -2898,7 +2898,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
                            WARNINGTITLE, ErrMessageStop, "W", DialogResult.OK, "", DialogResult.OK, OKBTN );
           MessageDlg.ShowDialog();
           break;
-        case ErrorCode.FDE_GOODBYE :
+        case ErrorCode.NotDeleteDiscOfAutoImport :
           string ErrMessageGood;
 
           ErrMessageGood = MnResource.GetString( "AutoImportWarning2" );
@@ -2967,7 +2967,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
           {
             return;
           }
-          MLibV.CurrentTracks   = ImportDisc[SelectAlbum].ChildItems;
+          MLibV.CurrentTracks   = (TrackCollection)ImportDisc[SelectAlbum].ChildItems;
           DownListMan.CurrentTracks     = MLibV.CurrentTracks;
 
           DownListMan.InitData();
@@ -2975,7 +2975,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
           
           if( false == ImportingF )
           {
-            OnSelectLine( new SelectDiscEventArgs( ImportDisc[SelectAlbum].ChildItems, tabView.OnTab, ImportDisc[SelectAlbum].Title1 ) );
+            OnSelectLine( new SelectDiscEventArgs( (TrackCollection)ImportDisc[SelectAlbum].ChildItems, tabView.OnTab, ImportDisc[SelectAlbum].Title1 ) );
           }
           break;
 
@@ -2992,7 +2992,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
           ProListMan.InitData();
           if( false == ImportingF )
           {
-            OnSelectLine( new SelectDiscEventArgs( MLibV.AllArtists[SelectArtist].ChildItems, tabView.OnTab, MLibV.AllArtists[SelectArtist].Name ) );
+            OnSelectLine( new SelectDiscEventArgs( (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems, tabView.OnTab, MLibV.AllArtists[SelectArtist].Name ) );
           }
           break;
       }
@@ -3008,7 +3008,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
     {
       // Only the completion code of an operation started by this panel is handled; every other
       // callback is ignored.
-      if (Equals(sender) && (args.Code == ErrorCode.FDE_MAINCONTINUE))
+      if (Equals(sender) && (args.Code == AsyncProcCode.Finished))
       {
         // AsyncError is stored before the event is set, so the thread waiting in
         // ExecDlgModalStopOpen reads the final error.

@@ -7,7 +7,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 	using System.Resources;
 	using System.Diagnostics;
 	using NordaLio.MusicServer.Appli.NorvoLio.Resource;
-	using NordaLio.MusicServer.Appli.NorvoLio.TopWindow;
 	using NordaLio.MusicServer.Appli.NorvoLio.Common;
 	using NordaLio.MusicServer.Appli.NorvoLio.Screen;
 	using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;

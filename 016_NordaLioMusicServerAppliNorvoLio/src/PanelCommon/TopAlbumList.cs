@@ -7,13 +7,10 @@ using System.Diagnostics;
 
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
-using NordaLio.MusicServer.Appli.NorvoLio.InfoBar;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
-using NordaLio.MusicServer.Appli.NorvoLio.Util;
-using NordaLio.MusicServer.Library.McCommon;
 using NordaLio.MusicServer.Library.McVirtualMan;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
@@ -193,7 +190,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
             for(int nCnt = 0; nCnt < length; nCnt++) {
                 // Folders get no line, so list lines do not follow positions in the child list.
                 // The object ID stored as row data is what links a line back to its album.
-                if(list.ClassID[nCnt] == (ObjectClass)systemID.FOLDER) {
+                if(list.ClassID[nCnt] == ObjectClass.PlayList) {
                     // 表示しない
                 }
                 else {

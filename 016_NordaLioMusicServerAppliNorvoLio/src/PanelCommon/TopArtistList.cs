@@ -10,7 +10,6 @@ using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
-using NordaLio.MusicServer.Appli.NorvoLio.ProcState;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
 
 #endregion
@@ -102,9 +101,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon {
 			};
 
 
-			TrackView.colors[ (int)MnControl.MnListView.StatusID.NORMAL]   = ColDef.PANEL_TOPBACK;
-			TrackView.colors[ (int)MnControl.MnListView.StatusID.SELECT]   = ColDef.SELECT_YELLOW;
-			TrackView.colors[ (int)MnControl.MnListView.StatusID.DISABLE]  = ColDef.SELECT_YELLOW;		
+			TrackView.colors[ (int)MnControl.MnListView.ColSetID.NORMAL]   = ColDef.PANEL_TOPBACK;
+			TrackView.colors[ (int)MnControl.MnListView.ColSetID.SELECT]   = ColDef.SELECT_YELLOW;
+			TrackView.colors[ (int)MnControl.MnListView.ColSetID.STATUS5]  = ColDef.SELECT_YELLOW;		
 
 			FontFamily family = new FontFamily("Arial");
 			SmallFont = new Font(family,12,FontStyle.Regular, GraphicsUnit.Pixel);
@@ -167,19 +166,17 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon {
 
 			col.h_Alignment = MnControl.MnListView.SubItem_Alignment.Far;
 			col.v_Alignment = MnControl.MnListView.SubItem_Alignment.Center;
-			col.attribute[(int)MnControl.MnListView.MNColumn.ATTRIBUTE.VERTALIGN] = true;
 			TrackView.columns.Add(col);
 
 			//------------ TrackName -------------------------
 			col = new MnListView.MNColumn(col_w[(int)ListColumnID.TRACKNAME]);
-			col.attribute[(int)MnControl.MnListView.MNColumn.ATTRIBUTE.EDIT] = true;
+			col.attribute[(int)MnControl.MnListView.MNColumn.COLUMN_ATTR.EDIT] = true;
 			col.colors[0].AddRange(color_H[0]);		//NOR
 			col.colors[1].AddRange(color_H[1]);		//SEL
 			col.colors[2].AddRange(color_H[2]);		//DSEL
 			col.colors[3].AddRange(color_H[3]);		//PLAY
 			col.colors[4].AddRange(color_H[4]);		//NOR+REC
 			col.colors[5].AddRange(color_H[5]);		//SEL+DEC
-			col.attribute[(int)MnControl.MnListView.MNColumn.ATTRIBUTE.VERTALIGN] = true;
 			col.LeftMargin = 2;
 			TrackView.columns.Add(col);
 
@@ -192,7 +189,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon {
 			col.colors[4].AddRange(color_H[4]);		//NOR+REC
 			col.colors[5].AddRange(color_H[5]);		//SEL+DEC
 			col.h_Alignment = MnControl.MnListView.SubItem_Alignment.Far;
-			col.attribute[(int)MnControl.MnListView.MNColumn.ATTRIBUTE.VERTALIGN] = true;
 			col.RightMargin = -3;
 			col.ColumFont = SmallFont;
 			TrackView.columns.Add(col);

@@ -11,11 +11,9 @@ using System.Diagnostics;
 
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
-using NordaLio.MusicServer.Typedef;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
-using NordaLio.MusicServer.Appli.NorvoLio.Option.Factory;
 /**
  * @file   base.cs
  * @brief  基底画面

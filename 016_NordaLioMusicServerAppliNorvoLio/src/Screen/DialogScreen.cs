@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
-using NordaLio.MusicServer.Appli.NorvoLio.Manager;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.Screen

@@ -6,7 +6,6 @@ using System.Diagnostics;
 using NordaLio.MusicServer.Appli.NorvoLio;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
-using NordaLio.MusicServer.Appli.NorvoLio.Util;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
 using NordaLio.MusicServer.Appli.NorvoLio.FileImport;
 using NordaLio.MusicServer.Appli.NorvoLio.CDRip;
@@ -35,7 +34,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
 		public delegate void PhaseChangeEventHandler(object sender, ScreenManager.FuncStatusEventArgs e);
 		public event PhaseChangeEventHandler PhaseChange;
 
-		private NordaLio.MusicServer.Appli.NorvoLio.Screen.ScreenManager.Function function;
+		private NordaLio.MusicServer.Appli.NorvoLio.ScreenManager.Function function;
 
 		private System.Drawing.Size beforMaxSizeE = Size.Empty;
 		private System.Drawing.Size beforMaxSizeM = Size.Empty;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using NordaLio.MusicServer.Appli.NorvoLio;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
-using NordaLio.MusicServer.Appli.NorvoLio.Util;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
 

@@ -2,15 +2,10 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
-using NordaLio.MusicServer.Appli.NorvoLio.File;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
-using NordaLio.MusicServer.Appli.NorvoLio.InfoBar;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
-using NordaLio.MusicServer.Appli.NorvoLio.Playlist.Menu;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
-using NordaLio.MusicServer.Appli.NorvoLio.Util;
-using NordaLio.MusicServer.Library.McCommon;
 using NordaLio.MusicServer.Library.McVirtualMan;
 
 using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;

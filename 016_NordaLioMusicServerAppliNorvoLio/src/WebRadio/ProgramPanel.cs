@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using NordaLio.MusicServer.Library.McMain;
 using NordaLio.MusicServer.Library.McVirtualMan;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;

@@ -6,7 +6,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
   using System.Runtime.CompilerServices;
   using NordaLio.MusicServer.Appli.NorvoLio.Common;
   using NordaLio.MusicServer.Appli.NorvoLio.PanelCommon;
-  using NordaLio.MusicServer.Library.Common;
   using NordaLio.MusicServer.Library.McVirtualMan;
  
   public class RadioPanelMan : IPanelMan
@@ -112,7 +111,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
       // Waiting dialogs are disabled before the pause check, and playback is stopped whenever the
       // screen is left.
       StationPanel.WaitingDialogOK = false;
-      StationPanel.WaitingDialogChk(PlayStatus.Pause);
+      StationPanel.WaitingDialogChk(PlayStatus.Paused);
       MLibV.StopClick();
     }
 
@@ -282,17 +281,17 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
     {
         switch (status)
         {
-            case PlayStatus.WebUpdataDataAfter://更新終了通知
+            case PlayStatus.ASXReadingEnd://更新終了通知
                 StationPanel.WaitingDialogChk(status);
                 break;
-            case PlayStatus.WebUpdataDataSuccess://ステーション情報データ更新通知
+            case PlayStatus.TrackChangeStopped://ステーション情報データ更新通知
                 StationPanel.WaitingDialogChk(status);
                 StationPanel.ResetProgramData(StationPanel.StationPanel_SelectStation);
                 break;
-            case PlayStatus.WebInitialization://初期化開始通知
+            case PlayStatus.ASXReadingStart://初期化開始通知
                 StationPanel.ResetProgramData(StationPanel.StationPanel_SelectStation);
                 break;
-            case PlayStatus.WebValidProgramChackSuccess://ステーション情報の変更チェック終了通知
+            case PlayStatus.TrackChangePlaying://ステーション情報の変更チェック終了通知
                 StationPanel.WaitingDialogChk(status);
                 StationPanel.ResetProgramData(StationPanel.StationPanel_SelectStation);
                 StationPanel.UpDateData();
@@ -302,13 +301,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
                 RunPanel.playBtnStatus = true;
                 RunPanel.Invalidate();
                 break;
-            case PlayStatus.Play://再生通知              
+            case PlayStatus.Playing://再生通知              
                 StationPanel.WaitingDialogChk(status);
                 RunPanel.playBtnStatus = true;
                 RunPanel.Invalidate();
                 StationPanel.DownPanel.Invalidate();
                 break;
-            case PlayStatus.Pause://一時停止通知
+            case PlayStatus.Paused://一時停止通知
                 RunPanel.playBtnStatus = false;                
                 RunPanel.Invalidate();
                 StationPanel.ResetProgramData(StationPanel.StationPanel_SelectStation);
@@ -316,22 +315,22 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
                 StationPanel.UpDateData();
                 StationPanel.DownPanel.Invalidate();
                 break;
-            case PlayStatus.WebBuffering://バッファリング完了通知
+            case PlayStatus.BufferingEnd://バッファリング完了通知
                 StationPanel.ResetProgramData(StationPanel.StationPanel_SelectStation);
                 StationPanel.WaitingDialogChk(status);
                 StationPanel.UpDateData();
                 StationPanel.DownPanel.Invalidate();
                 break;
-            case PlayStatus.WebPlay://再終了通知
+            case PlayStatus.Opening://再終了通知
                 StationPanel.WaitingDialogChk(status);
                 StationPanel.UpDateData();
                 StationPanel.DownPanel.Invalidate();
                 break;
             // Stop and both failure notices share one path: the play button is shown as off and
             // the station data is reloaded and redrawn.
-            case PlayStatus.Stop://停止通知        
-            case PlayStatus.WebUpdataDataFailed://ステーション情報データ更新失敗
-            case PlayStatus.WebValidProgramChackFailed://ステーション情報ののチェック失敗
+            case PlayStatus.Stopped://停止通知        
+            case PlayStatus.ASXError://ステーション情報データ更新失敗
+            case PlayStatus.WmfError://ステーション情報ののチェック失敗
                 RunPanel.playBtnStatus = false;                
                 RunPanel.Invalidate();
                 StationPanel.ResetProgramData(StationPanel.StationPanel_SelectStation);
@@ -339,23 +338,23 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
                 StationPanel.UpDateData();
                 StationPanel.DownPanel.Invalidate();
                 break;
-            case PlayStatus.WebConnectErrorDialogEnd://エラー表示終了通知
+            case PlayStatus.Disconnect://エラー表示終了通知
                 StationPanel.WaitingDialogChk(status);                
                 break;
-            case PlayStatus.WebInitializationBuffring:// 初期化バッファエラー
+            case PlayStatus.Buffering:// 初期化バッファエラー
                 StationPanel.WaitingDialogChk(status);
                 StationPanel.ResetProgramData(StationPanel.StationPanel_SelectStation);
                 break;
-            case PlayStatus.WebDataUpdating://更新中ダイアログ表示通知
+            case PlayStatus.Reconnect://更新中ダイアログ表示通知
                 StationPanel.WaitingDialogChk(status);
                 break;
 
-            case PlayStatus.WebInitializationAfter:// goalがget通知
+            case PlayStatus.Closed:// goalがget通知
                 StationPanel.ResetProgramData(StationPanel.StationPanel_SelectStation);
                 StationPanel.UpDateData();
                 StationPanel.DownPanel.Invalidate();
                 break;
-            case PlayStatus.PlaybackStatusAcquisition://再生状態情報通知
+            case PlayStatus.TrackChange://再生状態情報通知
                 StationPanel.ResetProgramData(StationPanel.StationPanel_SelectStation);
                 StationPanel.UpDateData();
                 StationPanel.DownPanel.Invalidate();
@@ -380,7 +379,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
     /// </summary>
     private void MLibV_WebBuffringEvent()
     {
-      StationPanel.WaitingDialogChk(PlayStatus.WebInitializationBuffring);
+      StationPanel.WaitingDialogChk(PlayStatus.Buffering);
     }
     private void StatioPanel_DataReset() 
     {

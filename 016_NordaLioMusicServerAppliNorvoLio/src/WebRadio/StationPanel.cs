@@ -7,7 +7,6 @@ using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 using NordaLio.MusicServer.Appli.NorvoLio.PanelCommon;
-using NordaLio.MusicServer.Appli.NorvoLio.MainForm;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
 using NordaLio.MusicServer.Library.McVirtualMan;
@@ -509,7 +508,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
                     ProgramCollection	procollection  = MLibV.wlib.CurrentProgramCollection;
                     if(procollection != null)
                     {
-                        if(procollection.Status == PlayStatus.PLAY)
+                        if(procollection.Status == PlayStatus.Playing)
                         {
                             int CurrentProgram = procollection.CurrentProgram;
 
@@ -957,10 +956,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
                     // Opening and opening2 show a plain opening text. Buffering shows the live
                     // percentage from the selected station's programs, and opening3 shows a fixed
                     // "100%".
-                    if(  (status == PlayStatus.PLAY_OPENING2)
-                        ||(status == PlayStatus.PLAY_OPENING)
-                        ||(status == PlayStatus.PLAY_BUFFERING)
-                        ||(status == PlayStatus.PLAY_OPENING3)
+                    if(  (status == PlayStatus.Opening)
+                        ||(status == PlayStatus.Opening)
+                        ||(status == PlayStatus.Buffering)
+                        ||(status == PlayStatus.Opening)
                         )
                     {
                         if(!(WaitingDialog.Visible))
@@ -969,20 +968,20 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
                         string dispstring2;
                         dispstring  = "";
                         dispstring2 = "";
-                        if(  (status == PlayStatus.PLAY_OPENING)
-                            ||(status == PlayStatus.PLAY_OPENING2)
+                        if(  (status == PlayStatus.Opening)
+                            ||(status == PlayStatus.Opening)
                              )
                         {
                             dispstring = MnResource.GetString("WebRadio_Opening");
                             dispstring2 = "";
                             
                         }
-                        else if(status == PlayStatus.PLAY_BUFFERING)
+                        else if(status == PlayStatus.Buffering)
                         {
                             dispstring = MnResource.GetString("WebRadio_Buffering");
                             dispstring2 = procollection.GetFileBufferingPercent.ToString()+"%";
                         }
-                        else if(status == PlayStatus.PLAY_OPENING3)
+                        else if(status == PlayStatus.Opening)
                         {
                             dispstring = MnResource.GetString("WebRadio_Buffering");
                             dispstring2 = "100%";
@@ -992,7 +991,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
                         WaitingDialog.Invalidate();
                         WaitingDialog.BringToFront();
                     }
-                    else if(status == PlayStatus.CANNOT_PLAY)
+                    else if(status == PlayStatus.ServerCannotPlay)
                     {
                         // error
                         if(Errdlg != null)
@@ -1009,7 +1008,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
                         if(WaitingDialog != null)
                             WaitingDialog.Hide();
                     
-                    if(status == PlayStatus.BUFFERING_TIMEOUT_ERROR)
+                    if(status == PlayStatus.WmfError)
                     {
                         // error
                         if(Errdlg != null)
@@ -1022,7 +1021,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
                             DialogResult.OK,OKBTN);
                         Errdlg.Show();
                     }
-                    if(status == PlayStatus.BUFFERING_FILE_ERROR)
+                    if(status == PlayStatus.ASXError)
                     {
                         // error
                         if(Errdlg != null)

@@ -3,15 +3,11 @@ using System.Windows.Forms;
 
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
-using NordaLio.MusicServer.Appli.NorvoLio.DbOff;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.WebRadio;
-using NordaLio.MusicServer.Appli.NorvoLio.McForm;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
-using NordaLio.MusicServer.Appli.NorvoLio.WebRadio.frendy;
 
 
-using NordaLio.MusicServer.URI;
 using NordaLio.MusicServer.Library.McVirtualMan;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
@@ -159,12 +155,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 			obj.colors[6].AddRange(c_array[6]);
 			obj.h_Alignment = MnListView.SubItem_Alignment.Far;
 			obj.v_Alignment = MnListView.SubItem_Alignment.Center;
-			obj.attribute[(int)MnListView.StringAttribute.Bold] = true;
 			TrackView.columns.Add(obj);
 
 			// リスト
 			obj = new MnListView.MNColumn(col_w[(int)ListColumnID.TRACKNAME]);
-			obj.attribute[(int)MnListView.StringAttribute.Outline] = true;
 			obj.colors[0].AddRange(c2_array[0]);
 			obj.colors[1].AddRange(c2_array[1]);
 			obj.colors[2].AddRange(c2_array[2]);
@@ -172,7 +166,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 			obj.colors[4].AddRange(c2_array[4]);
 			obj.colors[5].AddRange(c2_array[5]);
 			obj.colors[6].AddRange(c2_array[6]);
-			obj.attribute[(int)MnListView.StringAttribute.Bold] = true;
 			obj.LeftMargin = 2;
 			TrackView.columns.Add(obj);
 
@@ -261,9 +254,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 							if (Pgmlist != null && Pgmlist.MaxPrograms > 0)
 							{
 								// Pause and NotConnect count as playing here, the same as Play.
-								if (Pgmlist.Status == PlayStatus.Play
-									|| Pgmlist.Status == PlayStatus.Pause
-									|| Pgmlist.Status == PlayStatus.NotConnect)
+								if (Pgmlist.Status == PlayStatus.Playing
+									|| Pgmlist.Status == PlayStatus.Paused
+									|| Pgmlist.Status == PlayStatus.Disconnect)
 								{
 									// 再生動作中は緑色(カレント→ブロードキャスト表示)					
 									TrackView.SetLineStatus(s + 1, MnListView.MaskStatus2, true);

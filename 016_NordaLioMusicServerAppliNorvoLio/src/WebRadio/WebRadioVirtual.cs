@@ -7,8 +7,6 @@ using NordaLio.MusicServer.Library.McVirtualMan;
 
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
-using NordaLio.MusicServer.Appli.NorvoLio.Streaming;
-using NordaLio.MusicServer.Appli.NorvoLio.Cursol;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
 
@@ -91,7 +89,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 			}
 
 			//Webラジオライブラリ
-			WebRadioLib = (VirtualWebRadio)PCMan.GetObject( ObjectType.Object_WebRadio );
+			WebRadioLib = (VirtualWebRadio)PCMan.GetObject( ObjectType.WebRadio );
 
 			//ステーション
 			SSCollection = WebRadioLib.AllStation;
@@ -152,15 +150,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 		private void ThreadEnd()
 		{
 			// Only threads reporting THREAD_WORK are cancelled.
-			if( SSCollection.StatusStationChangePlayThread == ThreadStatus.THREAD_WORK )
+			if( SSCollection.StatusStationChangePlayThread == ThreadStatus.progress )
 			{
 				SSCollection.cancelStationChangePlayThread();
 			}
-			if( SSCollection.StatusStationReadInitThread == ThreadStatus.THREAD_WORK )
+			if( SSCollection.StatusStationReadInitThread == ThreadStatus.progress )
 			{
 				SSCollection.cancelStationReadInitThread();
 			}
-			if( SSCollection.StatusStationReadInitPlayThread == ThreadStatus.THREAD_WORK )
+			if( SSCollection.StatusStationReadInitPlayThread == ThreadStatus.progress )
 			{
 				SSCollection.cancelStationReadInitPlayThread();
 			}
@@ -203,7 +201,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 					if( false == SSCollection.StationReadInitPlay( selectStation ) )
 					{
 						//なんらかのエラー　が発生したらチェンジトラック叩く?
-						if( (ErrorCode)SSCollection.GetLastError() != ErrorCode.ERROR_WEBRADIO_WMAREAD_PROXYFALSE )
+						if( (ErrorCode)SSCollection.GetLastError() != ErrorCode.WMFError )
 						{
 							// After a proxy error the collection is kept. Any other error stops it
 							// and drops the reference.
@@ -233,8 +231,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 			{
 				PPCollection.Stop();
 
-				int currentThread = PPCollection.StatusAsxReadThread;
-				int currentThreadWMA = PPCollection.StatusWmaOpenThread;
+				ThreadStatus currentThread = PPCollection.StatusAsxReadThread;
+				ThreadStatus currentThreadWMA = PPCollection.StatusWmaOpenThread;
 			}
 			return true;
 		}
@@ -286,7 +284,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 				{
 					//なんらかのエラー　が発生したらチェンジトラック叩く?
 					if( (ErrorCode)SSCollection.GetLastError() != 
-						ErrorCode.ERROR_WEBRADIO_WMAREAD_REDIRECTNONE  )
+						ErrorCode.ASXError  )
 					{
 						// After a REDIRECTNONE error the collection is kept. Any other error stops
 						// and drops it.
@@ -350,7 +348,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 				{
 					//なんらかのエラー　が発生したらチェンジトラック叩く?
 					if( (ErrorCode)SSCollection.GetLastError() != 
-						ErrorCode.ERROR_WEBRADIO_WMAREAD_REDIRECTNONE )
+						ErrorCode.ASXError )
 					{
 						PPCollection.clearStop();
 						PPCollection = null;	
@@ -382,7 +380,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 			Add.Title1 = MnResource.GetString("WebRadio_DefaultStationName");
 			Add.Title2 = MnResource.GetString("WebRadio_DefaultStationName");
 			Add.URL  = MnResource.GetString("WebRadio_DefaultStationURL");
-			Add.TextEncode = AsxEncoding.ASX_ENCODING_JISAUTO;
+			Add.TextEncode = AsxEncoding.Default;
 
 			WebRadioLib.AllStation.AddStation( Add );
 
