@@ -39,6 +39,8 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 		private const string ImportKey   = "Import";
 
 		private const string IndexValue       = "index";
+		// The directory separator the paths below are split and joined at ("\" on Windows, "/" under Mono on Linux).
+		private static readonly string DirSep = System.IO.Path.DirectorySeparatorChar.ToString();
 
 		private System.ComponentModel.Container components = null;
 		private ArrayList Watchers;
@@ -155,7 +157,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 
 			// リモート設定
 			RemoteStart();
-			iTunesDestPath = VirtualMusicLibrary.GetiTuneDestAudioPath() + @"\";
+			iTunesDestPath = VirtualMusicLibrary.GetiTuneDestAudioPath() + DirSep;
 
 			return true;
 		}
@@ -356,7 +358,9 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 				try
 				{
 					Watcher = new FileSystemWatcher();
-					Watcher.SynchronizingObject = this;
+					// Not set: this form never gets a window handle, so Windows calls the handlers directly,
+					// while Mono would BeginInvoke them on the form and drop every event.
+					// Watcher.SynchronizingObject = this;
 					//すべてのイベントをリンク
 					Watcher.Changed += new FileSystemEventHandler(FileChangedEvent);
 					Watcher.Created += new FileSystemEventHandler(FileChangedEvent);
@@ -388,7 +392,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 		{
 			FileSystemWatcher Watcher = null;
 
-			if (M4AInfo.Metod != GetM4AMetaMethod.GetM4AMetaMethod_ATL_iTunesXML)
+			if (M4AInfo.Metod != GetM4AMetaMethod.XML)
 			{
 				return Watcher;
 			}
@@ -400,7 +404,9 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 				try
 				{
 					Watcher = new FileSystemWatcher();
-					Watcher.SynchronizingObject = this;
+					// Not set: this form never gets a window handle, so Windows calls the handlers directly,
+					// while Mono would BeginInvoke them on the form and drop every event.
+					// Watcher.SynchronizingObject = this;
 
 					//すべてのイベントをリンク
 					Watcher.Changed += new FileSystemEventHandler(FileChangedEvent_iTunesFolder);
@@ -456,7 +462,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 		private void WatcherFolderChange(object sender, FolderChangeEventArgs args)
 		{
 			string Path = args.Path.Replace(@"\\", @"\");
-			if (args.Type == FolderChangeType.AddFolder)
+			if (args.Type == FolderChangeType.Add)
 			{
 				AddSuperviseFolder(Path);
 			}
@@ -480,8 +486,8 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 					Watchers.Add(NewWatcher);
 					FolderHandles.Add(SetReadOnlyFolder(path));
 					ret = true;
-					if (M4AInfo.Metod == GetM4AMetaMethod.GetM4AMetaMethod_ATL_iTunesXML ) {
-						path = path + @"\";
+					if (M4AInfo.Metod == GetM4AMetaMethod.XML ) {
+						path = path + DirSep;
 						if (iTunesDestPath.ToLower().IndexOf(path.ToLower()) != -1) {
 							iTunesXmlWatcher = CreateiTunesWatcher();
 						}
@@ -507,7 +513,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 				FolderHandles.RemoveAt(index);
 				ret = true;
 				if (iTunesXmlWatcher != null) {
-					path = path + @"\";
+					path = path + DirSep;
 					if (iTunesDestPath.ToLower().IndexOf(path.ToLower()) != -1) {
 						iTunesXmlWatcher.EnableRaisingEvents = false;
 						iTunesXmlWatcher = null;
@@ -930,10 +936,10 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 							ChangePathQueue.Dequeue();
 							Info = ImportFile(path);
 							// iTunesで追加された場合の処理
-							if (M4AInfo.Metod == GetM4AMetaMethod.GetM4AMetaMethod_ATL_iTunesXML) {
+							if (M4AInfo.Metod == GetM4AMetaMethod.XML) {
 								if (Info != null)
 								{
-									if (Info.Codec == AudioCodec.ATRAC_AAC)
+									if (Info.Codec == (int)Codec.AACMP4)
 									{
 										if (path.ToLower().IndexOf(iTunesDestPath.ToLower()) != -1)
 										{
@@ -975,8 +981,8 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 							ChangePathQueue.Dequeue();
 							Info = ImportFile(path);
 							if (Info != null) {
-								if (M4AInfo.Metod == GetM4AMetaMethod.GetM4AMetaMethod_ATL_iTunesXML) {
-									if (Info.Codec == AudioCodec.ATRAC_AAC)
+								if (M4AInfo.Metod == GetM4AMetaMethod.XML) {
+									if (Info.Codec == (int)Codec.AACMP4)
 									{
 										if (path.ToLower().IndexOf(iTunesDestPath.ToLower()) != -1)
 										{
@@ -1047,12 +1053,12 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 
 			if (Value != null && Value != "")
 			{
-				if (Value.Substring(Value.Length - 1, 1) == @"\")
+				if (Value.Substring(Value.Length - 1, 1) == DirSep)
 				{
 					Value = Value.Substring(0, Value.Length - 1);
 				}
 				filePath = (new System.IO.FileInfo(path)).DirectoryName;
-				if (filePath.Substring(filePath.Length - 1, 1) == @"\")
+				if (filePath.Substring(filePath.Length - 1, 1) == DirSep)
 				{
 					filePath = filePath.Substring(0, filePath.Length - 1);
 				}
@@ -1082,27 +1088,27 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 				switch (tmpExts[i])
 				{
 					case ".mp3":
-						formats[i] = Format.FORMAT_AUDIO_MPEG;
+						formats[i] = Format.MP3;
 						break;
 
 					case ".wav":
-						formats[i] = Format.FORMAT_AUDIO_PCM;
+						formats[i] = Format.WAV;
 						break;
 
 					case ".omg":
-						formats[i] = Format.MATRIX_3_0;
+						formats[i] = Format.OpenMG;
 						break;
 
 					case ".oma":
-						formats[i] = Format.AUDIO_AAC;
+						formats[i] = Format.OMA;
 						break;
 
 					case ".wma":
-						formats[i] = Format.FORMAT_AUDIO_WMA;
+						formats[i] = Format.WindowsMedia;
 						break;
 
 					case ".m4a":
-						formats[i] = Format.ATRAC_AAC;
+						formats[i] = Format.MPEG4Audio;
 						break;
 
 					default:
@@ -1167,9 +1173,9 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 				{
 					Watcher = (FileSystemWatcher)Watchers[i];
 					string CheckPath = Watcher.Path;
-					if (CheckPath.Substring(CheckPath.Length - 1, 1) != @"\")
+					if (CheckPath.Substring(CheckPath.Length - 1, 1) != DirSep)
 					{
-						CheckPath = CheckPath + @"\";
+						CheckPath = CheckPath + DirSep;
 					}
 					if (path.ToLower().IndexOf(CheckPath.ToLower()) != -1)
 					{
@@ -1183,7 +1189,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 					if (ret)
 					{
 						GeneralFile.Close();
-						Info = MusicLib.AllTracks.AddItemByWatcher(path, RegistType.FolderWatch, out disc);
+						Info = MusicLib.AllTracks.AddItemByWatcher(path, RegistType.AutoImport, out disc);
 						if (Info != null)
 						{
 							if ((Index = ImportErrorArray.IndexOf(path.ToLower())) != -1)
@@ -1231,7 +1237,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 		{
 			bool ret = false;
 			path = path.Replace(@"\\", @"\");
-			FilterOperation Filter = new FilterOperation(Property.REGIST_FILE_PATH, Operator.EqualTo, path);
+			FilterOperation Filter = new FilterOperation(Property.FilePath, Operator.Equal, path);
 			TrackCollection TrackList = MusicLib.GetTracksDirect(Filter, null);
 			if (TrackList.Count != 0)
 			{
@@ -1266,7 +1272,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 			{
 				switch (formats[i])
 				{
-					case Format.MATRIX_3_0:
+					case Format.OpenMG:
 						FilePaths = Directory.GetFiles(directoryPath, "*.omg");
 						for (j = 0; j < FilePaths.GetLength(0); j++)
 						{
@@ -1274,7 +1280,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 						}
 						break;
 
-					case Format.AUDIO_AAC:
+					case Format.OMA:
 						FilePaths = Directory.GetFiles(directoryPath, "*.oma");
 						for (j = 0; j < FilePaths.GetLength(0); j++)
 						{
@@ -1282,7 +1288,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 						}
 						break;
 
-					case Format.FORMAT_AUDIO_PCM:
+					case Format.WAV:
 						FilePaths = Directory.GetFiles(directoryPath, "*.wav");
 						for (j = 0; j < FilePaths.GetLength(0); j++)
 						{
@@ -1290,7 +1296,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 						}
 						break;
 
-					case Format.FORMAT_AUDIO_MPEG:
+					case Format.MP3:
 						FilePaths = Directory.GetFiles(directoryPath, "*.mp3");
 						for (j = 0; j < FilePaths.GetLength(0); j++)
 						{
@@ -1298,7 +1304,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 						}
 						break;
 
-					case Format.FORMAT_AUDIO_WMA:
+					case Format.WindowsMedia:
 						FilePaths = Directory.GetFiles(directoryPath, "*.wma");
 						for (j = 0; j < FilePaths.GetLength(0); j++)
 						{
@@ -1306,7 +1312,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 						}
 						break;
 
-					case Format.ATRAC_AAC:
+					case Format.MPEG4Audio:
 						FilePaths = Directory.GetFiles(directoryPath, "*.m4a");   
 						for (j = 0; j < FilePaths.GetLength(0); j++)
 						{
@@ -1407,14 +1413,14 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 			{
 				Track Track = null;
 
-				TrackFilter = new FilterOperation(Property.REGIST_FILE_PATH, Operator.ContainsMultipleRight, path);
-				Sort = new SortOperation(Property.TRACK_FILE_SIZE, true);
+				TrackFilter = new FilterOperation(Property.FilePath, Operator.LikeNoCase, path);
+				Sort = new SortOperation(Property.FileSize, true);
 				Tracks = MusicLib.GetTracksDirect(TrackFilter, Sort);
 				int num;
 				num = Tracks.Count;
 				// フォルダに\が付いている時の対策
 				path = path.ToLower();
-				if (path.Substring(path.Length-1,1) == @"\")
+				if (path.Substring(path.Length-1,1) == DirSep)
 				{
 					path = path.Substring(0,path.Length-1);
 				}
@@ -1426,9 +1432,9 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 					{
 						Watcher = (FileSystemWatcher)Watchers[j];
 						CheckPath = Watcher.Path;
-						if (CheckPath.Substring(CheckPath.Length - 1, 1) != @"\")
+						if (CheckPath.Substring(CheckPath.Length - 1, 1) != DirSep)
 						{
-							CheckPath = CheckPath + @"\";
+							CheckPath = CheckPath + DirSep;
 						}
 						if (path.ToLower().IndexOf(CheckPath.ToLower()) != -1)
 						{
@@ -1446,9 +1452,9 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 					String fPath;
 					fPath = Track.FilePath.ToLower();
 					fPath = fPath.Replace(@"\\", @"\");
-					if (fPath.Equals(path) || fPath.Substring(path.Length, 1).Equals(@"\"))
+					if (fPath.Equals(path) || fPath.Substring(path.Length, 1).Equals(DirSep))
 					{
-						Track.RegistMeans = RegistType.FolderWatchError;
+						Track.RegistMeans = RegistType.Unknown;
 						discName = Track.DiscName;
 						if (deleteDiscNames.IndexOf(discName) == -1)
 						{
@@ -1466,11 +1472,11 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 					MusicLib.Reading(ObjectClass.Disc);
 					for (int i = 0; i < deleteDiscNames.Count; i++)
 					{
-						TrackFilter = new FilterOperation(Property.TRACK_DISC_NAME, Operator.EqualTo, (string)deleteDiscNames[i]);
+						TrackFilter = new FilterOperation(Property.DiscName, Operator.Equal, (string)deleteDiscNames[i]);
 						Tracks = MusicLib.GetTracksDirect(TrackFilter, Sort);
 						if (Tracks != null && Tracks.Count == 0)
 						{
-							DiscFilter = new FilterOperation(Property.DISC_NAME, Operator.EqualTo, (string)deleteDiscNames[i]);
+							DiscFilter = new FilterOperation(Property.Title1, Operator.Equal, (string)deleteDiscNames[i]);
 							DiscColl = (ObjectCollection)MusicLib.AllDiscs.GetFilterCollection(DiscFilter, null);
 							if (DiscColl.Count > 0)
 							{
@@ -1544,21 +1550,21 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 				{
                     newPath = newPath.Replace(@"\\", @"\");
 					// フォルダに\が付いてない時は末尾に\追加
-					if (newPath.Substring(newPath.Length - 1, 1) != @"\")
+					if (newPath.Substring(newPath.Length - 1, 1) != DirSep)
 					{
-						newPath = newPath + @"\";
+						newPath = newPath + DirSep;
 					}
                     oldPath = oldPath.Replace(@"\\", @"\");
 					// フォルダに\が付いてない時は末尾に\追加
-					if (oldPath.Substring(oldPath.Length - 1, 1) != @"\")
+					if (oldPath.Substring(oldPath.Length - 1, 1) != DirSep)
 					{
-						oldPath = oldPath + @"\";
+						oldPath = oldPath + DirSep;
 					}
 				}
 
 				// 監視オブジェクトパス以下のファイルのみを対象とする。
 				bool HitF = false;
-				Filter = new FilterOperation(Property.REGIST_FILE_PATH, Operator.ContainsMultipleRight, oldPath);
+				Filter = new FilterOperation(Property.FilePath, Operator.LikeNoCase, oldPath);
 				TrackCollection = MusicLib.GetTracksDirect(Filter, null);
 				Count = TrackCollection.Count;
 				if (Count > 0)
@@ -1572,9 +1578,9 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 						{
 							CheckWatcher = (FileSystemWatcher)Watchers[i];
 							string CheckPath = CheckWatcher.Path;
-							if (CheckPath.Substring(CheckPath.Length - 1, 1) != @"\")
+							if (CheckPath.Substring(CheckPath.Length - 1, 1) != DirSep)
 							{
-								CheckPath = CheckPath + @"\";
+								CheckPath = CheckPath + DirSep;
 							}
 							if (oldPath.ToLower().IndexOf(CheckPath.ToLower()) != -1)
 							{
@@ -1614,7 +1620,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
                     while (!serachpath.ToLower().Equals(path.ToLower()))
                     {
                         DirInfo = new DirectoryInfo(serachpath);
-		                int IndexPos = path.IndexOf(@"\", SearchPathIndex);
+		                int IndexPos = path.IndexOf(DirSep, SearchPathIndex);
                         if (IndexPos != -1)
                         {
 							string serach = path.Substring(SearchPathIndex, IndexPos - SearchPathIndex);
@@ -1645,7 +1651,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
                     while (!serachpath.ToLower().Equals(path.ToLower()))
                     {
                         DirInfo = new DirectoryInfo(serachpath);
-		                int IndexPos = path.IndexOf(@"\", SearchPathIndex);
+		                int IndexPos = path.IndexOf(DirSep, SearchPathIndex);
                         if (IndexPos != -1)
                         {
 							string serach = path.Substring(SearchPathIndex, IndexPos - SearchPathIndex);
@@ -1686,7 +1692,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 
 			try
 			{
-				if (args.Type == FolderChangeType.AddFolder)
+				if (args.Type == FolderChangeType.Add)
 				{
 					// USBメモリの挿抜をしてもカタログから消されないための対策
 					if (DriveWatcher.GetDriveTypeEx(drivePath) != NordaLio.MusicServer.Library.McVirtualMan.DriveType.Removable)

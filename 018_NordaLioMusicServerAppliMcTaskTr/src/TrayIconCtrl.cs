@@ -349,8 +349,8 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
                 RemoteEvent obj = null;
 
                 obj = (RemoteEvent)Activator.GetObject(typeof(RemoteEvent),
-                    "tcp://localhost:8019/allupdate");
-                obj.SendEvent2(UpdateType.Full, dummy);
+                    "tcp://localhost:" + Registry.LocalMachine.OpenSubKey(RegKeyName).GetValue("$port-task") + "/allupdate");
+                obj.SendEvent2(UpdateType.AllModified, dummy);
                 return;
             }
 
@@ -735,7 +735,7 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
         /// An entry stays null when its controller cannot be built. GetServiceControllersStatus
         /// counts such entries as Stopped.
         /// </summary>
-        protected ServiceController[] GetServiceControllers(string[] shortNames)
+        private protected ServiceController[] GetServiceControllers(string[] shortNames)
         {
             int count = shortNames.Length;
             ServiceController[] controllers = new ServiceController[count];
@@ -756,7 +756,7 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
             return controllers;
         }
 
-        protected ServiceControllerStatus[] GetServiceControllersStatus(ServiceController[] controllers)
+        private protected ServiceControllerStatus[] GetServiceControllersStatus(ServiceController[] controllers)
         {
             int count = controllers.Length;
             ServiceControllerStatus[] status = new ServiceControllerStatus[count];
@@ -1511,7 +1511,7 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
             }
             System.Reflection.Assembly assembly = typeof(TrayIconCtrl).Assembly;
             System.Resources.ResourceManager res = new System.Resources.ResourceManager("NordaLio.MusicServer.Appli.McTaskTray.Resource", assembly);
-            if (args.Code == ProcStatus.Initialized)
+            if (args.Code == NotifySuperviseProc.Begin)
             {
                 // The update mutex is held from Initialized until Finished or Aborted. The wait
                 // blocks the UI thread.
@@ -1522,7 +1522,7 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
                 // トレイアイコン ホバーテキスト変更
                 trayIcon.Text = UpdatingText;
             }
-            else if (args.Code == ProcStatus.Finished)
+            else if (args.Code == NotifySuperviseProc.Finished)
             {
                 // Aborted has already released the mutex and set MutexCloseF, so the Finished that
                 // follows must not release it again. The flag is then reset for the next scan.
@@ -1533,7 +1533,7 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
                 this.menuItemUpdate.Text = res.GetString("Menu_Update_String");
                 this.UpdateF = false;
             }
-            else if (args.Code == ProcStatus.Aborted)
+            else if (args.Code == NotifySuperviseProc.Aborted)
             {
                 this.mutex.ReleseMutex();
                 this.MutexCloseF = true;
@@ -1572,7 +1572,7 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
         private void SetMyMusicPath()
         {
             // UPnPの場合は、レジストリへ所得したパスを保存する。
-            if (NordaLio.MusicServer.Library.McVirtualMan.M4AInfo.Metod == GetM4AMetaMethod.UPnP)
+            if (NordaLio.MusicServer.Library.McVirtualMan.M4AInfo.Metod == GetM4AMetaMethod.XML)
             {
                 // 所得したMyMusicパスを保存用
                 string GetMyMusicPath = "";

@@ -137,7 +137,7 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
             }
 
             RecommendList = null;
-            if (args.Type == UpdateType.All)
+            if (args.Type == UpdateType.AllModified)
             {
                 MLibV.GetSuperviseFolder(out RecommendList);
 
@@ -150,7 +150,7 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
 
                 MLibV.ModifiedSuperviseFolder(sFolderList);
             }
-            else if (args.Type == UpdateType.Individual)
+            else if (args.Type == UpdateType.RecommendModified)
             {
                 MLibV.ModifiedRecommendSuperviseFolder(args.FolderInfo);
             }
@@ -163,15 +163,15 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
         /// </summary>
         private void MLibV_SuperviseFolderEvent(object sender, SuperviseProcEventArgs args)
         {
-            if (args.Code == (uint)ProcessNotify.START)
+            if (args.Code == NotifySuperviseProc.Begin)
             {
                 UpdateF = true;
             }
-            else if (args.Code == (uint)ProcessNotify.UPDATE)
+            else if (args.Code == NotifySuperviseProc.Finished)
             {
                 UpdateF = false;
             }
-            else if (args.Code == (uint)ProcessNotify.ERROR)
+            else if (args.Code == NotifySuperviseProc.Failed)
             {
                 UpdateF = false;
             }
