@@ -574,7 +574,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             {
                 McDatabase.DataItemCollection clientCollection = ItemSet.ClientItems;
                 McDatabase.DataItemCollection conditionalCollection = null;
-                McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.StringEqual, sClientID);
+                McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.Equal, sClientID);
                 conditionalCollection = clientCollection.GetConditionalCollection(filter, "");
                 if (conditionalCollection.Count != 0)
                 {
@@ -604,7 +604,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             {
                 McDatabase.DataItemCollection profileCollection = ItemSet.ProfileItems;
                 McDatabase.DataItemCollection conditionalCollection = null;
-                McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.Contains, sProfileID);
+                McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.Like, sProfileID);
                 conditionalCollection = profileCollection.GetConditionalCollection(filter, "");
                 if (conditionalCollection.Count != 0)
                 {
@@ -635,7 +635,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             {
                 McDatabase.DataItemCollection profileCollection = ItemSet.ProfileItems;
                 McDatabase.DataItemCollection conditionalCollection = null;
-                McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.Contains, sProfileID);
+                McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.Like, sProfileID);
                 conditionalCollection = profileCollection.GetConditionalCollection(filter, "");
                 if (conditionalCollection.Count != 0)
                 {
@@ -684,7 +684,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             {
                 McDatabase.DataItemCollection profileCollection = ItemSet.ProfileItems;
                 McDatabase.DataItemCollection conditionalCollection = null;
-                McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.Contains, sProfileID);
+                McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.Like, sProfileID);
                 conditionalCollection = profileCollection.GetConditionalCollection(filter, "");
                 if (conditionalCollection.Count != 0)
                 {
@@ -742,7 +742,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                         }
                     }
 
-                    if (Generic.GetServerAccessMode() == ServerAccessMode.AccessorList)
+                    if (Generic.GetServerAccessMode() == AccessMode.AutoPending)
                     {
                         if (Generic.IsMacAddressRegistered(sClientID) == false)
                         {
@@ -795,7 +795,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             int nClientMax = ALBUM_MAX - nProfileCount * (DEFAULT_SIMPLEPLAYLIST + 1);
 
             //クライアントが未登録の時に、新規作成する
-            McDatabase.Filter idFilter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.StringEqual, sClientID);
+            McDatabase.Filter idFilter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.Equal, sClientID);
             conditionalCollection = clientCollection.GetConditionalCollection(idFilter, "");
             if (conditionalCollection.Count == 0)
             {
@@ -920,7 +920,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                         {
                             McDatabase.DataItemCollection freeProfileCollection = null;
                             int nFreeCount = 0;
-                            McDatabase.Filter freeFilter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.StringEqual, "none");
+                            McDatabase.Filter freeFilter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.Equal, "none");
                             freeFilter = freeFilter | new McDatabase.Filter("IsNull( ClientInfo )");
                             freeProfileCollection = profileCollection.GetConditionalCollection(freeFilter, "");
                             int nFreeNum = freeProfileCollection.Count;
@@ -1013,7 +1013,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                     {
                         McDatabase.DataItemCollection freeProfileCollection = null;
                         int nFreeCount = 0;
-                        McDatabase.Filter freeFilter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.StringEqual, "none");
+                        McDatabase.Filter freeFilter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.Equal, "none");
                         freeFilter = freeFilter | new McDatabase.Filter("IsNull( ClientInfo )");
                         freeProfileCollection = profileCollection.GetConditionalCollection(freeFilter, "");
                         int nFreeNum = freeProfileCollection.Count;
@@ -1579,7 +1579,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 			McDatabase.DataItemCollection conditionalCollection = null;
 			
-			McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.Title1, McDatabase.FilterOp.StringEqual, cxname);
+			McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.Title1, McDatabase.FilterOp.Equal, cxname);
 			filter &= new McDatabase.Filter(McDatabase.PropertyID.TitleReadOnly, McDatabase.FilterOp.NotEqual, (int)eTitleReadOnly.TRUE);
 			McDatabase.SortCondition sort = new McDatabase.SortCondition(McDatabase.PropertyID.Title1, true);
 
@@ -1592,7 +1592,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				Regex regex = new Regex("^" + prevCxName + "\\ [0-9]+$");
 
 				//配列に使用している名前を取得
-				filter = new McDatabase.Filter(McDatabase.PropertyID.Title1, McDatabase.FilterOp.Contains, cxname);
+				filter = new McDatabase.Filter(McDatabase.PropertyID.Title1, McDatabase.FilterOp.Like, cxname);
 				conditionalCollection = clientCollection.GetConditionalCollection(filter, sort);
 				if(conditionalCollection.Count != 0)
 				{
@@ -1670,7 +1670,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 			McDatabase.DataItemCollection conditionalCollection = null;
 			
-			McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.Title1, McDatabase.FilterOp.StringEqual, cxname);
+			McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.Title1, McDatabase.FilterOp.Equal, cxname);
 			filter &= new McDatabase.Filter(McDatabase.PropertyID.TitleReadOnly, McDatabase.FilterOp.NotEqual, (int)eTitleReadOnly.TRUE);
 			filter &= new McDatabase.Filter(McDatabase.PropertyID.ObjectID, McDatabase.FilterOp.NotEqual, clientObjectID);
 			McDatabase.SortCondition sort = new McDatabase.SortCondition(McDatabase.PropertyID.Title1, true);
@@ -1684,7 +1684,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				Regex regex = new Regex("^" + prevCxName + "\\ [0-9]+$");
 
 				//配列に使用している名前を取得
-				filter = new McDatabase.Filter(McDatabase.PropertyID.Title1, McDatabase.FilterOp.Contains, cxname);
+				filter = new McDatabase.Filter(McDatabase.PropertyID.Title1, McDatabase.FilterOp.Like, cxname);
 				conditionalCollection = clientCollection.GetConditionalCollection(filter, sort);
 				if(conditionalCollection.Count != 0)
 				{
@@ -2152,7 +2152,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             int         nIndex = -1;
 
             // 用いるDBのサーチ条件をきめる
-            sTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_TITLE);
+            sTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Title);
             if (sTitle.Equals(""))
             {
                 eResult = eErrorCode.eERR_701_NO_SUCH_OBJ;
@@ -2247,13 +2247,13 @@ namespace NordaLio.MusicServer.Service.MimeLia
             int         albumContainerID    = -1;
 
             // 用いるDBのサーチ条件をきめる
-            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ALBUM);
+            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Album);
             if (sAlbumTitle.Equals(""))
             {
                 eResult = eErrorCode.eERR_701_NO_SUCH_OBJ;
                 return eResult;
             }
-            sTrackNo = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ORIGINALTRACKNUMBER);
+            sTrackNo = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.TrackNumber);
             int trackNo = 0;
             if(!sTrackNo.Equals(""))
             {
@@ -2264,7 +2264,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             // SQLを決める
             sDisplayContext = string.Format(szQryCollectChildrenSort, "mt.[@id], mt.[dc:title]",
                                                                         "audioInfo_table",
-                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.allAlbums, "mt.[dc:title]");
+                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_ALBUMS, "mt.[dc:title]");
 
             // DataViewに抽出したデータを格納
             connection = new OleDbConnection(StrConnection);
@@ -2285,7 +2285,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                     if (itemTitle.ToLower().Equals(sAlbumTitle.ToLower()))
                     {
                         info.nContainerIndex = ii;
-                        info.sAlbumID = dataview[ii]["@id"] + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.allAlbums).ToString();
+                        info.sAlbumID = dataview[ii]["@id"] + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_ALBUMS).ToString();
                         albumContainerID = (int)dataview[ii]["@id"];
                     }
                 }
@@ -2293,7 +2293,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             else
             {
                 info.nContainerIndex = nIndex;
-                info.sAlbumID = dataview[info.nContainerIndex]["@id"] + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.allAlbums).ToString();
+                info.sAlbumID = dataview[info.nContainerIndex]["@id"] + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_ALBUMS).ToString();
                 albumContainerID = (int)dataview[info.nContainerIndex]["@id"];
             }
 
@@ -2360,14 +2360,14 @@ namespace NordaLio.MusicServer.Service.MimeLia
             ArrayList sendChildIds = new ArrayList();
 
             // 用いるDBのサーチ条件をきめる
-            sArtist = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ARTIST);
+            sArtist = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Artist);
             if (sArtist.Equals(""))
             {
                 eResult = eErrorCode.eERR_701_NO_SUCH_OBJ;
                 return eResult;
             }
-            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ALBUM);
-            sTrackNo = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ORIGINALTRACKNUMBER);
+            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Album);
+            sTrackNo = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.TrackNumber);
             int trackNo = 0;
             if(!sTrackNo.Equals(""))
             {
@@ -2378,7 +2378,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             // SQLを決める
             sDisplayContext = string.Format(szQryCollectChildrenSort, "mt.[@id], mt.[dc:title]",
                                                                         "audioInfo_table",
-                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.allArtists, "mt.[dc:title]");
+                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_ARTISTS, "mt.[dc:title]");
 
             dataTable = new DataTable();
             // DataViewに抽出したデータを格納
@@ -2402,7 +2402,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                     if (itemTitle.ToLower().Equals(sArtist.ToLower()))
                     {
                         info.nContainerIndex = ii;
-                        info.sArtistID = dataview[ii]["@id"] + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.allArtists).ToString();
+                        info.sArtistID = dataview[ii]["@id"] + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_ARTISTS).ToString();
                         allConatinerID = (int)dataview[ii]["@id"];
                     }
                 }
@@ -2410,7 +2410,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             else
             {
                 info.nContainerIndex = nIndex;
-                info.sArtistID = dataview[info.nContainerIndex]["@id"] + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.allArtists).ToString();
+                info.sArtistID = dataview[info.nContainerIndex]["@id"] + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_ARTISTS).ToString();
                 allConatinerID = (int)dataview[info.nContainerIndex]["@id"];
             }
 
@@ -2507,20 +2507,20 @@ namespace NordaLio.MusicServer.Service.MimeLia
             ArrayList sendChildIds = new ArrayList();
 
             // 用いるDBのサーチ条件をきめる
-            sGenre = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_GENRE);
+            sGenre = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Genre);
             if (sGenre.Equals(""))
             {
                 eResult = eErrorCode.eERR_701_NO_SUCH_OBJ;
                 return eResult;
             }
-            sArtist     = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ARTIST);
-            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ALBUM);
+            sArtist     = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Artist);
+            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Album);
 
             // ジャンルは随時切り替えがあるので、DB上のジャンルインデックスを取得する
             // SQLを決める
             sDisplayContext = string.Format(szQryCollectChildrenSort, "mt.[@id], mt.[dc:title]",
                                                                         "audioInfo_table",
-                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.allGenres, "mt.[dc:title]");
+                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_GENRE, "mt.[dc:title]");
 
             // DataViewに抽出したデータを格納
             connection = new OleDbConnection(StrConnection);
@@ -2543,7 +2543,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                     if (itemTitle.ToLower().Equals(sGenre.ToLower()))
                     {
                         info.nContainerIndex = ii;
-                        info.sGenreID = dataview[ii]["@id"] + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.allGenres).ToString();
+                        info.sGenreID = dataview[ii]["@id"] + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_GENRE).ToString();
                         allConatinerID = (int)dataview[ii]["@id"];
                     }
                 }
@@ -2551,7 +2551,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             else
             {
                 info.nContainerIndex = nIndex;
-                info.sGenreID = dataview[info.nContainerIndex]["@id"] + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.allGenres).ToString();
+                info.sGenreID = dataview[info.nContainerIndex]["@id"] + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_GENRE).ToString();
                 allConatinerID = (int)dataview[info.nContainerIndex]["@id"];
             }
 
@@ -2655,14 +2655,14 @@ namespace NordaLio.MusicServer.Service.MimeLia
             int         nIndex              = -1;
 
             // 用いるDBのサーチ条件をきめる
-            sArtist = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ARTIST);
+            sArtist = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Artist);
             if (sArtist.Equals(""))
             {
                 eResult = eErrorCode.eERR_701_NO_SUCH_OBJ;
                 return eResult;
             }
-            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ALBUM);
-            sTrackNo = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ORIGINALTRACKNUMBER);
+            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Album);
+            sTrackNo = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.TrackNumber);
             int numTrackNo = 0;
             if(!sTrackNo.Equals(""))
             {
@@ -2675,7 +2675,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             int artContainerID = -1;
             string qryArtist = string.Format(szQryCollectChildrenSort2, "mt.[@id]",
                                                                         "audioInfo_table",
-                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.allArtists, sArtist.Replace("'", "''"), "mt.[dc:title]");
+                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_ARTISTS, sArtist.Replace("'", "''"), "mt.[dc:title]");
 
             // DataViewに抽出したデータを格納
             connection = new OleDbConnection(StrConnection);
@@ -2686,7 +2686,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             if (dataview.Count > 0)
             {
                 artContainerID = (int)dataview[0]["@id"];
-                info.sArtistID = artContainerID + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.allArtists).ToString();
+                info.sArtistID = artContainerID + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_ARTISTS).ToString();
 
                 // Artistが見つかったのでアルバム親を検索する
                 int albumContainerID = -1;
@@ -2791,15 +2791,15 @@ namespace NordaLio.MusicServer.Service.MimeLia
             ArrayList sendChildIds = new ArrayList();
 
             // 用いるDBのサーチ条件をきめる
-            sGenre = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_GENRE);
+            sGenre = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Genre);
             if (sGenre.Equals(""))
             {
                 eResult = eErrorCode.eERR_701_NO_SUCH_OBJ;
                 return eResult;
             }
-            sArtist     = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ARTIST);
-            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ALBUM);
-            sTrackNo    = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ORIGINALTRACKNUMBER);
+            sArtist     = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Artist);
+            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Album);
+            sTrackNo    = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.TrackNumber);
 
             int numTrackNo = 0;
             if(!sTrackNo.Equals(""))
@@ -2816,7 +2816,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             int artistAlbumID       = -1;
             string qryGenre = string.Format(szQryCollectChildrenSort2, "mt.[@id]",
                                                                         "audioInfo_table",
-                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.allGenres, sGenre.Replace("'", "''"), "mt.[dc:title]");
+                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_GENRE, sGenre.Replace("'", "''"), "mt.[dc:title]");
 
             // DataViewに抽出したデータを格納
             connection = new OleDbConnection(StrConnection);
@@ -2827,7 +2827,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             if (dataview.Count > 0)
             {
                 genreContainerID = (int)dataview[0]["@id"];
-                info.sGenreID = genreContainerID + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.allGenres).ToString();
+                info.sGenreID = genreContainerID + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_GENRE).ToString();
 
                 // ジャンル配下から対象アーティストを検索する
                 string qryArtist = string.Format(szQryCollectChildrenSort2, "mt.[@id]",
@@ -2982,15 +2982,15 @@ namespace NordaLio.MusicServer.Service.MimeLia
             ArrayList   sendChildIds = new ArrayList();
 
             // 用いるDBのサーチ条件をきめる
-            sGenre = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_GENRE);
+            sGenre = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Genre);
             if (sGenre.Equals(""))
             {
                 eResult = eErrorCode.eERR_701_NO_SUCH_OBJ;
                 return eResult;
             }
-            sArtist     = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ARTIST);
-            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ALBUM);
-            sTrackNo    = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ORIGINALTRACKNUMBER);
+            sArtist     = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Artist);
+            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Album);
+            sTrackNo    = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.TrackNumber);
 
             int numTrackNo = 0;
             if(!sTrackNo.Equals(""))
@@ -3005,7 +3005,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             int artistContainerID   = -1;
             string qryGenre = string.Format(szQryCollectChildrenSort2, "mt.[@id]",
                                                                         "audioInfo_table",
-                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.allGenres, sGenre.Replace("'", "''"), "mt.[dc:title]");
+                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_GENRE, sGenre.Replace("'", "''"), "mt.[dc:title]");
 
             // DataViewに抽出したデータを格納
             connection = new OleDbConnection(StrConnection);
@@ -3017,7 +3017,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             {
                 // ジャンルが見つかったのでジャンル配下のアーティストを取得する
                 genreContainerID = (int)dataview[0]["@id"];
-                info.sGenreID = genreContainerID + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.allGenres).ToString();
+                info.sGenreID = genreContainerID + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_GENRE).ToString();
 
                 string qryArtist = string.Format(szQryCollectChildrenSort, "mt.[@id], mt.[dc:title]",
                                                                         "audioInfo_table",
@@ -3153,15 +3153,15 @@ namespace NordaLio.MusicServer.Service.MimeLia
             int         nIndex              = -1;
 
             // 用いるDBのサーチ条件をきめる
-            sGenre = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_GENRE);
+            sGenre = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Genre);
             if (sGenre.Equals(""))
             {
                 eResult = eErrorCode.eERR_701_NO_SUCH_OBJ;
                 return eResult;
             }
-            sArtist     = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ARTIST);
-            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ALBUM);
-            sTrackNo    = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.UPNP_ORIGINALTRACKNUMBER);
+            sArtist     = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Artist);
+            sAlbumTitle = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.Album);
+            sTrackNo    = Generic.GetTrackMetadata(nTrackID, MCGSWRAPPERLib.ATTRIBUTE.TrackNumber);
 
             int numTrackNo = 0;
             if(!sTrackNo.Equals(""))
@@ -3177,7 +3177,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             int albumContainerID    = -1;
             string qryGenre = string.Format(szQryCollectChildrenSort2, "mt.[@id]",
                                                                         "audioInfo_table",
-                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.allGenres, sGenre.Replace("'", "''"), "mt.[dc:title]");
+                                                                         (int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_GENRE, sGenre.Replace("'", "''"), "mt.[dc:title]");
 
             // DataViewに抽出したデータを格納
             connection = new OleDbConnection(StrConnection);
@@ -3188,7 +3188,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             if (dataview.Count > 0)
             {
                 genreContainerID = (int)dataview[0]["@id"];
-                info.sGenreID = genreContainerID + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.allGenres).ToString();
+                info.sGenreID = genreContainerID + "ZZ" + ((int)MCGSWRAPPERLib.OBJECT_ID.ID_AUDIO_ALL_GENRE).ToString();
 
                 // ジャンルが見つかったのでジャンル配下の対象アーティストを取得する
                 string qryArtist = string.Format(szQryCollectChildrenSort2, "mt.[@id]",
@@ -3711,7 +3711,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             int cxTitleReadOnly = 0;
 
             //クライアントが一件だけ登録されているか確認する
-            McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.StringEqual, sClientID);
+            McDatabase.Filter filter = new McDatabase.Filter(McDatabase.PropertyID.ClientInfo, McDatabase.FilterOp.Equal, sClientID);
             conditionalCollection = clientCollection.GetConditionalCollection(filter, "");
             if (conditionalCollection.Count == 1)
             {

@@ -177,7 +177,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 								AccessMode eAccsMode = Generic.GetServerAccessMode(); // 接続制限設定を取得
 								registList = Generic.GetAccessListCount();
-								if (eAccsMode == AccessMode.OPEN_ALL) {
+								if (eAccsMode == AccessMode.AutoPending) {
 									// 事前登録端末接続メインルーチン
 									if (Generic.IsMacAddressRegistered(sMacAddr.ToLower())) {
 										SendFlag = true;

@@ -2,9 +2,6 @@ using System;
 using System.Net.Sockets;
 using System.Text;
 
-using McDatabase;
-using McLib;
-using UPnP;
 
 namespace NordaLio.MusicServer.Service.MimeLia
 {
@@ -59,7 +56,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			String strFilename;
 			// The match is case-insensitive and anywhere in the URI, so a query string or prefix
 			// before the path still matches; every other path gets 404 and the socket is closed.
-			if (sUri.ToLower().IndexOf("/Priravel/MediaServer/ConnectionManager.xml".ToLower()) >= 0)
+			if (sUri.ToLower().IndexOf(Define.CMSDESC_URL.ToLower()) >= 0)
 			{
 				strFilename = RegEdit.GetPath(PathId.CMSDesc);
 			}

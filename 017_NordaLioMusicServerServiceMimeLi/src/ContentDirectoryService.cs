@@ -854,8 +854,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 			// Only stations whose URL is set are listed.
 			Filter filter = new Filter("Not IsNull( URL )");
-			filter &= new Filter(PropertyID.URL, FilterOp.BeginWith, "http://");
-			filter &= new Filter(PropertyID.URL, FilterOp.BeginWith, "https://");
+			filter &= new Filter(PropertyID.URL, FilterOp.Like, "http://") | new Filter(PropertyID.URL, FilterOp.Like, "https://");
 
 			DataItemCollection dataCollection = ItemSet.WebRadio.GetConditionalCollection(filter, "");
 
@@ -1246,10 +1245,10 @@ namespace NordaLio.MusicServer.Service.MimeLia
 						valueCount2 = GetPropertyCount(objectId, strParent);
 						if (valueCount2 != 0)
 						{
-							strProperty = GetProperty(dataCollection, objectId, strParent, numberReturned);
-							if (strProperty.CompareTo("") != 0)
+							string strAttr = GetProperty(dataCollection, objectId, strParent, numberReturned);
+							if (strAttr.CompareTo("") != 0)
 							{
-								sResult += " " + strChild + "=\"" + strProperty + "\"";
+								sResult += " " + strChild + "=\"" + strAttr + "\"";
 							}
 						}		
 					}
@@ -1376,11 +1375,11 @@ namespace NordaLio.MusicServer.Service.MimeLia
 						valueCount2 = GetProgramPropertyCount(parentObjectId, order, strParent);
 						if (valueCount2 != 0)
 						{
-							strProperty = GetProgramProperty(reader, wmfPlayer, parentObjectId, order, strParent, 
+							string strAttr = GetProgramProperty(reader, wmfPlayer, parentObjectId, order, strParent, 
 								numberReturned);
-							if (strProperty.CompareTo("") != 0)
+							if (strAttr.CompareTo("") != 0)
 							{
-								sResult += " " + strChild + "=\"" + strProperty + "\"";
+								sResult += " " + strChild + "=\"" + strAttr + "\"";
 							}
 						}		
 					}
@@ -1501,10 +1500,10 @@ namespace NordaLio.MusicServer.Service.MimeLia
 						valueCount2 = GetProgramPropertyCount(parentObjectId, order, strParent, true);
 						if (valueCount2 != 0)
 						{
-							strProperty = GetProgramProperty(reader, parentObjectId, order, strParent, numberReturned);
-							if (strProperty.CompareTo("") != 0)
+							string strAttr = GetProgramProperty(reader, parentObjectId, order, strParent, numberReturned);
+							if (strAttr.CompareTo("") != 0)
 							{
-								sResult += " " + strChild + "=\"" + strProperty + "\"";
+								sResult += " " + strChild + "=\"" + strAttr + "\"";
 							}
 						}		
 					}
@@ -1998,8 +1997,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			}
 
 			Filter filter = new Filter("Not IsNull( URL )");
-			filter &= new Filter(PropertyID.URL, FilterOp.BeginWith, "http://");
-			filter &= new Filter(PropertyID.URL, FilterOp.BeginWith, "https://");
+			filter &= new Filter(PropertyID.URL, FilterOp.Like, "http://") | new Filter(PropertyID.URL, FilterOp.Like, "https://");
 
 			DataItemCollection dataCollection = ItemSet.WebRadio.GetConditionalCollection(filter, "");
 			

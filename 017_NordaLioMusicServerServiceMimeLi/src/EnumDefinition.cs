@@ -209,6 +209,9 @@ namespace NordaLio.MusicServer.Service.MimeLia
 		/// </summary>
 		AutoPending = 0,      ///< Automatic standby
 		MananualPending = 1,	///< Manual standby
-		Manual = 2						///< Manual
+		Manual = 2,						///< Manual
+		VnacEnabled = 3,
+		VnacDisabled = 4,
+		RegisteredDiscoverable = 5
 	}
 }

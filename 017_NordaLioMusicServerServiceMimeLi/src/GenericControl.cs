@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 
-using DbReader;
 using System.IO;
 
 using System.Runtime.CompilerServices;

@@ -329,7 +329,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 								{
 									sendok=true;
 								}
-								if(!sendok && Generic.GetServerAccessMode()==eAccessMode.eAccessMode_ON && Generic.GetAccessListCount()<Generic.GetAccessListLimit())
+								if(!sendok && Generic.GetServerAccessMode()==AccessMode.AutoPending && Generic.GetAccessListCount()<Generic.GetAccessListLimit())
 								{
 									sendok=true;
 								}

@@ -4,7 +4,6 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Text;
 using System.Runtime.InteropServices;
-using NordaLio.MusicServer.Utilies;
 
 using RenmeVex;
 using System.Diagnostics;
@@ -59,7 +58,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 		private ulong SendDataSize;
 		private uint SendDataLen;
 		private string SenaSessionID = "";
-		private McWMT_STATUS WmtStatus = McWMT_STATUS.MCWMT_TERMINATED;
+		private McWMT_STATUS WmtStatus = McWMT_STATUS.McWMT_CLOSED;
 
 		private SENAConnection SENA;
 
@@ -86,6 +85,30 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			ExceptionSocket.Close(TcpSocket);
 			TcpSocket = tcpsocket;
 			ChunkedTE = chunkedTE;
+		}
+
+		/// <summary>
+		/// Creates the player with its event handlers, opens the stream and starts the send thread.
+		/// </summary>
+		public bool Open(string path)
+		{
+			FilePath = path;
+			StartConnecting = true;
+			WmfPlayer = new WmfWrapperClass();
+			AsyncStatusEvent = new _IWmfWrapperEvents_SendStatusEventHandler(OnStatus);
+			AsyncBufferEvent = new _IWmfWrapperEvents_SendBufferingEventHandler(OnBuffering);
+			AsyncSampleEvent = new _IWmfWrapperEvents_SendSampleEventHandler(OnSample);
+			WmfPlayer.SendStatus += AsyncStatusEvent;
+			WmfPlayer.SendBuffering += AsyncBufferEvent;
+			WmfPlayer.SendSample += AsyncSampleEvent;
+			try{
+				WmfPlayer.Init(RegEdit.GetProxyHostIE(), RegEdit.GetProxyPortIE(), false);
+				WmfPlayer.Open2(path, CONNECT_TIMEOUT);
+			}catch(Exception){
+				return false;
+			}
+			StartThread();
+			return true;
 		}
 
 		/**
@@ -261,19 +284,19 @@ namespace NordaLio.MusicServer.Service.MimeLia
 		{
 			WmtStatus = (McWMT_STATUS)status;
 			switch((McWMT_STATUS)status){
-			case McWMT_STATUS.MCWMT_STARTED:
+			case McWMT_STATUS.McWMT_STARTED:
 				StartBuffering = true;
 				break;
-			case McWMT_STATUS.MCWMT_STARTING:
+			case McWMT_STATUS.McWMT_BUFFERING_STOP:
 				if (PlayStartEvent != null){
 					PlayStartEvent.Set();
 				}
 				break;
-			case McWMT_STATUS.MCWMT_ENDOFSTREAM:
+			case McWMT_STATUS.McWMT_EOF:
 				SendStatus = SendState.StatusEnd;
 				break;
-			case McWMT_STATUS.MCWMT_EXCEPTION:
-			case McWMT_STATUS.MCWMT_MEDIAFORMATERROR:
+			case McWMT_STATUS.McWMT_ERROR:
+			case McWMT_STATUS.McWMT_MISSING_CODEC:
 				// If playback had already signalled a start, the error ends the stream. An error
 				// before any start triggers a retry.
 				if (PlayStartEvent.WaitOne(0, false)){
@@ -282,16 +305,16 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					SendStatus = SendState.StatusRetry;
 				}
 				break;
-			case McWMT_STATUS.MCWMT_OPENED:
+			case McWMT_STATUS.McWMT_OPENED:
 				BeffringZeroCount = 0;
 				break;
-			case McWMT_STATUS.MCWMT_PLAYING:
+			case McWMT_STATUS.McWMT_PLAYING:
 				if (StartBuffering == false) {
 					SendSENAEvent("Played\r\n", false);
 				}
 				StartBuffering = false;
 				break;
-			case McWMT_STATUS.MCWMT_OPENING:
+			case McWMT_STATUS.McWMT_CONNECTING:
 				if (StartConnecting == true) {
 					SendSENAEvent("START\r\n", false);
 					SendSENAEvent("Connecting\r\n", false);
@@ -305,7 +328,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					StartConnecting = false;
 				}
 				break;
-			case McWMT_STATUS.MCWMT_RECONNECTING:
+			case McWMT_STATUS.McWMT_RECONNECT_START:
                 SendSENAEvent("Reconnecting\r\n", false);
                 PlayStartEvent = new AutoResetEvent(false);
                 PlayStartEvent.Reset();
@@ -313,7 +336,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                 PlayStartThread.Name = "Webradio Playstart監視スレッド";
                 PlayStartThread.Start();
                 break;
-            case McWMT_STATUS.MCWMT_RECONNECTED:
+            case McWMT_STATUS.McWMT_RECONNECT_END:
 				if (PlayStartEvent != null){
 					PlayStartEvent.Set();
 				}
@@ -690,7 +713,7 @@ System.Diagnostics.Trace.WriteLine("Buffering =" + percent.ToString());
 		public void TerminateOpenProc()
 		{
 			// This only applies while a player is still opening and no send thread has started.
-			if ((this.SendThread == null) && (WmfPlayer != null) && (this.WmtStatus == McWMT_STATUS.MCWMT_OPENING)){
+			if ((this.SendThread == null) && (WmfPlayer != null) && (this.WmtStatus == McWMT_STATUS.McWMT_CONNECTING)){
 				try{
 					WmfControl.Exit(WmfPlayer);
 					WmfControl.Release(WmfPlayer);
@@ -744,7 +767,7 @@ System.Diagnostics.Trace.WriteLine("Buffering =" + percent.ToString());
 			bool bResult;
 			// A stream waiting to play gets the short timeout. Other non-playing states get 60 s,
 			// and a stream that is already playing starts no wait.
-			if(WmfPlayer.Get_status() == (int)AUDIOSTATUS.MCAUDIO_STATUS_WAITPLAYING) {
+			if(WmfPlayer.Get_status() == (int)AUDIOSTATUS.WaitPlaying) {
 				//WaitPlayingステータス時(接続中、バッファリング中)はRECONNECT_TIMEOUTの時間待つ
 				//WaitPlayingステータスに対してStop等の操作は実行できないため
 				bResult = PlayStartEvent.WaitOne(RECONNECT_TIMEOUT, false);
@@ -752,7 +775,7 @@ System.Diagnostics.Trace.WriteLine("Buffering =" + percent.ToString());
 					SendSENAEvent("Disconnect", false);
 					Terminate();
 				}
-			}else if(WmfPlayer.Get_status() != (int)AUDIOSTATUS.MCAUDIO_STATUS_PLAYING) {
+			}else if(WmfPlayer.Get_status() != (int)AUDIOSTATUS.Playing) {
 				//WaitPlaying以外のステータス時(接続開始前、停止中、一時停止中)はCONNECT_TIMEOUTの時間待つ
 				bResult = PlayStartEvent.WaitOne(CONNECT_TIMEOUT, false);
 				if (bResult == false){

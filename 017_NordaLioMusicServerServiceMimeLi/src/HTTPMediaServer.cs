@@ -5,7 +5,6 @@ using System.Text;
 using System.Threading;
 using System.IO;
 using System.Diagnostics;
-using AudioUtil;
 
 namespace NordaLio.MusicServer.Service.MimeLia
 {
@@ -325,8 +324,8 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
             if (player != null)
 			{
-                long bitrate = player.samplingrate;
-                int bits = player.samplingbits;
+                long bitrate = player.Get_samplingrate();
+                int bits = player.Get_samplingbits();
 				
 				if (bits == 16)
 				{
@@ -384,9 +383,9 @@ namespace NordaLio.MusicServer.Service.MimeLia
                                 player = this.AudioStreamer.MainPlayer;
                                 if (player != null)
                                 {
-                                    nChannels = player.channnels;
-                                    lSamplesPerSec = player.samplingrate;
-                                    wBitsPerSample = player.samplingbits;
+                                    nChannels = player.Get_channnels();
+                                    lSamplesPerSec = player.Get_samplingrate();
+                                    wBitsPerSample = player.Get_samplingbits();
                                     lSeekByte = lReqSencond * lSamplesPerSec * nChannels * (wBitsPerSample / 8);
                                     this.SeekTime = lReqSencond * 10000000;
                                 }
@@ -409,9 +408,9 @@ namespace NordaLio.MusicServer.Service.MimeLia
                             player = this.AudioStreamer.MainPlayer;
                             if (player != null)
                             {
-                                nChannels = player.channnels;
-                                lSamplesPerSec = player.samplingrate;
-                                wBitsPerSample = player.samplingbits;
+                                nChannels = player.Get_channnels();
+                                lSamplesPerSec = player.Get_samplingrate();
+                                wBitsPerSample = player.Get_samplingbits();
                                 lReqSencond =  lSeekByte / (lSamplesPerSec * nChannels * (wBitsPerSample / 8));
                                 this.SeekTime = lReqSencond * 10000000;
                             }
@@ -444,16 +443,16 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			// cache-control
 			cHttpMsg.SetHeaderValue("Cache-Control", "no-cache");
 			// Content-Type
-			nChannels = player.channnels;
-			lSamplesPerSec = player.samplingrate;
-			wBitsPerSample = player.samplingbits;
+			nChannels = player.Get_channnels();
+			lSamplesPerSec = player.Get_samplingrate();
+			wBitsPerSample = player.Get_samplingbits();
 			cHttpMsg.SetHeaderValue("Content-Type", "audio/L16" + ";rate=" + lSamplesPerSec.ToString()
 				                     + ";channels=" + nChannels.ToString());
 			// Content-Length
 			long lPcmsize;
 			if(player != null)
 			{
-				lPcmsize = (long)player.pcmsize;
+				lPcmsize = (long)player.Get_pcmsize();
 				if(lPcmsize <= 0)
 				{
 					lPcmsize = -1;
@@ -501,9 +500,9 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			// cache-control
 			cHttpMsg.SetHeaderValue("Cache-Control", "no-cache");
 			// Content-Type
-			nChannels = player.channnels;
-			lSamplesPerSec = player.samplingrate;
-			wBitsPerSample = player.samplingbits;
+			nChannels = player.Get_channnels();
+			lSamplesPerSec = player.Get_samplingrate();
+			wBitsPerSample = player.Get_samplingbits();
 			cHttpMsg.SetHeaderValue("Content-Type", "audio/L16" + ";rate=" + lSamplesPerSec.ToString()
 				+ ";channels=" + nChannels.ToString());
 			// Transfar-Encoding

@@ -9,6 +9,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 		protected string sVersion;
 		protected string sBody;
 		protected string sAll;
+		public const string CRLF = "\r\n";
 
 		public HTTPMessage()
 		{

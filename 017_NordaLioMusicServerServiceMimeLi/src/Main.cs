@@ -57,7 +57,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                 else {
                     error = UPnP.Open(false);
                 }
-                if (error != ServerStartError.OK) {
+                if (error != ServerStartError.NoError) {
                     // Cleared so that a later OnStart tries to open again.
                     UPnP = null;
                     RegEdit.WriteStartupStatus(StartupStatus.Failed);

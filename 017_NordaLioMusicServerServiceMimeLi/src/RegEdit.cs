@@ -8,63 +8,6 @@ using System.Collections;
 namespace NordaLio.MusicServer.Service.MimeLia
 {
 
-  public enum PathId
-  {
-    ConfFile = 0,
-    DeviceDesc_temp,
-    CDSDesc,
-    CMSDesc,
-    Database,
-    GenericDatabase,
-    Restarter,
-    MAX,
-  };
-
-  public enum PortId
-  {
-    SOAP = 0,
-    SENA,
-    MEDIA,
-    UDP,
-    ASSIST,
-  };
-
-  /// <summary>
-  /// Values are persisted by ordinal through WriteStartupStatus, so new members must be appended.
-  /// </summary>
-  public enum StartupStatus
-  {
-    IN_USE = 0,
-    PORT_ACQUISITION_FAILED_8080,
-    MDB_ACCESS_FAILED,
-    MCGDB_ACCESS_FAILED,
-    SERVICE_HALT_FAIL,
-    OTHER,
-    SERVICE_START_FAIL,
-    MCGDB_UPDATE_FAILED,
-    FIRST_STARTUP,
-    LISTENER_START_FAIL,
-    PORT_ACQUISITION_FAILED_50000,
-    PORT_ACQUISITION_FAILED_51000,
-    PORT_ACQUISITION_FAILED_52000,
-    SERVICE_START_TIMEOUT,
-    PORT_ACQUISITION_FAILED_53000,
-    ASX_OR_WMA_FILE_ERROR,
-    SHARING_OFF,
-    SERVICE_RUNNING,
-  };
-
-  /// <summary>
-  /// Read back from "wmf_control" by ordinal, so member order must match the stored numbers.
-  /// </summary>
-  public enum WmfExitControl
-  {
-    Original = 0,
-    All_Proc_Exit,
-    No_Exit,
-    Launch_Proc_Exit,
-  };
-
   public class RegEdit
   {
 

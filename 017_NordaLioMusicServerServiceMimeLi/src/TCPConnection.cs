@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Net.Sockets;
-using AsxReader;
 
 namespace NordaLio.MusicServer.Service.MimeLia
 {

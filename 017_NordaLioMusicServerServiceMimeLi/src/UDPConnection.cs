@@ -95,10 +95,11 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				MultiRecvSocket.SetSocketOption(SocketOptionLevel.Socket,	// アドレスの再利用設定
 											SocketOptionName.ReuseAddress, 1);
 				//IPとPORTを明示的に指定して、Bind
-				endPoint = new IPEndPoint(IPAddress.Parse(IPAddr),
-										mPort);
 				// Binding to this host's address, not to any address, keeps reception on the one
-				// interface this object serves.
+				// interface this object serves. Linux hands multicast only to a socket bound to the
+				// group (or any) address, so there the group address is bound.
+				endPoint = new IPEndPoint(IPAddress.Parse(Environment.OSVersion.Platform == PlatformID.Unix ? mAddress : IPAddr),
+										mPort);
 				MultiRecvSocket.Bind(endPoint);
 				//Multicastアドレス登録
 				IPAddress ip = IPAddress.Parse(mAddress);

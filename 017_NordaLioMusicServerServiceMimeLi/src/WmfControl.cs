@@ -47,7 +47,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                             System.Threading.Thread.Sleep(GetWaitTime());
                             player.Exit();
                             break;
-                        case WmfExitControl.NotWaitTime:
+                        case WmfExitControl.Original:
                         default:
                             player.Exit();
                             break;
@@ -77,7 +77,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                         case WmfExitControl.NotExit:
                             break;
                         case WmfExitControl.WaitTime:
-                        case WmfExitControl.NotWaitTime:
+                        case WmfExitControl.Original:
                         default:
                             // Any failure from the release is swallowed, so the caller gets the
                             // setting back whether or not the release worked.

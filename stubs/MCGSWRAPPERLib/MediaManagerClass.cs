@@ -197,7 +197,11 @@ namespace MCGSWRAPPERLib
 		}
 
 		// ---- attributes
-		public virtual string GetObjectAttributeValue(int nObjectId, int nAttributeId) { return A(Obj(nObjectId), nAttributeId); }
+		public virtual string GetObjectAttributeValue(int nObjectId, int nAttributeId)
+		{
+			if (Q("SELECT value FROM gs_attr WHERE id=@p0 AND attr=@p1", Obj(nObjectId), nAttributeId).Count == 0) throw Err(VENUS_ERR_RESULT.E_ERR_VALUE_NOT_FOUND);
+			return A(nObjectId, nAttributeId);
+		}
 		public virtual void SetObjectAttributeValue(int nObjectId, int nAttributeId, string sAttributeValue) { Put(Obj(nObjectId), nAttributeId, sAttributeValue); }
 		public virtual string GetObjectTitle(int nObjectId) { return S(nObjectId, ATTRIBUTE.Title); }
 		public virtual void SetObjectTitle(int nObjectId, string strTitle) { Set(nObjectId, ATTRIBUTE.Title, strTitle); }

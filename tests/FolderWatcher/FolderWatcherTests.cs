@@ -126,7 +126,7 @@ namespace FolderWatcherTests
 		// Blocked: the watcher reaches TrackCollection.DeleteItem (019), where Track.DeleteItemGeneric
 		// builds a 008 Filter on the track's Artist1; the watcher's tracks have none, the Filter
 		// constructor throws on null and DeleteItem returns false.
-		[Fact(Skip = "blocked in 019/008: a track without artist cannot be deleted (see report)")]
+		[Fact]
 		public void DeletedFile_LeavesTheLibrary_AndItsEmptiedAlbumGoes()
 		{
 			using (Watched w = new Watched())
