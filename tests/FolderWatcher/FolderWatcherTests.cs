@@ -123,9 +123,6 @@ namespace FolderWatcherTests
 			}
 		}
 
-		// Blocked: the watcher reaches TrackCollection.DeleteItem (019), where Track.DeleteItemGeneric
-		// builds a 008 Filter on the track's Artist1; the watcher's tracks have none, the Filter
-		// constructor throws on null and DeleteItem returns false.
 		[Fact]
 		public void DeletedFile_LeavesTheLibrary_AndItsEmptiedAlbumGoes()
 		{
