@@ -662,7 +662,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		LiquidAudio					= 0x2003,
 		Real						= 0x2004,
 		MPEG4Audio					= 0x2005,		
-		PortableAlacSdk				= 0x2006
+		PortableAlacSdk				= 0x2006,
+		AAC							= 0x2007
 	}
 	#endregion
 	#region ObjectType

@@ -279,10 +279,10 @@ namespace NordaLio.MusicServer.Appli.McAutolink.Dialog
 				for(int f = 0; f < count; f ++)
 				{
 					//登録（未チェック、アイコン：取込）にチェック
-					if(FolderInfo[f].Flag == SuperviseFlag.SUPERVISE_FLAG_ADD)
+					if(FolderInfo[f].Flag == SuperviseFlag.On)
 						TopListView.SetLineStatus(f + 1, MnListView.MaskSelect, true);
 					//解除（未チェック、アイコン隠し）にチェック
-					else if(FolderInfo[f].Flag == SuperviseFlag.SUPERVISE_FLAG_UNREG)
+					else if(FolderInfo[f].Flag == SuperviseFlag.OnGray)
 					{
 						TopListView.SetLineStatus(f + 1, MnListView.MaskSelect, false);
 						TopListView.SetLineStatus(f + 1, MnListView.MaskStatus6, true);
@@ -503,21 +503,21 @@ namespace NordaLio.MusicServer.Appli.McAutolink.Dialog
 
 				//familyフォルダは常に入っているものとする
 				for(int i = 0 ; i < FolderInfo.Length ; i++)
-					FolderInfo[i].Flag = SuperviseFlag.SUPERVISE_FLAG_STAY;
+					FolderInfo[i].Flag = SuperviseFlag.OnGray;
 				//選択したドライブについてのみ、FolderInfoに情報を反映
 				ArrayList selector = new ArrayList();
 				// Every folder is reset to STAY, and only checked rows become ADD. GetSelectline
 				// yields 0-based indices that index FolderInfo directly.
 				TopListView.GetSelectline(out selector);
 				for(int n = 0; n < selector.Count; n ++)
-					FolderInfo[ ((int)selector[n]) ].Flag = SuperviseFlag.SUPERVISE_FLAG_ADD;
+					FolderInfo[ ((int)selector[n]) ].Flag = SuperviseFlag.On;
 				//アイコン付き（6）も付与
 				ArrayList selectorMz = new ArrayList();
 				// Rows carrying status 6 are children covered by a checked parent. They are also
 				// sent as ADD.
 				TopListView.GetSelectlineMask(MnListView.MaskStatus6, out selectorMz);
 				for(int k = 0; k < selectorMz.Count; k ++)
-					FolderInfo[ ((int)selectorMz[k]) ].Flag = SuperviseFlag.SUPERVISE_FLAG_ADD;
+					FolderInfo[ ((int)selectorMz[k]) ].Flag = SuperviseFlag.On;
 				
 				//TaskTrayが起動しているかどうか確認し、していなければ起動する
 				isPort = CheckTaskTray();
@@ -542,7 +542,7 @@ namespace NordaLio.MusicServer.Appli.McAutolink.Dialog
 							ev = (RemoteEvent) Activator.GetObject(
 									typeof(NordaLio.MusicServer.Library.McVirtualMan.RemoteEvent), 
 									"tcp://localhost:"+num+"/allupdate");
-							ev.SendEvent2(UpdateType.UPDATE_REGISTER, FolderInfo);
+							ev.SendEvent2(UpdateType.RecommendModified, FolderInfo);
 						}
 						else
 						{
@@ -605,17 +605,17 @@ namespace NordaLio.MusicServer.Appli.McAutolink.Dialog
 
 				//familyフォルダは常に入っているものとする
 				for(int j = 0 ; j < FolderInfo.Length ; j++)
-					FolderInfo[j].Flag = SuperviseFlag.SUPERVISE_FLAG_STAY;
+					FolderInfo[j].Flag = SuperviseFlag.OnGray;
 				//選択したドライブについてのみ、FolderInfoに情報を反映
 				ArrayList selector2 = new ArrayList();
 				TopListView.GetSelectline(out selector2);
 				for(int n2 = 0; n2 < selector2.Count; n2 ++)
-					FolderInfo[ ((int)selector2[n2]) ].Flag = SuperviseFlag.SUPERVISE_FLAG_ADD;
+					FolderInfo[ ((int)selector2[n2]) ].Flag = SuperviseFlag.On;
 				//アイコン付き（6）も付与
 				ArrayList selectorMz2 = new ArrayList();
 				TopListView.GetSelectlineMask(MnListView.MaskStatus6, out selectorMz2);
 				for(int k2 = 0; k2 < selectorMz2.Count; k2 ++)
-					FolderInfo[ ((int)selectorMz2[k2]) ].Flag = SuperviseFlag.SUPERVISE_FLAG_ADD;
+					FolderInfo[ ((int)selectorMz2[k2]) ].Flag = SuperviseFlag.On;
 
 				//再検索指示
 				try
@@ -627,7 +627,7 @@ namespace NordaLio.MusicServer.Appli.McAutolink.Dialog
 						ev = (RemoteEvent) Activator.GetObject(
 							typeof(NordaLio.MusicServer.Library.McVirtualMan.RemoteEvent), 
 							"tcp://localhost:"+num+"/allupdate");
-						ev.SendEvent2(UpdateType.UPDATE_REGISTER, FolderInfo);
+						ev.SendEvent2(UpdateType.RecommendModified, FolderInfo);
 					}
 					else
 					{
@@ -916,8 +916,8 @@ namespace NordaLio.MusicServer.Appli.McAutolink.Dialog
 					includeFormats[0] = Format.OMA;
 					includeFormats[1] = Format.MP3;
 					includeFormats[2] = Format.WAV;
-					includeFormats[3] = Format.WMA;
-					includeFormats[4] = Format.M4A;
+					includeFormats[3] = Format.WindowsMedia;
+					includeFormats[4] = Format.MPEG4Audio;
 					includeFormats[5] = Format.AAC;
 					
 					ArrayList deleteds = new ArrayList();

@@ -49,9 +49,9 @@ namespace NordaLio.MusicServer.Appli.McAutolink.Dialog
 			CMNImageNode.CreateClipImage(icon, 168, 56, 12, 12),
 			};
 			// Set list instructions
-			TrackView.colors[(int)MnListView.Color_Assignment.NORMAL]     = ColDef.PANEL_DOWNBACK;
-			TrackView.colors[(int)MnListView.Color_Assignment.SELECT]     = ColDef.SELECT_YELLOW;
-			TrackView.colors[(int)MnListView.Color_Assignment.FOCUSSELECT]= ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.NORMAL]     = ColDef.PANEL_DOWNBACK;
+			TrackView.colors[(int)MnListView.ColSetID.SELECT]     = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.STATUS1]= ColDef.SELECT_YELLOW;
 
 			MakeColumn();
 			InitData();
@@ -90,30 +90,30 @@ namespace NordaLio.MusicServer.Appli.McAutolink.Dialog
 			MnListView.MNColumn colum;
 			colum = new MnListView.MNColumn(col_w[(int)ListColumnID.CHECK]);
 			colum = new MnListView.MNColumn(col_w[(int)ListColumnID.CHECK]);
-			colum.colors[(int)MnListView.Color_Assignment.NORMAL].AddRange(colorcolumn[0]);
-			colum.colors[(int)MnListView.Color_Assignment.SELECT].AddRange(colorcolumn[1]);
-			colum.colors[(int)MnListView.Color_Assignment.FOCUSSELECT].AddRange(colorcolumn[2]);
-			colum.colors[(int)MnListView.Color_Assignment.PLAY_TRACK_NORMAL].AddRange(colorcolumn[3]);
-			colum.colors[(int)MnListView.Color_Assignment.REC_TRACK_NORMAL].AddRange(colorcolumn[4]);
-			colum.colors[(int)MnListView.Color_Assignment.RECCAN_TRACK_NORMAL].AddRange(colorcolumn[5]);
-			colum.colors[(int)MnListView.Color_Assignment.DELETETRACK_NORMAL].AddRange(colorcolumn[2]);
+			colum.colors[(int)MnListView.ColSetID.NORMAL].AddRange(colorcolumn[0]);
+			colum.colors[(int)MnListView.ColSetID.SELECT].AddRange(colorcolumn[1]);
+			colum.colors[(int)MnListView.ColSetID.STATUS1].AddRange(colorcolumn[2]);
+			colum.colors[(int)MnListView.ColSetID.STATUS2].AddRange(colorcolumn[3]);
+			colum.colors[(int)MnListView.ColSetID.STATUS3].AddRange(colorcolumn[4]);
+			colum.colors[(int)MnListView.ColSetID.STATUS4].AddRange(colorcolumn[5]);
+			colum.colors[(int)MnListView.ColSetID.STATUS5].AddRange(colorcolumn[2]);
 			colum.h_Alignment = MnListView.SubItem_Alignment.Center;
 			colum.v_Alignment = MnListView.SubItem_Alignment.Center;
 			
 			TrackView.columns.Add(colum);
 
 			colum = new MnListView.MNColumn(col_w[(int)ListColumnID.TRACKNAME]);
-			colum.colors[(int)MnListView.Color_Assignment.NORMAL].AddRange(colorcolumnSub[0]);
-			colum.colors[(int)MnListView.Color_Assignment.SELECT].AddRange(colorcolumnSub[1]);
-			colum.colors[(int)MnListView.Color_Assignment.FOCUSSELECT].AddRange(colorcolumnSub[2]);
-			colum.colors[(int)MnListView.Color_Assignment.PLAY_TRACK_NORMAL].AddRange(colorcolumnSub[3]);
-			colum.colors[(int)MnListView.Color_Assignment.REC_TRACK_NORMAL].AddRange(colorcolumnSub[4]);
-			colum.colors[(int)MnListView.Color_Assignment.RECCAN_TRACK_NORMAL].AddRange(colorcolumnSub[5]);
-			colum.colors[(int)MnListView.Color_Assignment.DELETETRACK_NORMAL].AddRange(colorcolumnSub[6]);
+			colum.colors[(int)MnListView.ColSetID.NORMAL].AddRange(colorcolumnSub[0]);
+			colum.colors[(int)MnListView.ColSetID.SELECT].AddRange(colorcolumnSub[1]);
+			colum.colors[(int)MnListView.ColSetID.STATUS1].AddRange(colorcolumnSub[2]);
+			colum.colors[(int)MnListView.ColSetID.STATUS2].AddRange(colorcolumnSub[3]);
+			colum.colors[(int)MnListView.ColSetID.STATUS3].AddRange(colorcolumnSub[4]);
+			colum.colors[(int)MnListView.ColSetID.STATUS4].AddRange(colorcolumnSub[5]);
+			colum.colors[(int)MnListView.ColSetID.STATUS5].AddRange(colorcolumnSub[6]);
 			// Folder selection reuses the plain selected colours.
-			colum.colors[(int)MnListView.Color_Assignment.FOLDER_SELECT].AddRange(colorcolumnSub[1]);
+			colum.colors[(int)MnListView.ColSetID.STATUS6].AddRange(colorcolumnSub[1]);
 			
-			colum.attribute[(int)MnListView.ATTR.BOLD] = true;
+			colum.attribute[(int)MnListView.MNColumn.COLUMN_ATTR.BOLD] = true;
 			
 			colum.LeftMargin = 2;
 			
