@@ -12,6 +12,7 @@ using NordaLio.MusicServer.Appli.MCIcfSetting2.Icf2;
 using NordaLio.MusicServer.Appli.MCIcfSetting2.Screen;
 using NordaLio.MusicServer.Library.McVirtualMan;
 using NordaLio.MusicServer.Appli.MCIcfSetting2.Resource;
+using Message = NordaLio.MusicServer.Appli.MCIcfSetting2.Screen.Message;
 
 namespace NordaLio.MusicServer.Appli.MCIcfSetting2
 {

@@ -159,7 +159,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.AnimateDlg
         }
         #endregion
 
-        protected override void WndProc(ref Message m)
+        protected override void WndProc(ref System.Windows.Forms.Message m)
         {
             // Messages whose WParam is 115 are answered with zero and never reach the base
             // handling.

@@ -6,11 +6,11 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using NordaLio.MusicServer.Appli.MCIcfSetting.Configuration;
 using NordaLio.MusicServer.Appli.MCIcfSetting.Screen;
 using NordaLio.MusicServer.Appli.MCIcfSetting.Common;
 using NordaLio.MusicServer.Appli.MCIcfSetting.Resource;
 using NordaLio.MusicServer.Appli.MCIcfSetting.MnControl;
+using Message = System.Windows.Forms.Message;
 
 namespace NordaLio.MusicServer.Appli.MCIcfSetting.AnimateDlg
 {

@@ -233,7 +233,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
 
             if (Succcess == true)
             {
-                VServer = (VirtualServerControl)PCMan.GetObject(ObjectType.StatusServer);
+                VServer = (VirtualServerControl)PCMan.GetObject(ObjectType.ServerControl);
             }
 
             if (VServer == null)

@@ -390,7 +390,6 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 			this.IcfScrollBar.TabStop = true;
 			this.IcfScrollBar.Size = new Size(12, 125);
 			Point SclPoint = new Point(450, 126);
-			SclPoint +=	new Size(this.Location.X, this.Location.Y);
 			
 			this.IcfScrollBar.Location = SclPoint;
 

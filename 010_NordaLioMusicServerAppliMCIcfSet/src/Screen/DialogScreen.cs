@@ -527,7 +527,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 		/// キーボードプレビューをする.
 		/// 
 		/// </summary>
-		protected override bool ProcessKeyPreview( ref Message m )
+		protected override bool ProcessKeyPreview( ref System.Windows.Forms.Message m )
 		{
 			// Forwards key messages aimed at child controls to this form's key handlers, so Escape
 			// reaches OnKeyUp while a child has focus.

@@ -375,7 +375,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 		/// @seess			ProcessKeyEventArgs
 		/// </returns>
 
-		protected override bool ProcessKeyPreview(ref Message m)
+		protected override bool ProcessKeyPreview(ref System.Windows.Forms.Message m)
 		{
 			//   キー情報処理
 			ProcessKeyEventArgs(ref m);

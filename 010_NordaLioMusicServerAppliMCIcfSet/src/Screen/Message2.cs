@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.IO;
 
-using McVirtualMan;
 
 using NordaLio.MusicServer.Appli.MCIcfSetting.Common;
 using NordaLio.MusicServer.Appli.MCIcfSetting.Resource;
