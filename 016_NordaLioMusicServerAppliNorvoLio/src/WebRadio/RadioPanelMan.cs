@@ -284,7 +284,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
             case PlayStatus.ASXReadingEnd://更新終了通知
                 StationPanel.WaitingDialogChk(status);
                 break;
-            case PlayStatus.TrackChangeStopped://ステーション情報データ更新通知
+            case PlayStatus.AMSStop://ステーション情報データ更新通知
                 StationPanel.WaitingDialogChk(status);
                 StationPanel.ResetProgramData(StationPanel.StationPanel_SelectStation);
                 break;

@@ -953,13 +953,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
                 ProgramCollection procollection  = ((Station)MLibV.wlib.AllStation[SelectStation]).ProgramItems;
                 if(procollection != null)
                 {
-                    // Opening and opening2 show a plain opening text. Buffering shows the live
-                    // percentage from the selected station's programs, and opening3 shows a fixed
+                    // Opening shows a plain opening text. Buffering shows the live percentage
+                    // from the selected station's programs, and the end of buffering a fixed
                     // "100%".
                     if(  (status == PlayStatus.Opening)
-                        ||(status == PlayStatus.Opening)
                         ||(status == PlayStatus.Buffering)
-                        ||(status == PlayStatus.Opening)
+                        ||(status == PlayStatus.BufferingEnd)
                         )
                     {
                         if(!(WaitingDialog.Visible))
@@ -969,7 +968,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
                         dispstring  = "";
                         dispstring2 = "";
                         if(  (status == PlayStatus.Opening)
-                            ||(status == PlayStatus.Opening)
                              )
                         {
                             dispstring = MnResource.GetString("WebRadio_Opening");
@@ -981,7 +979,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
                             dispstring = MnResource.GetString("WebRadio_Buffering");
                             dispstring2 = procollection.GetFileBufferingPercent.ToString()+"%";
                         }
-                        else if(status == PlayStatus.Opening)
+                        else if(status == PlayStatus.BufferingEnd)
                         {
                             dispstring = MnResource.GetString("WebRadio_Buffering");
                             dispstring2 = "100%";
