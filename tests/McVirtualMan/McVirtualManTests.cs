@@ -234,16 +234,21 @@ namespace McVirtualManTests
 				Type t = typeof(VirtualMusicLibrary);
 				string dir = (l.Dir + "player").Replace('/', '\\');
 				Directory.CreateDirectory(l.Dir + "player");
-				using (Microsoft.Win32.RegistryKey k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey((string)t.GetField("ConnectRegKey", F).GetValue(null)))
-					k.SetValue((string)t.GetField("ConnectRegValue", F).GetValue(null), dir);
-				SuperviseFolderInfo[] folders;
-				l.Music.GetRecommendFolder(out folders);
-				SuperviseFolderInfo f = Array.Find(folders, x => x.Path == dir);
-				Assert.Equal(SuperviseFlag.Off, f.Flag);
-				f.Flag = SuperviseFlag.On;
-				Supervise(l.Music, () => l.Music.ModifiedRecommendSuperviseFolder(new[] { f }));
-				l.Music.GetRecommendFolder(out folders);
-				Assert.Equal(SuperviseFlag.On, Array.Find(folders, x => x.Path == dir).Flag);
+				string key = (string)t.GetField("ConnectRegKey", F).GetValue(null), value = (string)t.GetField("ConnectRegValue", F).GetValue(null);
+				using (Microsoft.Win32.RegistryKey k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(key))
+					k.SetValue(value, dir);
+				try
+				{
+					SuperviseFolderInfo[] folders;
+					l.Music.GetRecommendFolder(out folders);
+					SuperviseFolderInfo f = Array.Find(folders, x => x.Path == dir);
+					Assert.Equal(SuperviseFlag.Off, f.Flag);
+					f.Flag = SuperviseFlag.On;
+					Supervise(l.Music, () => l.Music.ModifiedRecommendSuperviseFolder(new[] { f }));
+					l.Music.GetRecommendFolder(out folders);
+					Assert.Equal(SuperviseFlag.On, Array.Find(folders, x => x.Path == dir).Flag);
+				}
+				finally { using (Microsoft.Win32.RegistryKey k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(key)) k.DeleteValue(value, false); } // HKCU is the user's own
 			}
 		}
 
