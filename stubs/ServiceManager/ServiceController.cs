@@ -47,7 +47,22 @@ namespace System.ServiceProcess
 
 		int Pid { get { int p; return Exe != null && File.Exists(Lock) && int.TryParse(File.ReadAllText(Lock).Trim(), out p) && Directory.Exists("/proc/" + p) ? p : 0; } }
 
-		public ServiceControllerStatus Status { get { return Pid > 0 ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped; } }
+		// mono-service writes the lock before OnStart and catches SIGTERM once OnStart has returned: till then it is starting
+		public ServiceControllerStatus Status
+		{
+			get
+			{
+				int p = Pid;
+				try
+				{
+					if (p > 0)
+						foreach (string l in File.ReadAllLines("/proc/" + p + "/status"))
+							if (l.StartsWith("SigCgt:")) return (Convert.ToUInt64(l.Substring(7).Trim(), 16) & 0x4000) != 0 ? ServiceControllerStatus.Running : ServiceControllerStatus.StartPending;
+				}
+				catch (IOException) { } // ended meanwhile
+				return ServiceControllerStatus.Stopped;
+			}
+		}
 
 		public void Start()
 		{

@@ -38,6 +38,11 @@ namespace Tests.IcfSetting
 			// The install stand-in lays out a fresh install folder (databases) and writes the product key.
 			Assembly.LoadFrom(Path.Combine(Out, "SetupStub.exe")).GetType("SetupStub.Program").GetMethod("Install").Invoke(null, new object[] { Dir });
 			File.Copy(Path.Combine(Out, "MCFirewallSettingGuide.exe"), Dir + "MCFirewallSettingGuide.exe");
+			foreach (string f in Directory.GetFiles(Path.Combine(Out, "Web"), "*.xml", SearchOption.AllDirectories)) // the server that Apply restarts reads them
+			{
+				string t = Dir + "Web" + f.Substring(Path.Combine(Out, "Web").Length);
+				Directory.CreateDirectory(Path.GetDirectoryName(t)); File.Copy(f, t, true);
+			}
 			// as both programs' Main do first
 			NordaLio.MusicServer.Appli.MCIcfSetting.Resource.MnResource.InitResource();
 			NordaLio.MusicServer.Appli.MCIcfSetting2.Resource.MnResource.InitResource();
