@@ -71,9 +71,11 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			return true;
 		}
 
+		private readonly object raising = new object();
 		private void Raise(CDDBGetMode mode, int num)
 		{
-			if (CDDBGetEvent != null) CDDBGetEvent(this, new CDDBGetEventArgs(mode, num));
+			// one event at a time, in the order raised, as the control's events come through its message loop
+			lock (raising) if (CDDBGetEvent != null) CDDBGetEvent(this, new CDDBGetEventArgs(mode, num));
 		}
 
 		public bool DiscInfoReq(CDDB_TOC_DATA toc)
