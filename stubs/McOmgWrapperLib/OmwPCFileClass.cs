@@ -85,7 +85,8 @@ namespace McOmgWrapperLib
 			abort = false;
 			for (int i = 0; i < fileCount; i++) {
 				string src = (string)files.GetValue(i), dst = Path.Combine(outputPath, Path.GetFileNameWithoutExtension(src) + ".wav");
-				Notify(i, fileCount, NOTIFY_CONVERT.Notify_BeginConvert, 0, src);
+				// Begin carries the total that Progress counts up to (percent here).
+				Notify(i, fileCount, NOTIFY_CONVERT.Notify_BeginConvert, 100, src);
 				bool ok = false;
 				try { ok = new AudioFile(src).WriteWav(dst, p => { Notify(i, fileCount, NOTIFY_CONVERT.Notify_ConvertProgress, p, src); return !abort; }); }
 				catch (Exception) { }

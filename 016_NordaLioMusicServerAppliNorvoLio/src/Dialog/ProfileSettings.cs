@@ -411,6 +411,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				}
 			}
 
+			// The writes can end before ShowDialog has shown the dialog: wait for it (up to 1 s), as
+			// the panels do, so that it is not closed before it opens.
+			for (int j = 0; exedlg.Visible == false && j < 10; j++) System.Threading.Thread.Sleep(100);
 			if (exedlg.InvokeRequired ) 
 			{
 				//呼出し元スレッドが違うのでスレッドを切り替えて処理を行う 

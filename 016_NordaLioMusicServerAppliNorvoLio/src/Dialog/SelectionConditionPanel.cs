@@ -1166,7 +1166,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         /// </summary>
         private void ObjItem_AsyncProc(object sender, AsyncProcEventArgs args){
             // 呼出しもとが別スレッドの場合 Invoke 経由で再度呼び出す
-            if (exedlg.InvokeRequired) {
+            // A dialog closed before has no handle: Windows then reports no InvokeRequired, Mono does.
+            if (exedlg.InvokeRequired && exedlg.IsHandleCreated) {
                 InvokeHandlerObjItem_AsyncProc handler = new InvokeHandlerObjItem_AsyncProc(this.ObjItem_AsyncProc);
                 Object[] args_ = {sender, args};
                 exedlg.Invoke(handler, args_);

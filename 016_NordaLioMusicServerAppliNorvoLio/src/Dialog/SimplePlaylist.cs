@@ -74,7 +74,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
 			// An existing playlist is opened for editing. A profile folder instead gets a new
 			// playlist created inside it.
-			if ( PFItem.ClassID == ObjectClass.PlayList )
+			if ( PFItem.ClassID == ObjectClass.SmartPlayList )
 			{
 				this.PLParam = new PlayListParam( PFItem.ClassID,
 							PFItem.Title1, PFItem.Title2, PFItem.SearchCondition);
@@ -88,7 +88,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				string					NewFileName;
 				SmartCondition			NewSmartCondition;
 				
-				NewClassID = ObjectClass.PlayList;
+				NewClassID = ObjectClass.SmartPlayList;
 				NewPLName = MnResource.GetString("NewSimplePlayList");
 				NewFileName = MnResource.GetString("NewSimplePlayList");
 				NewSmartCondition= new SmartCondition(0,"");
@@ -122,6 +122,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 						// The panel below must edit the new playlist, not the folder, so the ID is
 						// switched here.
 						this.ObjectID = newpl.ObjectID;
+						// the panel finds it among all playlists, read again with it
+						this.MLibV.Reading(ObjectClass.PlayList);
 
 						this.newData = true;
 						break;

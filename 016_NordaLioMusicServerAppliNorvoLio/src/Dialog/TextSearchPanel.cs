@@ -276,8 +276,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog {
 					//Artist Serch
 					if ( ArtistPanel.TextBox.Text != null && ArtistPanel.TextBox.Text.Length != 0 ) {
 						fil		= new FilterOperation( Property.Artist1, Operator.Like, ArtistPanel.TextBox.Text );
-						// Besides the text match, only tracks that have an online index are kept.
-						fil		&= new FilterOperation( Property.TagID, Operator.NotEqual, "" );
+						// Besides the text match, only tracks with a file are kept (not those of a disc in the drive).
+						fil		&= new FilterOperation( Property.FilePath, Operator.NotEqual, "" );
 						sort	= new SortOperation( Property.Title1, true );
 						tcol	= (TrackCollection)MLibV.AllTracks.GetFilterCollection( fil, sort );
 
@@ -290,7 +290,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog {
 					//Album Serch
 					if ( AlbumPanel.TextBox.Text != null && AlbumPanel.TextBox.Text.Length != 0 ) {
 						fil		= new FilterOperation( Property.DiscName, Operator.Like, AlbumPanel.TextBox.Text );
-						fil		&= new FilterOperation( Property.TagID, Operator.NotEqual, "" );
+						fil		&= new FilterOperation( Property.FilePath, Operator.NotEqual, "" );
 						sort	= new SortOperation( Property.Title1, true );
 						tcol	= (TrackCollection)MLibV.AllTracks.GetFilterCollection( fil, sort );
 
@@ -301,7 +301,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog {
 					//Track Serch
 					if ( TrackPanel.TextBox.Text != null && TrackPanel.TextBox.Text.Length != 0 ) {
 						fil		= new FilterOperation( Property.Title1, Operator.Like, TrackPanel.TextBox.Text );
-						fil		&= new FilterOperation( Property.TagID, Operator.NotEqual, "" );
+						fil		&= new FilterOperation( Property.FilePath, Operator.NotEqual, "" );
 						sort	= new SortOperation( Property.Title1, true );
 						tcol	= (TrackCollection)MLibV.AllTracks.GetFilterCollection( fil, sort );
 

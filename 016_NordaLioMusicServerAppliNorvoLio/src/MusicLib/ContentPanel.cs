@@ -2309,7 +2309,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		{
 			// The finish callback may arrive off the UI thread, so the close is marshalled onto
 			// the dialog's thread first.
-			if(exedlg.InvokeRequired)
+			// A dialog closed before has no handle: Windows then reports no InvokeRequired, Mono does.
+			if(exedlg.InvokeRequired && exedlg.IsHandleCreated)
 			{
 				exedlg.Invoke(new InvokeHandlerExecDlgModalClose(ExecDlgModalClose));
 				return;
@@ -2981,7 +2982,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			// class -1, ID -1 and no IDs.
 			if(MLibV.CutPaste.ParentClass != ObjectClass.Artist
                 && MLibV.CutPaste.ParentClass != ObjectClass.NormalPlayList
-                && MLibV.CutPaste.ParentClass != ObjectClass.Disc
+                && MLibV.CutPaste.ParentClass != ObjectClass.ImportDisc
                 && MLibV.CutPaste.ParentClass != ObjectClass.Genre
                 && MLibV.CutPaste.ParentClass != ObjectClass.Track)
 			{
@@ -3012,7 +3013,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					return;
 				}
 				// ディスク
-				if(tmpobj.ClassID == ObjectClass.Disc)
+				if(tmpobj.ClassID == ObjectClass.ImportDisc)
 				{
 					if(DownListMan.CurrentTracks !=null)
 					{
@@ -3246,7 +3247,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			ObjectItem destalobj = MLibV.AllDiscs.GetItemFromObjectID(CurAlbumID);
 			// Tracks move only from a disc to a disc. Both ends are checked, and the invalidate
 			// clears the drop highlight.
-			if(destalobj.ClassID != ObjectClass.Disc)
+			if(destalobj.ClassID != ObjectClass.ImportDisc)
 			{		
 				tmpstr = MnResource.GetString("MusicLib_Err10");
 				MessageBoxDlg errmsg9 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
@@ -3262,7 +3263,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				return;
 			}
-			if(sourobj.ClassID != ObjectClass.Disc)
+			if(sourobj.ClassID != ObjectClass.ImportDisc)
 			{
 				tmpstr = MnResource.GetString("MusicLib_Err11");
 				MessageBoxDlg errmsg10 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
@@ -3394,7 +3395,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			}
 			ObjectItem destalobj = MLibV.AllDiscs.GetItemFromObjectID(CurAlbumID);
 			string tmpstr;
-			if(destalobj.ClassID != ObjectClass.Disc)
+			if(destalobj.ClassID != ObjectClass.ImportDisc)
 			{
                 tmpstr = MnResource.GetString("MusicLib_Err15");
 				MessageBoxDlg errmsg10 = new MessageBoxDlg(WARNINGTITLE,tmpstr,"W",DialogResult.OK,"",DialogResult.OK,OKBTN);

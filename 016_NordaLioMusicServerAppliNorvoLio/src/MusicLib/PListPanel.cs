@@ -1145,7 +1145,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
         {
             // The termination callback can arrive on a worker thread, so the close is re-run on
             // the dialog's own thread.
-            if (exedlg.InvokeRequired)
+            // A dialog closed before has no handle: Windows then reports no InvokeRequired, Mono does.
+            if (exedlg.InvokeRequired && exedlg.IsHandleCreated)
             {
                 exedlg.Invoke(new InvokeHandlerExecDlgModalClose(ExecDlgModalClose), new object[] { });
                 return;
@@ -1270,7 +1271,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
         /// </summary>
         private void ExecDlgModalStopClose()
         {
-            if (exeStopdlg.InvokeRequired)
+            if (exeStopdlg.InvokeRequired && exeStopdlg.IsHandleCreated)
             {
                 exeStopdlg.Invoke(new InvokeHandlerExecDlgModalStopClose(ExecDlgModalStopClose), new object[] { });
                 return;

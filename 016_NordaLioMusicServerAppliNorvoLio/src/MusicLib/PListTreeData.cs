@@ -395,7 +395,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					normalImage = (int)IconImageID.SPPLAYLIST;
 					selectImage = (int)IconImageID.SPPLAYLIST_S;
 					break;
-				case ObjectClass.PlayList:
+				case ObjectClass.NormalPlayList:
 					normalImage = (int)IconImageID.PLAYLIST;
 					selectImage = (int)IconImageID.PLAYLIST_S;
 					break;
@@ -476,7 +476,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 					AddNode( parent, index, node1 );
 					break;
-				case ObjectClass.PlayList:
+				case ObjectClass.NormalPlayList:
 					strTitle = obj.Title1;
 					normalImage = (int)IconImageID.PLAYLIST;
 						selectImage = (int)IconImageID.PLAYLIST_S;

@@ -179,7 +179,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				return;
 			}
-			if(this.CurrentTracks.CollectionID==ObjectClass.NormalPlayList)
+			if(this.CurrentTracks.CollectionID==ObjectClass.SimpleTrack)
 			{
 				InitSimpleData();
 				return;
@@ -375,7 +375,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				return false;
 			}
-			if(this.CurrentTracks.CollectionID==ObjectClass.NormalPlayList)
+			if(this.CurrentTracks.CollectionID==ObjectClass.SimpleTrack)
 			{
 				return ResetStatusSimple();
 			}
@@ -507,7 +507,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				return;
 			}
 			if(this.CurrentTracks.CollectionID!=ObjectClass.Track &&
-				this.CurrentTracks.CollectionID!=ObjectClass.NormalPlayList)
+				this.CurrentTracks.CollectionID!=ObjectClass.SimpleTrack)
 			{
 				return;
 			}

@@ -215,7 +215,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				mlist.data = ary_list_.ObjectID[ii];
 
 				// 音符アイコン
-				if( ary_list_.ClassID[ii] == ObjectClass.Disc )
+				if( ary_list_.ClassID[ii] == ObjectClass.ImportDisc )
 				{
 					// Disc-class rows: the selected icon comes first, and the unselected one fills
 					// the last two arguments.
