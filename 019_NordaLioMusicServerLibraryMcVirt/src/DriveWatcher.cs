@@ -28,7 +28,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		// ============================================================
 		public static DriveType GetDriveTypeEx(string drive){
 			// アルファベットだけの入力を想定する
-			if (drive.IndexOf(":\\") == -1){
+			// A Unix root ("/", as Mono's GetDirectoryRoot gives it) is a root already
+			if (drive.IndexOf(":\\") == -1 && !drive.StartsWith("/")){
 				// A bare letter such as "C" becomes "C:\", the root form GetDriveType expects;
 				// anything else without ":\" is cut to its first character, and an empty string
 				// throws.

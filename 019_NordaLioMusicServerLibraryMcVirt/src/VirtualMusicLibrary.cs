@@ -193,7 +193,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 
 		private TrackCollection	 PCurrentTracks;       // play current(useless when tracks_stop_event)
 		private TrackCollection  ConvertTracks;        // convert current
-		private int              PCurrentTrackIndex;   // current track index
+		private int              PCurrentTrackIndex = -1;   // current track index; -1 before anything plays, as the callers test
 	
 		private int []           ConvertIndexs;        // convert current_index
 		

@@ -89,6 +89,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			if (PCCD != null)
             {
 				PCCD.AbortRipping();
+				// no more disc notices once the manager has ended
+				if (DeviceEvent != null) PCCD.DeviceChange -= DeviceEvent;
 				PCCD = null;
 			}
 		}
@@ -176,6 +178,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							driveCount++;
 						}
 					}
+					// Mono lists no lettered drives ("/" only): the drive object's own table then
+					if (driveCount == 0) driveCount = PCCD.GetDriveIDTable(ref driveTable);
 				}
 				catch (Exception)
 				{

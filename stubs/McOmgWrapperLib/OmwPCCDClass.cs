@@ -4,6 +4,9 @@
 // play moves a position clock (no sound output); Ripping copies each chosen track as a PCM WAV into
 // the output folder on a worker thread, raising RippingState with NOTIFY_CONVERT codes and at the end
 // 0x1008 (finished) or 0x1007 (aborted); Eject empties the slot and raises DeviceChange(Media_Ejected).
+// A disc put in (the folder filled, ".ejected" deleted) or found in a newly selected drive raises
+// DeviceChange(Media_Insert) within half a second, through the creating thread's message loop as a COM
+// object's events come (at once where that thread has none); the machine has one CD drive, D:.
 using System;
 using System.IO;
 using System.Threading;
@@ -21,7 +24,9 @@ namespace McOmgWrapperLib
 		readonly PlayClock clock;
 		short driveNo;
 		int playMode = (int)PLAYMODE.Mode_Normal, current = -1;
-		volatile bool abort;
+		volatile bool abort, had;
+		Timer poll;
+		readonly SynchronizationContext owner = SynchronizationContext.Current;
 		Thread rip;
 		const uint PcmWav = (uint)FORMAT.Format_WAV << 16 | (uint)CODEC.Codec_PCM;
 
@@ -37,8 +42,18 @@ namespace McOmgWrapperLib
 			return t[trackNo - 1];
 		}
 
-		public virtual void Init() { }
-		public virtual void SelectDriveNo(short driveNo) { this.driveNo = driveNo; }
+		public virtual void Init() { had = drive.HasDisc; if (poll == null) poll = new Timer(Poll, null, 500, 500); }
+		public virtual void SelectDriveNo(short driveNo) { if (driveNo != this.driveNo) had = false; this.driveNo = driveNo; }
+
+		void Poll(object o)
+		{
+			bool has = drive.HasDisc;
+			if (has == had) return;
+			had = has;
+			int change = (int)(has ? DEVICE_CHANGE.Media_Insert : DEVICE_CHANGE.Media_Ejected);
+			SendOrPostCallback raise = x => { var h = DeviceChange; if (h != null) h(change); };
+			if (owner != null) owner.Post(raise, null); else raise(null);
+		}
 		public virtual short GetSelectDriveNo() { return driveNo; }
 		public virtual int GetSlotState() { return (int)(drive.HasDisc ? CDSLOT_STATE.HAVETOCSLOT : CDSLOT_STATE.NODISCSLOT); }
 		public virtual int GetPlayMode() { return playMode; }
@@ -51,7 +66,7 @@ namespace McOmgWrapperLib
 			Track(last);
 			string text = null;
 			switch (propId) {
-				case 4352: return (toc[last] - toc[first - 1]) * 1000 / 75;
+				case 4352: return (toc[last] - toc[first - 1]) / 75; // seconds, as the CD panels show and seek it
 				case 8706: return 1;
 				case 8707: case 5687: return toc.Length - 1;
 				case 4865: case 5685: return toc[first - 1];
@@ -65,19 +80,25 @@ namespace McOmgWrapperLib
 		}
 
 		public virtual bool IsCDTextExist(byte InfoBit, byte textBit) { return drive.Text(0, 0) != null; }
-		public virtual int GetAvailableDstFileTypes(out Array fileType) { fileType = new uint[] { PcmWav }; return 1; }
+		// The drive offers what the real one did: ATRAC3 and ATRAC3plus (unprotected OMA) and PCM WAV, whatever
+		// disc is in; the rip itself always writes PCM WAV (no ATRAC encoder here).
+		const uint Atrac3 = 9u << 16 | (uint)CODEC.Codec_ATRAC3, Atrac3plus = 9u << 16 | (uint)CODEC.Codec_ATRAC3plus;
+		public virtual int GetAvailableDstFileTypes(out Array fileType) { fileType = new uint[] { Atrac3, Atrac3plus, PcmWav }; return 3; }
 
 		public virtual int GetAvailableDstBitRates(uint fileType, out Array bitrate)
 		{
-			if (fileType != PcmWav) throw AudioFile.Error(ERR_RESULT.E_ERR_NOTSUPPORT);
-			bitrate = new int[] { new AudioFile(Track(1)).Bitrate };
-			return 1;
+			if (fileType == PcmWav) bitrate = new int[] { 1411200 };
+			else if (fileType == Atrac3) bitrate = new int[] { 66000, 105000, 132000 };
+			else if (fileType == Atrac3plus) bitrate = new int[] { 48000, 64000, 132000, 256000 };
+			else throw AudioFile.Error(ERR_RESULT.E_ERR_NOTSUPPORT);
+			return bitrate.Length;
 		}
 
 		public virtual void Eject()
 		{
 			clock.Set(PLAY_STATE.state_Stopped, 0);
 			drive.Eject();
+			had = false;
 			var h = DeviceChange;
 			if (h != null) h((int)DEVICE_CHANGE.Media_Ejected);
 		}
@@ -137,7 +158,7 @@ namespace McOmgWrapperLib
 		public virtual void AbortRipping() { abort = true; }
 
 		public virtual void SetManger(object pcman) { throw new NotSupportedException(); }
-		public virtual int GetDriveIDTable(ref Array driveTable) { throw new NotSupportedException(); }
+		public virtual int GetDriveIDTable(ref Array driveTable) { driveTable = new int[25]; driveTable.SetValue(1, 3); return 1; }
 		public virtual void SetRate(double Rate) { throw new NotSupportedException(); }
 		public virtual double GetRate() { throw new NotSupportedException(); }
 		public virtual void StopScan() { throw new NotSupportedException(); }

@@ -119,7 +119,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 		public void InitCddb(int handle)
 		{
 			MnEnv env = new MnEnv();
-Console.Error.WriteLine("DBGCDRIP initcddb " + env.CDDBRegistCheck);
 			if(env.CDDBRegistCheck)
 			{
 				CDDBParam cddbval;
@@ -144,7 +143,6 @@ Console.Error.WriteLine("DBGCDRIP initcddb " + env.CDDBRegistCheck);
 				}
 				
 				bool result = PCMan.AppliCDDB(cddbval,handle);
-Console.Error.WriteLine("DBGCDRIP appli " + result + cddbval.CDDBPath);
 				if(!result)
 				{
 					// A failed registration clears the flag, so later calls skip it until
@@ -350,7 +348,6 @@ Console.Error.WriteLine("DBGCDRIP appli " + result + cddbval.CDDBPath);
 				if(PCCD.SlotStatus == CDSlotState.HAVETOCSLOT)
 				{
 					System.Diagnostics.Trace.WriteLine("DeviceChange Media_Insert");
-Console.Error.WriteLine("DBGCDRIP insert " + CurTextInfo + new MnEnv().CDDBAutoAccess);
 
 					// In this mode disc info waits for the lookup: when GetCDDBInfo returns true,
 					// PCCDDisc_CDDBGetEvent builds it; when it returns false or auto access is
@@ -362,7 +359,6 @@ Console.Error.WriteLine("DBGCDRIP insert " + CurTextInfo + new MnEnv().CDDBAutoA
 						if(env.CDDBAutoAccess)
 						{
 							cddbret = PCCD.Disc.GetCDDBInfo();
-Console.Error.WriteLine("DBGCDRIP cddb " + cddbret + " " + PCCD.Disc.GetLastError());
 						}
 
 						CDTracks = PCCD.Disc.Tracks;
@@ -471,17 +467,13 @@ Console.Error.WriteLine("DBGCDRIP cddb " + cddbret + " " + PCCD.Disc.GetLastErro
 
 			switch(e.Code)
 			{
-				case NotifyConvert.Progress:
-					// Assumes RipTracks holds at least one entry; the last entry is the final
-					// track queued, and its progress notice triggers the eject.
-					int lastTrack = (int)RipTracks.GetValue(RipTracks.GetLength(0) - 1);
-					if (lastTrack == e.ProgressNo && AutoEjectF && !ManualMode)
+				case NotifyConvert.Finished:
+					// The eject waits for the end of the rip: the library refuses it while the
+					// disc is still being ripped (the last track's progress notices come then).
+					if (AutoEjectF && !ManualMode)
 					{
 						EjectClick();
 					}
-					break;
-
-				case NotifyConvert.Finished:
 					// Clearing the flag here lets the next automatic rip auto-eject again.
 					ManualMode = false;
 					break;
@@ -1268,7 +1260,8 @@ Console.Error.WriteLine("DBGCDRIP cddb " + cddbret + " " + PCCD.Disc.GetLastErro
 				}
 				else
 				{
-					curTextInfo = DiscTextInfo.Default;
+					// the titles the disc itself carries (CD-text), as the settings dialog offers them
+					curTextInfo = DiscTextInfo.CDText;
 				}
 				return curTextInfo;
 			}

@@ -1,0 +1,330 @@
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using Microsoft.Win32;
+using NordaLio.MusicServer.Appli.NorvoLio.CDRip;
+using NordaLio.MusicServer.Appli.NorvoLio.Dialog;
+using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
+using NordaLio.MusicServer.Appli.NorvoLio.Resource;
+using NordaLio.MusicServer.Library.McVirtualMan;
+using Xunit;
+
+namespace Tests.CDRip
+{
+	// The CD rip screen's virtual layer as ScreenManager starts it: install stand-in in a temp folder,
+	// a disc folder of WAV tracks (the CD-drive stand-in), CDDB records in <install>\CDDB\.
+	public class Cd : IDisposable
+	{
+		public readonly string Dir = Path.Combine(Path.GetTempPath(), "cdr" + Guid.NewGuid().ToString("N")) + "/";
+		public readonly CDRipVirtual V;
+		public readonly AutoResetEvent Created = new AutoResetEvent(false);
+		public static readonly string Key = (string)typeof(VirtualMusicLibrary).GetField("RegKeyName", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+
+		// tracks of 2, 3 and 2 seconds; cddb: the disc's record text (TOC added), or none
+		public Cd(params string[] cddb)
+		{
+			SetupStub.Program.Install(Dir);
+			int[] ms = { 2000, 3000, 2000 };
+			int a = 150;
+			string toc = "";
+			Directory.CreateDirectory(Dir + "disc");
+			for (int i = 0; i < ms.Length; i++)
+			{
+				int data = 176400 / 1000 * ms[i];
+				using (BinaryWriter w = new BinaryWriter(File.Create(Dir + "disc/0" + (i + 1) + ".wav")))
+				{
+					w.Write(System.Text.Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + data); w.Write(System.Text.Encoding.ASCII.GetBytes("WAVEfmt "));
+					w.Write(16); w.Write((short)1); w.Write((short)2); w.Write(44100); w.Write(176400); w.Write((short)4); w.Write((short)16);
+					w.Write(System.Text.Encoding.ASCII.GetBytes("data")); w.Write(data); w.Write(new byte[data]);
+				}
+				toc += a + " "; a += (data + 2351) / 2352;
+			}
+			for (int i = 0; i < cddb.Length; i++) File.WriteAllText(Dir + "CDDB/r" + i + ".txt", "TOC=" + toc + (a - 1) + "\n" + cddb[i]);
+			File.WriteAllText(Dir + "disc/cdtext.txt", "Text Disc\tText Band\tJazz\nOne\tText Band\tJazz\nTwo\tText Band\tJazz\nThree\tText Band\tJazz\n");
+			Registry.LocalMachine.CreateSubKey(Key + "\\CDDrive").SetValue("DiscFolder", Dir + "disc");
+			RegistryKey k = Registry.LocalMachine.CreateSubKey(Key + "\\CDDB");
+			k.SetValue("CheckRegist", 1); k.SetValue("AutoAccess", cddb.Length > 0 ? 1 : 0); k.SetValue("CDInfo", 1);
+			k.SetValue("BitRate", 1411200);
+			MnResource.InitResource();
+			V = new CDRipVirtual();
+			Assert.True(V.InitVirtual());
+			V.CreateDisc += (s, e) => Created.Set();
+			V.InitCddb(0);
+			V.InitDrive();
+			// the drive's notice comes through this thread's message loop when it has one (a form made first)
+			for (int i = 0; i < 200 && !Created.WaitOne(50); i++) System.Windows.Forms.Application.DoEvents();
+			Assert.True(V.Disc != null && V.Tracks != null, "disc not inserted");
+		}
+
+		public void Dispose() { V.EndVirtual(); Directory.Delete(Dir, true); }
+	}
+
+	public class CdRipTests
+	{
+		static readonly System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+
+		// Rip events of the CD rip screen's virtual layer, collected until Finished or Aborted.
+		static BlockingCollection<NotifyConvert> Rips(Cd cd)
+		{
+			var codes = new BlockingCollection<NotifyConvert>();
+			cd.V.CDRipStatus += (s, e) => { if (e.Code != NotifyConvert.Progress) codes.Add(e.Code); };
+			return codes;
+		}
+
+		static void Until(BlockingCollection<NotifyConvert> codes, NotifyConvert end)
+		{
+			NotifyConvert c;
+			do Assert.True(codes.TryTake(out c, 20000), "no " + end); while (c != end);
+		}
+
+		[Fact]
+		public void InsertedDiscListsCddbTitles()
+		{
+			using (Cd cd = new Cd("TITLE=Found\nARTIST=Band\nTITLE1=First\nTITLE2=Second\n"))
+			{
+				Assert.Equal(3, cd.V.Disc.TrackCount);
+				Assert.Equal("Found", ((ObjectCD)cd.V.Disc).Title1);
+				Assert.Equal("Second", ((ObjectCD)cd.V.Tracks[1]).Title1);
+				Assert.Equal("00'03\"", cd.V.GetTimeString(1));
+			}
+		}
+
+		[Fact]
+		public void PlaybackButtonsDriveTheDisc()
+		{
+			using (Cd cd = new Cd())
+			{
+				CDTrackCollection t = cd.V.Tracks;
+				Assert.True(cd.V.PlayClick(new ArrayList { 1 }));
+				Assert.Equal(PlayStatus.Playing, t.Status);
+				Assert.Equal(1, t.CurrentTrack);
+				Assert.True(cd.V.PauseClick(new ArrayList()));
+				Assert.Equal(PlayStatus.Paused, t.Status);
+				Assert.True(cd.V.PauseClick(new ArrayList()));
+				Assert.Equal(PlayStatus.Playing, t.Status);
+				Assert.True(cd.V.NextClick());
+				Assert.Equal(2, t.CurrentTrack);
+				Assert.True(cd.V.PrevClick());
+				Assert.Equal(1, t.CurrentTrack);
+				Assert.True(cd.V.FFDown());
+				Assert.Equal(PlayStatus.FastForward, t.Status);
+				Assert.True(cd.V.FFFRUp());
+				Assert.True(cd.V.Seek(50));
+				Thread.Sleep(300);
+				Assert.InRange(cd.V.Disc.Tracks.Status, PlayStatus.Playing, PlayStatus.Playing);
+				Assert.True(cd.V.StopClick());
+				Assert.Equal(PlayStatus.Stopped, t.Status);
+				var gone = new ManualResetEvent(false);
+				cd.V.DevChange += (s, e) => { if (e.Change == DeviceChange.Media_Ejected) gone.Set(); };
+				Assert.True(cd.V.EjectClick());
+				Assert.True(gone.WaitOne(5000));
+				Assert.Null(cd.V.Tracks);
+				Assert.False(cd.V.PlayClick(new ArrayList()));
+			}
+		}
+
+		// Easy mode: the chosen tracks with the codec and bitrate of the settings, into the content
+		// folder and the library; the disc is ejected when the rip ends.
+		[Fact]
+		public void EasyRipWritesTracksIntoLibraryAndEjects()
+		{
+			using (Cd cd = new Cd())
+			{
+				var codes = Rips(cd);
+				Assert.Equal(Codec.PCM, cd.V.CodecType);
+				Assert.True(cd.V.CDRip(new[] { 0, 1 }, 2));
+				Until(codes, NotifyConvert.Finished);
+				Assert.Equal(2, Directory.GetFiles(cd.Dir + "Content", "*.wav").Length);
+				ObjectCollection tracks = cd.V.Mlib.AllDiscs.GetItemFromObjectID(cd.V.CDAlbumObjID).ChildItems;
+				Assert.Equal(new[] { 1, 1, 0 }, new[] { tracks[0].Existance, tracks[1].Existance, tracks[2].Existance });
+				Assert.Equal(1411200, tracks[0].Bitrate);
+				Assert.True(File.Exists(tracks[1].FilePath));
+				Assert.True(File.Exists(cd.Dir + "disc/.ejected"));
+			}
+		}
+
+		// Manual mode: candidates added and undone on the library album, then that album ripped.
+		[Fact]
+		public void ManualRipRipsTheCandidates()
+		{
+			using (Cd cd = new Cd())
+			{
+				var codes = Rips(cd);
+				int album = cd.V.CreateToDatabaseSurely();
+				Assert.NotEqual(-1, album);
+				cd.V.Tracks.AddRippingCandidate(album, 0, cd.V.Mlib);
+				cd.V.Tracks.AddRippingCandidate(album, 2, cd.V.Mlib);
+				cd.V.Tracks.UndoRippingCandidate(album, 0, cd.V.Mlib);
+				Assert.True(cd.V.CDRipMan(album));
+				Until(codes, NotifyConvert.Finished);
+				ObjectCollection tracks = cd.V.Mlib.AllDiscs.GetItemFromObjectID(album).ChildItems;
+				Assert.Equal(new[] { 0, 0, 1 }, new[] { tracks[0].Existance, tracks[1].Existance, tracks[2].Existance });
+				Assert.False(File.Exists(cd.Dir + "disc/.ejected"));
+			}
+		}
+
+		[Fact]
+		public void CancelStopsTheRip()
+		{
+			using (Cd cd = new Cd())
+			{
+				var codes = Rips(cd);
+				Assert.True(cd.V.CDRip(new[] { 0, 1, 2 }, 3));
+				Assert.True(cd.V.CDRipCancel());
+				Until(codes, NotifyConvert.Aborted);
+				Assert.True(Directory.GetFiles(cd.Dir + "Content", "*.wav").Length < 3);
+				Assert.False(File.Exists(cd.Dir + "disc/.ejected"));
+			}
+		}
+
+		// The Easy CD panel's own edit handlers write album, artist and track names to the disc.
+		[Fact]
+		public void PanelEditsNames()
+		{
+			using (System.Windows.Forms.Form f = new System.Windows.Forms.Form())
+			using (Cd cd = new Cd())
+			{
+				CDRipCDPanelE p = new CDRipCDPanelE(cd.V, f);
+				foreach (string[] box in new[] { new[] { "CurDiscName", "CurDiscName_Write", "Album" }, new[] { "CurATTitleName", "CurATTitleName_Write", "Player" } })
+				{
+					((System.Windows.Forms.Control)typeof(CDRipCDPanelE).GetField(box[0], Any).GetValue(p)).Text = box[2];
+					typeof(CDRipCDPanelE).GetMethod(box[1], Any).Invoke(p, null);
+				}
+				typeof(CDRipCDPanelE).GetMethod("TrackView_ListTextChange", Any).Invoke(p, new object[] { null,
+					new NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.ListTextChangeEventArgs(2, 1, "Tune") });
+				Assert.Equal("Album|Player|Tune", cd.V.Disc.Title1 + "|" + cd.V.Disc.Artist1 + "|" + ((ObjectCD)cd.V.Tracks[1]).Title1);
+			}
+		}
+
+		// Answers the modal dialogs a menu opens, in order: each step acts on the newest open form.
+		static void Answer(System.Windows.Forms.Form host, params Func<System.Windows.Forms.Form, bool>[] steps)
+		{
+			int n = 0;
+			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 100 };
+			t.Tick += (s, e) =>
+			{
+				var forms = System.Windows.Forms.Application.OpenForms;
+				System.Windows.Forms.Form top = forms.Count > 0 ? forms[forms.Count - 1] : null;
+				if (n < steps.Length && top != null && top != host && top.Visible && steps[n](top)) n++;
+				if (n == steps.Length) t.Stop();
+			};
+			t.Start();
+		}
+
+		static System.Windows.Forms.Control Part(System.Windows.Forms.Control c, string name)
+		{
+			if (c.Name == name) return c;
+			foreach (System.Windows.Forms.Control k in c.Controls) { var r = Part(k, name); if (r != null) return r; }
+			return null;
+		}
+
+		// Presses a part of a dialog through the dialog's own button handler (after setting an
+		// on/off part when on is given).
+		static Func<System.Windows.Forms.Form, bool> Press(Type dlg, string part, string handler = "Btn_MnButtonClickEvent", string onPart = null)
+		{
+			return f =>
+			{
+				if (f.GetType() != dlg) return false;
+				// posted, so that a dialog this opens runs its modal loop outside the timer's tick
+				f.BeginInvoke(new Action(() => {
+				if (onPart != null)
+				{
+					foreach (string off in new[] { "WAVE", "ATRAC3", "ATRAC3plus", "Connect" })
+						if (Part(f, off) != null) ((MnOnOffButton)Part(f, off)).CheckStatus = MnOnOffButton.BtnStatus.Off;
+					if (onPart != "") ((MnOnOffButton)Part(f, onPart)).CheckStatus = MnOnOffButton.BtnStatus.On;
+				}
+				dlg.GetMethod(handler, Any).Invoke(f, new object[] { Part(f, part), EventArgs.Empty });
+				}));
+				return true;
+			};
+		}
+
+		// Runs this thread's message loop (as the program's would) until done, at most n×50 ms.
+		static void Pump(Func<bool> done, int n = 200)
+		{
+			for (int i = 0; i < n && !done(); i++) { System.Windows.Forms.Application.DoEvents(); Thread.Sleep(50); }
+		}
+
+		static void Menu(object panel, int item)
+		{
+			panel.GetType().GetMethod("MenuBtn_MenuSelect", Any).Invoke(panel, new object[] { null, new MnDropDown.MenuSelectEventArgs("", item) });
+		}
+
+		// The CD panel menu: rip settings (codec and bitrate), CDDB settings with the cache dialog,
+		// proxy settings with the password dialog.
+		[Fact]
+		public void MenuSettingDialogs()
+		{
+			using (System.Windows.Forms.Form f = new System.Windows.Forms.Form())
+			using (Cd cd = new Cd())
+			{
+				CDRipCDPanelE p = new CDRipCDPanelE(cd.V, f);
+				cd.V.CodecType = Codec.ATRAC3plus;
+				cd.V.CurBitrate = 64000;
+				Answer(f, Press(typeof(SettingCD), "WAVE", "BtnWave_Click", "WAVE"), Press(typeof(SettingCD), "OK"));
+				Menu(p, 0);
+				Assert.Equal(Codec.PCM, cd.V.CodecType);
+				Assert.Equal(1411200, cd.V.CurBitrate);
+
+				File.WriteAllText(cd.Dir + "CDDB/cache/x.txt", "");
+				Answer(f, Press(typeof(CDDBSetting), "CDDBCacheClear"), Press(typeof(CDDBCache), "CacheOK"), Press(typeof(CDDBSetting), "CDDBOK", onPart: ""));
+				Menu(p, 1);
+				Assert.False(File.Exists(cd.Dir + "CDDB/cache/x.txt"));
+				Assert.False(new NordaLio.MusicServer.Appli.NorvoLio.MnEnv().CDDBAutoAccess);
+
+				Answer(f, f2 => { if (!(f2 is CDDBPassword)) return Press(typeof(ProxySetting), "SetPassword")(f2); return false; },
+					f2 => { if (!(f2 is CDDBPassword)) return false; Part(f2, "trackEdit").Text = "me"; return Press(typeof(CDDBPassword), "PassOK")(f2); },
+					Press(typeof(ProxySetting), "ProxyOK"));
+				Menu(p, 2);
+				Assert.Equal("me", NordaLio.MusicServer.Appli.NorvoLio.MnEnv.SaveUserName);
+				Assert.True(new NordaLio.MusicServer.Appli.NorvoLio.MnEnv().CDDBRegistCheck);
+			}
+		}
+
+		// Several records match the disc: the selection dialog picks one. CD-text names when the
+		// settings choose them.
+		[Fact]
+		public void SeveralMatchesAskWhichDiscAndCdTextNames()
+		{
+			Answer(null, f => { if (!(f is CDDBSel)) return false; f.BeginInvoke(new Action(() => ((CDDBSel)f).SelNo = 1)); return true; },
+				Press(typeof(CDDBSel), "AcceptMatch"));
+			using (Cd cd = new Cd("TITLE=One\n", "TITLE=Other\n"))
+			{
+				for (int i = 0; i < 100 && ((ObjectCD)cd.V.Disc).Title1 != "Other"; i++) { Thread.Sleep(50); System.Windows.Forms.Application.DoEvents(); }
+				Assert.Equal("Other", ((ObjectCD)cd.V.Disc).Title1);
+			}
+			using (Cd cd = new Cd())
+			{
+				cd.V.CurTextInfo = DiscTextInfo.CDText;
+				Assert.Equal("Text Disc|Two", ((ObjectCD)cd.V.Disc).Title1 + "|" + ((ObjectCD)cd.V.Tracks[1]).Title1);
+			}
+		}
+
+		// The menu's CDDB lookup and submit, and the rip folder (Manual panel: a folder on a fixed disk).
+		[Fact]
+		public void MenuLooksUpSubmitsAndSetsRipFolder()
+		{
+			using (System.Windows.Forms.Form f = new System.Windows.Forms.Form())
+			using (Cd cd = new Cd("TITLE=Found\n"))
+			{
+				CDRipCDPanel p = new CDRipCDPanel(cd.V, f);
+				cd.V.Disc.Title1 = "Renamed";
+				cd.Created.Reset();
+				Menu(p, 4);
+				Pump(() => cd.Created.WaitOne(0));
+				Pump(() => false, 6); // the panel redraws through this thread before the lookup's notice ends
+				Assert.Equal("Found", cd.V.Disc.Title1);
+				cd.V.Disc.Title1 = "Sent";
+				Menu(p, 5);
+				Pump(() => File.ReadAllText(cd.Dir + "CDDB/r0.txt").Contains("TITLE=Sent"));
+				Assert.Contains("TITLE=Sent", File.ReadAllText(cd.Dir + "CDDB/r0.txt"));
+
+				Answer(f, f2 => { if (f2.GetType().Name != "DialogForm") return false; f2.DialogResult = System.Windows.Forms.DialogResult.OK; return true; });
+				Menu(p, 6);
+				Assert.Equal(cd.Dir + "Content\\", new NordaLio.MusicServer.Appli.NorvoLio.MnEnv().ContentPath);
+			}
+		}
+	}
+}
