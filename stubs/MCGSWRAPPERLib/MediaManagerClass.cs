@@ -1,10 +1,12 @@
 // Stands in for the COM class MediaManagerClass (MCGSWRAPPERLib), the media metadata server ("GS").
 // Its store is the generic database named by the registry value DB\ConnectString, so every process
-// sees one server: objects in objectInfo_table (tracks under ID_AUDIO_ALL_TRACKS, playlists under
-// ID_AUDIO_ALL_PLAYLISTS, album/artist/genre containers under their ID_AUDIO_ALL_* with references to
-// the tracks), each object's row in audioInfo_table for the programs that read it, and what those
-// tables lack in gs_attr (every ATTRIBUTE of an object; object -1 holds the access mode, network
-// visibility, list limit, manual registration state and next object id) and gs_mac (the access list, indexes from 1).
+// sees one server: objects in gs_obj (tracks under ID_AUDIO_ALL_TRACKS, playlists under
+// ID_AUDIO_ALL_PLAYLISTS, album containers under ID_AUDIO_ALL_ALBUMS, ID_AUDIO_ALL_ARTISTS/artist and
+// ID_AUDIO_ALL_GENRE/genre/artist with references to the tracks); for the programs that read them,
+// each placement in objectInfo_table (a reference under its target's id) and each object's row in
+// audioInfo_table; what those tables lack in gs_attr (every ATTRIBUTE of an object; object -1 holds
+// the access mode, network visibility, list limit, manual registration state and next object id)
+// and gs_mac (the access list, indexes from 1).
 // Browse/search sessions belong to the instance. A manual device registration completes with the
 // first unregistered client address the server is asked about (IsMacAddressRegistered or
 // EnableClient, as the MimeLia service does when a device connects) or is cancelled; the instance that
@@ -44,6 +46,7 @@ namespace MCGSWRAPPERLib
 			if (string.IsNullOrEmpty(path) || !System.IO.File.Exists(path)) throw Err(VENUS_ERR_RESULT.E_ERR_DATABASE_FILE_NOT_FOUND);
 			db = new SqliteConnection("Data Source=" + path);
 			db.Open();
+			X("CREATE TABLE IF NOT EXISTS gs_obj ([@id] LONG PRIMARY KEY, [@parentID] LONG, [dbsp:objectType] LONG)");
 			X("CREATE TABLE IF NOT EXISTS gs_attr (id LONG, attr LONG, value TEXT, PRIMARY KEY (id, attr))");
 			X("CREATE TABLE IF NOT EXISTS gs_mac (n INTEGER PRIMARY KEY AUTOINCREMENT, mac TEXT, name TEXT, mode LONG, date TEXT)");
 		}
@@ -73,7 +76,7 @@ namespace MCGSWRAPPERLib
 		}
 		List<int> Ids(string sql, params object[] p) { return Q(sql, p).Select(r => Convert.ToInt32(r[0])).ToList(); }
 
-		int Obj(int id) { if (Ids("SELECT [@id] FROM objectInfo_table WHERE [@id]=@p0", id).Count == 0) throw Err(VENUS_ERR_RESULT.E_ERR_OBJECT_NOT_FOUND); return id; }
+		int Obj(int id) { if (Ids("SELECT [@id] FROM gs_obj WHERE [@id]=@p0", id).Count == 0) throw Err(VENUS_ERR_RESULT.E_ERR_OBJECT_NOT_FOUND); return id; }
 		string A(int id, int a) { List<object[]> r = Q("SELECT value FROM gs_attr WHERE id=@p0 AND attr=@p1", id, a); return r.Count == 0 ? "" : (string)r[0][0]; }
 		string S(int id, ATTRIBUTE a) { return A(Obj(id), (int)a); }
 		int N(int id, ATTRIBUTE a) { int n; int.TryParse(S(id, a), out n); return n; }
@@ -86,7 +89,7 @@ namespace MCGSWRAPPERLib
 			lock (this) {
 				int id = Setting(NextA, 100); // ids are never reused
 				Put(Server, NextA, id + 1);
-				X("INSERT INTO objectInfo_table ([@id],[@parentID],[dbsp:objectType]) VALUES (@p0,@p1,@p2)", id, parent, (int)type);
+				X("INSERT INTO gs_obj ([@id],[@parentID],[dbsp:objectType]) VALUES (@p0,@p1,@p2)", id, parent, (int)type);
 				Set(id, ATTRIBUTE.ClassId, cls); Set(id, ATTRIBUTE.Title, title); Set(id, ATTRIBUTE.ParentId, parent);
 				Set(id, ATTRIBUTE.RegisterdDateTime, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 				return id;
@@ -97,28 +100,32 @@ namespace MCGSWRAPPERLib
 		int Target(int id) { string r = A(id, (int)ATTRIBUTE.RefId); return r == "" ? id : int.Parse(r); }
 		List<int> Refs(int target) { return Ids("SELECT id FROM gs_attr WHERE attr=@p0 AND value=@p1", (int)ATTRIBUTE.RefId, target.ToString()); }
 
+		static readonly string[] Cls = { "object.container.album.musicAlbum", "object.container.person.musicArtist", "object.container.genre.musicGenre" };
 		static readonly int[] Roots = { (int)OBJECT_ID.ID_AUDIO_ALL_ALBUMS, (int)OBJECT_ID.ID_AUDIO_ALL_ARTISTS, (int)OBJECT_ID.ID_AUDIO_ALL_GENRE };
-		int Parent(int id) { List<int> p = Ids("SELECT [@parentID] FROM objectInfo_table WHERE [@id]=@p0", id); return p.Count == 0 ? -1 : p[0]; }
+		int Parent(int id) { List<int> p = Ids("SELECT [@parentID] FROM gs_obj WHERE [@id]=@p0", id); return p.Count == 0 ? -1 : p[0]; }
 
-		// an album/artist/genre container goes with its last reference
+		// an album/artist/genre container goes with its last child
 		void Delete(int id)
 		{
 			foreach (int r in Refs(id)) Delete(r);
-			int p = Parent(id);
-			X("DELETE FROM objectInfo_table WHERE [@id]=@p0", id); X("DELETE FROM audioInfo_table WHERE [@id]=@p0", id); X("DELETE FROM gs_attr WHERE id=@p0", id);
-			if (Roots.Contains(Parent(p)) && Children(p).Count == 0) Delete(p);
+			int p = Parent(id), t = Target(id);
+			X("DELETE FROM gs_obj WHERE [@id]=@p0", id); X("DELETE FROM objectInfo_table WHERE [@id]=@p0 AND [@parentID]=@p1", t, p);
+			if (t == id) X("DELETE FROM audioInfo_table WHERE [@id]=@p0", id);
+			X("DELETE FROM gs_attr WHERE id=@p0", id);
+			if (Cls.Contains(A(p, (int)ATTRIBUTE.ClassId)) && Children(p).Count == 0) Delete(p);
 		}
 
 		static object Date(string s) { DateTime d; return DateTime.TryParse(s, out d) ? d.ToString("yyyy-MM-dd HH:mm:ss") : null; }
 		static object Num(string s) { int n; return int.TryParse(s, out n) ? (object)n : null; }
 
-		// the object's audioInfo_table row (a reference shows its target's values)
+		// the object's placement in objectInfo_table and its audioInfo_table row (a reference's are its target's)
 		void Row(int id)
 		{
 			int t = Target(id);
+			X("INSERT OR REPLACE INTO objectInfo_table SELECT @p1, [@parentID], [dbsp:objectType] FROM gs_obj WHERE [@id]=@p0", id, t);
 			Func<ATTRIBUTE, string> a = x => A(t, (int)x);
 			X("INSERT OR REPLACE INTO audioInfo_table ([@id],[upnp:class],[dc:title],[upnp:album],[upnp:artist],[upnp:genre],[upnp:originalTrackNumber],[av:registeredDateTime],[av:playingCount],[av:lastPlayDateTime],[dbsp:fileLocation],[res@bitrate],[res@duration],[res@size]) VALUES (@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13)",
-				id, a(ATTRIBUTE.ClassId), a(ATTRIBUTE.Title), a(ATTRIBUTE.Album), a(ATTRIBUTE.Artist), a(ATTRIBUTE.Genre), Num(a(ATTRIBUTE.TrackNumber)),
+				t, a(ATTRIBUTE.ClassId), a(ATTRIBUTE.Title), a(ATTRIBUTE.Album), a(ATTRIBUTE.Artist), a(ATTRIBUTE.Genre), Num(a(ATTRIBUTE.TrackNumber)),
 				Date(a(ATTRIBUTE.RegisterdDateTime)), Num(a(ATTRIBUTE.PlayCount)) ?? 0, Date(a(ATTRIBUTE.LastPlayDateTime)), a(ATTRIBUTE.Filelocation), Num(a(ATTRIBUTE.Bitrate)), Num(a(ATTRIBUTE.Duration)), Num(a(ATTRIBUTE.Res_Size)));
 		}
 
@@ -127,21 +134,26 @@ namespace MCGSWRAPPERLib
 			Set(nObjectId, ATTRIBUTE.ModifiedDateTime, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 			Row(nObjectId);
 			if (S(nObjectId, ATTRIBUTE.ClassId) != Track || Target(nObjectId) != nObjectId) return;
-			// the track's album, artist and genre containers hold a reference to it
-			string[] cls = { "object.container.album.musicAlbum", "object.container.person.musicArtist", "object.container.genre.musicGenre" };
-			ATTRIBUTE[] by = { ATTRIBUTE.Album, ATTRIBUTE.Artist, ATTRIBUTE.Genre };
+			// the track's album container under each root (album; artist/album; genre/artist/album) holds a reference to it
+			string al = S(nObjectId, ATTRIBUTE.Album), ar = S(nObjectId, ATTRIBUTE.Artist), g = S(nObjectId, ATTRIBUTE.Genre);
+			string[][] path = { new[] { al }, new[] { ar, al }, new[] { g, ar, al } };
 			List<int> kept = new List<int>();
 			foreach (int r in Refs(nObjectId)) {
-				int c = Parent(r), k = Array.IndexOf(Roots, Parent(c));
-				if (k >= 0 && !string.Equals(A(c, (int)ATTRIBUTE.Title), S(nObjectId, by[k]), StringComparison.OrdinalIgnoreCase)) Delete(r);
+				List<string> titles = new List<string>();
+				int c = Parent(r);
+				for (; c != -1 && !Roots.Contains(c); c = Parent(c)) titles.Insert(0, A(c, (int)ATTRIBUTE.Title));
+				int k = Array.IndexOf(Roots, c);
+				if (k >= 0 && !titles.SequenceEqual(path[k], StringComparer.OrdinalIgnoreCase)) Delete(r);
 				else { Row(r); kept.Add(k); }
 			}
 			for (int i = 0; i < 3; i++) {
-				string v = S(nObjectId, by[i]);
-				if (v == "" || kept.Contains(i)) continue;
-				List<int> c = Ids("SELECT o.[@id] FROM objectInfo_table o JOIN gs_attr g ON g.id=o.[@id] AND g.attr=@p2 WHERE o.[@parentID]=@p0 AND g.value=@p1 COLLATE NOCASE", Roots[i], v, (int)ATTRIBUTE.Title);
-				int cid = c.Count > 0 ? c[0] : New(Roots[i], OBJECT_TYPE.OBJECT_CONTAINER, cls[i], v);
-				if (c.Count == 0) Row(cid);
+				if (path[i].Contains("") || kept.Contains(i)) continue;
+				int cid = Roots[i];
+				for (int j = 0; j <= i; j++) {
+					List<int> c = Ids("SELECT o.[@id] FROM gs_obj o JOIN gs_attr g ON g.id=o.[@id] AND g.attr=@p2 WHERE o.[@parentID]=@p0 AND g.value=@p1 COLLATE NOCASE", cid, path[i][j], (int)ATTRIBUTE.Title);
+					cid = c.Count > 0 ? c[0] : New(cid, OBJECT_TYPE.OBJECT_CONTAINER, Cls[i - j], path[i][j]);
+					if (c.Count == 0) Row(cid);
+				}
 				Ref(cid, nObjectId);
 			}
 		}
@@ -192,7 +204,7 @@ namespace MCGSWRAPPERLib
 		public virtual void RemoveObject(int nObjectId, int nParentId)
 		{
 			Obj(nObjectId);
-			List<int> inParent = Ids("SELECT o.[@id] FROM objectInfo_table o JOIN gs_attr g ON g.id=o.[@id] AND g.attr=@p2 WHERE o.[@parentID]=@p0 AND g.value=@p1", nParentId, nObjectId.ToString(), (int)ATTRIBUTE.RefId);
+			List<int> inParent = Ids("SELECT o.[@id] FROM gs_obj o JOIN gs_attr g ON g.id=o.[@id] AND g.attr=@p2 WHERE o.[@parentID]=@p0 AND g.value=@p1", nParentId, nObjectId.ToString(), (int)ATTRIBUTE.RefId);
 			Delete(inParent.Count > 0 ? inParent[0] : nObjectId);
 		}
 
@@ -243,7 +255,7 @@ namespace MCGSWRAPPERLib
 
 		int Member(int obj, int pl)
 		{
-			List<int> r = Ids("SELECT o.[@id] FROM objectInfo_table o JOIN gs_attr g ON g.id=o.[@id] AND g.attr=@p2 WHERE o.[@parentID]=@p0 AND g.value=@p1", Obj(pl), obj.ToString(), (int)ATTRIBUTE.RefId);
+			List<int> r = Ids("SELECT o.[@id] FROM gs_obj o JOIN gs_attr g ON g.id=o.[@id] AND g.attr=@p2 WHERE o.[@parentID]=@p0 AND g.value=@p1", Obj(pl), obj.ToString(), (int)ATTRIBUTE.RefId);
 			if (r.Count == 0) throw Err(VENUS_ERR_RESULT.E_ERR_OBJECT_NOT_FOUND);
 			return r[0];
 		}
@@ -252,7 +264,7 @@ namespace MCGSWRAPPERLib
 		public virtual void SetSimplePlaylistInfo(int nPlaylistId, int PlaylistType, string PlaylistSearchText) { Set(nPlaylistId, ATTRIBUTE.PlaylistType, PlaylistType); Set(nPlaylistId, ATTRIBUTE.PlaylistSearchText, PlaylistSearchText); }
 
 		// ---- browse and search sessions (references give their target's id, sorted by the sort keys)
-		List<int> Children(int c) { return Ids("SELECT [@id] FROM objectInfo_table WHERE [@parentID]=@p0 ORDER BY [@id]", c); }
+		List<int> Children(int c) { return Ids("SELECT [@id] FROM gs_obj WHERE [@parentID]=@p0 ORDER BY [@id]", c); }
 
 		public virtual void SetMaxCount(int nMaxCount) { maxCount = nMaxCount; }
 		public virtual void SetSortAttribute(int nSortAttributeId, int nPriority, bool bAscending)
@@ -288,7 +300,7 @@ namespace MCGSWRAPPERLib
 
 		public virtual int OpenSearchSession(int nContainerId, int nStartingIndex, string strSearchString, out int nNumberOfObjects)
 		{
-			List<int> all = new List<int>(), next = nContainerId == (int)OBJECT_ID.ID_ROOT ? Ids("SELECT [@id] FROM objectInfo_table") : Children(nContainerId);
+			List<int> all = new List<int>(), next = nContainerId == (int)OBJECT_ID.ID_ROOT ? Ids("SELECT [@id] FROM gs_obj") : Children(nContainerId);
 			while (next.Count > 0) { all.AddRange(next); next = nContainerId == (int)OBJECT_ID.ID_ROOT ? new List<int>() : next.SelectMany(Children).ToList(); }
 			return Open(all.Where(id => Match(id, strSearchString)).ToList(), nStartingIndex, out nNumberOfObjects);
 		}

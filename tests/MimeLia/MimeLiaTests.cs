@@ -9,6 +9,7 @@ using System.Text.RegularExpressions;
 using Microsoft.Win32;
 using Mono.Data.Sqlite;
 using NordaLio.MusicServer.Service.MimeLia;
+using Vmm = NordaLio.MusicServer.Library.McVirtualMan;
 using Tests.Common;
 using Xunit;
 
@@ -24,7 +25,7 @@ namespace MimeLiaTests
 		public readonly string Dir = Path.Combine(Path.GetTempPath(), "mimelia" + Guid.NewGuid().ToString("N")) + "/";
 		public readonly UPnPService Service = new UPnPService();
 		public readonly LocalHttpServer Web = new LocalHttpServer();
-		public byte[] Pcm = new byte[8000];
+		public byte[] Pcm = new byte[8000], Wav;
 		public int Soap, Media, Sena;
 
 		public Svc()
@@ -43,7 +44,7 @@ namespace MimeLiaTests
 			w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
 			w.Write(Encoding.ASCII.GetBytes("data")); w.Write(Pcm.Length); w.Write(Pcm);
 			Web.Headers["Supported"] = "com.microsoft.wm.srvppair";
-			Web.Serve("/a.wav", "audio/wav", m.ToArray());
+			Web.Serve("/a.wav", "audio/wav", Wav = m.ToArray());
 			Web.Serve("/s.asx", "video/x-ms-asf", Encoding.UTF8.GetBytes("<asx version=\"3.0\"><entry><title>Tone</title><ref href=\"" + Web.Url("/a.wav") + "\"/></entry></asx>"));
 			using (SqliteConnection c = new SqliteConnection("Data Source=" + Dir + "DB/McServer.mdb")) {
 				c.Open();
@@ -271,6 +272,70 @@ namespace MimeLiaTests
 			Assert.Contains("<ClientName>Den</ClientName>", Assist("GetClientName", id));
 			Assert.StartsWith("HTTP/1.1 400", Assist("GetClientName", id, false));
 			Assert.StartsWith("HTTP/1.1 500", Assist("RegistClient", "<ClientID>02:00:00:00:00:02</ClientID><ClientName>K</ClientName><ClientNameReadOnly>maybe</ClientNameReadOnly>"));
+		}
+
+		// A PCM WAV file imported through the library (019) as the programs add one: the track is then in the
+		// library database and in the media server's store (title from the file name, album from its folder).
+		static int track = -1;
+		string Song { get { return (S.Dir + "Album/Song.wav").Replace('/', '\\'); } }
+		int Track()
+		{
+			if (track != -1) return track;
+			var man = new Vmm.VirtualPCManager();
+			Assert.True(man.Init(S.Dir + "DB\\McServer.mdb") && man.AppliOmg(-1) && man.AppliGS());
+			var music = (Vmm.VirtualMusicLibrary)man.GetObject(Vmm.ObjectType.MusicLibrary);
+			music.Init(S.Dir + "Content\\");
+			Directory.CreateDirectory(S.Dir + "Album");
+			File.WriteAllBytes(Song, S.Wav);
+			var done = new System.Threading.ManualResetEvent(false);
+			music.AllTracks.ImportEvent += (o, e) => { if (e.Code == Vmm.NotifyImport.Finished) done.Set(); };
+			music.AllTracks.AsyncAddItems(1, new[] { Song }, false);
+			Assert.True(done.WaitOne(30000));
+			man.Exit();
+			return track = (int)Generic("SELECT [@id] FROM audioInfo_table WHERE [dc:title] = 'Song'");
+		}
+		long Generic(string sql)
+		{
+			using (SqliteConnection c = new SqliteConnection("Data Source=" + S.Dir + "DB/Generic.mdb")) {
+				c.Open();
+				return (long)new SqliteCommand(sql, c).ExecuteScalar();
+			}
+		}
+
+		[Fact]
+		public void AssistFavoriteItemsOfAProfile()
+		{
+			int id = Track();
+			Assert.StartsWith("HTTP/1.1 200 OK", Assist("RegistClient", "<ClientID>02:00:00:00:00:03</ClientID><ClientName>Hall</ClientName><ProfileCount>1</ProfileCount><ClientNameLimit>16</ClientNameLimit><ClientNameReadOnly>no</ClientNameReadOnly><ModelName>X</ModelName>"));
+			string fav = "<ProfileID>02:00:00:00:00:03_1</ProfileID><ItemID></ItemID><ItemRes>" + Song + "</ItemRes>";
+			string places = "SELECT COUNT(*) FROM objectInfo_table WHERE [@id] = " + id;
+			Assert.StartsWith("HTTP/1.1 200 OK", Assist("RegistFavoriteItem", fav));
+			Assert.StartsWith("HTTP/1.1 200 OK", Assist("RegistFavoriteItem", fav));
+			Assert.Equal(5, Generic(places)); // its own, its album's under each root, the favorites'
+			Assert.StartsWith("HTTP/1.1 200 OK", Assist("UnregistFavoriteItem", fav));
+			Assert.Equal(4, Generic(places));
+			Assert.StartsWith("HTTP/1.1 500", Assist("UnregistFavoriteItem", fav));
+			Assert.StartsWith("HTTP/1.1 500", Assist("RegistFavoriteItem", fav.Replace("Song", "None")));
+			Assert.StartsWith("HTTP/1.1 500", Assist("RegistFavoriteItem", fav.Replace("_1<", "_9<")));
+		}
+
+		[Fact]
+		public void AssistSurfinInfoAndGenreAlbums()
+		{
+			string t = "<TrackID>" + Track() + "ZZ1</TrackID><SurfinMode>";
+			string r = Assist("GetSurfinInfo", t + "g,a,d</SurfinMode>");
+			foreach (string x in new[] { "GenreObjectID", "ArtistObjectID", "AlbumObjectID" }) Assert.Matches("<" + x + ">\\d+ZZ\\d+</" + x + ">", r);
+			Assert.Contains("<TrackObjectID>" + Track() + "ZZ" + Regex.Match(r, "<AlbumObjectID>(\\d+)ZZ").Groups[1].Value + "</TrackObjectID>", r);
+			Assert.Contains("<TrackIndex>0</TrackIndex>", Assist("GetSurfinInfo", t + "at</SurfinMode>"));
+			Assert.Contains("<ContainerIndex>0</ContainerIndex>", Assist("GetSurfinInfo", t + "d</SurfinMode>"));
+			string g = "<GenreContainerID>" + Regex.Match(r, "<GenreObjectID>(.*)</GenreObjectID>").Groups[1].Value + "</GenreContainerID><GenreName>Unknown</GenreName><StartingIndex>0</StartingIndex><RequestedCount>0</RequestedCount>";
+			string a = WebUtility.HtmlDecode(WebUtility.HtmlDecode(Assist("GetGenreAlbum", g)));
+			Assert.Matches("<container id=\"\\d+ZZ\\d+\" childCount=\"1\">\\s*<dc:title>Album</dc:title>\\s*<av:totalDuration>00:00:00.500</av:totalDuration>", a);
+			Assert.Contains("<TotalMatches>1</TotalMatches>", a);
+			Assert.Contains("<errorCode>701</errorCode>", Assist("GetGenreAlbum", g.Replace("ZZ", "0ZZ")));
+			Assert.StartsWith("HTTP/1.1 500", Assist("GetGenreAlbum", g.Replace("ZZ", "")));
+			Assert.StartsWith("HTTP/1.1 500", Assist("GetSurfinInfo", t + "x</SurfinMode>"));
+			Assert.Contains("<errorCode>701</errorCode>", Assist("GetSurfinInfo", "<TrackID>99999ZZ1</TrackID><SurfinMode>at</SurfinMode>"));
 		}
 
 		[Fact]
