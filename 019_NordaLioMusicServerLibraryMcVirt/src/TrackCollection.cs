@@ -1305,6 +1305,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 				fileArrayList.Sort();
 				string[]	fileArray = new string[fileArrayList.Count];
 				fileArrayList.CopyTo(0,fileArray,0,fileArrayList.Count);
+				// Mono joins a folder and its files with '/'; titles and known paths are cut and compared at backslashes
+				for(int j = 0 ; j < fileArray.Length ; j++) fileArray[j] = fileArray[j].Replace('/', '\\');
 				AddFiles( fileArrayList.Count, fileArray, explorer, type,totalCount, ref addTrackCount);
 			}
 		}

@@ -196,13 +196,13 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
         }
 
         for (int ii = 0; ii < infoCnt; ii++) {
-            if (FolderInfo[ii].Flag == SuperviseFlag.Off) {
+            if (FolderInfo[ii].Flag == SuperviseFlag.On) {
                 // List line ii + 1 shows FolderInfo[ii], because Watchpath was filled in
-                // FolderInfo order. UnSuperviseFolder loads as selected, SuperviseFolder loads as
-                // the MaskStatus6 mark, and anything else loads unselected.
+                // FolderInfo order. A watched folder loads as selected, one under a watched folder
+                // as the MaskStatus6 mark, and anything else loads unselected.
                 TopListView.SetLineStatus(ii + 1, MnListView.MaskSelect, true);
             }
-            else if (FolderInfo[ii].Flag == SuperviseFlag.On) {
+            else if (FolderInfo[ii].Flag == SuperviseFlag.OnGray) {
                 TopListView.SetLineStatus(ii + 1, MnListView.MaskStatus6, true);
             }
             else {
@@ -458,7 +458,7 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
                 
                 int count;
                 // Every flag is reset first, so a folder that is neither selected nor marked is
-                // saved as Unknown, not as its loaded value.
+                // saved as OnGray (left as it is), not as its loaded value.
                 for (count = 0; count < FolderInfo.Length; count++) {
                     FolderInfo[count].Flag = SuperviseFlag.OnGray;
                 }
@@ -469,7 +469,7 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
                     // GetSelectline yields 0-based positions that index FolderInfo directly, while
                     // SetLineStatus takes 1-based line numbers (ii + 1). The line-select handler
                     // relies on the same offset (e.SelectLine - 1).
-                    FolderInfo[(int)shoulica[i]].Flag = SuperviseFlag.Off;
+                    FolderInfo[(int)shoulica[i]].Flag = SuperviseFlag.On;
                 }
                 
                 ArrayList non = new ArrayList();
@@ -478,7 +478,7 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
                 TopListView.GetSelectlineMask(MnListView.MaskStatus6, out non);
                 
                 for (int i = 0; i < non.Count; i++) {
-                    FolderInfo[(int)non[i]].Flag = SuperviseFlag.Off;
+                    FolderInfo[(int)non[i]].Flag = SuperviseFlag.On;
                 }
                 // Setting DialogResult closes the modal dialog. If the library rejects the change,
                 // it closes as Cancel.

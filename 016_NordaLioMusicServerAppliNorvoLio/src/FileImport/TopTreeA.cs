@@ -130,6 +130,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
                     //OSがWindowsVista以上の場合
                     MyFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
                 }
+                // the node's name and the checks below cut the path at backslashes, as Windows writes it
+                MyFolderPath = MyFolderPath.Replace('/', '\\');
 
                 // 「マイドキュメント」ノード追加
                 TreeNode MyFolderNode = new TreeNode(MyFolderPath);

@@ -275,7 +275,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
       Stream               XMLfile;             // xmlﾌｧｲﾙのストリーム
 
       MLibV = mvir;
-      FilterOperation FilterOp_Disc  = new FilterOperation( Property.Existance,
+      FilterOperation FilterOp_Disc  = new FilterOperation( Property.ObjectClassID,
                                                             Operator.Equal,
                                                             300 );
       SortOperation   SortOp_Disc    = new SortOperation( Property.Title1,        true );
@@ -1805,7 +1805,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
     {
       MLibV.Reading( ObjectClass.Disc );
 
-      FilterOperation FilterOp_Disc  = new FilterOperation( Property.Existance,
+      FilterOperation FilterOp_Disc  = new FilterOperation( Property.ObjectClassID,
                                                             Operator.Equal,
                                                             300 );
       SortOperation   SortOp_Disc    = new SortOperation( Property.Title1,        true );
