@@ -83,10 +83,11 @@ namespace TaskTrayTests
 			return path;
 		}
 
+		// the library keeps the rescanned files' paths as Windows writes them, with backslashes
 		public static bool Imported(string path, int seconds = 20)
 		{
 			for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < end; Thread.Sleep(300))
-				if (Lib.GetTracksDirect(new FilterOperation(Property.FilePath, Operator.LikeNoCase, path), null).Count == 1) return true;
+				if (Lib.GetTracksDirect(new FilterOperation(Property.FilePath, Operator.LikeNoCase, path.Replace('/', '\\')), null).Count == 1) return true;
 			return false;
 		}
 
