@@ -165,9 +165,10 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				{
 					try
 					{
-						// Smart playlists list children in reverse, albums and generic albums by
+						// Smart playlists and favourites (newest at index 0, as TrackCollection
+						// expects) list children in reverse, albums and generic albums by
 						// OriginalTrackNo, and everything else in stored order.
-						if(ItemData.ObjectClassID == (int)ObjectClass.SmartPlayList)	//スマートPLのみ逆順
+						if(ItemData.ObjectClassID == (int)ObjectClass.SmartPlayList || ItemData.ObjectClassID == (int)ObjectClass.FavoritePlayList)	//スマートPLのみ逆順
 						{
 							ChildCollection = ItemData.ChildItemsReverse;
 						}

@@ -507,7 +507,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		public void SetPlaylistID(int playlistID)
 		{
 			bool keyflag = false;
-			FilterOperation ft = new FilterOperation(Property.ParentID,
+			FilterOperation ft = new FilterOperation(Property.ObjectID,
 						Operator.Equal, playlistID);
 			ObjectCollection hpl = MLibV.Mlib.GetCollectionDirect(ft, (SortOperation)null);
 
