@@ -256,9 +256,24 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			get { return Genres; }
 		}
 
+		/// <summary>
+		/// The disc objects named as AllDiscs' entries, one child list per entry in the same
+		/// order; the last slot stays null to end the sequence.
+		/// </summary>
 		public ChildListCollection AllDiscsChildList
 		{
-			get { return DiscChildExtension; }
+			get
+			{
+				CollectionChildList[] lists = new CollectionChildList[Discs.Count + 1];
+				for (int i = 0; i < Discs.Count; i++)
+				{
+					Filter filter = new Filter(PropertyID.Title1, FilterOp.EqualNoCase, Discs[i].Name);
+					filter &= Filter.GetObjectClassIDFilter(ObjectClassID.CDDisc, ObjectClassID.ImportDisc);
+					lists[i] = MusicLib.GetCollectionDirect(filter, null).CollectionChildList;
+				}
+				DiscChildExtension = new ChildListCollectionExtension(Discs.Count, lists);
+				return DiscChildExtension;
+			}
 		}
 	}    
 }

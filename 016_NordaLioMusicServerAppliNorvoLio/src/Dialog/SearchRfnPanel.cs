@@ -375,6 +375,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                         }
 
                         TopPanel.TopList = s;
+                        TopPanel.AlbumKind = RfnSearch.AllDiscsChildList;
                         RfnSearch.SetFilter(Property.DiscName, s);
                         OnRfnSerch(new RfnSerchEventArgs(RfnSearch.AllTracks));
                         RfnSearch.SetFilter(Property.Artist1, null);
@@ -447,6 +448,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                                 plist[num] = RfnSearch.AllDiscs[num].Name;
                             }
                             DownPanel.DownList = plist;
+                            DownPanel.AlbumKind = RfnSearch.AllDiscsChildList;
 
                         }
                         // If SelectProperty equals the top property, no branch matches and
@@ -487,6 +489,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                                 plist[num] = RfnSearch.AllDiscs[num].Name;
                             }
                             DownPanel.DownList = plist;
+                            DownPanel.AlbumKind = RfnSearch.AllDiscsChildList;
 
                         }
                         break;
@@ -736,6 +739,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                                 s[num] = RfnSearch.AllDiscs[num].Name;
                             }
                             DownPanel.DownList = s;
+                            DownPanel.AlbumKind = RfnSearch.AllDiscsChildList;
                             break;
                     }
 
@@ -809,6 +813,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                                 s[num] = RfnSearch.AllDiscs[num].Name;
                             }
                             DownPanel.DownList = s;
+                            DownPanel.AlbumKind = RfnSearch.AllDiscsChildList;
                             break;
 
                     }
