@@ -42,7 +42,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 		private		Thread			WmaOpenThread		= null;
 
 		private		Thread			SendStatusThread  = null;
-		private		Queue			StatusEventQuene  = new Queue();
+		private		Queue			StatusEventQuene  = Queue.Synchronized(new Queue());
 		private		Thread			SendPlayTimeThread= null;
 		private		Thread			EOFNextThread	  = null;
 		private		Thread			EOFPrevThread	  = null;

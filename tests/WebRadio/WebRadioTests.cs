@@ -189,10 +189,11 @@ namespace Tests.WebRadio
 				Assert.Equal(PlayStatus.AMSStop, r.Programs.Status);
 				r.Run(" Play ");
 				Assert.True(Radio.Until(() => r.Programs.Status == PlayStatus.Playing && r.Programs.CurrentProgram == 0), "not playing");
+				// the entry number moves before the old stream stops: wait for the new entry's own stream
 				r.Run(" Next ");
-				Assert.True(Radio.Until(() => r.Programs.Status == PlayStatus.Playing && r.Programs.CurrentProgram == 1), "next: " + r.Programs.CurrentProgram);
+				Assert.True(Radio.Until(() => r.Programs.Status == PlayStatus.Playing && r.Programs.CurrentProgram == 1 && r.Programs.GetFileTitle == "Two stream"), "next: " + r.Programs.CurrentProgram);
 				r.Run(" Prev ");
-				Assert.True(Radio.Until(() => r.Programs.Status == PlayStatus.Playing && r.Programs.CurrentProgram == 0), "prev: " + r.Programs.CurrentProgram);
+				Assert.True(Radio.Until(() => r.Programs.Status == PlayStatus.Playing && r.Programs.CurrentProgram == 0 && r.Programs.GetFileTitle == "One stream"), "prev: " + r.Programs.CurrentProgram);
 			}
 		}
 
@@ -288,7 +289,7 @@ namespace Tests.WebRadio
 				Assert.True(Radio.Until(() => r.Programs.Status == PlayStatus.Playing), "not playing");
 				r.Man.PropertyDispF = true;
 				Radio.Call(r.Panel, "AlbumList_LineSelect", null, new MnListView.LineSelectEventArgs(1));
-				Radio.Until(() => false, 300);
+				Radio.Until(() => !Radio.Get<System.Windows.Forms.Timer>(r.Panel, "LineSelectTime").Enabled);
 				MnListView prop = Radio.Get<MnListView>(r.Panel, "ProListView");
 				Assert.True(prop.items.Count > 0);
 				prop.Focus();

@@ -279,6 +279,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
  
     private void MLibV_WebStatusChangeEvent(NordaLio.MusicServer.Library.McVirtualMan.PlayStatus status)
     {
+        // Raised on the playback threads; the panels are drawn on the UI thread only.
+        if (RunPanel.InvokeRequired)
+        {
+            RunPanel.Invoke(new WebRadioVirtual.PPCollection_StatusChangeUpData(MLibV_WebStatusChangeEvent), new object[] { status });
+            return;
+        }
         switch (status)
         {
             case PlayStatus.ASXReadingEnd://更新終了通知
@@ -370,6 +376,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
     /// </summary>
     private void MLibV_WebPlayTimerEvent(long time)
     {
+      if (RunPanel.InvokeRequired)
+      {
+        RunPanel.Invoke(new WebRadioVirtual.PPCollection_WebPlayTimerUpData(MLibV_WebPlayTimerEvent), new object[] { time });
+        return;
+      }
       RunPanel.Playtime = time;
     }  
 
