@@ -39,7 +39,8 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 		private const string ImportKey   = "Import";
 
 		private const string IndexValue       = "index";
-		// The directory separator the paths below are split and joined at ("\" on Windows, "/" under Mono on Linux).
+		// The directory separator the paths below are split and joined at ("\" on Windows, "/" under Mono on Linux);
+		// folders read from the registry or the library are turned to it, paths given to the library back to "\".
 		private static readonly string DirSep = System.IO.Path.DirectorySeparatorChar.ToString();
 
 		private System.ComponentModel.Container components = null;
@@ -461,7 +462,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 		// リモート追加削除
 		private void WatcherFolderChange(object sender, FolderChangeEventArgs args)
 		{
-			string Path = args.Path.Replace(@"\\", @"\");
+			string Path = args.Path.Replace(@"\\", @"\").Replace(@"\", DirSep);
 			if (args.Type == FolderChangeType.Add)
 			{
 				AddSuperviseFolder(Path);
@@ -670,7 +671,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 					pathes = new string[Values.Length-1];
 					for (int j=0;j<Values.Length;j++) {
 						if (!Values[j].Equals(FolderWatcher.IndexValue)) {
-							pathes[i] = (string)Key.GetValue(Values[j]);
+							pathes[i] = ((string)Key.GetValue(Values[j])).Replace(@"\", DirSep);
 							i++;
 						}
 					}
@@ -1189,7 +1190,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 					if (ret)
 					{
 						GeneralFile.Close();
-						Info = MusicLib.AllTracks.AddItemByWatcher(path, RegistType.AutoImport, out disc);
+						Info = MusicLib.AllTracks.AddItemByWatcher(path.Replace(DirSep, @"\"), RegistType.AutoImport, out disc);
 						if (Info != null)
 						{
 							if ((Index = ImportErrorArray.IndexOf(path.ToLower())) != -1)
@@ -1236,7 +1237,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 		private bool IsAlreadyExistFile(string path)
 		{
 			bool ret = false;
-			path = path.Replace(@"\\", @"\");
+			path = path.Replace(@"\\", @"\").Replace(DirSep, @"\");
 			FilterOperation Filter = new FilterOperation(Property.FilePath, Operator.Equal, path);
 			TrackCollection TrackList = MusicLib.GetTracksDirect(Filter, null);
 			if (TrackList.Count != 0)
@@ -1413,7 +1414,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 			{
 				Track Track = null;
 
-				TrackFilter = new FilterOperation(Property.FilePath, Operator.LikeNoCase, path);
+				TrackFilter = new FilterOperation(Property.FilePath, Operator.LikeNoCase, path.Replace(DirSep, @"\"));
 				Sort = new SortOperation(Property.FileSize, true);
 				Tracks = MusicLib.GetTracksDirect(TrackFilter, Sort);
 				int num;
@@ -1451,7 +1452,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 					// 「C:\aaa」を指定すると「C:\aaabbb」も検索される為、その対処
 					String fPath;
 					fPath = Track.FilePath.ToLower();
-					fPath = fPath.Replace(@"\\", @"\");
+					fPath = fPath.Replace(@"\\", @"\").Replace(@"\", DirSep);
 					if (fPath.Equals(path) || fPath.Substring(path.Length, 1).Equals(DirSep))
 					{
 						Track.RegistMeans = RegistType.Unknown;
@@ -1564,7 +1565,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 
 				// 監視オブジェクトパス以下のファイルのみを対象とする。
 				bool HitF = false;
-				Filter = new FilterOperation(Property.FilePath, Operator.LikeNoCase, oldPath);
+				Filter = new FilterOperation(Property.FilePath, Operator.LikeNoCase, oldPath.Replace(DirSep, @"\"));
 				TrackCollection = MusicLib.GetTracksDirect(Filter, null);
 				Count = TrackCollection.Count;
 				if (Count > 0)
@@ -1593,9 +1594,10 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 							break;  // 変更処理外監視フォルダ
 						}
 						Track = (Track)TrackCollection[Index];
-						string tmpPath = Track.FilePath;
-						tmpPath = tmpPath.ToLower().Replace(oldPath.ToLower(), newPath.ToLower());
-						Track.FilePath = GetRealPath(tmpPath, watcher.Path);
+						string tmpPath = Track.FilePath.Replace(@"\", DirSep);
+						// case kept: on Linux GetRealPath finds no file by a lowered path
+						tmpPath = tmpPath.Replace(oldPath, newPath);
+						Track.FilePath = GetRealPath(tmpPath, watcher.Path).Replace(DirSep, @"\");
 					}
 					TrackCollection.Update();
 				}

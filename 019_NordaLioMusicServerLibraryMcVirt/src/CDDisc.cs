@@ -705,13 +705,14 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 						PCddb.SubmitDisc(SelectDiscTagID, tocStr);
 					}
 				}
+				// After PreSubmit the flag stays set, so later events of the same submission are
+				// still handled. It is cleared before the subscribers run, so a request one of
+				// them starts is not cancelled.
+				if (args.Mode != CDDBGetMode.PreSubmit)
+					CDDBInfoReceiveFlag = false;
 				// Subscribers see args after the changes above, including the rewritten mode.
 				if (CDDBGetEvent != null)
 					CDDBGetEvent(this, args);
-				// After PreSubmit the flag stays set, so later events of the same submission are
-				// still handled.
-				if (args.Mode != CDDBGetMode.PreSubmit)
-					CDDBInfoReceiveFlag = false;
 			}
 		}
 

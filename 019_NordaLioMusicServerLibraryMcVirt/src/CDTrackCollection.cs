@@ -221,6 +221,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					track.Codec = RipCodec;
 					track.Format = RipFormat;
 					track.Bitrate = RipBitrate;
+					track.Duration = PTracks[trackNo - First].Duration * 1000;	// 曲の秒数をライブラリのミリ秒で
+					track.FileSize = new System.IO.FileInfo(path).Length;
 					track.Existance = (int)ExistCode.Exist;
 					children.Update();
 					RipLib.RemoveRippingCandidate(track.ObjectID);

@@ -2081,7 +2081,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			if (destAudioPath == null || destAudioPath.Equals("")
 			 || !Directory.Exists(destAudioPath))
 			{
-				destAudioPath = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
+				// cut and compared at backslashes below and by the callers, as Windows writes it
+				destAudioPath = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic).Replace('/', '\\');
 			}
 
 			if (destAudioPath != null && !destAudioPath.Equals(""))

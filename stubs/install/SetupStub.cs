@@ -75,6 +75,12 @@ namespace SetupStub
                     Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Services\" + n).Close();
             // Windows always has the Run key that the setup's autolink entry goes under
             Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run").Close();
+            // the wizard (012) keeps the OMG key's Repository or builds one from the Windows system folder, which Mono lacks
+            string wizard = Path.Combine(Here, "MCInstall.exe");
+            if (File.Exists(wizard))
+                using (RegistryKey omg = Registry.LocalMachine.CreateSubKey((string)Assembly.LoadFrom(wizard).GetType("NordaLio.MusicServer.Appli.MCInstall.Install.InstallModule", true)
+                    .GetField("OMG_REG_SUBKEY", BindingFlags.NonPublic | BindingFlags.Static).GetRawConstantValue()))
+                    if (omg.GetValue("Repository") == null) omg.SetValue("Repository", dir + "OpenMG");
         }
 
         // A string as a suite program spells it (a UTF-16 literal in its file), or null

@@ -134,13 +134,17 @@ namespace Tests.CDRip
 			{
 				var codes = Rips(cd);
 				Assert.Equal(Codec.PCM, cd.V.CodecType);
+				int id = cd.V.CDAlbumObjID; // the eject at the end clears it
 				Assert.True(cd.V.CDRip(new[] { 0, 1 }, 2));
 				Until(codes, NotifyConvert.Finished);
 				Assert.Equal(2, Directory.GetFiles(cd.Dir + "Content", "*.wav").Length);
-				ObjectCollection tracks = cd.V.Mlib.AllDiscs.GetItemFromObjectID(cd.V.CDAlbumObjID).ChildItems;
+				ObjectCollection tracks = cd.V.Mlib.AllDiscs.GetItemFromObjectID(id).ChildItems;
 				Assert.Equal(new[] { 1, 1, 0 }, new[] { tracks[0].Existance, tracks[1].Existance, tracks[2].Existance });
 				Assert.Equal(1411200, tracks[0].Bitrate);
 				Assert.True(File.Exists(tracks[1].FilePath));
+				// the music library's album list and track list show the ripped tracks' times, and their sizes
+				int albumTime = cd.V.Mlib.AllDiscs.GetFilterCollection(new FilterOperation(Property.Title1, Operator.Like, ""), null).ChildList.Duration[0];
+				Assert.Equal("2 3 5 " + new FileInfo(tracks[1].FilePath).Length, tracks[0].Duration + " " + tracks[1].Duration + " " + albumTime + " " + tracks[1].FileSize);
 				Assert.True(File.Exists(cd.Dir + "disc/.ejected"));
 			}
 		}

@@ -235,6 +235,28 @@ namespace Tests.FileImport
 			}
 		}
 
+		// Play on the HDD side right after an import plays the chosen imported track, without an error dialog.
+		[Fact]
+		public void PlaysImportedTrackOnHddSide()
+		{
+			using (Fi fi = new Fi(ScreenManager.RegistMode.Manual))
+			{
+				fi.SelectFolder("a");
+				fi.SelectLines(1, 2);
+				Fi.Call(fi.HDDM, "Btn_MnButtonClickEvent", Fi.Get(fi.HDDM, "NewBtn"), EventArgs.Empty);
+				bool done = false;
+				fi.FileM.ImportFinish += (s, e) => done = true;
+				Fi.Answering(() => { Fi.Call(fi.Man, "BtnPanel_BtnClick", fi, Fi.Btn("Import")); Fi.Pump(() => done); });
+				Fi.Call(fi.Man, "HDDM_SlidePanelEnter", fi.HDDM, EventArgs.Empty);
+				MnListView down = (MnListView)Fi.Get(fi.HDDM, "DownListView");
+				down.SetLineStatus(2, MnListView.MaskSelect, true);
+				Fi.Call(fi.HDDM, "DownListView_LineSelect", down, new MnListView.LineSelectEventArgs(2));
+				Assert.Empty(Fi.Answering(() => Fi.Call(fi.Man, "RunPanel_BtnClick", fi, Fi.Btn("Play"))));
+				Assert.Equal(PlayStatus.Playing, fi.V.Mlib.CurrentTrackCollection.Status);
+				Assert.Equal(1, fi.V.Mlib.CurrentTrackIndex);
+			}
+		}
+
 		// Stop while importing: the import ends early and says so.
 		[Fact]
 		public void StopEndsImport()

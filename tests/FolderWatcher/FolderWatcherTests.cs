@@ -28,8 +28,9 @@ namespace FolderWatcherTests
 		}
 	}
 
-	// Install stand-in in a temp folder, one watched folder under Import, the watcher started, and
-	// the library opened beside it to read what the watcher did.
+	// Install stand-in in a temp folder, one watched folder under Import (with backslashes, as the
+	// library and 016's file import keep paths), the watcher started, and the library opened beside it
+	// to read what the watcher did.
 	public class Watched : IDisposable
 	{
 		public static readonly string Key = (string)typeof(VirtualMusicLibrary).GetField("RegKeyName", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
@@ -43,10 +44,10 @@ namespace FolderWatcherTests
 		public Watched(bool start = true)
 		{
 			SetupStub.Program.Install(Dir);
-			Music = Dir + "music";
+			Music = Dir + "Music"; // mixed case, as a user's folder is
 			Directory.CreateDirectory(Music);
 			Registry.LocalMachine.DeleteSubKeyTree(Key + "\\Import", false);
-			using (RegistryKey k = Registry.LocalMachine.CreateSubKey(Key + "\\Import")) { k.SetValue("index", 1); k.SetValue("1", Music); }
+			using (RegistryKey k = Registry.LocalMachine.CreateSubKey(Key + "\\Import")) { k.SetValue("index", 1); k.SetValue("1", Music.Replace('/', '\\')); }
 			string exe = typeof(FolderWatcher).Assembly.Location;
 			Domain = AppDomain.CreateDomain("watcher", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(exe) });
 			Domain.ExecuteAssembly(exe); // sets the entry assembly; ServiceBase.Run returns at once outside mono-service
@@ -60,8 +61,8 @@ namespace FolderWatcherTests
 
 		public void Dispose() { try { Watcher.Stop(); } catch (Exception) { } Man.Exit(); AppDomain.Unload(Domain); Directory.Delete(Dir, true); }
 
-		// The library's tracks under a path (case-insensitive substring, as the watcher searches).
-		public TrackCollection Tracks(string path) { return Lib.GetTracksDirect(new FilterOperation(Property.FilePath, Operator.LikeNoCase, path), null); }
+		// The library's tracks under a path (case-insensitive substring, as the watcher searches; the library keeps backslashes).
+		public TrackCollection Tracks(string path) { return Lib.GetTracksDirect(new FilterOperation(Property.FilePath, Operator.LikeNoCase, path.Replace('/', '\\')), null); }
 
 		// Waits until the library holds n tracks under path (the watcher imports 4 s after the last change).
 		public TrackCollection WaitFor(string path, int n, int seconds = 25)
@@ -103,9 +104,9 @@ namespace FolderWatcherTests
 				string f = Watched.Wav(w.Music, "one.wav", 2000);
 				TrackCollection t = w.WaitFor(f, 1);
 				Assert.Equal(1, t.Count);
-				Assert.Equal(f, t[0].FilePath);
+				Assert.Equal(f.Replace('/', '\\'), t[0].FilePath);
 				Assert.Equal(2, t[0].Duration); // seconds
-				Assert.False(string.IsNullOrEmpty(t[0].Title1));
+				Assert.Equal("one", t[0].Title1); // the file's name, cut at the last backslash
 			}
 		}
 

@@ -285,10 +285,12 @@ namespace McVirtualManTests
 				PlayStatus st;
 				TrackCollection disc = (TrackCollection)m.AllDiscs[0].ChildItems;
 				Assert.True(disc.PlayTrack(0));
-				Assert.True(states.TryTake(out st, 5000) && st == PlayStatus.Playing);
 				Assert.True(tick.WaitOne(5000));
+				Assert.Equal(PlayStatus.Playing, disc.Status);
 				Assert.True(disc.Pause());
-				Assert.True(states.TryTake(out st, 5000) && st == PlayStatus.Paused);
+				// without a message loop the player's events come on another thread: the first Playing may beat PlayTrack recording its track
+				while (states.TryTake(out st, 5000) && st == PlayStatus.Playing) { }
+				Assert.Equal(PlayStatus.Paused, st);
 				Assert.True(disc.Stop());
 				Assert.Equal(PlayStatus.Stopped, disc.Status);
 			}

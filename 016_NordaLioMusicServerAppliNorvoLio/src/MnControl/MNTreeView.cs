@@ -591,7 +591,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
             }
 
             // Expand marks appear only on nodes with children. The selected row and the drop
-            // target use OPEN/CLOSE, while other rows use ROOT_OPEN/ROOT_CLOSE. Leaves below the
+            // target use OPEN/CLOSE (no mark where the owner registered none, as the playlist
+            // tree does), while other rows use ROOT_OPEN/ROOT_CLOSE. Leaves below the
             // top level get an HLINE and top-level leaves get nothing, but every row still
             // advances by ItemLevelShiftX so the text stays in columns.
             if (SystemImages != null)
@@ -606,12 +607,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
                             {
                                 // Centres the image vertically: ItemHeight 16 with a 12-pixel
                                 // image gives offset 2.
-                                offset_y = (treeData.ItemHeight - SystemImages.GetImage((int)SystemImageID.OPEN).Height) / 2;
+                                offset_y = (treeData.ItemHeight - (SystemImages.GetImage((int)SystemImageID.OPEN)?.Height ?? 0)) / 2;
                                 SystemImages.Draw((int)SystemImageID.OPEN, g, img_x, img_y + offset_y);
                             }
                             else if (DropTarget == tn)
                             {
-                                offset_y = (treeData.ItemHeight - SystemImages.GetImage((int)SystemImageID.OPEN).Height) / 2;
+                                offset_y = (treeData.ItemHeight - (SystemImages.GetImage((int)SystemImageID.OPEN)?.Height ?? 0)) / 2;
                                 SystemImages.Draw((int)SystemImageID.OPEN, g, img_x, img_y + offset_y);
                             }
                             else
@@ -624,12 +625,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
                         {
                             if (treeData.SelectedNode == tn)
                             {
-                                offset_y = (treeData.ItemHeight - SystemImages.GetImage((int)SystemImageID.CLOSE).Height) / 2;
+                                offset_y = (treeData.ItemHeight - (SystemImages.GetImage((int)SystemImageID.CLOSE)?.Height ?? 0)) / 2;
                                 SystemImages.Draw((int)SystemImageID.CLOSE, g, img_x, img_y + offset_y);
                             }
                             else if (DropTarget == tn)
                             {
-                                offset_y = (treeData.ItemHeight - SystemImages.GetImage((int)SystemImageID.CLOSE).Height) / 2;
+                                offset_y = (treeData.ItemHeight - (SystemImages.GetImage((int)SystemImageID.CLOSE)?.Height ?? 0)) / 2;
                                 SystemImages.Draw((int)SystemImageID.CLOSE, g, img_x, img_y + offset_y);
                             }
                             else
@@ -648,12 +649,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
                         {
                             if (treeData.SelectedNode == tn)
                             {
-                                offset_y = (treeData.ItemHeight - SystemImages.GetImage((int)SystemImageID.OPEN).Height) / 2;
+                                offset_y = (treeData.ItemHeight - (SystemImages.GetImage((int)SystemImageID.OPEN)?.Height ?? 0)) / 2;
                                 SystemImages.Draw((int)SystemImageID.OPEN, g, img_x, img_y + offset_y);
                             }
                             else if (DropTarget == tn)
                             {
-                                offset_y = (treeData.ItemHeight - SystemImages.GetImage((int)SystemImageID.OPEN).Height) / 2;
+                                offset_y = (treeData.ItemHeight - (SystemImages.GetImage((int)SystemImageID.OPEN)?.Height ?? 0)) / 2;
                                 SystemImages.Draw((int)SystemImageID.OPEN, g, img_x, img_y + offset_y);
                             }
                             else
@@ -666,12 +667,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
                         {
                             if (treeData.SelectedNode == tn)
                             {
-                                offset_y = (treeData.ItemHeight - SystemImages.GetImage((int)SystemImageID.CLOSE).Height) / 2;
+                                offset_y = (treeData.ItemHeight - (SystemImages.GetImage((int)SystemImageID.CLOSE)?.Height ?? 0)) / 2;
                                 SystemImages.Draw((int)SystemImageID.CLOSE, g, img_x, img_y + offset_y);
                             }
                             else if (DropTarget == tn)
                             {
-                                offset_y = (treeData.ItemHeight - SystemImages.GetImage((int)SystemImageID.CLOSE).Height) / 2;
+                                offset_y = (treeData.ItemHeight - (SystemImages.GetImage((int)SystemImageID.CLOSE)?.Height ?? 0)) / 2;
                                 SystemImages.Draw((int)SystemImageID.CLOSE, g, img_x, img_y + offset_y);
                             }
                             else
@@ -873,10 +874,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
                 }
             }
             // The expand-mark hit test uses the selected node's position, which is the clicked row
-            // when a row was hit. The hit area is the size of the OPEN image.
+            // when a row was hit. The hit area is the size of the OPEN image, none without one.
             Point expandingP = GetrootPoint(SelectedNode);
             Image expandingImage = SystemImages.GetImage((int)SystemImageID.OPEN);
-            if (e.X >= expandingP.X && e.X <= expandingP.X + expandingImage.Width &&
+            if (expandingImage != null && e.X >= expandingP.X && e.X <= expandingP.X + expandingImage.Width &&
                 e.Y >= expandingP.Y && e.Y <= expandingP.Y + expandingImage.Height)
             {
                 NodeToggle(treeData.SelectedNode);

@@ -1613,7 +1613,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
         AlbumListMan.ResetAlbumData();
         AlbumList.Invalidate();
         // The saved 0-based index is reused as it stands; the list line is that index plus 1.
-        DownListMan.CurrentTracks = (TrackCollection)ImportDisc[SelectAlbum].ChildItems;
+        MLibV.CurrentTracks       = (TrackCollection)ImportDisc[SelectAlbum].ChildItems;
+        DownListMan.CurrentTracks = MLibV.CurrentTracks;
         AlbumList.SetLineStatus( SelectAlbum+1, MnListView.MaskSelect, true );
         AlbumList.SetFocusByLine( SelectAlbum+1 );
       }
@@ -1623,7 +1624,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
         AlbumListMan.ResetAlbumData();
         ArtistListMan.ResetArtistData();
         ArtistList.Invalidate();
-        DownListMan.CurrentTracks = (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems;
+        MLibV.CurrentTracks       = (TrackCollection)MLibV.AllArtists[SelectArtist].ChildItems;
+        DownListMan.CurrentTracks = MLibV.CurrentTracks;
         ArtistList.SetLineStatus( SelectArtist+1, MnListView.MaskSelect, true );
         ArtistList.SetFocusByLine( SelectArtist+1 );
       } 
