@@ -202,6 +202,22 @@ namespace Tests.CDRip
 			}
 		}
 
+		// Shown, the Easy HDD panel reads the content drive's free space through WMI (its stand-in:
+		// the file system holding "/"): the real free bytes, painted as G.M GB, not 0.0.
+		[Fact]
+		public void HddPanelShowsRealFreeSpace()
+		{
+			using (System.Windows.Forms.Form f = new System.Windows.Forms.Form())
+			using (Cd cd = new Cd())
+			{
+				CDRipHDPanelE p = new CDRipHDPanelE(cd.V, f);
+				p.Visible = true;
+				double shown = (ulong)typeof(CDRipHDPanelE).GetField("Gremain", Any).GetValue(p) + (ulong)typeof(CDRipHDPanelE).GetField("Mremain", Any).GetValue(p) / 10.0;
+				double free = new DriveInfo("/").AvailableFreeSpace / 1e9;
+				Assert.True(free > 1 && Math.Abs(shown - free) < 1, shown + " GB shown, " + free + " GB free");
+			}
+		}
+
 		// Answers the modal dialogs a menu opens, in order: each step acts on the newest open form.
 		static void Answer(System.Windows.Forms.Form host, params Func<System.Windows.Forms.Form, bool>[] steps)
 		{
