@@ -195,7 +195,8 @@ namespace McOmgWrapperLib
 			int p, r;
 			lock (this) { if (rate == 0) return; p = Pos(); r = rate; }
 			Post(() => timer(p, Duration));
-			if (p >= Duration && r > 0) Set(PLAY_STATE.state_Stopped, 0);
+			// at the end of the file the player reports the end of the track, then stops
+			if (p >= Duration && r > 0) { Post(() => state((short)PLAY_STATE.state_EndOfTrack)); Set(PLAY_STATE.state_Stopped, 0); }
 		}
 	}
 }

@@ -295,6 +295,27 @@ namespace McVirtualManTests
 				Assert.Equal(PlayStatus.Stopped, disc.Status);
 			}
 		}
+
+		// At the end of a track the album plays on with its next track by itself.
+		[Fact]
+		public void PlaysNextTrackAtEnd()
+		{
+			using (Lib l = new Lib())
+			{
+				l.Import(Lib.Wav(l.Dir + "music/a", "1.wav", 1000), Lib.Wav(l.Dir + "music/a", "2.wav", 3000));
+				l.Music.Reading();
+				var states = new System.Collections.Concurrent.BlockingCollection<PlayStatus>();
+				l.Music.StatusChangeEvent += (s, e) => states.Add(e.Status);
+				TrackCollection disc = (TrackCollection)l.Music.AllDiscs[0].ChildItems;
+				Assert.True(disc.PlayTrack(0));
+				PlayStatus st;
+				while (states.TryTake(out st, 10000) && st != PlayStatus.TrackChange) { }
+				Assert.Equal(PlayStatus.TrackChange, st);
+				Assert.Equal(1, disc.CurrentTrack);
+				Assert.Equal(PlayStatus.Playing, disc.Status);
+				Assert.True(disc.Stop());
+			}
+		}
 	}
 
 	public class ServerTests
