@@ -738,7 +738,6 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 				else
 				{
 					GC.Collect();
-					ProcWaitEvent.Reset();
 					ProcWaitEvent.WaitOne();
 				}
 			}
@@ -1166,6 +1165,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 // スレッド終了命令
 			if (ImportProcTerminateF)
 			{
+				DatabaseAccessWait.Set();
 				return Info;
 			}
 			try
@@ -1407,6 +1407,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 			// スレッド終了命令
 			if (ImportProcTerminateF)
 			{
+				DatabaseAccessWait.Set();
 				return;
 			}
 
@@ -1522,6 +1523,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 			// スレッド終了命令
 			if (ImportProcTerminateF)
 			{
+				DatabaseAccessWait.Set();
 				return;
 			}
 			try

@@ -73,6 +73,14 @@ namespace FolderWatcherTests
 			return t;
 		}
 
+		// Waits until done() holds, as WaitFor does for tracks; false when it never did.
+		public static bool Until(Func<bool> done, int seconds = 25)
+		{
+			for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < end; Thread.Sleep(500))
+				if (done()) return true;
+			return false;
+		}
+
 		// A PCM WAV file, 44.1 kHz stereo, ms long, written beside and then moved in (as a copy lands).
 		public static string Wav(string dir, string name, int ms)
 		{
@@ -133,7 +141,8 @@ namespace FolderWatcherTests
 				Assert.Equal(1, w.WaitFor(f, 1).Count);
 				File.Delete(f);
 				Assert.Equal(0, w.WaitFor(f, 0).Count);
-				Assert.Equal(0, w.Lib.AllDiscs.GetFilterCollection(new FilterOperation(Property.Title1, Operator.Equal, "gone"), null).Count);
+				// the album goes after its last track, in the same pass of the watcher
+				Assert.True(Watched.Until(() => w.Lib.AllDiscs.GetFilterCollection(new FilterOperation(Property.Title1, Operator.Equal, "gone"), null).Count == 0));
 			}
 		}
 
@@ -186,6 +195,20 @@ namespace FolderWatcherTests
 
 	public class RuleTests
 	{
+		[Fact]
+		public void StopDuringAFolderImport_Returns()
+		{
+			Watched w = new Watched(); // not disposed when Stop hangs: its Dispose would hang as well
+			string src = w.Dir + "many";
+			for (int i = 0; i < 40; i++) Watched.Wav(src, i + ".wav", 200);
+			Watched.Rename(src, w.Music + "/many");
+			Assert.True(Watched.Until(() => w.Tracks(w.Music + "/many/").Count > 0));
+			Thread stop = new Thread(w.Watcher.Stop) { IsBackground = true };
+			stop.Start();
+			Assert.True(stop.Join(20000)); // the folder's remaining files are given up, and the database lock is passed on
+			w.Dispose();
+		}
+
 		[Fact]
 		public void ServiceStart_FailsWithoutTheDatabase()
 		{
