@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -10,13 +11,12 @@ using Microsoft.Win32;
 using Mono.Data.Sqlite;
 using NordaLio.MusicServer.Service.MimeLia;
 using Vmm = NordaLio.MusicServer.Library.McVirtualMan;
-using Tests.Common;
 using Xunit;
 
 namespace MimeLiaTests
 {
 	// The service started in-process (OnStart/OnStop) on a temp install with one station whose ASX and
-	// WAV come from a server on 127.0.0.1. Runs inside a network namespace whose loopback also holds
+	// WAV come from the station server stand-in (stubs/webradio) on 127.0.0.1. Runs inside a network namespace whose loopback also holds
 	// 127.0.1.1 (stubs/wlanclient/netns): the service binds the host's addresses and multicasts.
 	public class Svc : IDisposable
 	{
@@ -24,7 +24,7 @@ namespace MimeLiaTests
 		public static readonly string Key = (string)typeof(RegEdit).GetField("RegKeyName", F).GetValue(null);
 		public readonly string Dir = Path.Combine(Path.GetTempPath(), "mimelia" + Guid.NewGuid().ToString("N")) + "/";
 		public readonly UPnPService Service = new UPnPService();
-		public readonly LocalHttpServer Web = new LocalHttpServer();
+		public readonly Process Station;
 		public byte[] Pcm = new byte[8000], Wav;
 		public int Soap, Media, Sena;
 
@@ -43,13 +43,15 @@ namespace MimeLiaTests
 			w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + Pcm.Length); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
 			w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
 			w.Write(Encoding.ASCII.GetBytes("data")); w.Write(Pcm.Length); w.Write(Pcm);
-			Web.Headers["Supported"] = "com.microsoft.wm.srvppair";
-			Web.Serve("/a.wav", "audio/wav", Wav = m.ToArray());
-			Web.Serve("/s.asx", "video/x-ms-asf", Encoding.UTF8.GetBytes("<asx version=\"3.0\"><entry><title>Tone</title><ref href=\"" + Web.Url("/a.wav") + "\"/></entry></asx>"));
+			Directory.CreateDirectory(Dir + "radio");
+			File.WriteAllBytes(Dir + "radio/a.wav", Wav = m.ToArray());
+			Station = Process.Start(new ProcessStartInfo("python3", Path.Combine(Path.GetDirectoryName(typeof(Svc).Assembly.Location), "..", "stubs", "webradio", "station-server.py") + " " + Dir + "radio 0") { UseShellExecute = false, RedirectStandardOutput = true });
+			string url = Station.StandardOutput.ReadLine();
+			File.WriteAllText(Dir + "radio/s.asx", "<asx version=\"3.0\"><entry><title>Tone</title><ref href=\"" + url + "a.wav\"/></entry></asx>");
 			using (SqliteConnection c = new SqliteConnection("Data Source=" + Dir + "DB/McServer.mdb")) {
 				c.Open();
 				SqliteCommand cmd = new SqliteCommand("INSERT INTO t_object(ObjectClassID, Title1, URL, TextEncode) VALUES (700, @t, @u, 'utf-8'); INSERT INTO t_containment(ParentID, ChildID, Orders) VALUES (0, last_insert_rowid(), 1)", c);
-				cmd.Parameters.AddWithValue("@t", "Local"); cmd.Parameters.AddWithValue("@u", Web.Url("/s.asx"));
+				cmd.Parameters.AddWithValue("@t", "Local"); cmd.Parameters.AddWithValue("@u", url + "s.asx");
 				cmd.ExecuteNonQuery();
 			}
 			Start();
@@ -114,7 +116,7 @@ namespace MimeLiaTests
 			}
 		}
 
-		public void Dispose() { Stop(); Web.Dispose(); Directory.Delete(Dir, true); }
+		public void Dispose() { Stop(); Station.Kill(); Directory.Delete(Dir, true); }
 	}
 
 	public class MimeLiaTests : IClassFixture<Svc>
