@@ -5,7 +5,7 @@
 # stream only with it). Prints the URL it serves once it listens.
 import functools, http.server, sys
 class Station(http.server.SimpleHTTPRequestHandler):
-    extensions_map = {'.asx': 'video/x-ms-asf', '.wav': 'audio/wav'}
+    extensions_map = {'.asx': 'video/x-ms-asf'}
     def end_headers(self):
         self.send_header('Supported', 'com.microsoft.wm.srvppair, com.microsoft.wm.sswitch, com.microsoft.wm.eosmsg, com.microsoft.wm.predstrm, com.microsoft.wm.startupprofile')
         super().end_headers()
