@@ -803,10 +803,10 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
                     if (startUpKey != null)
                     {
                         // The value is read as an int: 1 is StartPending, 2 Running, 3 Stopped and
-                        // 4 StopPending. Any other number keeps Stopped. A missing value, or one
-                        // not stored as a 32-bit number, throws and is caught, which also leaves
-                        // Stopped.
-                        int currentStatus = (int)startUpKey.GetValue(StartUpStatusKey);
+                        // 4 StopPending. Any other number, or a missing value (read as 0, so that the
+                        // key is closed: Mono rereads it only then), keeps Stopped. One not stored as
+                        // a 32-bit number throws and is caught, which also leaves Stopped.
+                        int currentStatus = (int)startUpKey.GetValue(StartUpStatusKey, 0);
                         if (currentStatus == 1)
                         {
                             status[i] = ServiceControllerStatus.StartPending;
@@ -841,7 +841,7 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
                     RegistryKey startUpKey = Registry.LocalMachine.OpenSubKey(this.ServiceRegPath2[i].ToString());
                     if (startUpKey != null)
                     {
-                        int currentStatus = (int)startUpKey.GetValue(StartUpStatusKey2);
+                        int currentStatus = (int)startUpKey.GetValue(StartUpStatusKey2, 0);
                         if (currentStatus == 1)
                         {
                             status[i + count] = ServiceControllerStatus.StartPending;

@@ -73,6 +73,11 @@ namespace SetupStub
                 foreach (string n in (string[])Assembly.LoadFrom(tray).GetType("NordaLio.MusicServer.Appli.McTaskTray.TrayIconCtrl", true)
                     .GetField("ServiceShortNames", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
                     Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Services\" + n).Close();
+            // Mono reads the user's config in every process: the Windows-API map (stubs/win32) then holds for a
+            // program however the path it is started by is written, where its own .config is not found
+            string mono = Path.Combine(Environment.GetEnvironmentVariable("HOME"), ".mono");
+            Directory.CreateDirectory(mono);
+            File.WriteAllText(Path.Combine(mono, "config"), File.ReadAllText(typeof(Program).Assembly.Location + ".config").Replace("\"libwin32stub.so\"", "\"" + Path.Combine(Here, "libwin32stub.so") + "\""));
             // Windows always has the Run key that the setup's autolink entry goes under
             Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run").Close();
             // the wizard (012) keeps the OMG key's Repository or builds one from the Windows system folder, which Mono lacks

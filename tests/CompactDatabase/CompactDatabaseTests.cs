@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -144,6 +145,24 @@ namespace Tests.CompactDatabase
 				}
 			});
 			Assert.Empty(Directory.GetFiles(dir, "*_temp*", SearchOption.AllDirectories));
+		}
+
+		// The HTTP and UPnP services (their stand-in, started by the service stopper the tray uses) run.
+		[Fact]
+		public void RestartsTheServicesItStopped()
+		{
+			string stopper = Path.GetDirectoryName(Exe) + "/MimeLiaStopper.exe", run = Path.GetDirectoryName(Exe) + "/run/";
+			string[] names = Strings().Where(x => x.Length > 0 && x.All(char.IsLetter)).Take(3).ToArray();
+			Process.Start("mono", stopper + " /start " + names[1] + " " + names[2]).WaitForExit();
+			string[] pids = { File.ReadAllText(run + names[1] + ".lock"), File.ReadAllText(run + names[2] + ".lock") };
+			try
+			{
+				domain.DoCallBack(Click);
+				Assert.Equal(Shown("SuccessComplete"), domain.GetData("box"));
+				Assert.NotEqual(pids[0], File.ReadAllText(run + names[1] + ".lock")); // stopped, and started again
+				Assert.NotEqual(pids[1], File.ReadAllText(run + names[2] + ".lock"));
+			}
+			finally { Process.Start("mono", stopper + " " + string.Join(" ", names)).WaitForExit(); }
 		}
 
 		[Fact]

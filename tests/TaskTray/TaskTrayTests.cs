@@ -154,6 +154,43 @@ namespace TaskTrayTests
 		}
 
 		[Fact]
+		public void StopService_WithEveryServiceRunning_StopsTheHttpAndUPnPServices()
+		{
+			using (Tray t = new Tray())
+			{
+				string stopper = Path.GetDirectoryName(typeof(TrayIconCtrl).Assembly.Location) + "/" + Tray.Const("MimeLiaStopperExeName");
+				string[] names = (string[])Tray.Static(typeof(TrayIconCtrl), "ServiceShortNames");
+				File.WriteAllText(t.Dir + Tray.Const("MimeLiaStopperExeName"), "#!/bin/sh\nexec mono " + stopper + " \"$@\"\n");
+				using (RegistryKey k = Registry.LocalMachine.CreateSubKey(Tray.Key)) { k.SetValue("startup-status", 2); k.SetValue("startup-status(PCCD)", 2); } // as 017 and 015 run
+				Process.Start("mono", stopper + " /start " + names[1] + " " + names[2]).WaitForExit();
+				try
+				{
+					t.Call("timerIntervalCheck_Tick", null, EventArgs.Empty);
+					Assert.Equal(Tray.Static(typeof(TrayIconCtrl), "ServerRunningText"), t.Icon.Text);
+					t.Click("menuItemStopService_Click");
+					Tray.WaitUntil(() => { t.Call("timerIntervalCheck_Tick", null, EventArgs.Empty); return t.Item("menuItemStartService").Enabled; });
+					Assert.Equal(3, Registry.LocalMachine.OpenSubKey(Tray.Key + "\\UPnP").GetValue("startup-status"));
+				}
+				finally { Process.Start("mono", stopper + " " + names[1] + " " + names[2]).WaitForExit(); } // none left running
+			}
+		}
+
+		[Fact]
+		public void StartedByTheInstallPathAsTheCompactToolRestartsIt_TheTrayRuns()
+		{
+			using (Tray t = new Tray())
+			{
+				Environment.SetEnvironmentVariable("HOME", t.Dir);
+				SetupStub.Program.Install(t.Dir); // writes the user's Mono config
+				using (Process p = Process.Start(Path.GetDirectoryName(typeof(TrayIconCtrl).Assembly.Location) + "/\\McTaskTray.exe"))
+				{
+					Assert.False(p.WaitForExit(5000));
+					p.Kill();
+				}
+			}
+		}
+
+		[Fact]
 		public void LogViewer_StartsTheLogViewer()
 		{
 			using (Tray t = new Tray())
