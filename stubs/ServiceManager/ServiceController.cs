@@ -1,11 +1,9 @@
 // Stands in for System.ServiceProcess.ServiceController (the Windows service manager; Mono's throws):
 // a service is the ServiceBase program in the install folder (this assembly's folder) that declares
-// its ServiceName, run by mono-service with the lock file <install>/run/<exe>.lock holding its pid
-// (<install>/run/<service name>.lock where one program declares several services).
+// its ServiceName, run by mono-service with the lock file <install>/run/<exe>.lock holding its pid.
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Threading;
 
@@ -45,7 +43,7 @@ namespace System.ServiceProcess
 			}
 		}
 
-		string Lock { get { string e = Exe; return Path.Combine(Path.Combine(dir, "run"), (exes.Values.Count(x => x == e) > 1 ? name : Path.GetFileName(e)) + ".lock"); } }
+		string Lock { get { return Path.Combine(Path.Combine(dir, "run"), Path.GetFileName(Exe) + ".lock"); } }
 
 		int Pid { get { int p; return Exe != null && File.Exists(Lock) && int.TryParse(File.ReadAllText(Lock).Trim(), out p) && Directory.Exists("/proc/" + p) ? p : 0; } }
 
@@ -72,7 +70,7 @@ namespace System.ServiceProcess
 			if (Exe == null) throw new InvalidOperationException("Cannot start service " + name + ": its program is missing.");
 			Directory.CreateDirectory(Path.GetDirectoryName(Lock));
 			File.Delete(Lock); // left by a service that did not stop cleanly; mono-service refuses to start beside it
-			Process.Start("mono-service", "-l:\"" + Lock + "\" -n:" + name + " \"" + Exe + "\"").WaitForExit();
+			Process.Start("mono-service", "-l:\"" + Lock + "\" \"" + Exe + "\"").WaitForExit();
 		}
 
 		public void Stop()

@@ -154,13 +154,13 @@ namespace Tests.CompactDatabase
 			string stopper = Path.GetDirectoryName(Exe) + "/MimeLiaStopper.exe", run = Path.GetDirectoryName(Exe) + "/run/";
 			string[] names = Strings().Where(x => x.Length > 0 && x.All(char.IsLetter)).Take(3).ToArray();
 			Process.Start("mono", stopper + " /start " + names[1] + " " + names[2]).WaitForExit();
-			string[] pids = { File.ReadAllText(run + names[1] + ".lock"), File.ReadAllText(run + names[2] + ".lock") };
+			string[] pids = { File.ReadAllText(run + names[1] + ".exe.lock"), File.ReadAllText(run + names[2] + ".exe.lock") };
 			try
 			{
 				domain.DoCallBack(Click);
 				Assert.Equal(Shown("SuccessComplete"), domain.GetData("box"));
-				Assert.NotEqual(pids[0], File.ReadAllText(run + names[1] + ".lock")); // stopped, and started again
-				Assert.NotEqual(pids[1], File.ReadAllText(run + names[2] + ".lock"));
+				Assert.NotEqual(pids[0], File.ReadAllText(run + names[1] + ".exe.lock")); // stopped, and started again
+				Assert.NotEqual(pids[1], File.ReadAllText(run + names[2] + ".exe.lock"));
 			}
 			finally { Process.Start("mono", stopper + " " + string.Join(" ", names)).WaitForExit(); }
 		}
