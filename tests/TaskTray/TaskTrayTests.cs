@@ -180,10 +180,12 @@ namespace TaskTrayTests
 		{
 			using (Tray t = new Tray())
 			{
+				string home = Environment.GetEnvironmentVariable("HOME");
 				Environment.SetEnvironmentVariable("HOME", t.Dir);
 				SetupStub.Program.Install(t.Dir); // writes the user's Mono config
 				using (Process p = Process.Start(Path.GetDirectoryName(typeof(TrayIconCtrl).Assembly.Location) + "/\\McTaskTray.exe"))
 				{
+					Environment.SetEnvironmentVariable("HOME", home);
 					Assert.False(p.WaitForExit(5000));
 					p.Kill();
 				}
