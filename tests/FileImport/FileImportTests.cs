@@ -85,9 +85,10 @@ namespace Tests.FileImport
 		public MNTreeView Tree { get { return (MNTreeView)Get(FileM, "TopTreeView"); } }
 
 		// Selects the music folder's node, then its subfolder "a", as clicks in the tree do (expanding each).
-		public void SelectFolder(params string[] sub)
+		public void SelectFolder(params string[] sub) { SelectFrom(Tree.Nodes[0], sub); }
+
+		public void SelectFrom(TreeNode n, params string[] sub)
 		{
-			TreeNode n = Tree.Nodes[0];
 			foreach (string s in sub)
 			{
 				Tree.SelectedNode = n;
@@ -207,6 +208,17 @@ namespace Tests.FileImport
 				Assert.EndsWith("three.wav", fi.FileM.PlayFile.FilePath);
 				Fi.Call(fi.Man, "RunPanel_BtnClick", fi, Fi.Btn("Stop"));
 				Assert.Equal(PlayStatus.Stopped, fi.FileM.PlayFile.Status);
+			}
+		}
+
+		// The same folder reached from the root "/" lists its music files.
+		[Fact]
+		public void ListsFolderUnderRoot()
+		{
+			using (Fi fi = new Fi(ScreenManager.RegistMode.Manual))
+			{
+				fi.SelectFrom(fi.Tree.Nodes[1], (fi.Dir + "Music/a").Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
+				Assert.Equal("one.wav,three.wav,two.wav", Fi.Cells((MnListView)Fi.Get(fi.FileM, "DownListView"), 1));
 			}
 		}
 
@@ -341,14 +353,19 @@ namespace Tests.FileImport
 			using (Fi fi = new Fi(ScreenManager.RegistMode.Manual))
 			{
 				bool fromInfo = false;
+				string options = "";
 				Fi.Answering(() => Fi.Call(fi.FileM, "Btn_MnButtonClickEvent", Fi.Get(fi.FileM, "SetBtn"), EventArgs.Empty), f => {
 					if (!(f is NordaLio.MusicServer.Appli.NorvoLio.Dialog.SettingFILE)) return;
+					// both options tall enough for their caption, apart
+					System.Drawing.Rectangle a = ((Control)Fi.Get(f, "FileInformatonbtn")).Bounds, b = ((Control)Fi.Get(f, "DirectoryNamebtn")).Bounds;
+					options = a.Height >= 16 && b.Height >= 16 && !a.IntersectsWith(b) ? "ok" : a + " " + b;
 					fromInfo = ((MnOnOffButton)Fi.Get(f, "FileInformatonbtn")).CheckStatus == MnOnOffButton.BtnStatus.On;
 					((MnOnOffButton)Fi.Get(f, "DirectoryNamebtn")).CheckStatus = MnOnOffButton.BtnStatus.On;
 					((MnOnOffButton)Fi.Get(f, "FileInformatonbtn")).CheckStatus = MnOnOffButton.BtnStatus.Off;
 					Press(f, "btn_MnButtonStartEvent", "OKbtn");
 				});
 				Assert.True(fromInfo);
+				Assert.Equal("ok", options);
 				Assert.True(((NordaLio.MusicServer.Appli.NorvoLio.Dialog.FileSET)Fi.Get(fi.FileM, "SettingDlg")).ImportPri);
 			}
 		}

@@ -87,7 +87,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 			// A path this long returns with the list already cleared and without a repaint.
 			if (e.treeData.treeNode.TreeView.SelectedNode.FullPath.Length > 255)
 				return;
-			System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(e.treeData.treeNode.TreeView.SelectedNode.FullPath);
+			// a folder under the root "/" has the path "/\boot", which Mono reads as a UNC path
+			System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(e.treeData.treeNode.TreeView.SelectedNode.FullPath.Replace("/\\", "\\"));
 			// Node text A:\ is never scanned, but the empty lists are still laid out in the
 			// current order.
 			if(e.treeData.treeNode.TreeView.SelectedNode.Text != "A:\\")

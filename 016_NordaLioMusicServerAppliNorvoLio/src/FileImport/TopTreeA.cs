@@ -276,7 +276,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 
             try
             {
-                directiryInfo = new System.IO.DirectoryInfo(node.FullPath);
+                directiryInfo = new System.IO.DirectoryInfo(node.FullPath.Replace("/\\", "\\"));	// "/\boot" under the root "/" reads as a UNC path
             }
             catch
             {
