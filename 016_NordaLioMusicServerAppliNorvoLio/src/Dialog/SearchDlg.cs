@@ -178,7 +178,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			tabView.OnTab = 0;
 			tabView.PanelLocation = new Point(0, 22);
 			RfnPanel.Location = new Point(0, 22);
-			Controls.Add(RfnPanel);
+			tabView.TabObje = new System.Collections.ArrayList(new Control[] { RfnPanel, TextPanel });
+			Controls.Add(tabView);
 
 			tabView.TabChange += new MnTabControl.TabChangeEventHandler(tabView_TabChange);
 
@@ -416,18 +417,19 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		{
 			CloseBtn.Location = new Point(Width - (CloseBtn.Width + 2), 3);
 
-			RfnPanel.Location = new Point(12, 30);
-			// At Width 640, the filter panel is 301 wide (640/2 - 19) and 576 high (640 - 64).
-			RfnPanel.Size = new Size(Width / 2 - 7 - 12, Height - 64);
+			tabView.Location = new Point(12, 30);
+			// At Width 640, the tabs are 301 wide (640/2 - 19) and 576 high (640 - 64), each panel under the 22 px bar.
+			tabView.Size = new Size(Width / 2 - 7 - 12, Height - 64);
+			RfnPanel.Size = TextPanel.Size = new Size(tabView.Width, tabView.Height - 22);
 
 			// The bottom shadow starts 4 px in and runs past the filter panel's right edge under
 			// the right shadow column. At Width 640 it is 301 - 4 + 12 = 309 wide and spans x 16
 			// to 325.
-			ShadowBottomPanel.Size = new Size(RfnPanel.Width - 4 + shadowRightImageW, shadowUnderImageH);
-			ShadowBottomPanel.Location = new Point(4 + RfnPanel.Left, RfnPanel.Height + RfnPanel.Top);
+			ShadowBottomPanel.Size = new Size(tabView.Width - 4 + shadowRightImageW, shadowUnderImageH);
+			ShadowBottomPanel.Location = new Point(4 + tabView.Left, tabView.Height + tabView.Top);
 
-			ShadowRightPanel.Size = new Size(shadowRightImageW, RfnPanel.Height);
-			ShadowRightPanel.Location = new Point(RfnPanel.Right, RfnPanel.Top);
+			ShadowRightPanel.Size = new Size(shadowRightImageW, tabView.Height);
+			ShadowRightPanel.Location = new Point(tabView.Right, tabView.Top);
 
 			// The results panel starts where the right shadow ends, at 325 for Width 640, and is
 			// 313 wide.

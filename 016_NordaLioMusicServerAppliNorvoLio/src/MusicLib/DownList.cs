@@ -173,6 +173,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			TrackView.columns.Add(colTmp);
 
 			colTmp = new MnListView.MNColumn(col_w[(int)ListColumnID.TRACKNAME]);
+			colTmp.attribute[(int)MnListView.MNColumn.COLUMN_ATTR.CANFOCUS] = true;
 			colTmp.colors[0].AddRange(color_Blink[0]);
 			colTmp.colors[1].AddRange(color_Blink[1]);
 			colTmp.colors[2].AddRange(color_Blink[2]);
@@ -180,11 +181,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			colTmp.colors[4].AddRange(color_Blink[4]);
 			colTmp.colors[5].AddRange(color_Blink[5]);
 			colTmp.colors[6].AddRange(color_Blink[6]);
+			colTmp.attribute[(int)MnListView.MNColumn.COLUMN_ATTR.EDIT] = true;
 			colTmp.LeftMargin = 3;
 			// Track title
 			TrackView.columns.Add(colTmp);
 
 			colTmp = new MnListView.MNColumn(col_w[(int)ListColumnID.FRINGE]);
+			colTmp.attribute[(int)MnListView.MNColumn.COLUMN_ATTR.CANFOCUS] = true;
 			colTmp.colors[0].AddRange(color_Blink[0]);
 			colTmp.colors[1].AddRange(color_Blink[1]);
 			colTmp.colors[2].AddRange(color_Blink[2]);
@@ -192,6 +195,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			colTmp.colors[4].AddRange(color_Blink[4]);
 			colTmp.colors[5].AddRange(color_Blink[5]);
 			colTmp.colors[6].AddRange(color_Blink[6]);
+			colTmp.attribute[(int)MnListView.MNColumn.COLUMN_ATTR.EDIT] = true;
 			colTmp.LeftMargin = 5;
 			TrackView.columns.Add(colTmp);
 
