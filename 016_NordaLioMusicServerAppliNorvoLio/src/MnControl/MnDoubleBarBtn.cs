@@ -244,7 +244,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 				SizeF NameSize;
 
 				// グラフィックス
-				Graphics dc = Graphics.FromHwnd(this.Handle);
+				// of the screen: a window made here, before the parent has one, stays outside it under Mono
+				Graphics dc = Graphics.FromHwnd(IntPtr.Zero);
 				// 文字列の描画幅を取得する。
 				NameSize = dc.MeasureString(rightBtnName,Font,new SizeF(Width,Height));
 

@@ -171,8 +171,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
                 return 100;
             }
 
-            // Reading Handle creates the window handle if it does not exist yet.
-            Graphics thisGrap = Graphics.FromHwnd(this.Handle);
+            // Measured on the screen, not on this control's window: a window made here, before the
+            // control's parent has one, stays outside the parent under Mono.
+            Graphics thisGrap = Graphics.FromHwnd(IntPtr.Zero);
 
             // The layout box is 500 wide, so a measured width never exceeds 500.
             strSize = thisGrap.MeasureString(ComboStr[0], FontMembers,

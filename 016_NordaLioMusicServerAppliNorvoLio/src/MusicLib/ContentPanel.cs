@@ -2725,9 +2725,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					// Showing the panel clears cut marks and reloads the current tab and its
 					// fringe menu.
 					if (value == true)	{
-							// shown before the reload makes the list panel's window: under Mono a window made while hidden leaves out the
-							// header (title bar, column drop-down), whose windows exist from the start
-							base.Visible = value;
 							// カット状態を解除する
                         if (DownListMan.CurrentTracks != null)
 							{
