@@ -172,6 +172,19 @@ namespace Tests.FileImport
 			}
 		}
 
+		// The same folder reached from the root "/" is registered and imported.
+		[Fact]
+		public void RegistersFolderUnderRoot()
+		{
+			using (Fi fi = new Fi(ScreenManager.RegistMode.Easy))
+			{
+				fi.SelectFrom(fi.Tree.Nodes[1], (fi.Dir + "Music/a").Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
+				Fi.Call(fi.Man, "BtnPanelA_BtnClick", fi, Fi.Btn("regist"));
+				Assert.Equal(new[] { (fi.Dir + "Music/a").Replace('/', '\\') }, fi.HDDA.TopListMan.Listitem);
+				Assert.Equal("one 2,three 4,two 3", Titles(fi.V.Mlib.AllTracks));
+			}
+		}
+
 		public static void SelectRow(HDDPanelA p, int line)
 		{
 			p.TopListView.SetLineStatus(line, MnListView.MaskSelect, true);

@@ -1509,7 +1509,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 				case "Dialog":
 					break;
 				case "regist":
-					bool b1 = this.MLibV.Mlib.AddSuperviseFolder( this.TopTreeView.SelectedNode.FullPath);
+					bool b1 = this.MLibV.Mlib.AddSuperviseFolder( this.TopTreeView.SelectedNode.FullPath.Replace("/\\", "\\"));	// "/\tmp" under the root "/" reads as a UNC path
 					if(b1 == false)
 					{
 						MessageBoxDlg dlg = new MessageBoxDlg(
