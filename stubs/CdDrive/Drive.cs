@@ -15,14 +15,10 @@ namespace Stubs.CdDrive
 	{
 		// CD-Text genre codes (0 not used, 1 not defined); a name not listed gives 1
 		static readonly string[] Genres = ("|Unknown|Adult Contemporary|Alternative Rock|Childrens|Classical|Contemporary Christian|Country|Dance|Easy Listening|Erotic|Folk|Gospel|Hip Hop|Jazz|Latin|Musical|New Age|Opera|Operetta|Pop|Rap|Reggae|Rock|Rhythm & Blues|Sound Effects|Soundtrack|Spoken Word|World Music").ToLower().Split('|');
-		readonly string key;
+		// read once: Mono's registry hands a thread null while another thread closes the same key
+		public readonly string Folder;
 
-		public Drive(string productKey) { key = productKey + "\\CDDrive"; }
-
-		public string Folder
-		{
-			get { using (RegistryKey k = Registry.LocalMachine.OpenSubKey(key)) return k == null ? null : k.GetValue("DiscFolder") as string; }
-		}
+		public Drive(string productKey) { using (RegistryKey k = Registry.LocalMachine.OpenSubKey(productKey + "\\CDDrive")) Folder = k == null ? null : k.GetValue("DiscFolder") as string; }
 
 		string Dir
 		{

@@ -133,6 +133,7 @@ namespace McOmgWrapperLib
 			for (int i = 0; i < trackCount; i++) {
 				int t = (int)tracks.GetValue(i);
 				string src = srcs[i], dst = Path.Combine(outputPath, Path.GetFileName(src));
+				for (int n = 2; File.Exists(dst); n++) dst = Path.Combine(outputPath, Path.GetFileNameWithoutExtension(src) + "(" + n + ")" + Path.GetExtension(src)); // never over an earlier rip
 				Notify(t, trackCount, NOTIFY_CONVERT.Notify_BeginConvert, 0, src);
 				bool ok = false;
 				try { ok = new AudioFile(src).WriteWav(dst, p => { Notify(t, trackCount, NOTIFY_CONVERT.Notify_ConvertProgress, p, src); return !abort; }); }

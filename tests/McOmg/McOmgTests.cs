@@ -79,6 +79,36 @@ namespace Tests.McOmg
 		}
 
 		[Fact]
+		public void PCCDSeesItsDiscWhileAnotherThreadAsks()
+		{
+			Wav(Path.Combine(dir, "disc", "01.wav"), "", 1000);
+			VirtualPCCD cd = (VirtualPCCD)pc.GetObject(ObjectType.PCCD);
+			Assert.True(cd.Init());
+			int empty = 0;
+			ThreadStart ask = () => { for (int i = 0; i < 20000; i++) if (cd.SlotStatus != CDSlotState.HAVETOCSLOT) Interlocked.Increment(ref empty); };
+			Thread other = new Thread(ask);
+			other.Start(); ask(); other.Join();
+			Assert.Equal(0, empty);
+		}
+
+		[Fact]
+		public void PCCDRipKeepsAnEarlierDiscsFileOfTheSameName()
+		{
+			Wav(Path.Combine(dir, "disc", "01.wav"), "", 1000);
+			string rip = Path.Combine(dir, "Content");
+			File.WriteAllText(Path.Combine(rip, "01.wav"), "first disc");
+			VirtualPCCD cd = (VirtualPCCD)pc.GetObject(ObjectType.PCCD);
+			Assert.True(cd.Init());
+			var done = new System.Collections.Concurrent.BlockingCollection<string>();
+			cd.Disc.Tracks.RippingEvent += (s, e) => { if (e.Code == NotifyConvert.Succeeded) done.Add(e.Path); };
+			Assert.True(cd.Disc.Tracks.Ripping(1, new[] { 0 }, Codec.PCM, 1411200, rip, null));
+			string path;
+			Assert.True(done.TryTake(out path, 10000));
+			Assert.Equal("first disc", File.ReadAllText(Path.Combine(rip, "01.wav")));
+			Assert.True(File.Exists(path));
+		}
+
+		[Fact]
 		public void PCCDWithoutADiscFolderHasAnEmptySlot()
 		{
 			Registry.LocalMachine.CreateSubKey(Key + "\\CDDrive").SetValue("DiscFolder", Path.Combine(dir, "none"));
