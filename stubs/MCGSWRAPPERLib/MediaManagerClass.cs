@@ -167,10 +167,13 @@ namespace MCGSWRAPPERLib
 			if (!GetSupportedFileTypes((int)MEDIA_TYPE._AUDIO_ONLY).Split(',').Contains(System.IO.Path.GetExtension(strFilename).ToLower())) throw Err(VENUS_ERR_RESULT.E_ERR_UNSUPPORTED_FILETYPE);
 			if (Ids("SELECT id FROM gs_attr WHERE attr=@p0 AND value=@p1 COLLATE NOCASE", (int)ATTRIBUTE.Filelocation, strFilename).Count > 0)
 				throw new COMException("metadata already registered", (int)VENUS_ERR_RESULT.E_ERR_BASE_CODE + 708);
+			// the file's own album, artist and genre as the audio-file stand-in reads them; the missing values for what it lacks
+			Dictionary<int, object> tags = new McOmgWrapperLib.AudioFile(strFilename).Tags;
+			Func<int, int, object> tag = (p, m) => tags.ContainsKey(p) ? tags[p] : missing[m];
 			int id = New((int)OBJECT_ID.ID_AUDIO_ALL_TRACKS, OBJECT_TYPE.OBJECT_ITEM, Track, System.IO.Path.GetFileNameWithoutExtension(strFilename.Replace('\\', '/')));
 			Set(id, ATTRIBUTE.Filelocation, strFilename); Set(id, ATTRIBUTE.Res, strFilename);
 			Set(id, ATTRIBUTE.Res_Size, new System.IO.FileInfo(strFilename).Length); Set(id, ATTRIBUTE.MediaType, (int)MEDIA_TYPE._AUDIO_ONLY);
-			Set(id, ATTRIBUTE.Album, missing[0]); Set(id, ATTRIBUTE.Artist, missing[1]); Set(id, ATTRIBUTE.Genre, missing[2]);
+			Set(id, ATTRIBUTE.Album, tag(4620, 0)); Set(id, ATTRIBUTE.Artist, tag(4624, 1)); Set(id, ATTRIBUTE.Creator, tag(4624, 1)); Set(id, ATTRIBUTE.Genre, tag(4616, 2));
 			// a PCM WAV's format and length from its header (res@bitrate in bytes per second)
 			using (System.IO.BinaryReader r = new System.IO.BinaryReader(System.IO.File.OpenRead(strFilename))) {
 				long len = r.BaseStream.Length;

@@ -9,6 +9,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Interop.MCGSWRAPPERLib")] // the media-server stand-in reads files with AudioFile
 namespace McOmgWrapperLib
 {
 	internal class AudioFile

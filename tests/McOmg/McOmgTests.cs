@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -30,17 +31,21 @@ namespace Tests.McOmg
 
 		public void Dispose() { pc.Exit(); Directory.Delete(dir, true); }
 
-		// A 16-bit stereo 44.1 kHz PCM WAV of the given length, titled in its LIST/INFO chunk.
-		static string Wav(string path, string title, int ms)
+		// A 16-bit stereo 44.1 kHz PCM WAV of the given length, titled in its LIST/INFO chunk (more tags as "IARTtext").
+		static string Wav(string path, string title, int ms, params string[] tags)
 		{
 			int n = 176400 * ms / 1000;
-			byte[] t = Encoding.UTF8.GetBytes(title + "\0");
-			int list = 12 + t.Length + (t.Length & 1);
+			MemoryStream info = new MemoryStream();
+			BinaryWriter l = new BinaryWriter(info);
+			foreach (string tag in tags.Concat(new[] { "INAM" + title })) {
+				byte[] t = Encoding.UTF8.GetBytes(tag.Substring(4) + "\0");
+				l.Write(Encoding.ASCII.GetBytes(tag.Substring(0, 4))); l.Write(t.Length); l.Write(t);
+				if ((t.Length & 1) == 1) l.Write((byte)0);
+			}
 			using (BinaryWriter w = new BinaryWriter(File.Create(path))) {
-				w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + list + 8 + n); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+				w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(48 + (int)info.Length + 8 + n); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
 				w.Write(16); w.Write((short)1); w.Write((short)2); w.Write(44100); w.Write(176400); w.Write((short)4); w.Write((short)16);
-				w.Write(Encoding.ASCII.GetBytes("LIST")); w.Write(list); w.Write(Encoding.ASCII.GetBytes("INFOINAM")); w.Write(t.Length); w.Write(t);
-				if ((t.Length & 1) == 1) w.Write((byte)0);
+				w.Write(Encoding.ASCII.GetBytes("LIST")); w.Write(4 + (int)info.Length); w.Write(Encoding.ASCII.GetBytes("INFO")); w.Write(info.ToArray());
 				w.Write(Encoding.ASCII.GetBytes("data")); w.Write(n); w.Write(new byte[n]);
 			}
 			return path;
@@ -167,6 +172,16 @@ namespace Tests.McOmg
 			Assert.True(done.WaitOne(5000));
 			Assert.Equal(ServerErrorCode.ERROR_VNAC_CLIENT_CANCELLED_REGN, result.Code);
 			Assert.Equal(0, server.GetAccessListCount());
+		}
+
+		[Fact]
+		public void ImportedWavKeepsTheArtistAlbumAndGenreOfItsTags()
+		{
+			string path = Wav(Path.Combine(dir, "Content") + "\\Night Song.wav", "Night Song", 2000, "IARTThe Band", "IPRDLive", "IGNRJazz");
+			VirtualMusicLibrary lib = (VirtualMusicLibrary)pc.GetObject(ObjectType.MusicLibrary);
+			lib.AllTracks.SyncAddItems(1, new[] { path }, false);
+			ObjectItem track = lib.AllTracks[0];
+			Assert.Equal("Night Song|The Band|Live|Jazz", track.Title1 + "|" + track.Artist1 + "|" + track.DiscName + "|" + track.Genre);
 		}
 
 		[Fact]
