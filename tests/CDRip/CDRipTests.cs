@@ -322,6 +322,28 @@ namespace Tests.CDRip
 			}
 		}
 
+		// The rip screen built as the program builds it, hidden: the lookup's disc notice comes on the
+		// CDDB thread, then a CD-text switch on the UI thread is handled there and returns.
+		[Fact]
+		public void WorkerNoticeBeforeShownLeavesUiThreadFree()
+		{
+			using (Cd cd = new Cd("TITLE=Found\n"))
+			{
+				Thread ui = new Thread(() =>
+				{
+					System.Windows.Forms.Form f = new System.Windows.Forms.Form();
+					new CDRipPanelMan(f, f.Controls, cd.V, NordaLio.MusicServer.Appli.NorvoLio.ScreenManager.RegistMode.Easy);
+					cd.Created.Reset();
+					cd.V.Disc.GetCDDBInfo();
+					Pump(() => cd.Created.WaitOne(0));
+					Pump(() => false, 20);
+					cd.V.CurTextInfo = DiscTextInfo.CDText;
+				}) { IsBackground = true };
+				ui.Start();
+				Assert.True(ui.Join(20000), "UI thread blocked");
+			}
+		}
+
 		// The menu's CDDB lookup and submit, and the rip folder (Manual panel: a folder on a fixed disk).
 		[Fact]
 		public void MenuLooksUpSubmitsAndSetsRipFolder()

@@ -163,6 +163,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			HDPanel.SlidePanelEnter +=new SlidePanelTrans.SlidePanelEnterEventHandler(this.HDPanel_SlidePanelEnter);
 			HDPanel.StopRequest +=new CDRipHDPanel.StopRequestEventHandler(this.HDPanel_StopRequest);
 
+			// The panels' windows are made here, on the thread that builds the screen: a handler's
+			// InvokeRequired then sends an event from a worker thread there, even before it is shown.
+			IntPtr window = CDPanelE.TopPanel.Handle;
+			window = HDPanelE.TopPanel.Handle;
+			window = CDPanel.TopPanel.Handle;
+			window = HDPanel.TopPanel.Handle;
+
 			// CDドライブ変更イベントのチェーンの設定
 			DriveChange += new EventHandler(HDPanelE.CDPanelMan_DriveChange);
 			DriveChange += new EventHandler(HDPanel.CDPanelMan_DriveChange);
