@@ -183,6 +183,38 @@ namespace Tests.CDRip
 			}
 		}
 
+		// A left click on the part of a panel where the mouse would hit it.
+		static void Click(System.Windows.Forms.Control b)
+		{
+			Assert.NotNull(b);
+			var me = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 5, 5, 0);
+			foreach (string m in new[] { "OnMouseDown", "OnClick", "OnMouseUp" })
+				typeof(System.Windows.Forms.Control).GetMethod(m, Any).Invoke(b, new object[] { me });
+		}
+
+		// Easy mode as the program builds it: Record, then during the rip Stop, where Record was.
+		[Fact]
+		public void StopButtonCancelsTheRip()
+		{
+			using (System.Windows.Forms.Form f = new System.Windows.Forms.Form())
+			using (Cd cd = new Cd())
+			{
+				var codes = Rips(cd);
+				CDRipPanelMan man = new CDRipPanelMan(f, f.Controls, cd.V, NordaLio.MusicServer.Appli.NorvoLio.ScreenManager.RegistMode.Easy);
+				f.Show();
+				man.Show();
+				var btns = (System.Windows.Forms.Control)typeof(CDRipPanelMan).GetField("BtnPanelE", Any).GetValue(man);
+				Func<System.Windows.Forms.Control> record = () => btns.GetChildAtPoint(new System.Drawing.Point(10, 10), System.Windows.Forms.GetChildAtPointSkip.Invisible);
+				Click(record());
+				Pump(() => record() == null || record().Name != "RecStart"); // the rip waits for this thread at each notice
+				Func<System.Windows.Forms.Form, bool> ok = d => { if (!(d is MessageBoxDlg)) return false; d.BeginInvoke(new Action(d.Close)); return true; };
+				Answer(f, ok, ok); // the rip's failure and abort notices
+				Click(record());
+				Pump(() => codes.ToArray().Length > 0 && Array.IndexOf(new[] { NotifyConvert.Aborted, NotifyConvert.Finished }, codes.ToArray()[codes.Count - 1]) >= 0);
+				Assert.Contains(NotifyConvert.Aborted, codes);
+			}
+		}
+
 		// The Easy CD panel's own edit handlers write album, artist and track names to the disc.
 		[Fact]
 		public void PanelEditsNames()
