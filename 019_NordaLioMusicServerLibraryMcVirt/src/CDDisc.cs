@@ -50,6 +50,9 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			PTrackCollection = new CDTrackCollection(ppv, textInfo);
 			SetCDDBInfo(false);
 			PTrackCollection.SetCDDBInfo(false);
+			// The names follow the text setting from the start (CD-Text read from the disc), so the
+			// disc is stored in the library under the names it is shown with.
+			TextInfo = textInfo;
 		}
 
 		// ---------------------------------

@@ -45,7 +45,7 @@ namespace Tests.CDRip
 			File.WriteAllText(Dir + "disc/cdtext.txt", "Text Disc\tText Band\tJazz\nOne\tText Band\tJazz\nTwo\tText Band\tJazz\nThree\tText Band\tJazz\n");
 			Registry.LocalMachine.CreateSubKey(Key + "\\CDDrive").SetValue("DiscFolder", Dir + "disc");
 			RegistryKey k = Registry.LocalMachine.CreateSubKey(Key + "\\CDDB");
-			k.SetValue("CheckRegist", 1); k.SetValue("AutoAccess", cddb.Length > 0 ? 1 : 0); k.SetValue("CDInfo", 1);
+			k.SetValue("CheckRegist", 1); k.SetValue("AutoAccess", cddb.Length > 0 ? 1 : 0); k.SetValue("CDInfo", cddb.Length > 0 ? 1 : 0);
 			k.SetValue("BitRate", 1411200);
 			MnResource.InitResource();
 			V = new CDRipVirtual();
@@ -373,6 +373,17 @@ namespace Tests.CDRip
 				}) { IsBackground = true };
 				ui.Start();
 				Assert.True(ui.Join(20000), "UI thread blocked");
+			}
+		}
+
+		// Names from CD-Text (the setting without CDDB records): the inserted disc is stored under them.
+		[Fact]
+		public void CdTextNamesAreStored()
+		{
+			using (Cd cd = new Cd())
+			{
+				ObjectItem album = cd.V.Mlib.AllDiscs.GetItemFromObjectID(cd.V.CDAlbumObjID);
+				Assert.Equal("Text Disc|Two|Text Band", album.Title1 + "|" + album.ChildItems[1].Title1 + "|" + album.ChildItems[1].Artist1);
 			}
 		}
 
