@@ -215,6 +215,34 @@ namespace Tests.CDRip
 			}
 		}
 
+		// Manual mode as the program lays it out: both top panels lie inside the window, the centre
+		// buttons apart inside their panel, and the track list's time column holds a time.
+		[Fact]
+		public void ManualModeIsDrawnWhole()
+		{
+			using (System.Windows.Forms.Form f = new System.Windows.Forms.Form { StartPosition = System.Windows.Forms.FormStartPosition.Manual, Location = new System.Drawing.Point(100, 100), Size = new System.Drawing.Size(800, 600) })
+			using (Cd cd = new Cd())
+			{
+				CDRipPanelMan man = new CDRipPanelMan(f, f.Controls, cd.V, NordaLio.MusicServer.Appli.NorvoLio.ScreenManager.RegistMode.Easy);
+				f.Show();
+				man.ParentForm_Resize(f, EventArgs.Empty);
+				man.CurMode = NordaLio.MusicServer.Appli.NorvoLio.ScreenManager.RegistMode.Manual;
+				man.Show();
+				Pump(() => false, 10);
+				foreach (string panel in new[] { "CDPanel", "HDPanel" })
+				{
+					var top = ((NordaLio.MusicServer.Appli.NorvoLio.PanelCommon.SlidePanelTrans)typeof(CDRipPanelMan).GetField(panel, Any).GetValue(man)).TopPanel;
+					Assert.Equal(f.PointToScreen(top.Location), top.PointToScreen(System.Drawing.Point.Empty));
+				}
+				var btns = (System.Windows.Forms.Control)typeof(CDRipPanelMan).GetField("BtnPanel", Any).GetValue(man);
+				foreach (System.Windows.Forms.Control a in btns.Controls)
+					foreach (System.Windows.Forms.Control b in btns.Controls)
+						Assert.True(!a.Visible || btns.ClientRectangle.Contains(a.Location) && (a == b || !b.Visible || !a.Bounds.IntersectsWith(b.Bounds)), a.Name + " " + b.Name);
+				var list = (MnListView)typeof(CDRipCDPanel).GetField("DownListView", Any).GetValue(typeof(CDRipPanelMan).GetField("CDPanel", Any).GetValue(man));
+				Assert.True(list.columns[2].width > System.Windows.Forms.TextRenderer.MeasureText(cd.V.GetTimeString(1), list.Font).Width, "time column " + list.columns[2].width);
+			}
+		}
+
 		// The Easy CD panel's own edit handlers write album, artist and track names to the disc.
 		[Fact]
 		public void PanelEditsNames()

@@ -76,6 +76,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 		{
 			this.ParentControls = controls;
 			this.ParentForm = parent;
+			IntPtr window = parent.Handle;
 			// CurMode is set before any panel exists. Its setter skips the panel updates while
 			// ModeSel and HDPanelE are still null.
 			this.CurMode = mode;
@@ -163,9 +164,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			HDPanel.SlidePanelEnter +=new SlidePanelTrans.SlidePanelEnterEventHandler(this.HDPanel_SlidePanelEnter);
 			HDPanel.StopRequest +=new CDRipHDPanel.StopRequestEventHandler(this.HDPanel_StopRequest);
 
-			// The panels' windows are made here, on the thread that builds the screen: a handler's
-			// InvokeRequired then sends an event from a worker thread there, even before it is shown.
-			IntPtr window = CDPanelE.TopPanel.Handle;
+			// The panels' windows are made here, on the thread that builds the screen, inside the
+			// form's: a handler's InvokeRequired then sends an event from a worker thread there, even
+			// before the panel is shown.
+			window = CDPanelE.TopPanel.Handle;
 			window = HDPanelE.TopPanel.Handle;
 			window = CDPanel.TopPanel.Handle;
 			window = HDPanel.TopPanel.Handle;
