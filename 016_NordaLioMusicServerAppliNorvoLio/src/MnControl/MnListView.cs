@@ -1749,7 +1749,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 				(olddroppos == this.DispLastLine + 1))
 			{
 				DrawInsertLine(new Point(-1, -1), new Point(-1, -1));
-				DragStartF = false;
 				if (TopLine >= olddroppos)
 				{
 					PscrollIndex = ScrollIndex.UP;
