@@ -43,7 +43,7 @@ namespace Tests.WLANSearch
 			return Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false });
 		}
 
-		void Answer() { responder = Run("python3", Path.Combine(Stubs, "wlanclient", "ssdp-responder.py") + " " + Url); Thread.Sleep(500); }
+		void Answer() { responder = Run("python3", Path.Combine(Stubs, "wlanclient", "ssdp-responder.py") + " " + Url); Until(() => File.ReadAllText("/proc/net/udp").Contains(":076C ")); } // listening on 1900
 
 		static Control Btn(Form f, string id) { return f.Controls[id]; }
 
