@@ -173,8 +173,9 @@ namespace MCGSWRAPPERLib
 			int id = New((int)OBJECT_ID.ID_AUDIO_ALL_TRACKS, OBJECT_TYPE.OBJECT_ITEM, Track, System.IO.Path.GetFileNameWithoutExtension(strFilename.Replace('\\', '/')));
 			Set(id, ATTRIBUTE.Filelocation, strFilename); Set(id, ATTRIBUTE.Res, strFilename);
 			Set(id, ATTRIBUTE.Res_Size, new System.IO.FileInfo(strFilename).Length); Set(id, ATTRIBUTE.MediaType, (int)MEDIA_TYPE._AUDIO_ONLY);
-			Set(id, ATTRIBUTE.Album, tag((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_album, 0)); Set(id, ATTRIBUTE.Artist, tag((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_artist_principal, 1));
-			Set(id, ATTRIBUTE.Creator, tag((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_artist_principal, 1)); Set(id, ATTRIBUTE.Genre, tag((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_genre, 2));
+			object artist = tag((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_artist_principal, 1);
+			Set(id, ATTRIBUTE.Album, tag((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_album, 0)); Set(id, ATTRIBUTE.Artist, artist);
+			Set(id, ATTRIBUTE.Creator, artist); Set(id, ATTRIBUTE.Genre, tag((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_genre, 2));
 			// a PCM WAV's format and length from its header (res@bitrate in bytes per second)
 			using (System.IO.BinaryReader r = new System.IO.BinaryReader(System.IO.File.OpenRead(strFilename))) {
 				long len = r.BaseStream.Length;
