@@ -51,10 +51,14 @@ namespace Tests.CDRip
 			V = new CDRipVirtual();
 			Assert.True(V.InitVirtual());
 			V.CreateDisc += (s, e) => Created.Set();
+			ManualResetEvent handled = new ManualResetEvent(false);
+			V.DevChange += (s, e) => handled.Set();
 			V.InitCddb(0);
 			V.InitDrive();
-			// the drive's notice comes through this thread's message loop when it has one (a form made first)
+			// the drive's notice comes through this thread's message loop when it has one (a form made first);
+			// the test begins once the insert is handled, as a user's first click comes after it
 			for (int i = 0; i < 200 && !Created.WaitOne(50); i++) System.Windows.Forms.Application.DoEvents();
+			for (int i = 0; i < 200 && !handled.WaitOne(50); i++) System.Windows.Forms.Application.DoEvents();
 			Assert.True(V.Disc != null && V.Tracks != null, "disc not inserted");
 		}
 
@@ -424,10 +428,10 @@ namespace Tests.CDRip
 			{
 				CDRipCDPanel p = new CDRipCDPanel(cd.V, f);
 				cd.V.Disc.Title1 = "Renamed";
-				cd.Created.Reset();
+				ManualResetEvent updated = new ManualResetEvent(false);
+				cd.V.DataUpdate += (s, e) => updated.Set(); // after the panel's own handler, which redraws through this thread
 				Menu(p, 4);
-				Pump(() => cd.Created.WaitOne(0));
-				Pump(() => false, 6); // the panel redraws through this thread before the lookup's notice ends
+				Pump(() => updated.WaitOne(0));
 				Assert.Equal("Found", cd.V.Disc.Title1);
 				cd.V.Disc.Title1 = "Sent";
 				Menu(p, 5);

@@ -354,18 +354,18 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					// off, it is built at once below.
 					if(CurTextInfo == DiscTextInfo.CDDB)
 					{
+						CDTracks = PCCD.Disc.Tracks;
+						CDTracks.StatusChangeEvent += new StatusChangeEventHandler(CDTracks_CdState);
+						CDTracks.RippingEvent += new ConvEventHandler(CDTracks_CdRipping);
+						CDTracks.PlayTimerEvent += new PlayTimerEventHandler(CDTracks_Timer);
+						PCCD.Disc.CDDBGetEvent += new CDDBGetEventHandler(PCCDDisc_CDDBGetEvent);
+
 						bool cddbret = false;
 						MnEnv env = new MnEnv();
 						if(env.CDDBAutoAccess)
 						{
 							cddbret = PCCD.Disc.GetCDDBInfo();
 						}
-
-						CDTracks = PCCD.Disc.Tracks;
-						CDTracks.StatusChangeEvent += new StatusChangeEventHandler(CDTracks_CdState);
-						CDTracks.RippingEvent += new ConvEventHandler(CDTracks_CdRipping);
-						CDTracks.PlayTimerEvent += new PlayTimerEventHandler(CDTracks_Timer);
-						PCCD.Disc.CDDBGetEvent += new CDDBGetEventHandler(PCCDDisc_CDDBGetEvent);
 
 						if(!cddbret)
 						{
