@@ -138,7 +138,9 @@ namespace Tests.MachineRegist
 				Assert.Equal(S("MenuMode1"), mode.DownBtnStr);
 				Assert.False(register.Enabled);
 				mode.ComboBox.baseComboBox.SelectedIndex = 1;
-				Assert.Equal(RegisterMode.Manual, new RegistModule().RegistMode);
+				RegistModule saved = new RegistModule();
+				Assert.Equal(RegisterMode.Manual, saved.RegistMode);
+				saved.PCManExit(); // its server-watch thread would keep Mono from ending
 				Assert.Equal(S("MenuMode2"), mode.DownBtnStr);
 				Assert.True(register.Enabled);
 				mode.ComboBox.baseComboBox.SelectedIndex = 0;
