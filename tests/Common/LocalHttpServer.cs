@@ -12,7 +12,6 @@ namespace Tests.Common
 		private readonly HttpListener listener = new HttpListener();
 		private readonly Dictionary<string, Tuple<string, byte[]>> bodies = new Dictionary<string, Tuple<string, byte[]>>();
 		public int Port { get; private set; }
-		public readonly Dictionary<string, string> Headers = new Dictionary<string, string>();
 
 		public LocalHttpServer()
 		{
@@ -45,7 +44,6 @@ namespace Tests.Common
 					if (b == null) { ctx.Response.StatusCode = 404; }
 					else
 					{
-						foreach (var h in Headers) ctx.Response.AddHeader(h.Key, h.Value);
 						ctx.Response.ContentType = b.Item1;
 						ctx.Response.ContentLength64 = b.Item2.Length;
 						ctx.Response.OutputStream.Write(b.Item2, 0, b.Item2.Length);
