@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using MCGSWRAPPERLib;
 using Microsoft.Win32;
+using Mono.Data.Sqlite;
 using NordaLio.MusicServer.Appli.MCMachineRegist;
 using NordaLio.MusicServer.Appli.MCMachineRegist.MachineRegist;
 using NordaLio.MusicServer.Appli.MCMachineRegist.MnControl;
@@ -165,7 +166,15 @@ namespace Tests.MachineRegist
 				Pump(() => Rows(b).Length == 2);
 				Assert.Equal(3, Get(p, "ProgState"));   // COMPLETE
 				Assert.StartsWith(NewMac + "|" + NewMac + "|", Rows(b)[1]);
-				p.Close();
+				// then it sends its name, which the UPnP service keeps as the library's client (017 RegistClient)
+				using (SqliteConnection c = new SqliteConnection("Data Source=" + Dir + "DB/McServer.mdb")) {
+					c.Open();
+					SqliteCommand cmd = new SqliteCommand("INSERT INTO t_object(ObjectClassID, Title1, ClientInfo) VALUES (900, 'Kitchen', @m)", c);
+					cmd.Parameters.AddWithValue("@m", NewMac);
+					cmd.ExecuteNonQuery();
+				}
+				Press(p, "CloseBtn");
+				Assert.StartsWith("Kitchen|" + NewMac + "|", Rows(b)[1]);
 				b.Close();
 			});
 			Assert.Empty(shown);

@@ -1508,6 +1508,14 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 				{
 					MessageBox.Show("ManualRegistStop Error!");
 				}
+				// A device sends its name (to the library, where the list prefers it) only after its
+				// registration has completed, so the list is read again once the dialog is closed.
+				RegModule.InitData();
+				SetListData();
+				if(indexNow > 0 && indexNow <= RegListView.items.Count)
+				{
+					RegListView.SetLineStatus(indexNow,	MnListView.MaskSelect, true);
+				}
 			}
 
 		}
