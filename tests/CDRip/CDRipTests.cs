@@ -247,6 +247,27 @@ namespace Tests.CDRip
 			}
 		}
 
+		// Easy mode as the program builds it: the eject (as at the end of a rip) empties the disc's list.
+		[Fact]
+		public void EjectEmptiesTheDiscList()
+		{
+			using (System.Windows.Forms.Form f = new System.Windows.Forms.Form())
+			using (Cd cd = new Cd())
+			{
+				CDRipPanelMan man = new CDRipPanelMan(f, f.Controls, cd.V, NordaLio.MusicServer.Appli.NorvoLio.ScreenManager.RegistMode.Easy);
+				f.Show();
+				man.Show();
+				object panel = typeof(CDRipPanelMan).GetField("CDPanelE", Any).GetValue(man);
+				var list = (MnListView)typeof(CDRipCDPanelE).GetField("TrackView", Any).GetValue(panel);
+				Assert.Equal(3, list.items.Count);
+				ManualResetEvent gone = new ManualResetEvent(false);
+				cd.V.DevChange += (s, e) => gone.Set(); // after the panel's own handler, which runs on this thread
+				Assert.True(cd.V.EjectClick());
+				Pump(() => gone.WaitOne(0));
+				Assert.Empty(list.items);
+			}
+		}
+
 		// The Easy CD panel's own edit handlers write album, artist and track names to the disc.
 		[Fact]
 		public void PanelEditsNames()

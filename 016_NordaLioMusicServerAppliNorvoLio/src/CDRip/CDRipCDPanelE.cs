@@ -1130,10 +1130,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				return;
 			}
 
-			if( e.Change == DeviceChange.Media_Insert )
-			{
-				UpdateStatus();
-			}
+			// every media change (the code's MEDIA): a disc put in is listed, an ejected one leaves the list
+			UpdateStatus();
 		}
 
 		/// <summary>
