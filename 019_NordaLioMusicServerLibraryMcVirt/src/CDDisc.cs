@@ -708,6 +708,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 						PCddb.SubmitDisc(SelectDiscTagID, tocStr);
 					}
 				}
+				// A lookup of the tag ID only (names from CD-Text) leaves the CD-Text names shown when it ends.
+				if (TagIDOnly && args.Mode == CDDBGetMode.Finish) TextInfo = PTextInfo;
 				// After PreSubmit the flag stays set, so later events of the same submission are
 				// still handled. It is cleared before the subscribers run, so a request one of
 				// them starts is not cancelled.

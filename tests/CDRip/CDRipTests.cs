@@ -429,7 +429,8 @@ namespace Tests.CDRip
 			}
 		}
 
-		// Names from CD-Text (the setting without CDDB records): the inserted disc is stored under them.
+		// Names from CD-Text (the setting without CDDB records): the inserted disc is stored under them,
+		// and they stay shown after the lookup of its tag ID that an insert makes with automatic lookup.
 		[Fact]
 		public void CdTextNamesAreStored()
 		{
@@ -437,6 +438,11 @@ namespace Tests.CDRip
 			{
 				ObjectItem album = cd.V.Mlib.AllDiscs.GetItemFromObjectID(cd.V.CDAlbumObjID);
 				Assert.Equal("Text Disc|Two|Text Band", album.Title1 + "|" + album.ChildItems[1].Title1 + "|" + album.ChildItems[1].Artist1);
+				ManualResetEvent looked = new ManualResetEvent(false);
+				cd.V.Disc.CDDBGetEvent += (s, e) => looked.Set();
+				Assert.True(cd.V.Disc.GetCDDBInfo(false));
+				Assert.True(looked.WaitOne(10000));
+				Assert.Equal("Text Disc|Two", ((ObjectCD)cd.V.Disc).Title1 + "|" + ((ObjectCD)cd.V.Tracks[1]).Title1);
 			}
 		}
 
