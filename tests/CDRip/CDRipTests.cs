@@ -388,6 +388,26 @@ namespace Tests.CDRip
 			}
 		}
 
+		// The settings drop-down as the mouse picks Recording settings: its list is closed while the
+		// dialog is open (Mono closes it only after the pick), so it does not lie over the dialog.
+		[Fact]
+		public void MenuListClosedWhileItsDialogIsOpen()
+		{
+			using (System.Windows.Forms.Form f = new System.Windows.Forms.Form())
+			using (Cd cd = new Cd())
+			{
+				CDRipCDPanelE p = new CDRipCDPanelE(cd.V, f);
+				MnDropDown menu = (MnDropDown)typeof(CDRipCDPanelE).GetField("MenuSel", Any).GetValue(p);
+				bool? open = null;
+				Answer(f, d => { if (!(d is SettingCD)) return false; open = menu.ComboBox.DroppedDown; return Press(typeof(SettingCD), "Cancel")(d); });
+				typeof(MnDropDown).GetMethod("DownButton_OnClick", Any).Invoke(menu, new object[] { null, EventArgs.Empty });
+				Assert.True(menu.ComboBox.DroppedDown);
+				// the pick of the first item, as Mono's list raises it
+				typeof(System.Windows.Forms.ComboBox).GetMethod("OnSelectionChangeCommitted", Any).Invoke(menu.ComboBox, new object[] { EventArgs.Empty });
+				Assert.Equal(false, open);
+			}
+		}
+
 		// Several records match the disc: the selection dialog picks one. CD-text names when the
 		// settings choose them.
 		[Fact]

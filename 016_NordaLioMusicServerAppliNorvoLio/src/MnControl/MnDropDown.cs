@@ -620,6 +620,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
                 return;
             }
             // メニューがセレクトされた時に起こるイベント
+            // The list closes first: Mono closes it only after this event, so a dialog the handlers
+            // open would lie under it and its clicks would pick menu items.
+            ComboBox.DroppedDown = false;
             OnMenuSelect(new MnDropDown.MenuSelectEventArgs(ComboBox.SelectedItem.ToString(), ComboBox.SelectedIndex));
             DownButton.ButtonStatus = MnButton.BtnStatus.Normal;
 
