@@ -247,7 +247,8 @@ namespace Tests.CDRip
 			}
 		}
 
-		// Easy mode as the program builds it: the eject (as at the end of a rip) empties the disc's list.
+		// The rip screen as the program builds it: the eject (as at the end of a rip) empties the disc's
+		// list in Easy and Manual mode.
 		[Fact]
 		public void EjectEmptiesTheDiscList()
 		{
@@ -259,12 +260,13 @@ namespace Tests.CDRip
 				man.Show();
 				object panel = typeof(CDRipPanelMan).GetField("CDPanelE", Any).GetValue(man);
 				var list = (MnListView)typeof(CDRipCDPanelE).GetField("TrackView", Any).GetValue(panel);
-				Assert.Equal(3, list.items.Count);
+				var manual = (MnListView)typeof(CDRipCDPanel).GetField("DownListView", Any).GetValue(typeof(CDRipPanelMan).GetField("CDPanel", Any).GetValue(man));
+				Assert.Equal("3 3", list.items.Count + " " + manual.items.Count);
 				ManualResetEvent gone = new ManualResetEvent(false);
-				cd.V.DevChange += (s, e) => gone.Set(); // after the panel's own handler, which runs on this thread
+				cd.V.DevChange += (s, e) => gone.Set(); // after the panels' own handlers, which run on this thread
 				Assert.True(cd.V.EjectClick());
 				Pump(() => gone.WaitOne(0));
-				Assert.Empty(list.items);
+				Assert.Equal("0 0", list.items.Count + " " + manual.items.Count);
 			}
 		}
 

@@ -1285,11 +1285,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				return;
 			}
 
-			// Only connect events refresh the panel. Other device changes are ignored here.
-			if (e.Change == DeviceChange.Media_Insert)
-			{
-				UpdateStatus();
-			}
+			// every media change (the code's CONNECT): a disc put in is listed, an ejected one leaves the list
+			UpdateStatus();
 		}
 
 		// 表示状態更新
