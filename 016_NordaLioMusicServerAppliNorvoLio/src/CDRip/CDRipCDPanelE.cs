@@ -1130,7 +1130,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				return;
 			}
 
-			// every media change (the code's MEDIA): a disc put in is listed, an ejected one leaves the list
+			// every media change: a disc put in is listed, an ejected one leaves the list
 			UpdateStatus();
 		}
 
