@@ -82,7 +82,7 @@ namespace Tests.WLANSearch
 			Stopwatch w = Stopwatch.StartNew();
 			Assert.Equal(DialogResult.Cancel, Show(dlg, 20, d => Click(d, "Next")));
 			Assert.True(w.Elapsed.TotalSeconds < 15);
-			Until(() => File.Exists(log));
+			Until(() => File.Exists(log) && new FileInfo(log).Length > 0); // the browser stand-in creates the file before it writes the URL
 			Assert.Equal(Url, File.ReadAllText(log).Trim());
 		}
 
@@ -104,7 +104,7 @@ namespace Tests.WLANSearch
 				Until(() => Btn(d, "Next").Visible);
 				Click(d, "Next");
 			});
-			Until(() => File.Exists(log));
+			Until(() => File.Exists(log) && new FileInfo(log).Length > 0);
 			Assert.Equal(Url, File.ReadAllText(log).Trim());
 		}
 
