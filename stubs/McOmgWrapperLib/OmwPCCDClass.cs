@@ -140,8 +140,8 @@ namespace McOmgWrapperLib
 				catch (Exception) { }
 				if (!ok) {
 					if (File.Exists(dst)) File.Delete(dst);
-					Notify(t, trackCount, NOTIFY_CONVERT.Notify_ConvertFailed, (int)(abort ? OMG_ERR_CODE.OpdXferAborted : OMG_ERR_CODE.ConvertError), src);
-					if (abort) { Notify(t, trackCount, (NOTIFY_CONVERT)0x1007, 0, ""); return; }
+					if (abort) { Notify(t, trackCount, (NOTIFY_CONVERT)0x1007, 0, ""); return; } // a stop is no failure: the abort notice alone
+					Notify(t, trackCount, NOTIFY_CONVERT.Notify_ConvertFailed, (int)OMG_ERR_CODE.ConvertError, src);
 					continue;
 				}
 				Notify(t, trackCount, NOTIFY_CONVERT.Notify_TargetCreated, FORMAT << 16, dst);

@@ -211,10 +211,13 @@ namespace Tests.CDRip
 				Func<System.Windows.Forms.Control> record = () => btns.GetChildAtPoint(new System.Drawing.Point(10, 10), System.Windows.Forms.GetChildAtPointSkip.Invisible);
 				Click(record());
 				Pump(() => record() == null || record().Name != "RecStart"); // the rip waits for this thread at each notice
-				Func<System.Windows.Forms.Form, bool> ok = d => { if (!(d is MessageBoxDlg)) return false; d.BeginInvoke(new Action(d.Close)); return true; };
-				Answer(f, ok, ok); // the rip's failure and abort notices
+				var shown = new System.Collections.Generic.List<string>();
+				string stopped = MnResource.GetString("CDRip_Err");
+				// the notices' dialogs answered until the abort's
+				Answer(f, d => { if (!(d is MessageBoxDlg)) return false; shown.Add((string)typeof(MessageBoxDlg).GetField("MessageStr", Any).GetValue(d)); d.BeginInvoke(new Action(d.Close)); return shown.Contains(stopped); });
 				Click(record());
-				Pump(() => codes.ToArray().Length > 0 && Array.IndexOf(new[] { NotifyConvert.Aborted, NotifyConvert.Finished }, codes.ToArray()[codes.Count - 1]) >= 0);
+				Pump(() => shown.Contains(stopped));
+				Assert.Equal(new[] { stopped }, shown); // "Recording was stopped.", no error first
 				Assert.Contains(NotifyConvert.Aborted, codes);
 			}
 		}
