@@ -250,6 +250,31 @@ namespace Tests.CDRip
 			}
 		}
 
+		// Manual mode as the program builds it: a disc track picked and Add pressed is marked as a rip
+		// candidate in the library album's track list, where Record looks for candidates.
+		[Fact]
+		public void ManualAddMarksTheCandidate()
+		{
+			using (System.Windows.Forms.Form f = new System.Windows.Forms.Form())
+			using (Cd cd = new Cd())
+			{
+				CDRipPanelMan man = new CDRipPanelMan(f, f.Controls, cd.V, NordaLio.MusicServer.Appli.NorvoLio.ScreenManager.RegistMode.Manual);
+				f.Show();
+				man.Show();
+				object hd = typeof(CDRipPanelMan).GetField("HDPanel", Any).GetValue(man);
+				cd.Created.Reset();
+				Assert.True(cd.V.EjectClick());
+				File.Delete(cd.Dir + "disc/.ejected"); // the disc put in with the screen built, as in the program
+				Pump(() => cd.Created.WaitOne(0));
+				Pump(() => false, 10);
+				((MnListView)typeof(CDRipCDPanel).GetField("DownListView", Any).GetValue(typeof(CDRipPanelMan).GetField("CDPanel", Any).GetValue(man))).SetLineStatus(3, MnListView.MaskSelect, true);
+				Click(Part((System.Windows.Forms.Control)typeof(CDRipPanelMan).GetField("BtnPanel", Any).GetValue(man), "Add"));
+				ArrayList marked;
+				((MnListView)typeof(CDRipHDPanel).GetField("DownListView", Any).GetValue(hd)).GetSelectlineMask(MnListView.MaskStatus4, out marked);
+				Assert.Equal(new ArrayList { 2 }, marked);
+			}
+		}
+
 		// The rip screen as the program builds it: the eject (as at the end of a rip) empties the disc's
 		// list in Easy and Manual mode.
 		[Fact]

@@ -597,6 +597,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				TrackView.items[index].subitems.Add(new NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MNLD_String((i + 1).ToString(), null));
 				TrackView.items[index].subitems.Add(new NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MNLD_Image(null, null, null));
 				TrackView.items[index].subitems.Add(new NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MNLD_String(oi.Title1, null));
+				if (oi.RippingCandidate)																		// rip candidates marked as HDPanel's Undo and Record look for them
+					SetStatus(index + 1, NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MaskStatus4, true);
 			}
 			TrackView.AllLine = TrackView.items.Count;
 			ResetStatus();
