@@ -59,8 +59,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 
         /// <summary>
-        /// Index last reported through MenuSelect or recorded by a selection change; -1 right after
-        /// the list is opened.
+        /// Index last reported through MenuSelect or recorded by a selection change while the list is
+        /// closed; -1 right after the list is opened.
         /// </summary>
         private int selectindex;
 
@@ -363,7 +363,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
             {
                 //文字列を選択項目にあわせて変更
                 Combotext = ComboBox.SelectedItem.ToString();
-                selectindex = ComboBox.SelectedIndex;
+                // A pick in the open list is committed next (Mono raises this event first), so
+                // its index is left for OnMenuSelect to compare.
+                if (!ComboBox.DroppedDown)
+                    selectindex = ComboBox.SelectedIndex;
             }
             this.Invalidate();
 
