@@ -245,7 +245,7 @@ namespace Tests.CDRip
 				foreach (System.Windows.Forms.Control a in btns.Controls)
 					foreach (System.Windows.Forms.Control b in btns.Controls)
 						Assert.True(!a.Visible || btns.ClientRectangle.Contains(a.Location) && (a == b || !b.Visible || !a.Bounds.IntersectsWith(b.Bounds)), a.Name + " " + b.Name);
-				var list = (MnListView)typeof(CDRipCDPanel).GetField("DownListView", Any).GetValue(typeof(CDRipPanelMan).GetField("CDPanel", Any).GetValue(man));
+				var list = ManualDiscList(man);
 				Assert.True(list.columns[2].width > System.Windows.Forms.TextRenderer.MeasureText(cd.V.GetTimeString(1), list.Font).Width, "time column " + list.columns[2].width);
 			}
 		}
@@ -267,7 +267,7 @@ namespace Tests.CDRip
 				File.Delete(cd.Dir + "disc/.ejected"); // the disc put in with the screen built, as in the program
 				Pump(() => cd.Created.WaitOne(0));
 				Pump(() => false, 10);
-				((MnListView)typeof(CDRipCDPanel).GetField("DownListView", Any).GetValue(typeof(CDRipPanelMan).GetField("CDPanel", Any).GetValue(man))).SetLineStatus(3, MnListView.MaskSelect, true);
+				ManualDiscList(man).SetLineStatus(3, MnListView.MaskSelect, true);
 				Click(Part((System.Windows.Forms.Control)typeof(CDRipPanelMan).GetField("BtnPanel", Any).GetValue(man), "Add"));
 				ArrayList marked;
 				((MnListView)typeof(CDRipHDPanel).GetField("DownListView", Any).GetValue(hd)).GetSelectlineMask(MnListView.MaskStatus4, out marked);
@@ -288,7 +288,7 @@ namespace Tests.CDRip
 				man.Show();
 				object panel = typeof(CDRipPanelMan).GetField("CDPanelE", Any).GetValue(man);
 				var list = (MnListView)typeof(CDRipCDPanelE).GetField("TrackView", Any).GetValue(panel);
-				var manual = (MnListView)typeof(CDRipCDPanel).GetField("DownListView", Any).GetValue(typeof(CDRipPanelMan).GetField("CDPanel", Any).GetValue(man));
+				var manual = ManualDiscList(man);
 				Assert.Equal("3 3", list.items.Count + " " + manual.items.Count);
 				ManualResetEvent gone = new ManualResetEvent(false);
 				cd.V.DevChange += (s, e) => gone.Set(); // after the panels' own handlers, which run on this thread
@@ -346,6 +346,12 @@ namespace Tests.CDRip
 				if (n == steps.Length) t.Stop();
 			};
 			t.Start();
+		}
+
+		// Manual mode's list of the disc's tracks
+		static MnListView ManualDiscList(CDRipPanelMan man)
+		{
+			return (MnListView)typeof(CDRipCDPanel).GetField("DownListView", Any).GetValue(typeof(CDRipPanelMan).GetField("CDPanel", Any).GetValue(man));
 		}
 
 		static System.Windows.Forms.Control Part(System.Windows.Forms.Control c, string name)
