@@ -853,7 +853,7 @@ namespace NordaLio.MusicServer.Library.McAsxReader
 				return (false);
 			}
 			
-			while(mytext.Equals("</asx>")==false && myASXProgram < Max_program)
+			while(mytext.Equals("</asx>")==false && mytext.Length > 0 && myASXProgram < Max_program)
 			{
 				mytext = parText(text);
 
@@ -925,7 +925,8 @@ namespace NordaLio.MusicServer.Library.McAsxReader
 					}
 
 					while(mytext.Equals("</entry>")==false
-						&& mytext.Equals("</asx>")==false)
+						&& mytext.Equals("</asx>")==false
+						&& mytext.Length > 0)
 					{
 						mytext = parText(text);
 
@@ -998,7 +999,10 @@ namespace NordaLio.MusicServer.Library.McAsxReader
 									}
 								}
 								
-								myASXProgram--;
+								if(myASXProgram > 0)
+								{
+									myASXProgram--;
+								}
 								RepeatFlag = true;
 								
 							}
@@ -1181,6 +1185,7 @@ namespace NordaLio.MusicServer.Library.McAsxReader
 			}
 			
 			while(mytext.Equals( "</asx>" ) == false 
+				  && mytext.Length > 0
 				  && myASXProgram < Max_program)
 			{
 				//何かのタグ
@@ -1213,7 +1218,8 @@ namespace NordaLio.MusicServer.Library.McAsxReader
 				{
 					//ここからエントリー解析
 					while(mytext.Equals("</entry>") == false 
-						&& mytext.Equals("</asx>") == false)
+						&& mytext.Equals("</asx>") == false
+						&& mytext.Length > 0)
 					{
 						//何かのタグ
 						mytext = parText(text);
@@ -1243,7 +1249,10 @@ namespace NordaLio.MusicServer.Library.McAsxReader
 									}
 								}
 								
-								myASXProgram--;
+								if(myASXProgram > 0)
+								{
+									myASXProgram--;
+								}
 							}
 							else if((href.ToLower()).StartsWith("mms:")
 								|| (href.ToLower()).StartsWith("mmst:")
