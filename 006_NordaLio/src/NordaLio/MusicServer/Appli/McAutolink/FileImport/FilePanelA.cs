@@ -28,7 +28,7 @@ namespace NordaLio.MusicServer.Appli.McAutolink.FileImport
 		public FilePanelA()
 		{
 			//パスを取得する
-			RegistryKey regkey = Registry.LocalMachine.OpenSubKey(RegKeyName,true);
+			RegistryKey regkey = Registry.LocalMachine.OpenSubKey(RegKeyName,false);
 			// A missing key and a missing value both fall back to the startup folder.
 			if ( regkey != null)
 			{
