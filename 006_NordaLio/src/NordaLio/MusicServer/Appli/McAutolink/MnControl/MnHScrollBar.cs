@@ -394,6 +394,7 @@ namespace NordaLio.MusicServer.Appli.McAutolink.MnControl
 			// The timer stops before the release page step, so a held press cannot page once more
 			// afterwards.
 			ScrollTimer.Stop();
+			ScrollTimer.Interval=ScrollStartInterval;
 			if(!ScrollBoxRect.Contains(e.X,e.Y)){
 				if(e.X<ScrollBoxRect.X&&e.X>LeftBtn.Width){
 					MoveDrawPoint(HScrollID.PageLeft);
