@@ -113,8 +113,9 @@ namespace NordaLio.MusicServer.Appli.McAutolink.MnControl
 					int iLeft;
 					int iRight;
 
-					// Centers the bar vertically within the height of the left background image.
-					int iTop = ((BackImage_Left.Height - Image_Left.Height)/2);
+					// Centers the bar vertically within the height of the left background image,
+					// or within the control's height when that image is not set.
+					int iTop = (((BackImage_Left != null ? BackImage_Left.Height : Height) - Image_Left.Height)/2);
 
 					int iMaxWidth = Width - LeftMargin - RightMargin;
 					// Example: Width 200, margins 10 and 10, Value 50 and Max 200 give 180 * 50 /
