@@ -606,9 +606,17 @@ namespace CompactDatabase
 				catch (Exception)
 				{
 					//サービスの停止失敗時
-					myServicesCont[i].WaitForStatus(ServiceControllerStatus.Stopped,
-						 TimeSpan.FromMilliseconds(10000));
-					if(myServicesCont[i].Status != ServiceControllerStatus.Stopped)
+					try
+					{
+						myServicesCont[i].WaitForStatus(ServiceControllerStatus.Stopped,
+							 TimeSpan.FromMilliseconds(10000));
+						if(myServicesCont[i].Status != ServiceControllerStatus.Stopped)
+						{
+							isHaveErrorOccured = true;
+							break;
+						}
+					}
+					catch (Exception)
 					{
 						isHaveErrorOccured = true;
 						break;
@@ -685,32 +693,20 @@ namespace CompactDatabase
 				catch (Exception)
 				{
 					//サービスの停止
-					serviceCont.WaitForStatus(ServiceControllerStatus.Stopped,
-						TimeSpan.FromMilliseconds(10000));
-					if(serviceCont.Status != ServiceControllerStatus.Stopped)
+					try
+					{
+						serviceCont.WaitForStatus(ServiceControllerStatus.Stopped,
+							TimeSpan.FromMilliseconds(10000));
+						if(serviceCont.Status != ServiceControllerStatus.Stopped)
+						{
+							isHaveErrorOccured = true;
+						}
+					}
+					catch (Exception)
 					{
 						isHaveErrorOccured = true;
 					}
 				}
-			}
-			if(isHaveErrorOccured)
-			{
-				//解放
-				mServerState.ReleaseMutex();
-				mServerState.Close();
-				mAutolink.ReleaseMutex();
-				mAutolink.Close();
-				mServerStateICF.ReleaseMutex();
-				mServerStateICF.Close();
-				mServerStateMachineRegist.ReleaseMutex();
-				mServerStateMachineRegist.Close();
-				mLogViewerMutex.ReleaseMutex();
-				mLogViewerMutex.Close();
-				mTaskTrayState.Close();
-				//エラーメッセージを表示
-				MessageBox.Show(ErrorComplete,this.Text,
-					MessageBoxButtons.OK,MessageBoxIcon.Warning);
-				return;
 			}
 			//DB圧縮結果
 			bool result = false;
@@ -755,6 +751,48 @@ namespace CompactDatabase
 			catch (Exception)
 			{
 				//レジストリを読み込めない
+			}
+			if(isHaveErrorOccured)
+			{
+				//解放
+				mServerState.ReleaseMutex();
+				mServerState.Close();
+				mAutolink.ReleaseMutex();
+				mAutolink.Close();
+				mServerStateICF.ReleaseMutex();
+				mServerStateICF.Close();
+				mServerStateMachineRegist.ReleaseMutex();
+				mServerStateMachineRegist.Close();
+				mLogViewerMutex.ReleaseMutex();
+				mLogViewerMutex.Close();
+				mTaskTrayState.Close();
+				//停止したサービスとタスクトレイを動作状態に戻す
+				if(isServiceStopped)
+				{
+					StartStoppedService(serviceName);
+				}
+				if(isDependentServiceStopped)
+				{
+					for (int i = serviceNameList.Length - 1; i >= 0; i--)
+					{
+						StartStoppedService(serviceNameList[i]);
+					}
+				}
+				if(isMcTaskTray)
+				{
+					try
+					{
+						System.Diagnostics.Process.Start(strInstallPath + @"\McTaskTray.exe");
+					}
+					catch (Exception)
+					{
+						//タスクトレイを起動できない
+					}
+				}
+				//エラーメッセージを表示
+				MessageBox.Show(ErrorComplete,this.Text,
+					MessageBoxButtons.OK,MessageBoxIcon.Warning);
+				return;
 			}
 			//DBの再圧縮を行う
 			//UPnP DBファイルを再圧縮
@@ -880,6 +918,28 @@ namespace CompactDatabase
 				MessageBoxButtons.OK,MessageBoxIcon.Warning);
 		}
 		
+		/// <summary>
+		/// 停止中のサービスを起動する
+		/// </summary>
+		/// <param name="name">サービス名</param>
+		private void StartStoppedService(string name)
+		{
+			try
+			{
+				ServiceController sc = new System.ServiceProcess.ServiceController(name);
+				if (sc.Status == ServiceControllerStatus.Stopped)
+				{
+					sc.Start();
+					sc.WaitForStatus(ServiceControllerStatus.Running,
+						TimeSpan.FromMilliseconds(10000));
+				}
+			}
+			catch (Exception)
+			{
+				//サービスを起動できない
+			}
+		}
+
 		/// <summary>
 		/// データベースファイル圧縮
 		/// </summary>
