@@ -297,11 +297,13 @@ namespace NordaLio.MusicServer.Library.McDatabase
 			NormalizeContainmentOrders( ordersView );
 			string colName = PropertyID.Orders.ColumnName;
 			int count = ordersView.Count;
+			DataRowView[] rows = new DataRowView[count];
+			ordersView.CopyTo( rows, 0 );
 			for( int i=0; i<count; i++ )
 			{
-				if( ordersView[i][colName].GetType() == typeof(int) )
+				if( rows[i].Row[colName].GetType() == typeof(int) )
 				{
-					int oldOrders = (int)ordersView[i][colName];
+					int oldOrders = (int)rows[i].Row[colName];
 					int newOrders = i+1;
 					if( reservedOrdersNumber >= 0 &&
 						newOrders >= reservedOrdersNumber )
@@ -312,7 +314,7 @@ namespace NordaLio.MusicServer.Library.McDatabase
 					// state.
 					if( oldOrders != newOrders )
 					{
-						ordersView[i][colName] = newOrders;
+						rows[i].Row[colName] = newOrders;
 					}
 				}
 				else
