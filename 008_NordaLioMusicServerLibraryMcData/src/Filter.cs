@@ -1,5 +1,6 @@
 using System;
 using System.Data.OleDb;
+using System.Globalization;
 using System.Text;
 
 namespace NordaLio.MusicServer.Library.McDatabase
@@ -291,32 +292,31 @@ namespace NordaLio.MusicServer.Library.McDatabase
 				case FilterOp.Equal:
 					// Equal covers the whole day: from midnight to 23:59:59 of the given date.
 					this._Filter = "(" + columnName + GetFilterOpString(FilterOp.GreaterEqual)
-						+ "#" + value.Date.ToString() + "#)AND(" + columnName + GetFilterOpString(FilterOp.LessEqual)
-						+ "#" + value.Date.AddHours(23).AddMinutes(59).AddSeconds(59).ToString() + "#)";
+						+ "#" + value.Date.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#)AND(" + columnName + GetFilterOpString(FilterOp.LessEqual)
+						+ "#" + value.Date.AddHours(23).AddMinutes(59).AddSeconds(59).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#)";
 					break;
 				case FilterOp.NotEqual:
-					// Mixes greater-than and less-than with AND, so this clause can never match a
-					// single row value.
+					// Either after the day or before it, so every other day matches.
 					this._Filter = "(" + columnName + GetFilterOpString(FilterOp.GreaterThan)
-						+ "#" + value.Date.AddHours(23).AddMinutes(59).AddSeconds(59).ToString() + "#)AND(" + columnName + GetFilterOpString(FilterOp.LessThan)
-						+ "#" + value.Date.ToString() + "#)";
+						+ "#" + value.Date.AddHours(23).AddMinutes(59).AddSeconds(59).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#)OR(" + columnName + GetFilterOpString(FilterOp.LessThan)
+						+ "#" + value.Date.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#)";
 					break;
 				case FilterOp.GreaterThan:
 					this._Filter = columnName + GetFilterOpString(FilterOp.GreaterThan)
-						+ "#" + value.Date.AddHours(23).AddMinutes(59).AddSeconds(59).ToString() + "#";
+						+ "#" + value.Date.AddHours(23).AddMinutes(59).AddSeconds(59).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#";
 					break;
 				case FilterOp.GreaterEqual:
 					this._Filter = columnName + GetFilterOpString(FilterOp.GreaterEqual)
-						+ "#" + value.Date.ToString() + "#";
+						+ "#" + value.Date.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#";
 					break;
 				case FilterOp.LessThan:
 					// Less than a date means before its midnight, excluding the whole day.
 					this._Filter = columnName + GetFilterOpString(FilterOp.LessThan)
-						+ "#" + value.Date.ToString() + "#";
+						+ "#" + value.Date.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#";
 					break;
 				case FilterOp.LessEqual:
 					this._Filter = columnName + GetFilterOpString(FilterOp.LessEqual)
-						+ "#" + value.Date.AddHours(23).AddMinutes(59).AddSeconds(59).ToString() + "#";
+						+ "#" + value.Date.AddHours(23).AddMinutes(59).AddSeconds(59).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#";
 					break;
 				default:
 					throw new ArgumentException("FilterOp is invalid.");
