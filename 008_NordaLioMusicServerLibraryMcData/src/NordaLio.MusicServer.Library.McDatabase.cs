@@ -49,13 +49,13 @@ namespace NordaLio.MusicServer.Library.McDatabase
             byte[] buffer = new byte[] { 0, 0, 0, 0, 0, 1 };
             mutexHandle = IntPtr.Zero;
             acl = IntPtr.Zero;
-            // The byte sizes and the field offsets written below assume 4-byte pointers. If the
-            // process pointer size changes, the buffer sizes and the WriteIntPtr offsets must
-            // change together.
+            // The byte sizes and the field offsets written below follow the process pointer size,
+            // so the buffer sizes and the WriteIntPtr offsets change together.
+            bool is64 = IntPtr.Size == 8;
             authority = Marshal.AllocHGlobal(6);
-            explicitAccess = Marshal.AllocHGlobal(0x20);
-            securityDescriptor = Marshal.AllocHGlobal(20);
-            securityAttributes = Marshal.AllocHGlobal(12);
+            explicitAccess = Marshal.AllocHGlobal(is64 ? 0x30 : 0x20);
+            securityDescriptor = Marshal.AllocHGlobal(is64 ? 40 : 20);
+            securityAttributes = Marshal.AllocHGlobal(is64 ? 24 : 12);
             Mutex mutex = null;
             try
             {
@@ -69,16 +69,16 @@ namespace NordaLio.MusicServer.Library.McDatabase
                     sid = IntPtr.Zero;
                     throw new ApplicationException("AllocateAndInitializeSid failed.(" + GetLastError() + ")");
                 }
-                // These fields fill one explicit-access entry, and the SID written at offset 0x1c
+                // These fields fill one explicit-access entry, and the SID written last
                 // is the trustee. The entry must be complete before SetEntriesInAcl reads it.
                 Marshal.WriteInt32(explicitAccess, 0, 0x1f0001);
                 Marshal.WriteInt32(explicitAccess, 4, 2);
                 Marshal.WriteInt32(explicitAccess, 8, 0);
-                Marshal.WriteIntPtr(explicitAccess, 12, IntPtr.Zero);
-                Marshal.WriteInt32(explicitAccess, 0x10, 0);
-                Marshal.WriteInt32(explicitAccess, 20, 0);
-                Marshal.WriteInt32(explicitAccess, 0x18, 5);
-                Marshal.WriteIntPtr(explicitAccess, 0x1c, sid);
+                Marshal.WriteIntPtr(explicitAccess, is64 ? 0x10 : 12, IntPtr.Zero);
+                Marshal.WriteInt32(explicitAccess, is64 ? 0x18 : 0x10, 0);
+                Marshal.WriteInt32(explicitAccess, is64 ? 0x1c : 20, 0);
+                Marshal.WriteInt32(explicitAccess, is64 ? 0x20 : 0x18, 5);
+                Marshal.WriteIntPtr(explicitAccess, is64 ? 0x28 : 0x1c, sid);
                 // SetEntriesInAcl reports failure through its return value rather than
                 // GetLastError, so the code checks the result directly. The new ACL is allocated
                 // by the system, which is why the finally block releases it with LocalFree rather
@@ -99,12 +99,12 @@ namespace NordaLio.MusicServer.Library.McDatabase
                 {
                     throw new ApplicationException("SetSecurityDescriptorDacl failed.(" + GetLastError() + ")");
                 }
-                // The first field is the structure length, 12. The last field, 0, means the handle
+                // The first field is the structure length, 12 or 24. The last field, 0, means the handle
                 // is not inheritable. The descriptor pointer must stay valid until CreateMutex
                 // returns, and it does, because it is freed only in the finally block.
-                Marshal.WriteInt32(securityAttributes, 0, 12);
-                Marshal.WriteIntPtr(securityAttributes, 4, securityDescriptor);
-                Marshal.WriteInt32(securityAttributes, 8, 0);
+                Marshal.WriteInt32(securityAttributes, 0, is64 ? 24 : 12);
+                Marshal.WriteIntPtr(securityAttributes, is64 ? 8 : 4, securityDescriptor);
+                Marshal.WriteInt32(securityAttributes, is64 ? 16 : 8, 0);
                 mutexHandle = CreateMutex(securityAttributes, initiallyOwned, name);
                 if (mutexHandle == IntPtr.Zero)
                 {
@@ -164,6 +164,21 @@ namespace NordaLio.MusicServer.Library.McDatabase
 
         protected DataSet _DataSet;
         public static Mutex DbAccessMutex;
+
+        /// <summary>
+        /// An abandoned mutex is still acquired by the waiting thread.
+        /// </summary>
+        private static bool AcquireDbMutex()
+        {
+            try
+            {
+                return DbAccessMutex.WaitOne();
+            }
+            catch (AbandonedMutexException)
+            {
+                return true;
+            }
+        }
 
         /// <summary>
         /// The mutex is created once per AppDomain, before the first use of the type. If creation
@@ -260,7 +275,7 @@ namespace NordaLio.MusicServer.Library.McDatabase
             {
                 // WaitOne without a timeout blocks until the mutex is acquired, so the else branch
                 // is reached only if WaitOne returns false.
-                if (DbAccessMutex.WaitOne())
+                if (AcquireDbMutex())
                 {
                     try
                     {
@@ -314,7 +329,7 @@ namespace NordaLio.MusicServer.Library.McDatabase
 
             lock (_Connection)
             {
-                if (DbAccessMutex.WaitOne())
+                if (AcquireDbMutex())
                 {
                     try
                     {
@@ -343,6 +358,10 @@ namespace NordaLio.MusicServer.Library.McDatabase
                         {
                             // テーブルオブジェクト側で 主キー重複ならロード後に変更して行う
                             dataSetObject = _DataSet.GetChanges(DataRowState.Added);
+                            if (dataSetObject == null || _DataSet.Tables[TableNameObject].GetChanges(DataRowState.Modified | DataRowState.Deleted) != null)
+                            {
+                                throw;
+                            }
                             adapterObject = new OleDbDataAdapter();
                             _CmdHolderObject.SetAdapterCommands(adapterObject);
                             adapterObject.RowUpdated += new OleDbRowUpdatedEventHandler(OnRowUpdatedObject);
@@ -362,6 +381,10 @@ namespace NordaLio.MusicServer.Library.McDatabase
                         {
                             // テーブルコンテインメント側で 主キー重複ならロード後に変更して行う
                             dataSetContainment = _DataSet.GetChanges(DataRowState.Added);
+                            if (dataSetContainment == null || _DataSet.Tables[TableNameContainment].GetChanges(DataRowState.Modified | DataRowState.Deleted) != null)
+                            {
+                                throw;
+                            }
                             adapterContainment = new OleDbDataAdapter();
                             _CmdHolderContainment.SetAdapterCommands(adapterContainment);
                             adapterContainment.RowUpdated += new OleDbRowUpdatedEventHandler(OnRowUpdatedContainment);
@@ -401,7 +424,7 @@ namespace NordaLio.MusicServer.Library.McDatabase
 
             lock (_Connection)
             {
-                if (DbAccessMutex.WaitOne())
+                if (AcquireDbMutex())
                 {
                     try
                     {
@@ -422,6 +445,10 @@ namespace NordaLio.MusicServer.Library.McDatabase
                         {
                             // テーブル側で 主キー重複ならロード後に変更して行う
                             dataSetObject = _DataSet.GetChanges(DataRowState.Added);
+                            if (dataSetObject == null || _DataSet.Tables[TableNameObject].GetChanges(DataRowState.Modified | DataRowState.Deleted) != null)
+                            {
+                                throw;
+                            }
                             adapterObject = new OleDbDataAdapter();
                             _CmdHolderObject.SetAdapterCommands(adapterObject);
                             adapterObject.RowUpdated += new OleDbRowUpdatedEventHandler(OnRowUpdatedObject);
@@ -581,7 +608,7 @@ namespace NordaLio.MusicServer.Library.McDatabase
         {
             lock (selectAdapter.SelectCommand.Connection)
             {
-                if (DbAccessMutex.WaitOne())
+                if (AcquireDbMutex())
                 {
                     try
                     {

@@ -1,8 +1,9 @@
 /* Stands in for the Windows API (user32, kernel32, advapi32, shell32, iphlpapi) that the suite
    P/Invokes: only the functions the code calls, mapped by out/<assembly>.config (dllmap.config).
    Mono hosts the process, so its embedding API is resolved from the running process at load time.
-   The code writes the Win32 structures with 32-bit offsets (SECURITY_ATTRIBUTES, EXPLICIT_ACCESS,
-   SECURITY_DESCRIPTOR, MEMORYSTATUS): they are read and written here as the code lays them out. */
+   The code writes SECURITY_ATTRIBUTES, EXPLICIT_ACCESS and SECURITY_DESCRIPTOR in the layout of the
+   process's pointer size, and MEMORYSTATUS with 32-bit fields: they are read and written here as
+   the code lays them out. */
 #include <mono/metadata/object.h>
 #include <mono/metadata/debug-helpers.h>
 #include <mono/metadata/appdomain.h>
@@ -74,17 +75,19 @@ int AllocateAndInitializeSid(const unsigned char *auth, unsigned char n, U s0, U
 }
 void FreeSid(void *sid) { free(sid); }
 
-/* EXPLICIT_ACCESS as the code writes it: 0x20 bytes each, access mask at 0, mode at 4, inheritance
-   at 8, trustee SID at 0x1c. Builds an ACL (header, then one ACE per granted/set/denied entry). */
-U SetEntriesInAcl(U n, unsigned char *ea, void *old, void **acl)
+/* EXPLICIT_ACCESS: access mask, mode, inheritance, then the trustee (pointer, operation, form, type,
+   SID); 0x30 bytes each with 8-byte pointers. Builds an ACL (header, then one ACE per
+   granted/set/denied entry). */
+typedef struct { U access, mode, inherit; void *multi; U op, form, type; unsigned char *sid; } EA;
+U SetEntriesInAcl(U n, EA *ea, void *old, void **acl)
 {
 	unsigned char *a = calloc(1, 8 + 48 * n), *e, *sid;
 	unsigned short size = 8, cnt = 0;
 	U i, mode;
-	for (i = 0; i < n; i++, ea += 0x20) {
-		memcpy(&mode, ea + 4, 4); memcpy(&sid, ea + 0x1c, sizeof sid);
+	for (i = 0; i < n; i++, ea++) {
+		mode = ea->mode; sid = ea->sid;
 		if (mode < 1 || mode > 3) continue;
-		e = a + size; e[0] = mode == 3; e[1] = ea[8]; memcpy(e + 4, ea, 4);
+		e = a + size; e[0] = mode == 3; e[1] = ea->inherit; memcpy(e + 4, &ea->access, 4);
 		memcpy(e + 8, sid, 8 + 4 * sid[1]);
 		e[2] = 16 + 4 * sid[1]; size += e[2]; cnt++;
 	}
@@ -93,7 +96,8 @@ U SetEntriesInAcl(U n, unsigned char *ea, void *old, void **acl)
 	return 0;
 }
 
-/* The code allocates the 20-byte 32-bit descriptor: revision, control, then the DACL pointer kept at 4 */
+/* The code allocates the descriptor (20 bytes, 40 with 8-byte pointers) and only hands it on:
+   revision, control, then the DACL pointer kept at 4 */
 int InitializeSecurityDescriptor(unsigned char *sd, U rev)
 {
 	if (rev != 1) { err = 1305; return 0; } /* ERROR_UNKNOWN_REVISION */
