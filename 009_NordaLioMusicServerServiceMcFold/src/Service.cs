@@ -76,6 +76,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
         Watcher = new FolderWatcher();
         if (false == Watcher.Init())
         {
+          Watcher = null;
           throw new ApplicationException("Communication preparation failure.");
         }
         Watcher.Start();
