@@ -213,13 +213,14 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.AnimateDlg
         {
             // The window the user sees is this second instance, created and owned by the worker
             // thread. This instance only controls it and passes on its title and button name.
-            _form = new AnimetionDlg(TitleStr, StopBtn.ButtonName);
+            AnimetionDlg form = new AnimetionDlg(TitleStr, StopBtn.ButtonName);
+            _form = form;
             ForegroundWindow();
             manualEvent.Set();
             // Blocks the worker thread until the dialog closes. Its DialogResult then becomes the
             // value handed to CallbackMethod.
-            Application.Run(_form);
-            return (Int32)_form.DialogResult;
+            Application.Run(form);
+            return (Int32)form.DialogResult;
         }
 
 
