@@ -916,7 +916,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
                 regKey = Registry.LocalMachine.CreateSubKey(REG_SUBKEY_UPNP);
                 if (Name == "Mcrew Music Server UPnP")
                 {
-                    k = (int)regKey.GetValue(REG_VALNAME1);
+                    k = Convert.ToInt32(regKey.GetValue(REG_VALNAME1));
                 }
                 if (regKey != null)
                 {
