@@ -177,6 +177,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl.Lib
 			// starts at dst's corner.
 			tb.TranslateTransform( dst.X % src.Width, dst.Y % src.Height ); 
 			g.FillRectangle(tb, dst);
+			tb.Dispose();
 
 			// This method always returns true.
 			return true;
