@@ -235,6 +235,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl
                     transImage = new Bitmap(currentImage);
                     transImage.MakeTransparent(transparentCol);
                     pe.Graphics.DrawImage(transImage, this.ClientRectangle);
+                    transImage.Dispose();
                 }
             }
 
@@ -407,7 +408,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl
                 // which need Normal or Hover.
                 if (ke.KeyCode == Keys.Shift ||
                     ke.KeyCode == Keys.ShiftKey ||
-                    ke.KeyCode == Keys.Alt)
+                    ke.KeyCode == Keys.Menu)
                 {
                     if (OrgUpKeyEvent != null)
                     {
