@@ -345,6 +345,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl
 			// Previous box width, compared at the end so that BarSizeChange fires only on a real
 			// change.
 			int baseWidth = ScrollBoxRect.Width;
+			int baseStartX = DrawStartPointX;
 			
 			//デフォルトの位置を設定
 			LeftBtn.Location = new Point(0,0);
@@ -380,6 +381,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl
 				// Maps the content start onto the box travel, and Maximum - Width is positive
 				// here. With travel 76, start 100 and a range of 200, the box sits 38 px right of
 				// the left button.
+				if(DrawStartPointX > (Maximum - this.Width))
+				{
+					DrawStartPointX = Maximum - this.Width;
+				}
 				int OffsetPointX = MoveWorkPointX * DrawStartPointX / (Maximum - this.Width);
 				ScrollBoxRect.Offset(new Point(OffsetPointX, 0));
 				// The Right of this rectangle is the largest allowed box X, not the box's right
@@ -389,6 +394,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl
 			if(baseWidth != MoveWidth)
 			{
 				OnBarSizeChange(new BarSizeChangeEventArgs(MoveWidth));
+			}
+			if((baseStartX != DrawStartPointX) && (HScrollChange != null))
+			{
+				HScrollChange(this, new HScrollChangeEventArgs(DrawStartPointX));
 			}
 		
 		}
