@@ -134,7 +134,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl
 					int		iCenter		;
 					int		iRSide		;
 					// Centres the bar vertically within the background's height.
-					int     iDrawPointY = ( this.PBackImage_Left.Height - this.PImage_Left.Height ) / 2;
+					int     iDrawPointY = ( ( this.PBackImage_Left != null ? this.PBackImage_Left.Height : this.Height ) - this.PImage_Left.Height ) / 2;
 
 					// Length is scaled to the width inside the margins. Example: width 200,
 					// margins 10 and 10, value 30, max 120 gives 180 * 30 / 120 = 45.
