@@ -185,9 +185,9 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl
         /// <param name="e">アーギュメント</param>
         private void HsclBar_HScrollChange(object sender, MnHScrollBar.HScrollChangeEventArgs e)
         {
-            // Shifts the list left by the scrolled amount, one pixel in from the panel's own
-            // Location. For example, StartPointX 40 with Location (0, 0) puts it at (-39, 1).
-            this.TrackList.Location = new Point(-e.StartPointX, 0) + new Size(this.Location.X + 1, this.Location.Y + 1);
+            // Shifts the list left by the scrolled amount within MainView. For example,
+            // StartPointX 40 puts it at (-40, 0).
+            this.TrackList.Location = new Point(-e.StartPointX, 0);
         }
 
         /// <summary>
