@@ -55,7 +55,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl
             this.DrawPanel();
             // Focus is taken here because the arrow keys only switch tabs while this control is
             // focused.
-            this.Focus();
+            if (!this.ContainsFocus)
+            {
+                this.Focus();
+            }
             base.OnPaint(pe);
         }
 
