@@ -171,16 +171,8 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.PanelCommon
       }
 
       TopPanel.Height += CurPoint.Y - StartPoint.Y;
-      if ( TopPanel.Height >= StartPoint.Y )
-      {
-		  DownPanel.Top   += -(CurPoint.Y - StartPoint.Y);
-		  DownPanel.Height += CurPoint.Y - StartPoint.Y;
-      }
-      else
-      {
-		  DownPanel.Top   +=  (CurPoint.Y - StartPoint.Y);
-		  DownPanel.Height += -(CurPoint.Y - StartPoint.Y);
-      }
+      DownPanel.Top   +=  (CurPoint.Y - StartPoint.Y);
+      DownPanel.Height += -(CurPoint.Y - StartPoint.Y);
       TopPanel.Invalidate();
       this.Invalidate();
       // The next resize measures its delta from this point.
@@ -189,7 +181,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.PanelCommon
 
     private void TopPanel_MouseUp(object sender, MouseEventArgs e)
     {
-      if ( e.Button == MouseButtons.Left)
+      if ( e.Button == MouseButtons.Left && MouseIsDown )
       {
         TopPanelWinResize();
         MouseIsDown = false;
@@ -212,7 +204,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.PanelCommon
 
     private void DownPanel_MouseUp(object sender, MouseEventArgs e)
     {
-      if ( e.Button == MouseButtons.Left)
+      if ( e.Button == MouseButtons.Left && MouseIsDown )
       {
         DownPanelWinResize();
         MouseIsDown = false;
@@ -232,16 +224,8 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.PanelCommon
     {
       Point CurPoint = Cursor.Position;
       DownPanel.Height += CurPoint.Y - StartPoint.Y;
-      if ( PropertyPanel.Height >= StartPoint.Y )
-      {
-		  PropertyPanel.Top   += -(CurPoint.Y - StartPoint.Y);
-		  PropertyPanel.Height += CurPoint.Y - StartPoint.Y;
-      }
-      else
-      {
-		  PropertyPanel.Top   +=  (CurPoint.Y - StartPoint.Y);
-		  PropertyPanel.Height += -(CurPoint.Y - StartPoint.Y);
-      }
+      PropertyPanel.Top   +=  (CurPoint.Y - StartPoint.Y);
+      PropertyPanel.Height += -(CurPoint.Y - StartPoint.Y);
       DownPanel.Invalidate();
       this.Invalidate();
       StartPoint = CurPoint;
