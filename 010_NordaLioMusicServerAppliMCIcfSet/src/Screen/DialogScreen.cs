@@ -247,7 +247,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 					leng	= g.MeasureString( PTitleStr, PStrFont, new SizeF(Width, Height) );
 					// ウインドウのタイトル文字列.
 					g.DrawString(PTitleStr, PStrFont, stringcolb,
-						PTitleX + PTitleimgA.Width + 3, ( HeaderImageH - leng.Height ) / 2);
+						PTitleX + (PTitleimgA != null ? PTitleimgA.Width : 0) + 3, ( HeaderImageH - leng.Height ) / 2);
 				}
 
 				// フッター.
@@ -269,7 +269,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 					leng	= g.MeasureString( PTitleStr, PStrFont, new SizeF(Width, Height) );
 					// ウインドウのタイトル文字列.
 					g.DrawString(PTitleStr, PStrFont,stringcolbgray,
-						PTitleX + PTitleimgA.Width + 3, ( HeaderImageH - leng.Height ) / 2);
+						PTitleX + (PTitleimgA != null ? PTitleimgA.Width : 0) + 3, ( HeaderImageH - leng.Height ) / 2);
 				}
 				// フッター.
 				FootBar.LinePaintG( g );
@@ -361,7 +361,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 				// resize.
 				Capture = true;
 			}
-			MouseIsDown = true;
+			if (e.Button == MouseButtons.Left)
+			{
+				MouseIsDown = true;
+			}
 
 			base.OnMouseDown (e);
 		}
