@@ -329,9 +329,12 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 		//　---------------------
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
-			MouseIsDown = true;
-			Point p = new Point(e.X, e.Y);
-			MouseDownPoint = p;
+			if (e.Button == MouseButtons.Left)
+			{
+				MouseIsDown = true;
+				Point p = new Point(e.X, e.Y);
+				MouseDownPoint = p;
+			}
 			base.OnMouseDown(e);
 		}
 
