@@ -410,7 +410,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 			MouseDownPoint = new System.Drawing.Point(e.X, e.Y);
 
 			//マウスボタン状態
-			MouseIsDown = true;
+			if(e.Button == MouseButtons.Left)
+			{
+				MouseIsDown = true;
+			}
 
 			base.OnMouseDown(e);
 		}
@@ -442,7 +445,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 		/// <param name="e"></param>
 		protected override void OnMouseUp (System.Windows.Forms.MouseEventArgs e)
 		{
-			// Any button press sets MouseIsDown, but only a left release clears it.
+			// Only a left press sets MouseIsDown, and a left release clears it.
 			if(e.Button == MouseButtons.Left) 
 			{
 				MouseIsDown = false;
