@@ -545,6 +545,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 			//設定処理終了後ボタン活性
 			if(F_END)
 			{
+				F_END					= false;
 				SettingBtn.Enabled		= true;
 				SettingBtn.ButtonStatus = MnButton.BtnStatus.Normal;
 
@@ -1237,6 +1238,11 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 			// 各アプリケーションのファイアウォール設定を変更
 			ALLAppliIcfOff();
 
+			this.BeginInvoke(new MethodInvoker(ApplyEnd));
+		}
+
+		private void ApplyEnd()
+		{
 			// スレッドに変更を通知
 			if(ThreadStatusEvent != null)
 			{
@@ -1403,7 +1409,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 		}
 		private void ThreadStatusEventFunc(object sender, BaseScreen.ThreadStatusEventArgs args)
 		{
-			// The worker only raises this flag. The buttons are enabled again by DrawBase on the
+			// The apply run only raises this flag. The buttons are enabled again by DrawBase on the
 			// paint this Invalidate requests, not here.
 			this.F_END = true;
 			this.Invalidate();
