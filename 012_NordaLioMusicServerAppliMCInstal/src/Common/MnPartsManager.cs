@@ -72,7 +72,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Common {
 			Control preForm = null;
 			Control newForm = null;
 			// Holds the parent that was current before each open element, so its end tag can
-			// restore it. Every start tag pushes and every end tag pops, which keeps the stack
+			// restore it. Every non-empty start tag pushes and every end tag pops, which keeps the stack
 			// balanced.
 			Stack nextStack = new Stack();
 			nextStack.Push(Pform);
@@ -90,7 +90,9 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Common {
 								partsObj.Add(newForm);
 								break;
 							case "MnFlashImpl":
-								partsObj.Add(newForm);
+								if (newForm != null) {
+									partsObj.Add(newForm);
+								}
 								break;
 							case "MnOnOffButton": 
 								newForm = MakeMnOnOffButton(Pform, ref reader);
@@ -123,8 +125,11 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Common {
 						}
 						// Push before descending. For an unrecognised element the same parent is
 						// pushed and kept, so its end tag still has an entry to pop.
-						nextStack.Push(Pform);
-						Pform = preForm; 
+						reader.MoveToElement();
+						if (!reader.IsEmptyElement) {
+							nextStack.Push(Pform);
+							Pform = preForm; 
+						}
 					}else if(reader.NodeType == XmlNodeType.EndElement) {
 						//XML要素の終了かを判断し
 						Pform = (Control)nextStack.Pop();
@@ -173,7 +178,9 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Common {
 								partsObj.Add(newForm);
 								break;
 							case "MnFlashImpl":
-								partsObj.Add(newForm);
+								if (newForm != null) {
+									partsObj.Add(newForm);
+								}
 								break;
 							case "MnOnOffButton": 
 								newForm = MakeMnOnOffButton(Pform, ref reader);
@@ -204,8 +211,11 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Common {
 						if (newForm != null) {
 							preForm = newForm;
 						}
-						nextStack.Push(Pform);
-						Pform = preForm; 
+						reader.MoveToElement();
+						if (!reader.IsEmptyElement) {
+							nextStack.Push(Pform);
+							Pform = preForm; 
+						}
 					}else if(reader.NodeType == XmlNodeType.EndElement) {
 						// The matching Panel's start tag was consumed without a push, so its end
 						// tag must not pop. A nested Panel's end tag also ends the build here.
