@@ -108,6 +108,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl.Lib
 			// puts a tile edge at dst.X. For example, dst.X 37 with 8-pixel tiles shifts by 5.
 			tBrush.TranslateTransform( dst.X % src.Width, dst.Y % src.Height );
 			g.FillRectangle(tBrush, dst);
+			tBrush.Dispose();
 
 			return true;
 		}
