@@ -124,6 +124,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl.Lib
 
 			// パターン描画
 			g.FillRectangle(txBrush , dst);
+			txBrush.Dispose();
 
 			// Always returns true. The brush is shifted by dst modulo the tile size, so tiles
 			// start at dst. For example, dst.X 25 with a 10-pixel tile shifts the brush by 5. src
