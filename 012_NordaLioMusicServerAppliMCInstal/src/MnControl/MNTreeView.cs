@@ -549,7 +549,9 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 					MoveFocus(this.PageMoveNum);
 					break;
 				case Keys.F2:
-					EditStart(this.SelectedNode);
+					if(this.SelectedNode != null) {
+						EditStart(this.SelectedNode);
+					}
 					break;
 			}
 		}
@@ -676,6 +678,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			if(data.treeNode != null) {
 				data.treeNode.Remove();
 			}
+			UpdateDisplayNode();
 		}
 
 		// TreeNodeをExpand
@@ -1191,7 +1194,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 		private void GetSelectNodeY(TreeNode tn)
 		{
 			int count = GetDisplayNodeIndex(tn);
-			this.SelectNodeY = treeData.ItemHeight * count;
+			this.SelectNodeY = treeData.ItemHeight * (count - (this.TopLine - 1));
 		}
 
 		// 編集の開始
