@@ -395,7 +395,6 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 				}else if (me.Button == MouseButtons.Right){
 					// A right press keeps the current image and does not start the hold timer.
 					this.BeforeStatus = this.CheckStatus;
-					OnMnButtonRightClickEvent(new EventArgs());
 					return;
 				}
 			}
