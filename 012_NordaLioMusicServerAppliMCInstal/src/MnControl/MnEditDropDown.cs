@@ -166,6 +166,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 					baseComboBox.DroppedDown = false;
 				}
 			}
+			base.OnKeyDown(key);
 		}
 		#endregion
 
@@ -177,10 +178,12 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 				baseComboBox.DroppedDown = false;
 			}
 			this.Invalidate();
+			base.OnLeave(e);
 		}
 		protected override void OnEnter(EventArgs e)
 		{
 			this.Invalidate();
+			base.OnEnter(e);
 		}
 		protected void baseMnButtonDown_OnClick(Object sender , EventArgs e)
 		{
@@ -198,7 +201,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			// the combo's EventArgs.
 			if (baseMnTextBox.Text != null)
 			{
-				baseMnTextBox.Text = baseComboBox.SelectedItem.ToString();
+				baseMnTextBox.Text = Convert.ToString(baseComboBox.SelectedItem);
 				if(MnSelectedIndexChangedEvent != null)
 				{
 					MnSelectedIndexChangedEvent(this,e);
@@ -210,7 +213,17 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			do
 			{
 				Thread.Sleep(100);
-			}while(baseComboBox.DroppedDown);
+				this.Invoke(new MethodInvoker(this.readDroppedDown));
+			}while(isDroppedDown);
+			this.Invoke(new MethodInvoker(this.resetButtonStatus));
+		}
+		private bool isDroppedDown;
+		private void readDroppedDown()
+		{
+			isDroppedDown = baseComboBox.DroppedDown;
+		}
+		private void resetButtonStatus()
+		{
 			baseMnButtonDown.ButtonStatus = MnButton.BtnStatus.Normal ;
 		}
 
