@@ -979,7 +979,8 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 				}	
 			} else {
 				// 選択済みの行で編集を開始する
-				this.EditStart(this.FocusLine ,EditLineOrder.FIRST);
+				this.EditStart(this.FocusLine ,
+					this.LineMode == DispMode.LINE_SECOND ? EditLineOrder.SECOND : EditLineOrder.FIRST);
 			}
 			Invalidate();
 		}
