@@ -336,6 +336,11 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			// 100 and Maximum - Width 200 give 38 pixels.
 			if(iBoxWidth >0)
 			{
+				// Keep the view start within 0 to Maximum - Width after a size or Maximum change.
+				if(DrawStartPointX > Maximum - Width)
+				{
+					DrawStartPointX = Maximum - Width;
+				}
 				iScrollLen = this.Width - LeftBtn.Width - RightBtn.Width;
 				// Calculat enable scroll range.
 				// (Width of Left & Right scroll - width of scroll box).
