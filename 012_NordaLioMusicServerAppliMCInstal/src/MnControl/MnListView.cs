@@ -447,6 +447,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			SolidBrush brush;
 
 			colNo = line - 1;
+			if( items.Count <= colNo ) return;
 
 			ColSetID colID = GetColsetID( line );
 			brush = new SolidBrush( colors[ (int) colID ] );
@@ -515,7 +516,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			ColSetID colID = GetColsetID( line );
 			ArrayList tmp;
 
-			if( (int)colID < 0 || (int)colID >= (int)ColSetID.COLSETMAX ) return;
+			if( (int)colID < 0 || (int)colID >= (int)ColSetID.COLSETMAX || colNo >= columns.Count ) return;
 			tmp = columns[colNo].colors[(int) colID];
 			if( tmp.Count > 0 ){
 				gc.FillRectangle(
@@ -565,7 +566,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			ColSetID colID = GetColsetID( line );
 			ArrayList tmp;
 
-			if( (int)colID < 0 || (int)colID >= (int)ColSetID.COLSETMAX ) return;
+			if( (int)colID < 0 || (int)colID >= (int)ColSetID.COLSETMAX || colNo >= columns.Count ) return;
 			tmp = columns[colNo].colors[(int) colID];
 			
 			//
@@ -723,7 +724,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 		private void MoveColumnFocusLeft()
 		{
 			// 先頭カラムだったら何もしない
-			if( FocusColumn == 0 ){
+			if( FocusColumn <= 0 ){
 				return;
 			}
 			FocusColumn -= 1;
@@ -1217,6 +1218,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			int oldLine = FocusLine;
 			// Last slot of the page; TopLine 11 and DispLine 10 give 20.
 			int newLine = TopLine + DispLine - 1;
+			if( newLine > AllLine ) newLine = AllLine;
 			
 			if( FocusLine != newLine ){
 				FocusLine = newLine;
