@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
@@ -133,7 +134,9 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
         }
         private void DrawOneImage(PaintEventArgs pe){
 			Graphics g = pe.Graphics;
-            g.DrawImage(this.BGImage,0,0);
+            if(this.BGImage != null){
+                g.DrawImage(this.BGImage,0,0);
+            }
         }
         private Region GetOneImageRegion(Color col){
 			return new Region(this.CreateBmpGPath((Bitmap)this.BGImage,col));
@@ -340,7 +343,8 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
         private Image CreateClipImage(Image srcImg , Rectangle cutRect){
             Bitmap bmp;
 
-            bmp = new Bitmap(cutRect.Width, cutRect.Height , srcImg.PixelFormat);
+            bmp = new Bitmap(cutRect.Width, cutRect.Height ,
+                ((srcImg.PixelFormat & PixelFormat.Indexed) != 0) ? PixelFormat.Format32bppArgb : srcImg.PixelFormat);
             Graphics g = Graphics.FromImage(bmp);
 
             g.Clear(Color.Transparent);
@@ -369,7 +373,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
                 int hitCount = 0;
                 for(int x = 0 ; x < img.Width ; x++){
                     Color getCol = img.GetPixel(x,y);
-                    if((getCol == col) || 
+                    if((getCol.ToArgb() == col.ToArgb()) || 
                          (isAlpha && (getCol.A == 0))){
                         if(hitCount > 0){
                             g.AddRectangle(new Rectangle(prevX,y,hitCount,1));
