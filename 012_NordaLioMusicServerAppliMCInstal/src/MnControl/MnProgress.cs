@@ -76,7 +76,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl {
 					int width;
 					int leftWidth ;
 					int rightWidth ;
-					int y = (this.BackImage_Left.Height - this.Image_Left.Height) / 2;
+					int y = ((this.BackImage_Left!=null ? this.BackImage_Left.Height : Height) - this.Image_Left.Height) / 2;
 					int useWidth = Width - this.LeftMargin - this.RightMargin;
 					// Multiply before dividing so integer math keeps the ratio: useWidth 200,
 					// Value 3, Max 8 gives 600 / 8 = 75 pixels.
@@ -139,7 +139,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl {
 					
 					if(rightWidth>0) {
 						g.DrawImage(this.Image_Right, x+this.LeftMargin, y, 
-							new Rectangle(0, 0, leftWidth, Image_Right.Height),
+							new Rectangle(0, 0, rightWidth, Image_Right.Height),
 							GraphicsUnit.Pixel);
 					}
 				}
