@@ -123,8 +123,8 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl {
 		//水平スクロールバー関連
 		private void HsclBar_HScrollChange( object sender, MnHScrollBar.HScrollChangeEventArgs e ) {
 			// Shifts the list left by the scroll offset. Example: StartPointX 30 puts it 30px left
-			// of the panel's location plus one.
-			TrackList.Location = new Point( -e.StartPointX, 0 ) + new Size( this.Location.X + 1, this.Location.Y + 1 );
+			// of MainView's left edge.
+			TrackList.Location = new Point( -e.StartPointX, 0 );
 		}
 
 		/// <summary>
