@@ -88,7 +88,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 
 		private void MnSliderBar_MouseDown(object sender, MouseEventArgs e)
 		{
-			if(PSiderValue - 2 <= e.X && e.X <= PSiderValue + 2)
+			if(Size.Width * PSiderValue / PMaxValue - 2 <= e.X && e.X <= Size.Width * PSiderValue / PMaxValue + 2)
 				MouseIsDown = true;
 			else
 			{
