@@ -409,10 +409,9 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
                 // 不正データの時
                 vBoxHeight = 0;
             }
-            else
+            else if (LineHeight != 0)
             {
-                // LineHeight must be nonzero whenever Max > 0, or this integer division throws
-                // DivideByZeroException.
+                // The division runs only when LineHeight is nonzero; otherwise DispLine is kept.
                 pDispLine = Height / LineHeight;
             }
 
@@ -471,6 +470,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
                 // meets the track end.
                 vMoveH = vBarHeight * (TopLine - 1) / (Max - DispLine);
 
+                BoxRect.Y = TopRect.Height + BarUpDownMagin + BoxMargin;
                 BoxRect.Offset(0, vMoveH);
                 // MoveRangeRect height is the travel distance (track minus box), not the whole
                 // track. Its Bottom is therefore the lowest allowed box top, and both the drag
