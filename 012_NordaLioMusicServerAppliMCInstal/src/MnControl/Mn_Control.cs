@@ -309,8 +309,15 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
         protected void checkDropeedDown() {
                     do{
                         Thread.Sleep(100);
-                    }while(this.ComboBox.DroppedDown == true);
-			this.DownButton.ButtonStatus = MnButton.BtnStatus.Normal;
+                    }while((bool)this.Invoke(new DroppedDownGetter(this.IsComboDroppedDown)) == true);
+			this.Invoke(new MethodInvoker(this.ResetDownButton));
+        }
+        private delegate bool DroppedDownGetter();
+        private bool IsComboDroppedDown() {
+            return this.ComboBox.DroppedDown;
+        }
+        private void ResetDownButton() {
+            this.DownButton.ButtonStatus = MnButton.BtnStatus.Normal;
         }
         /// <summary>
         /// Claiming Up/Down as input keys routes them to OnKeyDown instead of focus navigation.
