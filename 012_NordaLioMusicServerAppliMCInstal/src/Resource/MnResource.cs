@@ -39,6 +39,11 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Resource
 			try
 			{
 				Image img = (Image)filesRes.GetObject(name);
+				if (img == null)
+				{
+					Trace.WriteLine("Failed to Read Resources(" + name + ")");
+					return new Bitmap(10, 10);
+				}
 				images.Add(name, img);
 				return img;
 			}
