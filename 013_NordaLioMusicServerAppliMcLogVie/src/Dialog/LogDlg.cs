@@ -122,7 +122,8 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.Dialog
             TopListView.BackDraw += new ctrl.MnList.BackDrawEventHandler(this.TopListView_BackDraw);
 
             TopSclView = new ctrl.MnScrollView(TopListView);
-            TopSclView.Location = new Point(ListRect.Top + 3, ListRect.Left + 3);
+            TopSclView.Location = new Point(ListRect.Location.X + 6, ListRect.Location.Y + 8);
+            TopSclView.Size = new System.Drawing.Size(ListRect.Width - 10, ListRect.Height - 14);
             TopSclView.BackColor = cmn.ColDef.PANEL_TOPBACK;
             TopSclView.BackDraw += new ctrl.MnScrollView.BackDrawEventHandler(TopSclView_BackDraw);
 
