@@ -138,9 +138,9 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.Dialog
 		/// </summary>
 		public void InitData()
 		{
-			// The key is opened for writing, but only read. When it is missing, the program falls
+			// The key is opened read-only. When it is missing, the program falls
 			// back to its own folder.
-			RegistryKey regKey = Registry.LocalMachine.OpenSubKey(RegKeyName, true);
+			RegistryKey regKey = Registry.LocalMachine.OpenSubKey(RegKeyName, false);
 			if (regKey == null)
 			{
 				// プログラムのパスは本プログラムの場所
