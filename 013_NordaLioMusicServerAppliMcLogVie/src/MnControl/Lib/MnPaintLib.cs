@@ -1,7 +1,9 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
 
 namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl.Lib
 {
@@ -46,7 +48,15 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl.Lib
 				// Bitmap オブジェクトの場合は Bitmap.LockBits で切り抜き
 				Bitmap srcBmp = (Bitmap)srcImg;
 				BitmapData srcData = srcBmp.LockBits(cutRect, ImageLockMode.ReadOnly, srcBmp.PixelFormat);
-				Bitmap outputBmp = new Bitmap(srcData.Width, srcData.Height, srcData.Stride, srcData.PixelFormat, srcData.Scan0);
+				Bitmap outputBmp = new Bitmap(srcData.Width, srcData.Height, srcData.PixelFormat);
+				BitmapData dstData = outputBmp.LockBits(new Rectangle(0, 0, srcData.Width, srcData.Height), ImageLockMode.WriteOnly, srcData.PixelFormat);
+				byte[] line = new byte[Math.Min(Math.Abs(srcData.Stride), Math.Abs(dstData.Stride))];
+				for(int row = 0; row < srcData.Height; row++)
+				{
+					Marshal.Copy(new IntPtr(srcData.Scan0.ToInt64() + (long)row * srcData.Stride), line, 0, line.Length);
+					Marshal.Copy(line, 0, new IntPtr(dstData.Scan0.ToInt64() + (long)row * dstData.Stride), line.Length);
+				}
+				outputBmp.UnlockBits(dstData);
 				srcBmp.UnlockBits(srcData);
 				return outputBmp;
 			}
