@@ -695,13 +695,17 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl
 		/// <param name="e">イベント引数</param>
 		private void visibleChange(object sender , System.EventArgs e)
 		{
-			// Showing the button restores High only when High was the state before hiding. Every
-			// other state comes back as Normal.
+			// Showing the button restores High or Disable only when that was the state before
+			// hiding. Every other state comes back as Normal.
 			if(Visible == true)
 			{
 				if(BeforeStatus == BtnStatus.High)
 				{
 					CheckStatus = BtnStatus.High;
+				}
+				else if(BeforeStatus == BtnStatus.Disable)
+				{
+					CheckStatus = BtnStatus.Disable;
 				}
 				else
 				{
