@@ -74,8 +74,8 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl {
                 if (Max > 0 && Value > 0) {
                     int C, L, R;
                     // Centres the bar vertically on the left background image's height, which the
-                    // BackImage_Left setter also gives the control.
-                    int ImgTop = (BackImage_Left.Height - Image_Left.Height) / 2;
+                    // BackImage_Left setter also gives the control, or on Height when it is unset.
+                    int ImgTop = ((BackImage_Left != null ? BackImage_Left.Height : Height) - Image_Left.Height) / 2;
                     int DrawMax = Width - LeftMargin - RightMargin;
                     // This is computed in int, so DrawMax times Value must stay within int range.
                     // Example: DrawMax 200, Max 1000 and Value 250 give 50 pixels.
