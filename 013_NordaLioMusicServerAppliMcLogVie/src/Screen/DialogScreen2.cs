@@ -329,7 +329,7 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.Screen
         protected override void OnMouseUp(MouseEventArgs e)
         {
             //ドラッグ処理 ---
-            if (e.Button == MouseButtons.Left) MouseIsDown = false;
+            if (e.Button != MouseButtons.Right) MouseIsDown = false;
 
             //移動モードが終る処理
             base.OnMouseUp(e);
