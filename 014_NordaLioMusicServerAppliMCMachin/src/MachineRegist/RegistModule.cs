@@ -143,7 +143,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MachineRegist
 			{
 				//--- 現在の環境を取得
 				string path = null;
-				RegistryKey rkMachine = Registry.LocalMachine.CreateSubKey(REG_SUBKEY);
+				RegistryKey rkMachine = Registry.LocalMachine.OpenSubKey(REG_SUBKEY);
 				path = (string)rkMachine.GetValue(REG_VALNAME);
 				if (rkMachine != null)
 				{
