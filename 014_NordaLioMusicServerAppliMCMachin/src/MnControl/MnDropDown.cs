@@ -88,6 +88,12 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 			
 			this.DownButton.ButtonStatus = MnButton.BtnStatus.Normal;
 
+			if(this.ComboBox.baseComboBox.SelectedItem == null)
+			{
+				this.Invalidate();
+				return;
+			}
+
 			if(this.StrReflect)
 				this.Combotext = this.ComboBox.baseComboBox.SelectedItem.ToString();
 
