@@ -510,7 +510,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 			//アイテム描画(ここで列内の情報を取得して描画)
 			if(items.Count > lineI)
 			{
-				for(int j=0;j<items[lineI].subitems.Count;j++)
+				for(int j=0;j<items[lineI].subitems.Count && j<columns.Count;j++)
 				{
 					int w = columns[j].width;
 					if(columns[j].attribute[2])
