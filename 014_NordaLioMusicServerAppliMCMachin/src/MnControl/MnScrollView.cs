@@ -171,10 +171,10 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 		{
 			Point ptLocal = new Point();
 			// The list moves left by the scroll offset, plus a one-pixel border; e.g. StartPointX
-			// 100 puts it at X = -100 + Location.X + 1.
+			// 100 puts it at X = -100 + 1.
 			ptLocal.X = -e.StartPointX;
 			ptLocal.Y = 0;
-			ptLocal += new Size(this.Location.X + 1, this.Location.Y + 1);
+			ptLocal += new Size(1, 1);
 			TrackList.Location = ptLocal;
 		}
 
