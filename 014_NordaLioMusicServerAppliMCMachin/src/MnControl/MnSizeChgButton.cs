@@ -228,6 +228,9 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 
 			this.BarButton.LinePaint(pe);
 
+			Image sortImg = (this.sortbtnStatus == SortBtnStatus.Up) ? SortButtonImageUp : SortButtonImageDown;
+			pe.Graphics.DrawImage(sortImg, this.SortImgp);
+
 			// A single space means there is no caption, which is also the default, so nothing is
 			// drawn.
 			if(this.buttonName != " ")
@@ -481,6 +484,8 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 
 		protected void OnMnButtonHoldDown(object sender, EventArgs e)
 		{
+			if (timer.Interval != this.IntervalTime)
+				timer.Interval = this.IntervalTime;
 			if (MnButtonDownHoldEvent != null)
 			{
 				MnButtonDownHoldEvent(this, e);
