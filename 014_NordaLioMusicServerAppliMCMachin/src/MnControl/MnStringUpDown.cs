@@ -244,7 +244,8 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 			{
 				baseContextMenu.MenuItems[i].Checked = false;
 			}
-			baseContextMenu.MenuItems[baseDomainUpDown.SelectedIndex].Checked = true;
+			if( baseDomainUpDown.SelectedIndex >= 0 && baseDomainUpDown.SelectedIndex < count )
+				baseContextMenu.MenuItems[baseDomainUpDown.SelectedIndex].Checked = true;
 
 			
 			if ( baseContextMenu != null )
@@ -290,7 +291,8 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 				baseContextMenu.MenuItems[i].Checked = false;
 			}
 			
-			baseContextMenu.MenuItems[baseDomainUpDown.SelectedIndex].Checked = true;
+			if( baseDomainUpDown.SelectedIndex >= 0 && baseDomainUpDown.SelectedIndex < count )
+				baseContextMenu.MenuItems[baseDomainUpDown.SelectedIndex].Checked = true;
 	
 			if ( baseContextMenu != null )
 				baseContextMenu.Show(this,baseMnButtonDown.Location);
