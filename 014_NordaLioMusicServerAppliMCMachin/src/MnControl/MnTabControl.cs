@@ -60,7 +60,8 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 			}
 
 			this.DrawPanel();
-            this.Focus();
+            if(!this.ContainsFocus)
+                this.Focus();
 
 			base.OnPaint(pe);
 		}
