@@ -32,6 +32,11 @@ namespace McPccdService
 		/// </summary>
 		private SocketThread MainThread;
 
+		/// <summary>
+		/// True while the socket is closed because of a suspend and not yet opened again.
+		/// </summary>
+		private bool StoppedForSuspend = false;
+
 		public PccdService()
 		{
 			// この呼び出しはデザイナで必要です。
@@ -101,12 +106,20 @@ namespace McPccdService
 					break;
 				case PowerBroadcastStatus.QuerySuspend :
 					OnStop();
+					StoppedForSuspend = true;
 					break;
 
 				case PowerBroadcastStatus.QuerySuspendFailed :
 				case PowerBroadcastStatus.ResumeCritical :
-				case PowerBroadcastStatus.ResumeSuspend :
 					OnStart(null);
+					StoppedForSuspend = false;
+					break;
+				case PowerBroadcastStatus.ResumeSuspend :
+				case PowerBroadcastStatus.ResumeAutomatic :
+					if(StoppedForSuspend){
+						OnStart(null);
+						StoppedForSuspend = false;
+					}
 					break;
 				default :
 					// not support
