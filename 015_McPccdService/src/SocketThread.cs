@@ -134,7 +134,7 @@ namespace McPccdService
 		{
 			bool ret = true;
 
-			PacketQueue = new Queue();
+			PacketQueue = Queue.Synchronized(new Queue());
 
 			// A new COM control is created on each Start, so a resume after suspend gets a fresh
 			// one.
@@ -201,6 +201,11 @@ namespace McPccdService
 						// A failed Bind or Listen moves on to the next port.
 						retryPort++;	
 					}
+				}
+
+				if(i == portCount){
+					ret = false;
+					TcpSocket.Close();
 				}
 
 			}catch{
