@@ -270,11 +270,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// it was.
 			try
 			{
-				Graphics g;
-				g = Graphics.FromHwnd(TrackView.Handle);
 				SizeF stringsize;
-				// The measuring box is limited to the view's own size.
-				stringsize = g.MeasureString( time, SmallFont, new Size( TrackView.Width, TrackView.Height ) );
+				using( Graphics g = Graphics.FromHwnd(TrackView.Handle) )
+				{
+					// The measuring box is limited to the view's own size.
+					stringsize = g.MeasureString( time, SmallFont, new Size( TrackView.Width, TrackView.Height ) );
+				}
 				float width = stringsize.Width;
 				// LongestTime only grows and starts at 50, while the time column is built at 40;
 				// durations narrower than 50 pixels never change the layout.
