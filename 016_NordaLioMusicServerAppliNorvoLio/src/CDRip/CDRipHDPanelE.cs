@@ -551,7 +551,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					{
 						// The summary must be shown before RipEnd, because RipEnd overwrites
 						// RegistAllTrack and RegistComplete with -1.
-						MessageDlg msgDlg = new MessageDlg(false, CurDisc.Title1.ToString(), 1, RegistAllTrack, RegistComplete);
+						MessageDlg msgDlg = new MessageDlg(false, CurDisc != null ? CurDisc.Title1.ToString() : "", 1, RegistAllTrack, RegistComplete);
 						msgDlg.ShowDialog();
 					}
 					RipEnd();
