@@ -839,7 +839,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				RunPanel_BtnClick(ParentForm, newargs);
 				RunPanel.ChangeStatus(PlayStatus.FastForward, -2, false);
 			}
-			else if(e.KeyCode == Keys.Left || !e.Control)
+			if(e.KeyCode == Keys.Left || !e.Control)
 			{
 				RunBtnPanel.BtnClickEventArgs newargs = new NordaLio.MusicServer.Appli.NorvoLio.PanelCommon.RunBtnPanel.BtnClickEventArgs("Rew",  RunBtnPanel.BtnStatus.Up);
 				RunPanel_BtnClick(ParentForm, newargs);
