@@ -598,9 +598,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 					MessageBoxDlg failedDlg2 = new MessageBoxDlg(ERRORTITLE, msg, "E",DialogResult.OK,"",DialogResult.OK,OKBTN);
 					failedDlg2.ShowDialog ();
 
-					// This failure advances the bar by two track slots (200 units) rather than
-					// one.
-					SucceededTotalLong += 200;
+					// A failed track still uses up its 100-unit slot, so later tracks start at the
+					// correct offset.
+					SucceededTotalLong += 100;
 
 					ConvertProgress.Value =(int)SucceededTotalLong;
 					ConvertPercent.Text = ( ConvertProgress.Value * 100 / ConvertProgress.Max).ToString () + " %";
