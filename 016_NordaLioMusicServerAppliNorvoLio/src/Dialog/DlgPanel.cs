@@ -206,7 +206,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				if (TitleBer)
 				{
 			
-					TopBar.LinePaint(e);
+					if (TopBar != null)
+					{
+						TopBar.LinePaint(e);
+					}
 					SizeF sf = e.Graphics.MeasureString(PanelTitle, this.Font, new SizeF(this.Width, this.Height));
 					if (PanelTitleLocateX == -1.0)
 					{
