@@ -144,6 +144,16 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		{
 			// The name only shows at the next paint.
 			statusFileName = setFileName;
+			ExecutingDlg form = _form;
+			if(form != null && !form.IsDisposed)
+			{
+				// The worker dialog paints its own copy, so pass the name on and repaint it on its own thread.
+				form.statusFileName = setFileName;
+				if(form.InvokeRequired)
+					form.BeginInvoke(new MethodInvoker(form.Invalidate));
+				else
+					form.Invalidate();
+			}
 		}
 
 		protected override void OnResize(System.EventArgs e)
