@@ -414,10 +414,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			// The writes can end before ShowDialog has shown the dialog: wait for it (up to 1 s), as
 			// the panels do, so that it is not closed before it opens.
 			for (int j = 0; exedlg.Visible == false && j < 10; j++) System.Threading.Thread.Sleep(100);
-			if (exedlg.InvokeRequired ) 
+			if (this.InvokeRequired ) 
 			{
 				//呼出し元スレッドが違うのでスレッドを切り替えて処理を行う 
-				exedlg.Invoke(new InvokeHandlerDBChangeProc(DBChangeProc));
+				this.Invoke(new InvokeHandlerDBChangeProc(DBChangeProc));
 			}
 			else
 			{
@@ -507,8 +507,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 					// rename and DBChange's modal save both finish before the dialog closes.
 					if(ClientNameUpdateF == true)
 					{
-						NordaLio.MusicServer.Library.McVirtualMan.Client Cx = (NordaLio.MusicServer.Library.McVirtualMan.Client)mLibV.AllClients[DDBoxCXInfo.baseComboBox.SelectedIndex ];
-						Cx.Title1 = DDBoxCXInfo.baseMnTextBox.Text;
+						for(int i = 0; i < CXcount; i++)
+						{
+							NordaLio.MusicServer.Library.McVirtualMan.Client Cx = (NordaLio.MusicServer.Library.McVirtualMan.Client)mLibV.AllClients[i];
+							if(Cx.Title1 != ClientCX[i].CXTitle)
+								Cx.Title1 = ClientCX[i].CXTitle;
+						}
 						mLibV.AllClients.Update();
 					}
 
@@ -557,8 +561,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		private void DDBoxCXInfo_MenuSelect(object sender, MnControl.MnEditDropDown.MenuSelectEventArgs e)
 		{
 			CurrentCXNo = e.MenuNumber;
-			// Switching clients reloads the boxes from ClientCX, which changes only on OK.
-			DDBoxCXInfo.baseMnTextBox.Text = mLibV.AllClients[CurrentCXNo].Title1;
+			// Switching clients reloads the boxes from ClientCX, which holds the accepted renames.
+			DDBoxCXInfo.baseMnTextBox.Text = ClientCX[CurrentCXNo].CXTitle;
 			ProfileSettings_RePaint_Panel();
 		}
 
@@ -583,17 +587,17 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			NordaLio.MusicServer.Library.McVirtualMan.Client Cx = (NordaLio.MusicServer.Library.McVirtualMan.Client)mLibV.AllClients[cxNo ];
 			// An unchanged name returns before any check. This method runs both on Enter and on
 			// Leave, so one edit can pass through here twice.
-			if(Cx.Title1 == cxName)
+			if(ClientCX[cxNo].CXTitle == cxName)
 				return;
 
-			// Each rejected rename puts the stored Title1 back in the box. The new name is written
-			// to the library only on OK, through ClientNameUpdateF.
+			// Each rejected rename puts the last accepted name back in the box. The new name is
+			// written to the library only on OK, through ClientNameUpdateF.
 			if(Cx.TitleReadOnly)
 			{
 				outStr = string.Format(MnResource.GetString("ClientNameReadOnly"), Cx.TitleLimit.ToString() );
 				MessageBoxDlg mDlgWarning = new MessageBoxDlg(WARNINGTITLE, outStr, "W", DialogResult.OK, "", DialogResult.OK, OKBTN);
 				mDlgWarning.ShowDialog();
-				DDBoxCXInfo.baseMnTextBox.Text = Cx.Title1;
+				DDBoxCXInfo.baseMnTextBox.Text = ClientCX[cxNo].CXTitle;
 				return;
 
 			}
@@ -608,7 +612,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				outStr = MnResource.GetString("CenterBtnWarning4");
 				MessageBoxDlg mDlgWarning = new MessageBoxDlg(WARNINGTITLE, outStr, "W", DialogResult.OK, "", DialogResult.OK, OKBTN);
 				mDlgWarning.ShowDialog();
-				DDBoxCXInfo.baseMnTextBox.Text = Cx.Title1;
+				DDBoxCXInfo.baseMnTextBox.Text = ClientCX[cxNo].CXTitle;
 
 				return;
 			}
@@ -621,7 +625,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				outStr = string.Format(MnResource.GetString("MusicLib_Err12"), Cx.TitleLimit.ToString() );
 				MessageBoxDlg mDlgWarning = new MessageBoxDlg(WARNINGTITLE, outStr, "W", DialogResult.OK, "", DialogResult.OK, OKBTN);
 				mDlgWarning.ShowDialog();
-				DDBoxCXInfo.baseMnTextBox.Text = Cx.Title1;
+				DDBoxCXInfo.baseMnTextBox.Text = ClientCX[cxNo].CXTitle;
 				return;
 			}
 
@@ -632,12 +636,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			if (str.Equals(rtStr) == true)
 			{
 				DDBoxCXInfo.baseMnTextBox.Text = str;
+				ClientCX[cxNo].CXTitle = str;
 				ClientNameUpdateF = true;
 			}
 			else
 			{
 				outStr = MnResource.GetString("MusicLib_Err13");
-				DDBoxCXInfo.baseMnTextBox.Text = Cx.Title1;
+				DDBoxCXInfo.baseMnTextBox.Text = ClientCX[cxNo].CXTitle;
 				MessageBoxDlg mDlgWarning = new MessageBoxDlg(WARNINGTITLE, outStr, "W", DialogResult.OK, "", DialogResult.OK, OKBTN);
 				mDlgWarning.ShowDialog();
 			}
