@@ -129,11 +129,21 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
         protected void OnMouseAttach(EventArgs e)
         {
-            if (MouseAttach != null)
+            if (MouseAttach != null && !mouseAttachRaising)
             {
-                MouseAttach(this, e);
+                mouseAttachRaising = true;
+                try
+                {
+                    MouseAttach(this, e);
+                }
+                finally
+                {
+                    mouseAttachRaising = false;
+                }
             }
         }
+
+        private bool mouseAttachRaising = false;
 
         private void OnClear(ClearEventArgs e)
         {
