@@ -877,9 +877,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
                     }
                 }
+                else
+                {
+                    RfnSearch.SetFilter(DownPanel.DownProperty, DownPanel.Selstr);
+                }
 
-                // This is raised whether or not ProPanel was visible. The down filter is set only
-                // in the branch above.
+                // This is raised whether or not ProPanel was visible. The down filter is set in
+                // either branch above.
                 OnRfnSerch(new RfnSerchEventArgs(RfnSearch.AllTracks));
 
             }
@@ -926,12 +930,35 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
                 string[] s = null;
 
-                s = new string[RfnSearch.AllDiscs.Count];
-                for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
+                switch (ProPanel.ProProperty)
                 {
-                    s[num] = RfnSearch.AllDiscs[num].Name;
+                    case Property.Genre:
+                        s = new string[RfnSearch.AllGenres.Count];
+                        for (int num = 0; num < RfnSearch.AllGenres.Count; num++)
+                        {
+                            s[num] = RfnSearch.AllGenres[num].Name;
+                        }
+                        ProPanel.Prolist = s;
+                        break;
+
+                    case Property.Artist1:
+                        s = new string[RfnSearch.AllArtists.Count];
+                        for (int num = 0; num < RfnSearch.AllArtists.Count; num++)
+                        {
+                            s[num] = RfnSearch.AllArtists[num].Name;
+                        }
+                        ProPanel.Prolist = s;
+                        break;
+
+                    case Property.DiscName:
+                        s = new string[RfnSearch.AllDiscs.Count];
+                        for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
+                        {
+                            s[num] = RfnSearch.AllDiscs[num].Name;
+                        }
+                        ProPanel.Prolist = s;
+                        break;
                 }
-                ProPanel.Prolist = s;
 
                 OnRfnSerch(new RfnSerchEventArgs(RfnSearch.AllTracks));
             }
