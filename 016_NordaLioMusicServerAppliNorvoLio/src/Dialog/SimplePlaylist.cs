@@ -67,6 +67,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			}
 			else
 			{
+				this.InitProcess = false;
 				return;
 			}
 
