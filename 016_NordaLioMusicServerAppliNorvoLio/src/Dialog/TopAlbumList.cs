@@ -155,6 +155,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			ArrayList Conditions = new ArrayList();
 			TrackView.AllLine = 0;
 			TrackView.items.Clear();
+			objectid.Clear();
 			Conditions.Clear();
 			int line;
 			if (albumInfo.Count > 0)
