@@ -236,6 +236,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			if (((int)strS.Width > w) || ((int)strS.Height >= h))
 			{
 				this.Retime++;
+				System.Drawing.Size oldSize = this.Size;
 				// Retime counts overflows for the life of the dialog and is never reset. The first
 				// overflow grows the dialog to 336x211 and every later one to 400x240. For a
 				// warning, the text box then goes from 179x43 to 243x72 and then to 307x101.
@@ -247,7 +248,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				// pixels to the left of B2Btn.
 				this.B1btn.Location = new System.Drawing.Point(this.B2Btn.Left - (B1btn.Width + 5), this.Height - (this.B2Btn.Height + 11));
 				this.B2Btn.Location = new System.Drawing.Point(this.Width - (this.B2Btn.Width + 11), this.Height - (this.B2Btn.Height + 11));
-				this.Invalidate();
+				if (this.Size != oldSize)
+					this.Invalidate();
 			}
 		}
 
