@@ -296,9 +296,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
         	get { return PsortDown; }
 			set
 			{
+				bool flip = PsortDown != value;
 				PsortDown = value;
-				// Both branches reverse trackpath because it is kept in the displayed order, and
-				// each flip of the order reverses it.
+				// Both branches reverse trackpath when the order changes, because it is kept in the
+				// displayed order, and each flip of the order reverses it.
 				if(PsortDown == true)
 				{
 					ArrayList arr = new ArrayList();
@@ -308,8 +309,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 						arr.Add(this.trackpath[CNT]);
 					}
                 }
-					trackpath.Clear();
-					trackpath = arr;
+					if(flip)
+					{
+						trackpath.Clear();
+						trackpath = arr;
+					}
 					this.InitDataDown();
 				}
 				else
@@ -321,8 +325,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 						arr.Add(this.trackpath[CNT]);
 					}
                 }
-					trackpath.Clear();
-					trackpath = arr;
+					if(flip)
+					{
+						trackpath.Clear();
+						trackpath = arr;
+					}
 					this.InitDataUp();
 				}
 				TrackView.Invalidate();
