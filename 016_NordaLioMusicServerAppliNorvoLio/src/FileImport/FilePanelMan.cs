@@ -1007,15 +1007,15 @@ public void ReceiveShortcutKeyUp(bool controlKeyF, bool shiftKeyF, System.Window
     {
         return;
     }
-    // Releasing Right, or releasing any key while Ctrl is not held, ends fast-forward. Rewind is
-    // ended only by releasing Left while Ctrl is still down.
+    // Releasing Right ends fast-forward and releasing Left ends rewind. Releasing any key while
+    // Ctrl is not held ends both.
     if (e.KeyCode == Keys.Right || e.Control == false)
     {
         RunBtnPanel.BtnClickEventArgs aa = new RunBtnPanel.BtnClickEventArgs("FF", RunBtnPanel.BtnStatus.Up);
         RunPanel_BtnClick(ParentForm, aa);
         RunPanel.ChangeStatus(PlayStatus.FastForward, -2, false);
     }
-    else if (e.KeyCode == Keys.Left || e.Control == false)
+    if (e.KeyCode == Keys.Left || e.Control == false)
     {
         RunBtnPanel.BtnClickEventArgs aa = new RunBtnPanel.BtnClickEventArgs("Rew", RunBtnPanel.BtnStatus.Up);
         RunPanel_BtnClick(ParentForm, aa);
