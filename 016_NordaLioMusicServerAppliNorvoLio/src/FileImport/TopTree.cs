@@ -89,7 +89,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 				// A drive with no media reports Exists as false and also expands empty.
 				if( currentDir.Exists == true )
 				{
-					DirectoryInfo[] dirInfo = currentDir.GetDirectories();
+					DirectoryInfo[] dirInfo;
+					try
+					{
+						dirInfo = currentDir.GetDirectories();
+					}
+					catch( UnauthorizedAccessException )
+					{
+						return;
+					}
 					
 					// Folder is shared across expands, so it is cleared before each use.
 					Folder.Clear();
