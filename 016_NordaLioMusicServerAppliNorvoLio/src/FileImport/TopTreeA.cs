@@ -221,6 +221,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
             string chkString = "";
             for (int j = 0; j < watchNode.Count; j++)
             {
+                chkString = "";
                 for (int i = 0; i < mDocumentsList.Count; i++)
                 {
                     // chkString grows segment by segment, so it holds ancestor paths such as "C:\"
