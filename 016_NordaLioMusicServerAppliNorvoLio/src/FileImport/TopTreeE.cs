@@ -90,7 +90,21 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 			DirectoryInfo info = new DirectoryInfo(Node.FullPath);
 			if (info.Exists)
 			{
-				FileSystemInfo[] files = info.GetFileSystemInfos();
+				FileSystemInfo[] files;
+				try
+				{
+					files = info.GetFileSystemInfos();
+				}
+				catch (UnauthorizedAccessException ex)
+				{
+					System.Diagnostics.Trace.WriteLine(ex.ToString());
+					return;
+				}
+				catch (IOException ex)
+				{
+					System.Diagnostics.Trace.WriteLine(ex.ToString());
+					return;
+				}
 				Folder.Clear();
 				File.Clear();
 
