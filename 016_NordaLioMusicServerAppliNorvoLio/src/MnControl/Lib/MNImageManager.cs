@@ -176,7 +176,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib
 				Rectangle rect = new Rectangle(x, y, w, h);
 				Bitmap srcImgB = (Bitmap)srcImg;
 				BitmapData srcImgData = srcImgB.LockBits(rect, ImageLockMode.ReadOnly, srcImgB.PixelFormat);
-				retImg = new Bitmap(srcImgData.Width, srcImgData.Height, srcImgData.Stride, srcImgData.PixelFormat, srcImgData.Scan0);
+				using (Bitmap wrapImg = new Bitmap(srcImgData.Width, srcImgData.Height, srcImgData.Stride, srcImgData.PixelFormat, srcImgData.Scan0)) {
+					retImg = new Bitmap(wrapImg);
+				}
 				srcImgB.UnlockBits(srcImgData);
 				return retImg;
 			} else {
@@ -200,7 +202,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib
 			if (srcImg.GetType() == typeof(Bitmap)) {
 				Bitmap srcImgB = (Bitmap)srcImg;
 				BitmapData srcImgData = srcImgB.LockBits(cutRect, ImageLockMode.ReadOnly, srcImgB.PixelFormat);
-				retImg = new Bitmap(srcImgData.Width, srcImgData.Height, srcImgData.Stride, srcImgData.PixelFormat, srcImgData.Scan0);
+				using (Bitmap wrapImg = new Bitmap(srcImgData.Width, srcImgData.Height, srcImgData.Stride, srcImgData.PixelFormat, srcImgData.Scan0)) {
+					retImg = new Bitmap(wrapImg);
+				}
 				srcImgB.UnlockBits(srcImgData);
 				return retImg;
 			} else {
