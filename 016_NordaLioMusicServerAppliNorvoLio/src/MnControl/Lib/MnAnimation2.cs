@@ -111,7 +111,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib
 				{
 					this.tmpRect	= new Rectangle( this.Rect.X, this.Rect.Y, this.Rect.Width, this.Rect.Height - this.PRect.Y );
 
-					g.DrawImage( this.SrcImage, x, this.PRect.Y, this.tmpRect, GraphicsUnit.Pixel );
+					g.DrawImage( this.SrcImage, x, y + this.PRect.Y, this.tmpRect, GraphicsUnit.Pixel );
 					g.DrawImage( this.SrcImage, x, y, this.nextRect, GraphicsUnit.Pixel );
 				}
 			}
@@ -209,7 +209,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib
 				{
 					//上から下にスライド
 					this.PRect.Y ++;
-					if( PRect.Y > this.PSrcImage.Height )
+					if( PRect.Y > this.PSrcImage.Height || this.count + 1 >= this.animData.Length )
 					{
 						// count walks through the frames, pairing each one with the next. That
 						// pairing needs at least two nodes, because count+1 is read below.
