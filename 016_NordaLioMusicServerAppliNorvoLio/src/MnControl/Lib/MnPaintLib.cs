@@ -31,7 +31,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib {
 				// LockBits throws when cutRect reaches outside the bitmap, so the clip must lie
 				// inside the source.
 				BitmapData bd = srcBmp.LockBits(cutRect, ImageLockMode.ReadOnly, srcBmp.PixelFormat);
-				Bitmap tgtBmp = new Bitmap(bd.Width, bd.Height, bd.Stride, bd.PixelFormat, bd.Scan0);
+				Bitmap wrapBmp = new Bitmap(bd.Width, bd.Height, bd.Stride, bd.PixelFormat, bd.Scan0);
+				Bitmap tgtBmp = wrapBmp.Clone(new Rectangle(0, 0, bd.Width, bd.Height), bd.PixelFormat);
+				wrapBmp.Dispose();
 				srcBmp.UnlockBits(bd);
 				return tgtBmp;
 			}
