@@ -582,6 +582,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			// 文字列の描画幅を取得する。
 			NameSizeL = dc.MeasureString(LeftBtn.BarName,Font,new SizeF(Width,Height));
 			NameSizeR = dc.MeasureString(RightBtn.BarName,Font,new SizeF(Width,Height));
+			dc.Dispose();
 
 
 			int w;
@@ -629,6 +630,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			// 文字列の描画幅を取得する。
 			NameSizeL = dc.MeasureString(RightBtn.BarName,Font,new SizeF(Width,Height));
 			NameSizeR = dc.MeasureString(LeftBtn.BarName,Font,new SizeF(Width,Height));
+			dc.Dispose();
 
 
 			int w;
@@ -637,7 +639,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 			if(w< (int)NameSizeL.Width + SortMarkW + 10){
 				RightBtn.Width =(int)NameSizeL.Width + SortMarkW + 10;
-				RightBtn.Location = new Point(LeftBtn.Right,0);
+				RightBtn.Location = new Point(Width - RightBtn.Width,0);
 				RightBtn.Invalidate();
 				LeftBtn.Width = Width - RightBtn.Width;
 				LeftBtn.Invalidate();
@@ -648,7 +650,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			}
 			else{
 				RightBtn.Width -= e.X;
-				RightBtn.Location = new Point(LeftBtn.Right,0);
+				RightBtn.Location = new Point(Width - RightBtn.Width,0);
 				RightBtn.Invalidate();
 				LeftBtn.Width = Width - RightBtn.Width;
 				LeftBtn.Invalidate();
