@@ -122,6 +122,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 				// ツールチップを非表示
 				StringToolTip.Active = false;
 			}
+			mGraphic.Dispose();
 		}
 
         /// <summary> 背景を描画する デリゲートの定義</summary>
