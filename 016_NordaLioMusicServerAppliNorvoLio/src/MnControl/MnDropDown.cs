@@ -64,6 +64,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
         /// </summary>
         private int selectindex;
 
+        /// <summary>
+        /// Index last reported through MenuSelect; -1 right after the list is opened.
+        /// </summary>
+        private int reportedindex = -1;
+
         #endregion
 
         //------------------------------------------------
@@ -485,7 +490,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
         protected void makeDropeedDown()
         {
             selectindex = -1;
-            // MenuSelect is raised only when SelectedIndex differs from selectindex, so resetting
+            reportedindex = -1;
+            // MenuSelect is raised only when SelectedIndex differs from reportedindex, so resetting
             // it to -1 here lets the first pick after opening be reported even if it repeats the
             // last reported index.
             if (ComboBox.Items.Count > 0)
@@ -601,10 +607,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
         {
 
             // Repeated commits of the same index are dropped here, so handlers see each index once
-            // until makeDropeedDown resets selectindex.
-            if (selectindex == ComboBox.SelectedIndex)
+            // until makeDropeedDown resets reportedindex.
+            if (reportedindex == ComboBox.SelectedIndex)
                 return;
 
+            reportedindex = ComboBox.SelectedIndex;
             selectindex = ComboBox.SelectedIndex;
 
             if (this.menuSelectHandler != null)
