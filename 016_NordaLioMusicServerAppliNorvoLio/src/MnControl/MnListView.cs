@@ -195,6 +195,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 			public void Insert(int idx,MNListItem item)
 			{
+				this.OnBeforeChange(System.EventArgs.Empty);
 				List.Insert(idx,item);
 				LineStatus.Insert(idx, item.status);
 				this.OnDataNumChange(System.EventArgs.Empty);
@@ -549,6 +550,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 				BitArray ba = (BitArray)items.LineStatus[i];
 				if (ba[MaskSelect]) 
 				{
+					if (items[i].data is string)
+					{
+						break;
+					}
 					int no = (int)items[i].data;
 					dd.SendData.Add(no);
 				}
@@ -675,7 +680,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 						}else
 						{
 							// Subitems beyond the defined columns are laid out at 80 px here.
-							// GetLineFocusRect still indexes a column for every subitem.
+							// They are not drawn, and GetLineFocusRect counts only defined columns.
 							w = 80;//サイズがあらかじめ決められていなかったが為に仕方なくデフォルトサイズを設定
 						}
 						System.Drawing.Rectangle drawrect = 
@@ -683,11 +688,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 						
 						// The exact type is compared, so a subclass of MNLD_Image or MNLD_String
 						// is not drawn.
-						if (items[lindex].subitems[col].GetType().Equals(typeof(MnListView.MNLD_Image)))
+						if (col < columns.Count && items[lindex].subitems[col].GetType().Equals(typeof(MnListView.MNLD_Image)))
 						{
 							DrawSubItem_Image(line, col, gc, drawrect , (MnListView.MNLD_Image)items[lindex].subitems[col]);
 						}else
-						if (items[lindex].subitems[col].GetType().Equals(typeof(MnListView.MNLD_String)))
+						if (col < columns.Count && items[lindex].subitems[col].GetType().Equals(typeof(MnListView.MNLD_String)))
 						{
 							DrawSubItem_String(line, col, gc, drawrect , (MnListView.MNLD_String)items[lindex].subitems[col]);
 						}
@@ -733,7 +738,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			int width=0;
 			if (items.Count > lindex)
 			{			
-				for (int i=0 ; i < items[lindex].subitems.Count ; i++)
+				for (int i=0 ; i < items[lindex].subitems.Count && i < columns.Count ; i++)
 				{
 					if (columns[i].attribute[(int)MNColumn.COLUMN_ATTR.CANFOCUS])
 					{//もし区割りがフォーカス可だったら
@@ -1143,7 +1148,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		{
 			OnListNumChange(new ListNumChangeEventArgs(this.AllLine));
 			this.FocusColumn = GetFocusColum(new Point(1,1));
-			if (!columns[this.FocusColumn].attribute[(int)MNColumn.COLUMN_ATTR.EDIT] &&
+			if (this.FocusColumn >= 0 && !columns[this.FocusColumn].attribute[(int)MNColumn.COLUMN_ATTR.EDIT] &&
 				columns[this.FocusColumn].attribute[(int)MNColumn.COLUMN_ATTR.CANFOCUS])
 			{
 				this.FocusColumn++;
@@ -1493,7 +1498,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
-			UpEvent = null;
+			UpEvent = e;
 			MouseUpExec(e);
 			base.OnMouseUp(e);
 		}
@@ -1596,7 +1601,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			int line = GetLineNo(new System.Drawing.Point(e.X, e.Y));
 			int column =1;
 			column = GetColumnNo(new System.Drawing.Point(e.X, e.Y));
-			if (line <=0)
+			if (line <=0 || line > items.Count)
 				return;
 			if (column<0)
 			{
@@ -1617,6 +1622,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			// The layout width is widened by 100 px so the measured width is not clipped to the
 			// cell. The tooltip shows when the text plus 9 px no longer fits the cell.
 			System.Drawing.SizeF test = gc.MeasureString(text,ft,new Size(rect.Width+100,ft.Height));
+			gc.Dispose();
 			if (test.Width+9 > rect.Width)
 			{
 				StringToolTip.SetToolTip( this, text);
@@ -2182,6 +2188,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 					}
 					break;
 				case Keys.F2:
+					if (this.FocusColumn < 0 || this.AllLine == 0)
+					{
+						break;
+					}
 					// If the focused column cannot be edited, F2 first tries the column to its
 					// left, and only if that column can take focus.
 					if (!this.columns[this.FocusColumn].attribute[(int)MnListView.MNColumn.COLUMN_ATTR.EDIT])
@@ -2322,6 +2332,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			{
 				ScrollRequest(MnVScrollBar.ScrollID.PageDown);
 				FocusLine = DispLastLine;
+			}
+			if (FocusLine > AllLine && AllLine > 0)
+			{
+				FocusLine = AllLine;
 			}
 			MoveSelectStatus(oldpos, FocusLine);
 
