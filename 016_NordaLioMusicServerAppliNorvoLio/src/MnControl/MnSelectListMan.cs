@@ -57,6 +57,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		  if (selectOneF) {							// 単純に選択した行を選択状態にする
 				SelectClear(linestatus);
 				SetStatus(line, linestatus, Mask, true);
+				SelectNum  = 1;
+				LastSelect = line;
 				return;
 			}
 
