@@ -1078,6 +1078,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 		//常時ボタンが押された時の設定
 		protected void OnMnButtonHoldDown(Object sender, EventArgs e){
+			timer.Interval = IntervalTime;
 			if(ed != null){
 				ed(this,e);
 			}
