@@ -356,10 +356,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 		protected	void menuItem_SelectedMenu( Object sender, EventArgs e )
 		{
-			// MnSelectedIndexChanged is raised before SelectedIndex changes, so a handler that
-			// reads SelectedIndex here still sees the old entry.
-			if( this.MnSelectedIndexChanged != null ) this.MnSelectedIndexChanged(this,e);
+			// MnSelectedIndexChanged is raised after SelectedIndex changes. The text box raises it
+			// when its text changes; otherwise it is raised here once.
+			string oldText = baseMnTextBox.Text;
 			UpDateText( (MenuItem)sender );
+			if( baseMnTextBox.Text == oldText && this.MnSelectedIndexChanged != null ) this.MnSelectedIndexChanged(this,e);
 		}	
 
 		protected	void UpDateText( MenuItem menu )
