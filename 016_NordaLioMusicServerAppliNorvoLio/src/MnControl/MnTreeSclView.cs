@@ -31,6 +31,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 		/// <summary>スクロール対象オブジェクト(Control)</summary>
 		MNTreeView	TreeList;
+		/// <summary>スクロール対象オブジェクト 指定横幅</summary>
+		private int sclObjWidth;
 		/// <summary>MouseAttachイベント</summary>
 		private MouseAttachEventHandler eu;
 		
@@ -276,9 +278,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			{
 				// サイズ設定
 				TreeList.Height = this.Height - HsclBar.Height - 2;
-				if(SclObjWidth > this.Width - VsclWidth)
+				if(sclObjWidth > this.Width - VsclWidth)
 				{
-					TreeList.Width = SclObjWidth - 3;
+					TreeList.Width = sclObjWidth - 3;
 				}
 				else
 				{
@@ -379,6 +381,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			}
 			set
 			{
+				sclObjWidth = value;
 				TreeList.Width = value;
 				TreeList.Location = new Point(0, 0);
 
