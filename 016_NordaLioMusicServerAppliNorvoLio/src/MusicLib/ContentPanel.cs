@@ -2869,6 +2869,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				ArrayList rowIndexes;
 				ProListView.GetSelectline(out rowIndexes);
+				if(rowIndexes.Count == 0)
+				{
+					return;
+				}
 				string tmpstr = null;
 				// Copies the first selected property row as "name<TAB>value".
 				tmpstr = ((MnListView.MNLD_String)ProListView.items[(int)rowIndexes[0]].subitems[0]).text1;
@@ -3504,7 +3508,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			AlbumListMan.InitData(KeywordText,true);				// アルバムの更新
 			// CDDBSearchAlbumLine is the 0-based album row saved when the search started. It is
 			// reselected with +1 after the rebuild.
-			if(AlbumList.AllLine >= CDDBSearchAlbumLine)
+			if(AlbumList.AllLine > CDDBSearchAlbumLine)
 			{
 				AlbumList.SetLineStatus(CDDBSearchAlbumLine + 1,MnListView.MaskSelect,true);
 				DownListView.ParentObjNo = (int)AlbumList.items[CDDBSearchAlbumLine].data;
