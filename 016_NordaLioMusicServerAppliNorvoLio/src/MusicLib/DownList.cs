@@ -236,7 +236,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					{
 						this.InitDataListThread = new System.Threading.Thread(new System.Threading.ThreadStart(this.InitDataList));
 						this.InitDataListThread.Name="InitData Thread";
-						this.InitDataListThread.Start();
+						this.exedlg.Load += new EventHandler(this.ExeDlgLoad);
 					}
 					catch
 					{
@@ -259,6 +259,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				InitDataList();
 			}
+		}
+
+		private void ExeDlgLoad(object sender, EventArgs e)
+		{
+			// The fill starts once the dialog has its handle, so Invoke and Close reach it.
+			this.InitDataListThread.Start();
 		}
 
 		private void InitDataListUPdateingSet(bool UPdate)
