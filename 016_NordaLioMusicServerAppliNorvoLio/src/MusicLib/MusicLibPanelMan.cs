@@ -350,7 +350,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib {
             if (this.Content.CanOperation == false || PListPanel.CanOperation == false) return;
 
             RunBtnPanel.BtnClickEventArgs ev = null;
-            if (e.KeyCode == Keys.Right || e.Control == false) {
+            if (e.KeyCode == Keys.Right || (e.Control == false && RunPanel.RewBtn.ButtonStatus != MnButton.BtnStatus.High)) {
                 ev = new RunBtnPanel.BtnClickEventArgs("FF", RunBtnPanel.BtnStatus.Up);
                 RunPanel_BtnClick(ParentForm, ev);
                 RunPanel.ChangeStatus(PlayStatus.FastForward, -2, false);
