@@ -293,6 +293,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		public void Calc_TIMEs_width( String keyword )
 		{
 			if( TrackView == null ) return;
+			if( null == MLibV.AllDiscs ) return;
 
 			/* filter条件を設定(disclistの中からTitle１名で抽出) */
 			FilterOperation filler1 = new FilterOperation(
