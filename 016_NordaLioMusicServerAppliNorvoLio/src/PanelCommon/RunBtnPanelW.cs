@@ -176,7 +176,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 				else time = msec2time(playtime);
 				string timeview = MnResource.GetString("WebRadio_Erapsed_Time");
 				timeview = timeview + " " + time;
-				e.Graphics.DrawString(timeview,fnt,new SolidBrush(ColDef.PANEL_STRING_WHITE),new Rectangle(5,10,this.Width-65,50),f);
+				SolidBrush brush = new SolidBrush(ColDef.PANEL_STRING_WHITE);
+				e.Graphics.DrawString(timeview,fnt,brush,new Rectangle(5,10,this.Width-65,50),f);
+				brush.Dispose();
+				fnt.Dispose();
+				f.Dispose();
+				font.Dispose();
 			}
 		}
 
