@@ -243,6 +243,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
                 TopPanel.Height = TopPanelHMin;
                 moveY = TopPanel.Height - BeforeTopPanelH;
             }
+            if (DownPanel.Height - moveY < DownPanelHMin)
+            {
+                moveY = DownPanel.Height - DownPanelHMin;
+                TopPanel.Height = BeforeTopPanelH + moveY;
+            }
             // Applying the clamped moveY to DownPanel in the opposite direction keeps the total
             // height unchanged.
             DownPanel.Height += -moveY;
@@ -346,6 +351,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
             {
                 DownPanel.Height = DownPanelHMin;
                 moveY = DownPanel.Height - BeforeDownPanelH;
+            }
+            int propMin = PropPanelHMin;
+            if (PropertyPanel.Height - moveY < propMin)
+            {
+                moveY = PropertyPanel.Height - propMin;
+                DownPanel.Height = BeforeDownPanelH + moveY;
             }
             PropertyPanel.Height += -moveY;
             PropertyPanel.Top += moveY;
