@@ -265,8 +265,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon {
 
 						// The handle is needed for a Graphics that uses the view's own text
 						// metrics. Measuring is bounded by the view size.
-						Graphics gh = Graphics.FromHwnd(TrackView.Handle);
-						SizeF sf = gh.MeasureString(time,SmallFont,new SizeF(TrackView.Width,TrackView.Height));
+						SizeF sf;
+						using(Graphics gh = Graphics.FromHwnd(TrackView.Handle))
+							sf = gh.MeasureString(time,SmallFont,new SizeF(TrackView.Width,TrackView.Height));
 						if(sf.Width > LongestTime)
 						{
 							ChangeTIMEsWidth = true;
