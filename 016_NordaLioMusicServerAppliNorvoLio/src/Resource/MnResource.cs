@@ -37,6 +37,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Resource {
 			} else {
 				try {
 					Image tmp = (Image)filesRes.GetObject(tmpName);
+					if (tmp == null) throw new MissingManifestResourceException(tmpName);
 					images.Add(tmpName, tmp);
 					return tmp;
 				} catch (Exception) {
