@@ -1031,6 +1031,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
 			case Keys.F4:		// 閉じる
 				if(e.Alt) {
 					OnApliClose( new ApliCloseEventArgs(this) );
+					e.Handled = true;
 				}
 				break;
 			case Keys.F:		//プロパティ On/Off
@@ -1556,7 +1557,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
 			// 取得したメッセージ
 			int	WinMsg = m.Msg;
 			// WM_SYSCOMMAND. These commands are routed to the same handlers as the drawn buttons,
-			// and base.WndProc still runs afterwards.
+			// and base.WndProc still runs afterwards except for close, which the handlers decide.
 			if(WinMsg == 0x112) {	// WM_SYSCOMMAND ( システムメニュの処理 )
 				// システムメニュー（＋・－のボタン部分）
 				int	ControlCode = m.WParam.ToInt32();
@@ -1564,6 +1565,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
 				if(ControlCode == SC_CLOSE) {
 					// 閉じる
 					OnApliClose( new ApliCloseEventArgs( this ) );
+					return;
 				}
 				if(ControlCode == SC_MAXIMIZE) {
 					//最大化
