@@ -334,18 +334,29 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
 				// h 300 and loc.Y 250, it is 74 - 50 = 24.
 				int locAdjust = BackTopGradH - (h-loc.Y);
 
-				int calH = contrlSize.Height;
+				int topH = 0;
+				if(locAdjust < 0)
+				{
+					topH = Math.Min(-locAdjust, contrlSize.Height);
+					MnPaintLib.PatternDraw( g, betaparts, new Rectangle(0,0,contrlSize.Width,topH), new Rectangle( 0, 0, betapartsW, betapartsH ) );
+					locAdjust = 0;
+				}
 
-				Image curBackTopGrad = MnPaintLib.CreateClipImage(BackTopGrad,9,locAdjust,8,calH);
-				Rectangle gradSizeRect = new Rectangle(0,0,contrlSize.Width,calH);
-				MnImageLine curLine = new MnImageLine(curBackTopGrad,new Size(2,curBackTopGrad.Height),
-					gradSizeRect,MnImageLine.DrawDirection.Horizon);
-				curLine.LinePaintG(g);
+				int calH = Math.Max(0, Math.Min(contrlSize.Height - topH, BackTopGradH - locAdjust));
 
-				int etCal = contrlSize.Height-calH;
+				if(calH > 0)
+				{
+					Image curBackTopGrad = MnPaintLib.CreateClipImage(BackTopGrad,9,locAdjust,8,calH);
+					Rectangle gradSizeRect = new Rectangle(0,topH,contrlSize.Width,calH);
+					MnImageLine curLine = new MnImageLine(curBackTopGrad,new Size(2,curBackTopGrad.Height),
+						gradSizeRect,MnImageLine.DrawDirection.Horizon);
+					curLine.LinePaintG(g);
+				}
+
+				int etCal = contrlSize.Height-topH-calH;
 				if(etCal > 0)//For contorl long
 				{
-						Rectangle clipRect = new Rectangle(0,calH,contrlSize.Width,etCal);
+						Rectangle clipRect = new Rectangle(0,topH+calH,contrlSize.Width,etCal);
 						MnPaintLib.PatternDraw( g, betaparts, clipRect, new Rectangle( 0, 0, betapartsW, betapartsH ) );
 				}
 
