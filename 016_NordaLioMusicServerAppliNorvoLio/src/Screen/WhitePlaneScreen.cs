@@ -94,7 +94,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
 			if(loc.Y < 0) {
 				return;
 			}
-			if(loc.Y > WhiteBackH) {
+			if(loc.Y >= WhiteBackH) {
 				Rectangle drawSRect = new Rectangle(new Point(0,0),contrlSize);
 				MnPaintLib.PatternDraw(g, WhiteFlat, drawSRect, new Rectangle(0,0,WhiteFlatW, WhiteFlatH));
 				return;
