@@ -682,7 +682,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio {
 				TextBoxStation_Leave(o, e);
 			} else {
 				//"ｷｬﾝｾﾙ"
-				StationSelBtn.baseMnTextBox.Text = MLibV.AllStation[SelectStation].Title1;
+				if (SelectStation >= 0) {
+					StationSelBtn.baseMnTextBox.Text = MLibV.AllStation[SelectStation].Title1;
+				}
 			}
 		}
 
@@ -695,7 +697,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio {
 				TextBoxURL_Leave(o, e);
 			} else {
 				//"ｷｬﾝｾﾙ"
-				TextBoxURL.Text = MLibV.AllStation[SelectStation].URL;
+				if (SelectStation >= 0) {
+					TextBoxURL.Text = MLibV.AllStation[SelectStation].URL;
+				}
 			}
 		}
 
