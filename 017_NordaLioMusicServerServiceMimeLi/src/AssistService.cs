@@ -2438,7 +2438,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
             if (nIndex != -1)
             {
-                int trackNumb = (int)dataview[nIndex]["upnp:originalTrackNumber"];
+                int trackNumb = (dataview[nIndex]["upnp:originalTrackNumber"] != System.DBNull.Value) ? (int)dataview[nIndex]["upnp:originalTrackNumber"] : -1;
                 if (trackNo == trackNumb)
                 {
                     info.nTrackIndex = nIndex;
@@ -3084,7 +3084,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                 //「再生位置」CX-Assistでは０オリジンを使うらしい
                 if (nIndex != -1)
                 {
-                    int trackNumb = (int)dataview[nIndex]["upnp:originalTrackNumber"];
+                    int trackNumb = (dataview[nIndex]["upnp:originalTrackNumber"] != System.DBNull.Value) ? (int)dataview[nIndex]["upnp:originalTrackNumber"] : -1;
                     if (trackNumb == numTrackNo)
                     {
                         info.nTrackIndex = nIndex;
