@@ -344,7 +344,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				sServer = SystemInfo.GetOSVersionName() + " UPnP/1.0 Priravel-Webradio-Server/1.0";
 				responseHeader.SetHeaderValue("SERVER", sServer);
 				responseHeader.SetHeaderValue("SID", sSID);
-				sTimeout = "Second-300";
+				sTimeout = nInfinite ? "Second-infinite" : "Second-" + nTimeout.ToString();
 				responseHeader.SetHeaderValue("TIMEOUT", sTimeout);
 				responseHeader.SetHeaderValue("CONTENT-LENGTH", "0");
 				responseHeader.SetHeaderValue("CONNECTION", "close");
@@ -474,13 +474,21 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 					if (sURI.Equals("")) {
 						//ぱす名無し
-						return -1;
+						ExceptionSocket.Close(TcpClient);
+						continue;
 					}
 					//送信データ作成
 					//通知用IPアドレス,ポート取得
 					nSep1 = sHost.IndexOf(":", 0);
-					sIP = sHost.Substring(0, nSep1);
-					sPort = sHost.Substring(nSep1+1, sHost.Length-(nSep1+1));
+					if (nSep1 < 0) {
+						//ポート省略時はHTTPの既定ポート
+						sIP = sHost;
+						sPort = "80";
+					}
+					else {
+						sIP = sHost.Substring(0, nSep1);
+						sPort = sHost.Substring(nSep1+1, sHost.Length-(nSep1+1));
+					}
 					try {
 						nPort = System.Convert.ToInt32(sPort);
 					}
@@ -619,8 +627,15 @@ namespace NordaLio.MusicServer.Service.MimeLia
 						//送信データ作成
 						//通知用IPアドレス,ポート取得
 						nSep1 = sHost.IndexOf(":",0);
-						sIP = sHost.Substring(0,nSep1);
-						sPort = sHost.Substring(nSep1+1, sHost.Length-(nSep1+1));
+						if (nSep1 < 0) {
+							//ポート省略時はHTTPの既定ポート
+							sIP = sHost;
+							sPort = "80";
+						}
+						else {
+							sIP = sHost.Substring(0,nSep1);
+							sPort = sHost.Substring(nSep1+1, sHost.Length-(nSep1+1));
+						}
 						try {
 							nPort = System.Convert.ToInt32(sPort);
 						}
