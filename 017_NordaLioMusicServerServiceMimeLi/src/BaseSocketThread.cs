@@ -83,7 +83,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			IPAddr = ipAddr;
 
 			// キュー
-			RequestInfoQueue = new System.Collections.Queue();
+			RequestInfoQueue = System.Collections.Queue.Synchronized( new System.Collections.Queue() );
 		}
 
 		/// <summary>
