@@ -434,7 +434,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 		{
 			int nObjectID = -1;
 			int	nIndex = 0;
-			int	nPreIndex = -1;
+			int	nPreIndex = Int32.MinValue;
 
 			lock( MediaMan )
 			{
@@ -656,10 +656,10 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				{
 				// Search favorite playlist. 
 				nPlaylistID = MediaMan.OpenSearchSession( 0, 0, sAvkeyword, out nResultCount );
-				// On zero matches the search session is returned without CloseSession being
-				// called.
+				// On zero matches the search session is closed before returning.
 				if( nResultCount == 0 )
 				{
+					MediaMan.CloseSession( nPlaylistID );
 					// -1 means no favourite playlist exists for this profile.
 					return nPlaylistLastPlaylistID;
 				}
@@ -883,7 +883,8 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					nDb = MediaMan.OpenSearchSession( 0, 0, sAvkeyword, out nResultCount );
 					if( nResultCount == 0 )
 					{
-						// Returning inside the lock skips CloseSession; the out values stay at -1.
+						// The session is closed before returning; the out values stay at -1.
+						MediaMan.CloseSession( nDb );
 						return false;
 					}
 
