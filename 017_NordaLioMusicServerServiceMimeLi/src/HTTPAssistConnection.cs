@@ -230,7 +230,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				
 
 				if(recieveData.CompareTo("")!=0)
-					bodyLength = recieveData.Length;
+					bodyLength = System.Text.Encoding.UTF8.GetByteCount(recieveData);
 
 			}
 			else
