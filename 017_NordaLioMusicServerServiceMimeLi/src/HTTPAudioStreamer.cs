@@ -299,7 +299,8 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			case McWMT_STATUS.McWMT_MISSING_CODEC:
 				// If playback had already signalled a start, the error ends the stream. An error
 				// before any start triggers a retry.
-				if (PlayStartEvent.WaitOne(0, false)){
+				AutoResetEvent startEvent = PlayStartEvent;
+				if (startEvent != null && startEvent.WaitOne(0, false)){
 					Terminate();
 				}else{
 					SendStatus = SendState.StatusRetry;
@@ -765,25 +766,26 @@ System.Diagnostics.Trace.WriteLine("Buffering =" + percent.ToString());
 		private void PlayStartThreadProc()
 		{
 			bool bResult;
+			AutoResetEvent startEvent = PlayStartEvent;
 			// A stream waiting to play gets the short timeout. Other non-playing states get 60 s,
 			// and a stream that is already playing starts no wait.
 			if(WmfPlayer.Get_status() == (int)AUDIOSTATUS.WaitPlaying) {
 				//WaitPlayingステータス時(接続中、バッファリング中)はRECONNECT_TIMEOUTの時間待つ
 				//WaitPlayingステータスに対してStop等の操作は実行できないため
-				bResult = PlayStartEvent.WaitOne(RECONNECT_TIMEOUT, false);
+				bResult = startEvent.WaitOne(RECONNECT_TIMEOUT, false);
 				if (bResult == false){
 					SendSENAEvent("Disconnect", false);
 					Terminate();
 				}
 			}else if(WmfPlayer.Get_status() != (int)AUDIOSTATUS.Playing) {
 				//WaitPlaying以外のステータス時(接続開始前、停止中、一時停止中)はCONNECT_TIMEOUTの時間待つ
-				bResult = PlayStartEvent.WaitOne(CONNECT_TIMEOUT, false);
+				bResult = startEvent.WaitOne(CONNECT_TIMEOUT, false);
 				if (bResult == false){
 					SendSENAEvent("Disconnect", false);
 					Terminate();
 				}
 			}
-			PlayStartEvent = null;
+			Interlocked.CompareExchange(ref PlayStartEvent, null, startEvent);
 		}
 		public WmfWrapper MainPlayer{get{return WmfPlayer;}}
 	}
