@@ -386,7 +386,10 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				RequestInfo	info=new RequestInfo(socket,ipEP,sRequest);
 				uint now=WinAPI.GetTickCount();
 				WaitInfo oneInfo=new WaitInfo(info,now);
-				WaitInfoArray.Add(oneInfo);
+				lock(WaitInfoArray)
+				{
+					WaitInfoArray.Add(oneInfo);
+				}
 				//待機しているメディアサーバが処理追加処理
 				if(WaitEvent!=null)
 				{
@@ -434,6 +437,8 @@ namespace NordaLio.MusicServer.Service.MimeLia
 	
 				sendBuff = System.Text.Encoding.UTF8.GetBytes(httpMsg.Header);
 				RequestInfo	info;
+				lock(WaitInfoArray)
+				{
 				for(int i=0;i<WaitInfoArray.Count;i++)
 				{
 					info=((WaitInfo)WaitInfoArray[i]).Info;
@@ -441,6 +446,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					ExceptionSocket.Close(info.socket);
 				}
 				WaitInfoArray.Clear();
+				}
 			}
 		}
 
@@ -488,6 +494,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					if(cntServer<MAX_WAIT)
 					{
 						listCount=WaitInfoArray.Count;
+						lock(WaitInfoArray)
 						for(int i=0;i<listCount;i++)
 						{
 							info=(WaitInfo)WaitInfoArray[0];
@@ -513,6 +520,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					else
 					{
 						// サーバが多すぎるので、タイムアウトになったリクエストにだけ503を返す。
+						lock(WaitInfoArray)
 						for( int i = 0; i < WaitInfoArray.Count; i++ )
 						{
 							info = (WaitInfo)WaitInfoArray[i];
