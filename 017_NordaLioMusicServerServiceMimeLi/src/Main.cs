@@ -91,6 +91,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                 // The watcher checks the flag only between 5-second sleeps, so this can block for
                 // about that long.
                 MemoryThread.Join();
+                MemoryThread = null;
             }
         }
 
