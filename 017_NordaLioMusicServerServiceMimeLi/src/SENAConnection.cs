@@ -465,6 +465,8 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 			SENANotify sena;
 
+			lock(SENAArray)
+			{
 			for(int i=0;i<SENAArray.Count;i++)
 			{
 				sena = (SENANotify)SENAArray[i];
@@ -480,6 +482,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					}
 					break;
 				}
+			}
 			}
 
 			//----- set Event( Unlock Request ) -----
