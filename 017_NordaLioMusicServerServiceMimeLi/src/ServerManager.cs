@@ -580,6 +580,9 @@ namespace NordaLio.MusicServer.Service.MimeLia
                             }
                             strBuf2 += System.Text.Encoding.UTF8.GetString(buf, (idx + 2), chunkLen);
                             body = System.Text.Encoding.UTF8.GetString(buf, ((idx + 2) + chunkLen), (buf.Length - ((idx + 2) + chunkLen)));
+                            if (body.StartsWith("\r\n"))
+                                body = body.Substring(2);
+                            buf = System.Text.Encoding.UTF8.GetBytes(body);
                         }
                     }
                     request = recieveRequestMsg.Header + "\r\n" + strBuf2;
