@@ -93,7 +93,11 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			{
 				this.ServerMan = new ServerManager();
 				if ( !this.ServerMan.Open(IPAddressList,ItemSet,Generic) )
+				{
+					this.ServerMan.Close();
+					this.ServerMan = null;
 					return ServerStartError.ServerManagerError;
+				}
 			}
 
 			if ( IPThread == null )
