@@ -27,7 +27,8 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			try{
                 // The native call needs dwLength set to the struct size before it is called.
                 mem.dwLength = (uint)Marshal.SizeOf(mem);
-			    if(GlobalMemoryStatus(ref mem) != 0){
+			    GlobalMemoryStatus(ref mem);
+			    {
 			    	totalPagFile = mem.dwTotalPageFile;
 			    	// The used page file is the total minus the available amount. For example,
 			    	// 4000 total and 1500 available gives 2500.
