@@ -489,6 +489,9 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
             // it.
             MLibV = (VirtualMusicLibrary)PCMan.GetObject(ObjectType.MusicLibrary);
             MLibV.Init(programPath + "Content\\");
+            // The control is never shown, so its handle is created here on the UI thread for
+            // InvokeRequired and Invoke to work.
+            this.CreateHandle();
             MLibV.SuperviseFolderEvent += new SuperviseProcEventHandler(MLibV_SuperviseFolderEvent);
 
             InitializeComponent();

@@ -83,10 +83,12 @@ namespace TaskTrayTests
 			return path;
 		}
 
-		// the library keeps the rescanned files' paths as Windows writes them, with backslashes
+		// the library keeps the rescanned files' paths as Windows writes them, with backslashes.
+		// The waits pump this thread's messages, as Main's message loop does: the control was made on
+		// this thread, and the scan's events reach it from the library's worker thread through Invoke.
 		public static bool Imported(string path, int seconds = 20)
 		{
-			for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < end; Thread.Sleep(300))
+			for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < end; Thread.Sleep(300), Application.DoEvents())
 				if (Lib.GetTracksDirect(new FilterOperation(Property.FilePath, Operator.LikeNoCase, path.Replace('/', '\\')), null).Count == 1) return true;
 			return false;
 		}
@@ -101,7 +103,7 @@ namespace TaskTrayTests
 
 		public static void WaitUntil(Func<bool> done, int seconds = 20)
 		{
-			for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); !done() && DateTime.UtcNow < end; ) Thread.Sleep(100);
+			for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); !done() && DateTime.UtcNow < end; Application.DoEvents()) Thread.Sleep(100);
 		}
 	}
 
@@ -268,7 +270,7 @@ namespace TaskTrayTests
 				string f = Tray.Wav(t.Music, "remote.wav");
 				((RemoteEvent)Activator.GetObject(typeof(RemoteEvent), "tcp://localhost:" + port + "/allupdate")).SendEvent2(UpdateType.AllModified, null);
 				Assert.True(Tray.Imported(f));
-				Thread.Sleep(1000);
+				Tray.WaitUntil(() => false, 1);
 				string g = Tray.Wav(t.Music, "autolink.wav");
 				typeof(TrayIconCtrl).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { "autolink" } });
 				Assert.True(Tray.Imported(g));
