@@ -71,9 +71,9 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
             IntPtr worldSid = IntPtr.Zero;
             IntPtr list = IntPtr.Zero;
             IntPtr worldSidAuthBuf = Marshal.AllocHGlobal(6);
-            IntPtr explicitAccessBuf = Marshal.AllocHGlobal(32);
-            IntPtr securityDescriptorBuf = Marshal.AllocHGlobal(20);
-            IntPtr securityAttributesBuf = Marshal.AllocHGlobal(12);
+            IntPtr explicitAccessBuf = Marshal.AllocHGlobal(IntPtr.Size == 8 ? 48 : 32);
+            IntPtr securityDescriptorBuf = Marshal.AllocHGlobal(IntPtr.Size == 8 ? 40 : 20);
+            IntPtr securityAttributesBuf = Marshal.AllocHGlobal(IntPtr.Size == 8 ? 24 : 12);
 
             try
             {
@@ -92,11 +92,12 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
                 Marshal.WriteInt32(explicitAccessBuf, 0, 0x1f0001);
                 Marshal.WriteInt32(explicitAccessBuf, 4, 2);
                 Marshal.WriteInt32(explicitAccessBuf, 8, 0);
-                Marshal.WriteIntPtr(explicitAccessBuf, 12, IntPtr.Zero);
-                Marshal.WriteInt32(explicitAccessBuf, 16, 0);
-                Marshal.WriteInt32(explicitAccessBuf, 20, 0);
-                Marshal.WriteInt32(explicitAccessBuf, 24, 5);
-                Marshal.WriteIntPtr(explicitAccessBuf, 28, worldSid);
+                int trustee = IntPtr.Size == 8 ? 16 : 12;
+                Marshal.WriteIntPtr(explicitAccessBuf, trustee, IntPtr.Zero);
+                Marshal.WriteInt32(explicitAccessBuf, trustee + IntPtr.Size, 0);
+                Marshal.WriteInt32(explicitAccessBuf, trustee + IntPtr.Size + 4, 0);
+                Marshal.WriteInt32(explicitAccessBuf, trustee + IntPtr.Size + 8, 5);
+                Marshal.WriteIntPtr(explicitAccessBuf, IntPtr.Size == 8 ? 40 : 28, worldSid);
 
                 uint res = SetEntriesInAcl(1, explicitAccessBuf, IntPtr.Zero, out list);
                 if (res != 0)
@@ -126,9 +127,9 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
                     throw new ApplicationException(msg);
                 }
 
-                Marshal.WriteInt32(securityAttributesBuf, 0, 12);
-                Marshal.WriteIntPtr(securityAttributesBuf, 4, securityDescriptorBuf);
-                Marshal.WriteInt32(securityAttributesBuf, 8, 0);
+                Marshal.WriteInt32(securityAttributesBuf, 0, IntPtr.Size == 8 ? 24 : 12);
+                Marshal.WriteIntPtr(securityAttributesBuf, IntPtr.Size, securityDescriptorBuf);
+                Marshal.WriteInt32(securityAttributesBuf, 2 * IntPtr.Size, 0);
 
                 IntPtr handle = CreateMutex(securityAttributesBuf,
                     initiallyOwned, name);
