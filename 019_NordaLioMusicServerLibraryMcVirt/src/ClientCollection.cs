@@ -84,7 +84,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				for(int i = 0; i < collectionCount; i++)
 				{
 					//Title1の編集処理
-					rowState = Collection[i].RowState;
+					rowState = this.IsRowModified((int)this.VirtualClients[i]) ? DataRowState.Modified : DataRowState.Unchanged;
 					if(rowState == DataRowState.Modified)
 					{
 						editedItem = this[i];
@@ -348,6 +348,20 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				retValue = false;
 			}
 			return retValue;
+		}
+
+		/// <summary>
+		/// 指定ObjectIDの行が更新状態かどうかを返す
+		/// </summary>
+		private bool IsRowModified(int objectID)
+		{
+			for(int j = 0; j < this.Collection.Count; j++)
+			{
+				if(this.Collection[j].RowState != DataRowState.Modified) continue;
+				ObjectItem row = this.CreateObjectItem(this.Collection[j]);
+				if((row != null) && (row.ObjectID == objectID)) return true;
+			}
+			return false;
 		}
 
         /// <summary>
