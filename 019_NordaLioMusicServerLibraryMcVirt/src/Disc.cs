@@ -315,10 +315,9 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                     // Subscribers run after an automatic SetCDDBInfo, so they already see the
                     // updated titles.
                     CDDBGetEventHandlers( this, args );
-                    // Cleared only when a subscriber exists. With no subscriber, later replies are
-                    // still processed.
-                    CDDBInfoReceiveFlag = false;
                 }
+                // Cleared once the reply has been handled, whether or not a subscriber exists.
+                CDDBInfoReceiveFlag = false;
             }
         }
 
@@ -386,10 +385,15 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             int						viPosition = 0;
             int						viNextPosition;
 
-            // Expects exactly "title,artist,genre" with at least two commas; a title or artist
-            // containing a comma shifts the fields. For example, "Abc,Xyz,Rock" gives title Abc,
-            // artist Xyz and genre Rock. Everything after the second comma becomes the genre.
-            vssCDText = this.CDText;
+            // Expects "title,artist,genre"; missing commas are appended so absent fields are empty.
+            // A title or artist containing a comma shifts the fields. For example, "Abc,Xyz,Rock"
+            // gives title Abc, artist Xyz and genre Rock. Everything after the second comma becomes
+            // the genre.
+            vssCDText = ( this.CDText != null ) ? this.CDText : "";
+            while( vssCDText.Split( ',' ).Length < 3 )
+            {
+                vssCDText += ",";
+            }
             viNextPosition = vssCDText.IndexOf( @",", viPosition );
             vssDiscTitle = vssCDText.Substring( viPosition, viNextPosition - viPosition );
             viPosition = viNextPosition + 1;
@@ -414,7 +418,11 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 
                 viPosition = 0;
                 // Each track's CDText uses the same three-field layout as the disc's.
-                vssCDText = vvTrack.CDText;
+                vssCDText = ( vvTrack.CDText != null ) ? vvTrack.CDText : "";
+                while( vssCDText.Split( ',' ).Length < 3 )
+                {
+                    vssCDText += ",";
+                }
 
                 viNextPosition = vssCDText.IndexOf( @",", viPosition );
                 vssTrackTitle = vssCDText.Substring( viPosition, viNextPosition - viPosition );
@@ -509,6 +517,10 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                 voString += vvData.ToString() + " ";
 
                 encryptionValue = encryptionValue.Remove( 0, vvLen + 1 );
+            }
+            if( voString.Length == 0 )
+            {
+                return ( voString );
             }
             return ( voString.Substring( 0, voString.Length-1 ) );
         }
