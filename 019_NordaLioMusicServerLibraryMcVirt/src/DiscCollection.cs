@@ -107,7 +107,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                     item.TagID = disc.TagID;
                 }
                 item.Title1 = disc.Title1;
-                item.Title2 = disc.Title1;
+                item.Title2 = disc.Title2;
                 item.RippingState = Storage.Empty;
                 // The tag ID fallback and the second Update run only when UpdateByAddItem reports
                 // failure. If that Update fails too, the new disc is deleted again and null is
@@ -246,13 +246,12 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                         if (ret)
                         {
                             ret = ((TrackCollection)children).DeleteItemForAll();
-
-                            if (ret)
-                            {
-                                this.Collection.DeleteItemFromObjectID(ObjectIDs[i]);
-                                updateOK = true;
-                            }
                         }
+                    }
+                    if (ret)
+                    {
+                        this.Collection.DeleteItemFromObjectID(ObjectIDs[i]);
+                        updateOK = true;
                     }
                 }
                 if (updateOK)
@@ -263,6 +262,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             catch (Exception)
             {
                 Error = ErrorCode.DatabaseError;
+                ret = false;
             }
             return ret;
         }
@@ -295,6 +295,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             catch (Exception)
             {
                 Error = ErrorCode.DatabaseError;
+                ret = false;
             }
             return ret;
         }
@@ -322,13 +323,12 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                         if (ret)
                         {
                             ret = ((TrackCollection)children).DeleteItemForAll();
-
-                            if (ret)
-                            {
-                                this.Collection.DeleteItemFromObjectID(objectId);
-                                updateOK = true;
-                            }
                         }
+                    }
+                    if (ret)
+                    {
+                        this.Collection.DeleteItemFromObjectID(objectId);
+                        updateOK = true;
                     }
                 }
 
