@@ -371,6 +371,14 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					RealTitleReadOnly = new int[resultList.Count];
 					resultList.CopyTo(0, RealTitleReadOnly, 0, resultList.Count);
 				}
+				else
+				{
+					RealCount = realCount;
+					if (list.Count < RealCount)
+					{
+						RealCount = list.Count;
+					}
+				}
 			}
 			else
 			{
