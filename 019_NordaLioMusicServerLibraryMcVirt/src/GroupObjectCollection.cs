@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NordaLio.MusicServer.Library.McDatabase;
 namespace NordaLio.MusicServer.Library.McVirtualMan
 {
@@ -130,17 +131,12 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
         private GroupObjectItem CreateObjectItem(Group item)
         {
             GroupObjectItem gobj = null;
-            // One GroupObjectItem is created lazily and reused, and every indexer call re-points
-            // that same object. If you keep this[0] and then read this[1], both references point
-            // to the second group.
-            if (GroupObjectItem == null)
-            {
-                GroupObjectItem = new GroupObjectItem(
-                    (Property)Collection.GroupPropertyID.OmgID,
-                    MusicLib);
-            }
-            GroupObjectItem.Set(item);
-            gobj = GroupObjectItem;
+            // A new GroupObjectItem is created for each group, so each group keeps its own state.
+            gobj = new GroupObjectItem(
+                (Property)Collection.GroupPropertyID.OmgID,
+                MusicLib);
+            gobj.Set(item);
+            GroupObjectItem = gobj;
             return gobj;
         }
         /// <summary>
@@ -185,7 +181,18 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
         {
             get
             {
-                return CreateObjectItem(Collection[index]);
+                if (ItemCacheSource != Collection || ItemCache == null)
+                {
+                    ItemCache = new Dictionary<int, GroupObjectItem>();
+                    ItemCacheSource = Collection;
+                }
+                GroupObjectItem gobj;
+                if (!ItemCache.TryGetValue(index, out gobj))
+                {
+                    gobj = CreateObjectItem(Collection[index]);
+                    ItemCache[index] = gobj;
+                }
+                return gobj;
             }
         }
         /// <summary>
@@ -223,6 +230,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
         #region メンバ
         private GroupCollection Collection;
         private GroupObjectItem GroupObjectItem;
+        private Dictionary<int, GroupObjectItem> ItemCache;
+        private GroupCollection ItemCacheSource;
         private VirtualMusicLibrary MusicLib;
         private ErrorCode   Error;
         #endregion
