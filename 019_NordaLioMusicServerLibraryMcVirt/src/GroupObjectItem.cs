@@ -118,7 +118,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 
 			// Writes go out only after a rename; the state resets to Unchanged even when the write
 			// fails, so a failed Update is not retried.
-			if (State == ItemState.Modified)
+			if (State == ItemState.Modified && TrackCollect != null)
 				ret	= TrackCollect.Update();
 			State	= ItemState.Unchanged;
 
