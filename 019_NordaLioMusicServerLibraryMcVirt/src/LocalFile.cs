@@ -95,6 +95,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 
 			this.PBitrate = 0;
 			this.PDuration = 0;
+			this.MetadataFile = false;
 
 			FileInfo oFile = new System.IO.FileInfo(path);
 			try
@@ -1566,9 +1567,9 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					{
 						if(this.PPlayTimerEvent != null)
 						{
-							// The position arrives in milliseconds and is passed on in seconds;
-							// 93500 becomes 93. Duration is already in seconds.
-							PlayTimerEventArgs args = new PlayTimerEventArgs(CurrentPosition/1000, this.Duration, CurrentParam);
+							// The position and duration arrive in milliseconds and are passed on
+							// in seconds; 93500 becomes 93.
+							PlayTimerEventArgs args = new PlayTimerEventArgs(CurrentPosition/1000, CurrentDuration/1000, CurrentParam);
 							this.PPlayTimerEvent(this, args);
 						}
 					}
