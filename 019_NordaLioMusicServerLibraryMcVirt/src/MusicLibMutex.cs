@@ -96,9 +96,9 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			// the security descriptor and the SECURITY_ATTRIBUTES. Each one is freed in the
 			// finally block.
 			IntPtr ptrSidAuthWorld      = Marshal.AllocHGlobal(6);
-			IntPtr ptrExplicitEntries   = Marshal.AllocHGlobal(32);
-			IntPtr ptrSecurityDiscriptor= Marshal.AllocHGlobal(20);
-			IntPtr ptrSecurityAttributes= Marshal.AllocHGlobal(12);
+			IntPtr ptrExplicitEntries   = Marshal.AllocHGlobal(16 + 4 * IntPtr.Size);
+			IntPtr ptrSecurityDiscriptor= Marshal.AllocHGlobal(5 * IntPtr.Size);
+			IntPtr ptrSecurityAttributes= Marshal.AllocHGlobal(3 * IntPtr.Size);
 	
 			Mutex mutex = null;
 			const uint ERROR_SUCCESS = 0;                       //成功
@@ -124,11 +124,11 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				Marshal.WriteInt32(ptrExplicitEntries,  0, STANDARD_RIGHTS_REQUIRED|SYNCHRONIZE|MUTEX_ALL_ACCESS); //EXPLICIT_ACCESS grfAccessPermissions メンバにアクセス権を格納する。
 				Marshal.WriteInt32(ptrExplicitEntries,  4, SET_ACCESS);                       //EXPLICIT_ACCESS grfAccessMode メンバにアクセス権の設定を格納する
 				Marshal.WriteInt32(ptrExplicitEntries,  8, NO_INHERITANCE);                   //EXPLICIT_ACCESS grfInheritance メンバにACEが置かれたオブジェクトにインヘリットされないことを格納する
-				Marshal.WriteIntPtr(ptrExplicitEntries,12, IntPtr.Zero);                      //TRUSTEE pMultipleTrustee メンバ
-				Marshal.WriteInt32(ptrExplicitEntries, 16, 0);                                //TRUSTEE MultipleTrusteeOperation メンバ
-				Marshal.WriteInt32(ptrExplicitEntries, 20, 0);                                //TRUSTEE TrusteeForm メンバ（SIDで指定）
-				Marshal.WriteInt32(ptrExplicitEntries, 24, TRUSTEE_IS_WELL_KNOWN_GROUP);      //TRUSTEE TrusteeType メンバ
-				Marshal.WriteIntPtr(ptrExplicitEntries,28, ptrEveryoneSid);                   //TRUSTEE ptstrName メンバにEveryoneのSIDを格納する
+				Marshal.WriteIntPtr(ptrExplicitEntries, 8 + IntPtr.Size, IntPtr.Zero);        //TRUSTEE pMultipleTrustee メンバ
+				Marshal.WriteInt32(ptrExplicitEntries,  8 + 2 * IntPtr.Size, 0);              //TRUSTEE MultipleTrusteeOperation メンバ
+				Marshal.WriteInt32(ptrExplicitEntries, 12 + 2 * IntPtr.Size, 0);              //TRUSTEE TrusteeForm メンバ（SIDで指定）
+				Marshal.WriteInt32(ptrExplicitEntries, 16 + 2 * IntPtr.Size, TRUSTEE_IS_WELL_KNOWN_GROUP); //TRUSTEE TrusteeType メンバ
+				Marshal.WriteIntPtr(ptrExplicitEntries,16 + 3 * IntPtr.Size, ptrEveryoneSid); //TRUSTEE ptstrName メンバにEveryoneのSIDを格納する
        
 				//ACE構造体から新しいACでリストを作る
 				if((error = SetEntriesInAcl(1, ptrExplicitEntries, (IntPtr)0, out ptrAcl)) != ERROR_SUCCESS)
@@ -150,11 +150,11 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				}
 
 				//セキュリティ属性にレングスをセットする
-				Marshal.WriteInt32(ptrSecurityAttributes, 0, 12);
+				Marshal.WriteInt32(ptrSecurityAttributes, 0, 3 * IntPtr.Size);
 				//セキュリティ属性にセキュリティデスクリプタをセットする
-				Marshal.WriteIntPtr(ptrSecurityAttributes,4, ptrSecurityDiscriptor);
+				Marshal.WriteIntPtr(ptrSecurityAttributes, IntPtr.Size, ptrSecurityDiscriptor);
 				//セキュリティ属性に継承可能性のフラグをセットする
-				Marshal.WriteInt32(ptrSecurityAttributes, 8, 0);
+				Marshal.WriteInt32(ptrSecurityAttributes, 2 * IntPtr.Size, 0);
 
 				// Windows copies the security descriptor into the mutex when it is created, so the
 				// ACL and descriptor can be freed once this call returns.
