@@ -189,8 +189,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				// returns. A null array makes the constructor throw.
 				AsyncParam = new AsyncParameter(order, -1, childObjectID);
 				AsyncType  = AsyncProcType.AddContainments;
-				StartAsyncThread();
-				return true;
+				return StartAsyncThread();
 			}
 			
 			Error = ErrorCode.InvalidFunc;
@@ -207,8 +206,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			{
 				AsyncParam = new AsyncParameter(-1, -1, orders);
 				AsyncType  = AsyncProcType.DeleteItems;
-				StartAsyncThread();
-				return true;
+				return StartAsyncThread();
 			}
 			
 			Error = ErrorCode.InvalidFunc;
@@ -225,8 +223,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			{
 				AsyncParam = new AsyncParameter(-1, -1, ObjectIDs);
 				AsyncType  = AsyncProcType.DeleteItemsFromObjectID;
-				StartAsyncThread();
-				return true;
+				return StartAsyncThread();
 			}
 			
 			Error = ErrorCode.InvalidFunc;
@@ -253,8 +250,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			{
 				AsyncParam = new AsyncParameter(-1, -1, orders);
 				AsyncType  = AsyncProcType.DeleteContainments;
-				StartAsyncThread();
-				return true;
+				return StartAsyncThread();
 			}
 			
 			Error = ErrorCode.InvalidFunc;
@@ -267,8 +263,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			{
 				AsyncParam = new AsyncParameter(oldOrder, newOrder);
 				AsyncType  = AsyncProcType.MoveContainementInside;
-				StartAsyncThread();
-				return true;
+				return StartAsyncThread();
 			}
 			
 			Error = ErrorCode.InvalidFunc;
@@ -290,8 +285,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			{
 				AsyncParam = new AsyncParameter(SourceParentObjectID, newOrder, childObjectID);
 				AsyncType  = AsyncProcType.MoveContainments;
-				StartAsyncThread();
-				return true;
+				return StartAsyncThread();
 			}
 			
 			Error = ErrorCode.InvalidFunc;
@@ -322,8 +316,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			{
 				AsyncParam = new AsyncParameter(newOrder);
 				AsyncType  = AsyncProcType.Paste;
-				StartAsyncThread();
-				return true;
+				return StartAsyncThread();
 			}
 			
 			Error = ErrorCode.InvalidFunc;
