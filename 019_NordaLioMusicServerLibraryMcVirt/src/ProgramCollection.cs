@@ -506,7 +506,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			get
 			{
 				string ret = null;
-				if(PProgram != null)
+				if(PProgram != null && CurrentProgram >= 0)
 				{
 					ret = PProgram[CurrentProgram].Title;
 				}
@@ -519,7 +519,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			get
 			{
 				string ret = null;
-				if(PProgram != null)
+				if(PProgram != null && CurrentProgram >= 0)
 				{
 					ret  = PProgram[CurrentProgram].Author;
 				}
@@ -532,7 +532,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			get
 			{
 				string ret = null;
-				if(PProgram != null)
+				if(PProgram != null && CurrentProgram >= 0)
 				{
 					ret = PProgram[CurrentProgram].Copyright;
 				}
@@ -545,7 +545,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			get
 			{
 				string ret = null;
-				if(PProgram != null)
+				if(PProgram != null && CurrentProgram >= 0)
 				{
 					ret = PProgram[CurrentProgram].REF;
 				}
@@ -558,7 +558,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			get
 			{
 				string ret = null;
-				if(PProgram != null)
+				if(PProgram != null && CurrentProgram >= 0)
 				{
 					ret = PProgram[CurrentProgram].REF2;
 				}
@@ -571,7 +571,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			get
 			{
 				long ret = -1;
-				if(PProgram != null)
+				if(PProgram != null && CurrentProgram >= 0)
 				{
 					ret = PProgram[CurrentProgram].Starttime;
 				}
@@ -584,7 +584,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			get
 			{
 				long ret = -1;
-				if(PProgram != null)
+				if(PProgram != null && CurrentProgram >= 0)
 				{
 					ret = PProgram[CurrentProgram].DurationA;
 				}
@@ -597,7 +597,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			get
 			{
 				bool ret = false;
-				if(PProgram != null)
+				if(PProgram != null && CurrentProgram >= 0)
 				{
 					ret = PProgram[CurrentProgram].Clientskip;
 				}
@@ -1008,6 +1008,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 						}
 					}
 				}
+				SendStatusEvent(WebStatus);
 				Trace.WriteLine("init OK");
 			}
 			catch(System.Exception)
@@ -1065,7 +1066,6 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			if(PrevFlg == false && programno == CurrentProgram)
 			{
 				if(WebStatus == PlayStatus.ASXReadingStart ||
-					WebStatus == PlayStatus.ASXReadingEnd  ||
 					WebStatus == PlayStatus.Playing  ||
 					WebStatus == PlayStatus.Opening  ||
 					WebStatus == PlayStatus.Buffering ||
@@ -1205,9 +1205,9 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 						real_open();
 						if(OpenWaitEvent != null)OpenWaitEvent.Set();
 
-						// Playback starts unless both AsxEndStop and ConnectingStop were raised
-						// while real_open ran.
-						if(AsxEndStop == false || ConnectingStop==false)
+						// Playback starts only when neither AsxEndStop nor ConnectingStop was
+						// raised while real_open ran.
+						if(AsxEndStop == false && ConnectingStop==false)
 						{
 							if(preal_open == true)
 							{
