@@ -39,6 +39,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			// Clearing ItemData makes the next lazy read fetch the full record for the new ID
 			// instead of reusing the previous track's record.
 			this.ItemData		= null;
+			this.RowView		= null;
 			PGenericID			= genreicID;
 			PParentObjectID		= parentObjectID;
 		}
@@ -513,8 +514,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		public override string URL
 		{ 
 			get{
-				// Unlike the other record-backed properties, this does not load ItemData first and
-				// so needs it already set.
+				// Like the other record-backed properties, this loads ItemData first.
+				ReadProperty();
 				return( ItemData.URL );
 			}
 			set	{
@@ -527,6 +528,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					{
 						tmp = value.Substring(0,255);
 					}
+					ReadProperty();
 					ItemData.URL = tmp;
 				}
 			}
