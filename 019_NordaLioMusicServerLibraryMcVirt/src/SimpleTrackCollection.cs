@@ -124,14 +124,13 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                 {
                     if (titleSort)
                     {
-                        // A DataView sort expression that contains ORDER BY or a colon in a column
-                        // name may be rejected, and that raises an ADO.NET exception, not the
-                        // COMException caught below.
-                        ResultView.Sort = "ORDER BY dc:title";
+                        // The column name contains a colon, so it is enclosed in brackets in the
+                        // DataView sort expression.
+                        ResultView.Sort = "[dc:title] ASC";
                     }
                     else
                     {
-                        ResultView.Sort = "ORDER BY dc:title DESC";
+                        ResultView.Sort = "[dc:title] DESC";
                     }
                 }
                 catch (System.Runtime.InteropServices.COMException)
@@ -360,12 +359,14 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				{
 					//Title1 半角昇順
 					updateCollection = new SimpleTrackCollection(this.MusicLib);
+					((SimpleTrackCollection)updateCollection).Set(this.PParentClass,this.ParentObjectID);
 					((SimpleTrackCollection)updateCollection).Set(this.PParentClass,this.ParentObjectID,true);
 				}
 				else if(sortStr.Equals("t_object.Title1 DESC"))
 				{
 					//Title1 半角降順
 					updateCollection = new SimpleTrackCollection(this.MusicLib);
+					((SimpleTrackCollection)updateCollection).Set(this.PParentClass,this.ParentObjectID);
 					((SimpleTrackCollection)updateCollection).Set(this.PParentClass,this.ParentObjectID,false);
 				}
 			}
