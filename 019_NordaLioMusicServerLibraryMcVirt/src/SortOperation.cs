@@ -7,8 +7,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 	public class	SortOperation : ICloneable
 	{
 		/// <summary>
-		/// Shared with the shared statics and with every clone, so Add on any of them changes all
-		/// of them.
+		/// Held by this instance; a clone gets its own copy.
 		/// </summary>
 		private SortCondition	Sort	;
 
@@ -80,9 +79,9 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		// Description	複製を返す.
 		public object	Clone()
 		{
-			// Shallow copy: the clone holds the same SortCondition, so Add on either one changes
-			// both.
-			SortOperation	NewSortOperation	= new SortOperation(Sort);
+			// The clone holds its own SortCondition, so Add on either one leaves the other as is.
+			SortOperation	NewSortOperation	= new SortOperation();
+			NewSortOperation.Add(this);
 			return			NewSortOperation;
 		}
 
