@@ -257,7 +257,7 @@ public class StationCollection : ObjectCollection
 				}
 				else if( newindex == CurrentIndex )
 				{
-					CurrentIndex++;
+					if( oldindex < CurrentIndex ) CurrentIndex--; else CurrentIndex++;
 				}
 				// 移動元と移動先にCurrentIndexをまたがせた移動
 				else if( oldindex < CurrentIndex && CurrentIndex < newindex ) // 元newindexをCurrentIndexの後ろ側に移動
@@ -660,6 +660,7 @@ public class StationCollection : ObjectCollection
 			string filepath = ( ( Station )this[CurrentIndex] ).URL;	// ASXのURL
 			StationParam asxitem = new StationParam("","","",AsxEncoding.Default);	// ProgramCollectionに渡すASX情報
 			asxitem.URL = filepath;
+			asxitem.TextEncode = ( ( Station )this[CurrentIndex] ).TextEncode;
 
 			// ここで今までのPPCollectionのクラスを消去
 			if( PPCollection != null )
