@@ -748,15 +748,14 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			bool doClose = false;
 			string value;
 
-			// The file is opened only when the player already has some other URL open, and only in
-			// that case is it closed at the end. With no URL open, the values below are read from
-			// the player as it stands.
-			if (WmfPlayer.Get_openedURL() != null)
+			// The file is opened unless the player already has this same file open, and only when
+			// it is opened here is it closed at the end.
+			string url = WmfPlayer.Get_openedURL();
 			{
 				// Doubled backslashes are collapsed before the compare, so the same file written
 				// two ways is not reopened.
-				string url = WmfPlayer.Get_openedURL().Replace("\\\\", "\\");
-				if ((url.Equals(this.FilePath) == false))
+				if (url != null) url = url.Replace("\\\\", "\\");
+				if ((url == null) || (url.Equals(this.FilePath) == false))
 				{
 					try
 					{
