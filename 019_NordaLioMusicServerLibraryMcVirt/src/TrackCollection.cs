@@ -231,7 +231,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 					for(int i = 0 ; i < childObjectID.Length ; i++) {
 						filter = new FilterOperation(Property.ObjectID, Operator.Equal, childObjectID[i]);
 						col = MusicLib.GetTracksDirect(filter,null);
-						if(col != null && col.Count > 0) objItem = col[0];
+						objItem = (col != null && col.Count > 0) ? col[0] : null;
 						if(objItem != null && !objItem.IsNull(Property.FilePath)) {
 							if(ParentClass != ObjectClass.ImportDisc) {
 								track = (Track)GetItemFromObjectID(childObjectID[i]);
@@ -791,7 +791,13 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 					// track number fits.
 					if(arrayList.Count > 0 && (int)arrayList[0] == -1) {
 						// 空アルバムの場合、Insertする
-						order = 0;
+						arrayList.Clear();
+						trackCount = 0;
+						if(trackNo == 0) {
+							track.OriginalTrackNo = 1;
+							trackNo = track.OriginalTrackNo;
+						}
+						order = -1;
 					} else {
 						// 登録済みアルバムの場合、重複チェックを行う
 						// trackArray であれば trackのNoのみ保有しているのでこれでチェックする事
@@ -2032,8 +2038,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			if(ParentClass == ObjectClass.FavoritePlayList ||
 				ParentClass == ObjectClass.NormalPlayList ) {
 				ret = true;
-				// idx is sized to the input, so IDs that are not found leave trailing zeros. Those
-				// zeros also select row 0 when passed to DeleteContainments.
+				// idx is sized to the input, so IDs that are not found leave trailing zeros. Only
+				// the first w entries are passed to DeleteContainments.
 				int		w = 0;
 				int[]	idx = new int[ObjectIDs.Length];
 				count = Count;
@@ -2046,7 +2052,9 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 							w++;
 						}
 					}
-					ret = DeleteContainments(idx);
+					int[]	found = new int[w];
+					Array.Copy(idx, found, w);
+					ret = DeleteContainments(found);
 					currentObjectID = -1;
 				} catch(Exception){}
 			} else if(ParentClass == ObjectClass.ImportDisc) {
@@ -2609,6 +2617,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 											VirtualMusicLibrary.MAX_PLAYLIST_TRACK) {
 										moveCondition.Add(itemID);
 										ret = ((TrackCollection)(col)).DeleteContainment(objOrder,true,ref currentObjectID);
+										if(ret) { j--; colCount--; }
 										if(moveCondition.Count < childNchildIDs.Count) continue;
 										break;
 									}
