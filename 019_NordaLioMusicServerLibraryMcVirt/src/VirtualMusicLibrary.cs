@@ -1959,8 +1959,11 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						readerWK = System.Text.Encoding.UTF8.GetString(lpBuffer, 0, nRet );
 
 						pos = readerWK.IndexOf("\n");
-						osSource.Seek(-1 * (nRet - (pos + 1)), System.IO.SeekOrigin.Current);
-						readerWK = readerWK.Substring(0, pos + 1);
+						if (pos >= 0)
+						{
+							osSource.Seek(-1 * (nRet - (pos + 1)), System.IO.SeekOrigin.Current);
+							readerWK = readerWK.Substring(0, pos + 1);
+						}
 						pos = readerWK.IndexOf(target_string, 0);
 						pos_start = pos;
 					}
@@ -2982,7 +2985,6 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				}
 				else
 				{
-					ConvertProcCount++;
 					isOMBDone = true;
 				}
 				ConvertProcCount++;
