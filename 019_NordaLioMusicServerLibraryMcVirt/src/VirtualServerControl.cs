@@ -303,6 +303,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		public bool RemoveFromAccessList(int nMacAddessID)
 			{
 				bool result = true;
+				bool parked = false;
 				this.ErrorCode = 0;
 				try
 				{
@@ -327,15 +328,15 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						// The list is changed only while the worker is parked, so the worker
 						// cannot read a count halfway through and report the removal as an
 						// auto-registration event.
+						parked = true;
 						MediaMan.RemoveFromAccessList(nMacAddessID);
 						// The cached count is refreshed before the worker resumes, so its next
 						// comparison sees no change and raises no Delete event for this removal.
 						RegisterCount = MediaMan.GetAccessListCount();
-						this.ResumeEvent.Set();
-						// SuspendRequest is cleared after ResumeEvent is set; the worker may wake
-						// first and, if the flag is still true, go back to being parked for one
-						// more round.
+						// SuspendRequest is cleared before ResumeEvent is set, so the worker
+						// sees the flag cleared when it wakes.
 						this.SuspendRequest = false;
+						this.ResumeEvent.Set();
 
 
 					}
@@ -348,6 +349,11 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				{ 
 					result = false;
 					this.ErrorCode = ce.ErrorCode;
+					if(parked)
+					{
+						this.SuspendRequest = false;
+						this.ResumeEvent.Set();
+					}
 				}
 
 				return result;
