@@ -164,7 +164,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				}
 				// Must be read right after CreateMutex. An existing named mutex still returns a
 				// valid handle.
-				if (GetLastError() == 183) {    // ERROR_ALREADY_EXISTS
+				if (Marshal.GetLastWin32Error() == 183) {    // ERROR_ALREADY_EXISTS
 					createdNew = false;
 				} else {
 					createdNew = true;

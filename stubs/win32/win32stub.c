@@ -8,6 +8,7 @@
 #include <mono/metadata/debug-helpers.h>
 #include <mono/metadata/appdomain.h>
 #include <stdlib.h>
+#include <errno.h>
 #include <string.h>
 #include <stdio.h>
 #include <fcntl.h>
@@ -61,6 +62,7 @@ void *CreateMutex(void *sa, int own, const mono_unichar2 *name)
 	/* the caller's SafeWaitHandle owns the handle from here: this Mutex must not close it too */
 	mono_runtime_invoke(invalid, mono_runtime_invoke(safe, m, NULL, NULL), NULL, NULL);
 	err = created ? 0 : 0xb7; /* ERROR_ALREADY_EXISTS */
+	errno = err; /* what Mono keeps for Marshal.GetLastWin32Error after a SetLastError call */
 	return *(void **)mono_object_unbox(h);
 }
 
