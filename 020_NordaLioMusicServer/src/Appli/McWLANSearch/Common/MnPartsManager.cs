@@ -98,7 +98,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Common
 		public void MakeParts(Stream s)
 		{
 			// Walks the XML once and creates a part for each known element name. Each start tag
-			// pushes the current parent and makes the new part the parent of its children; an
+			// that is not self-closing pushes the current parent and makes the new part the parent of its children; an
 			// unknown tag keeps the same parent. Each end tag pops the parent back. Parts are
 			// appended to partsObj in document order, and GetPartsObj searches in that order.
 			Control parent = this.parentForm;
@@ -136,7 +136,10 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Common
 								this.partsObj.Add(ctrl);
 								break;
 							case "MnFlashImpl":
-								this.partsObj.Add(ctrl);
+								if (ctrl != null)
+								{
+									this.partsObj.Add(ctrl);
+								}
 								break;
 							case "MnOnOffButton":
 								ctrl = MakeMnOnOffButton(parent,ref reader);
@@ -178,10 +181,14 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Common
 							bkc = ctrl;
 						}
 						//--
-                        stackParent.Push( parent );
-						// The pushed value is restored at this element's end tag, whether or not a
-						// part was created.
-						parent = bkc;
+						reader.MoveToElement();
+						if (!reader.IsEmptyElement)
+						{
+							stackParent.Push( parent );
+							// The pushed value is restored at this element's end tag, whether or not a
+							// part was created.
+							parent = bkc;
+						}
 
 						#endregion
 					}
@@ -271,7 +278,10 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Common
 								this.partsObj.Add(ctrl);
 								break;
 							case "MnFlashImpl":
-								this.partsObj.Add(ctrl);
+								if (ctrl != null)
+								{
+									this.partsObj.Add(ctrl);
+								}
 								break;
 							case "MnOnOffButton":
 								ctrl = MakeMnOnOffButton(parent,ref reader);
@@ -313,8 +323,12 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Common
 							bkc = ctrl;
 						}
                         //--						
-                        stackParent.Push( parent );
-						parent = bkc;
+						reader.MoveToElement();
+						if (!reader.IsEmptyElement)
+						{
+							stackParent.Push( parent );
+							parent = bkc;
+						}
 
 						#endregion
 					}
