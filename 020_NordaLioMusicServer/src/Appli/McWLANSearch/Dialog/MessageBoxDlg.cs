@@ -241,11 +241,11 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Dialog
 
 			// Height is tested with >= but width with >, so text whose measured height exactly
 			// equals the box height still counts as not fitting.
-			if( (int)strS.Width > w || (int)strS.Height >= h )
+			if( ( (int)strS.Width > w || (int)strS.Height >= h ) && Retime < 2 )
 			{
 					// Retime is never reset, so the first overflow grows the dialog to 336x211 and
-					// every later one to 400x240. Setting Size raises Resize, which rebuilds
-					// FrameRect before the next paint measures again.
+					// the second to 400x240; later overflows leave that size as it is. Setting Size
+					// raises Resize, which rebuilds FrameRect before the next paint measures again.
 					Retime++;
 					if( Retime == 1)
 					{
