@@ -500,6 +500,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Dialog
               case "Cancel":
 				  // ｷｬﾝｾﾙが押された
 				  ServerMan.Close();
+				  SreachRemainTime.Stop();
 				  // Step is tested before it is overwritten. Cancel ends the dialog only in Search
 				  // or Error. During StartUP it stops the search and shows the Error step.
 				  if (Step == (int)StepID.Search || Step == (int)StepID.Error)
@@ -697,6 +698,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Dialog
 
 		private void WLANSearchDlg_Closing(object sender, CancelEventArgs e)
 		{
+			SreachRemainTime.Stop();
 			ServerMan.Close();
 			ServerMan = null;
 		}
