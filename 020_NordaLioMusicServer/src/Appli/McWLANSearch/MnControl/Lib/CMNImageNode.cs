@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
@@ -175,7 +176,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl.Lib
 				Bitmap bitmap = (Bitmap)srcImg;
 				// The cut range must lie inside the source bitmap, or LockBits throws.
 				BitmapData srcData = bitmap.LockBits(cutRange, ImageLockMode.ReadOnly, bitmap.PixelFormat);
-				Bitmap bitmap2 = new Bitmap(srcData.Width, srcData.Height, srcData.Stride, srcData.PixelFormat, srcData.Scan0);
+				Bitmap bitmap2 = CopyLockedBits(srcData);
 
 				bitmap.UnlockBits(srcData);
 
@@ -208,7 +209,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl.Lib
 				Bitmap bitmap = (Bitmap)srcImg;
 				// The cut rectangle must lie inside the source bitmap, or LockBits throws.
 				BitmapData srcData = bitmap.LockBits(cutRect, ImageLockMode.ReadOnly, bitmap.PixelFormat);
-				Bitmap bitmap2 = new Bitmap(srcData.Width, srcData.Height, srcData.Stride, srcData.PixelFormat, srcData.Scan0);
+				Bitmap bitmap2 = CopyLockedBits(srcData);
 
 				bitmap.UnlockBits(srcData);
 				return bitmap2;
@@ -223,6 +224,26 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl.Lib
 				dstGraph.Flush(System.Drawing.Drawing2D.FlushIntention.Flush);
 				return dstBitmap;
 			}
+		}
+
+		/// <summary>
+		/// ロック中のピクセルを新しいビットマップへ複写する
+		/// </summary>
+		/// <param name="srcData">ロック済みの元データ</param>
+		/// <returns>独自のピクセル領域を持つビットマップ</returns>
+		private static Bitmap CopyLockedBits(BitmapData srcData)
+		{
+			Bitmap dst = new Bitmap(srcData.Width, srcData.Height, srcData.PixelFormat);
+			BitmapData dstData = dst.LockBits(new Rectangle(0, 0, srcData.Width, srcData.Height), ImageLockMode.WriteOnly, srcData.PixelFormat);
+			int rowBytes = Math.Min(Math.Abs(srcData.Stride), Math.Abs(dstData.Stride));
+			byte[] row = new byte[rowBytes];
+			for(int i = 0; i < srcData.Height; i++)
+			{
+				Marshal.Copy(new IntPtr(srcData.Scan0.ToInt64() + (long)i * srcData.Stride), row, 0, rowBytes);
+				Marshal.Copy(row, 0, new IntPtr(dstData.Scan0.ToInt64() + (long)i * dstData.Stride), rowBytes);
+			}
+			dst.UnlockBits(dstData);
+			return dst;
 		}
 
 		/// <summary>
