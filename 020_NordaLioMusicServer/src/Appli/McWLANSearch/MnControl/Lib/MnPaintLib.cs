@@ -32,9 +32,19 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl.Lib
 				Bitmap dst = new Bitmap( 
 					dat.Width, 
 					dat.Height, 
-					dat.Stride, 
-					dat.PixelFormat, 
-					dat.Scan0 );
+					dat.PixelFormat );
+				System.Drawing.Imaging.BitmapData dstDat = dst.LockBits(
+					new Rectangle(0, 0, dat.Width, dat.Height),
+					System.Drawing.Imaging.ImageLockMode.WriteOnly,
+					dat.PixelFormat);
+				int rowLen = System.Math.Min(System.Math.Abs(dat.Stride), System.Math.Abs(dstDat.Stride));
+				byte[] row = new byte[rowLen];
+				for (int i = 0; i < dat.Height; i++)
+				{
+					System.Runtime.InteropServices.Marshal.Copy(new System.IntPtr(dat.Scan0.ToInt64() + (long)i * dat.Stride), row, 0, rowLen);
+					System.Runtime.InteropServices.Marshal.Copy(row, 0, new System.IntPtr(dstDat.Scan0.ToInt64() + (long)i * dstDat.Stride), rowLen);
+				}
+				dst.UnlockBits( dstDat );
 				src.UnlockBits( dat );
 				return dst;
 			}
