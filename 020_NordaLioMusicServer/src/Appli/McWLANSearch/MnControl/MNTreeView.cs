@@ -504,11 +504,18 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
             {
                 if (DropTarget == tn)
                 {
-                    DropDownBox = new MnImageLine(dragOverImage,
-                        new Size((dragOverImage.Width - 2) / 3, dragOverImage.Height), rectBox,
-                        MnImageLine.DrawDirection.Horizon
-                        );
-                    DropDownBox.LinePaint(new PaintEventArgs(g, rectBox));
+                    if (dragOverImage != null)
+                    {
+                        DropDownBox = new MnImageLine(dragOverImage,
+                            new Size((dragOverImage.Width - 2) / 3, dragOverImage.Height), rectBox,
+                            MnImageLine.DrawDirection.Horizon
+                            );
+                        DropDownBox.LinePaint(new PaintEventArgs(g, rectBox));
+                    }
+                    else
+                    {
+                        g.FillRectangle(new SolidBrush(BoxColor), rectBox);
+                    }
                 }
                 else
                 {
@@ -847,7 +854,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
                     SelectedNode = tNode;
                     FocusNode = tNode;
                     // MouseDownF is set only when a row is hit. The next mouse move then starts a
-                    // drag.
+                    // drag, unless a context menu was shown.
                     MouseDownF = true;
                     // The menu is shown after the selection moves, so the Popup handler reports
                     // the clicked node through ItemRightClick.
@@ -856,6 +863,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
                         if (CtMenu != null)
                         {
                             CtMenu.Show(this, new Point(e.X, e.Y));
+                            MouseDownF = false;
                         }
                     }
                 }
@@ -1018,7 +1026,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
                 if (BeforeModifyText != txt)
                 {
                     object tag = treeData.SelectedNode.Tag;
-                    if (tag.GetType() == typeof(MNTreeViewNodeTag))
+                    if (tag != null && tag.GetType() == typeof(MNTreeViewNodeTag))
                     {
                         // The tag's inner Tag is cast to int as the object ID. A parent node's tag
                         // must likewise be a MNTreeViewNodeTag holding an int.
@@ -1119,7 +1127,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
                             OnTopLineChange(new TopLineChangeEventArgs(TopLine));
                             Invalidate();
                         }
-                        else if (TopLine - 1 + DispLine <= lNo)
+                        else if (TopLine - 2 + DispLine <= lNo)
                         {
                             lNo++;
                             if (lNo >= displayNodes.Count)
@@ -1260,7 +1268,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
                     SelectedNode = FocusNode;
                     break;
                 case Keys.F2:
-                    if (EditF)
+                    if (EditF && SelectedNode != null)
                     {
                         EditStart(SelectedNode);
                     }
@@ -1619,7 +1627,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
         public int MoveFocus(int movenum)
         {
             int focusIndex = 0;
-            if (displayNodes != null)
+            if (displayNodes != null && displayNodes.Count > 0)
             {
                 if (FocusNode != null)
                 {
