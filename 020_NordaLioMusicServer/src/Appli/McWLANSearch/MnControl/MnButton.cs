@@ -236,9 +236,11 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 				{
 					// The copy is keyed on every paint, so the source image is left unchanged.
 					// This path scales to the client area.
-					Bitmap bitmap = new Bitmap(disp);
-					bitmap.MakeTransparent(this.TransparentCol);
-					pe.Graphics.DrawImage(bitmap, this.ClientRectangle);
+					using (Bitmap bitmap = new Bitmap(disp))
+					{
+						bitmap.MakeTransparent(this.TransparentCol);
+						pe.Graphics.DrawImage(bitmap, this.ClientRectangle);
+					}
 				}
 			}
 			// A single space means no caption. An empty string is still measured and drawn.
