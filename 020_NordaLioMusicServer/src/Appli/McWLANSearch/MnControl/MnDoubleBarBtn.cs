@@ -293,9 +293,9 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
             if(width < (int)lWidth.Width + this.SortMarkW + 10)
             {
                 this.RightBtn.Width = (int)lWidth.Width + this.SortMarkW + 10;
-                this.RightBtn.Location = new Point(this.LeftBtn.Right, 0);
                 this.RightBtn.Invalidate();
                 this.LeftBtn.Width = this.Width - this.RightBtn.Width;
+                this.RightBtn.Location = new Point(this.LeftBtn.Right, 0);
                 this.LeftBtn.Invalidate();
                 this.OnBtnSizeChange(new BtnSizeChangeEventArgs(this.LeftBtn.Width));
                 return;
@@ -306,9 +306,9 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
             }
 
             this.RightBtn.Width -= e.X;
-            this.RightBtn.Location = new Point(this.LeftBtn.Right, 0);
             this.RightBtn.Invalidate();
             this.LeftBtn.Width = this.Width - this.RightBtn.Width;
+            this.RightBtn.Location = new Point(this.LeftBtn.Right, 0);
             this.LeftBtn.Invalidate();
             this.OnBtnSizeChange(new BtnSizeChangeEventArgs(this.LeftBtn.Width));
         }
@@ -430,9 +430,13 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
                 this.upImg = value;
                 // SortMarkW comes only from UpImg and is part of every minimum-width check. Before
                 // UpImg is set it is 0, and the minimum is just the name width plus 10.
-                this.SortMarkW = upImg.Width;
-                this.LeftBtn.UpImg = this.upImg;
-                this.RightBtn.UpImg = this.upImg;
+                this.SortMarkW = upImg != null ? upImg.Width : 0;
+                // The bars cut their marks from the image and cannot take null.
+                if (upImg != null)
+                {
+                    this.LeftBtn.UpImg = this.upImg;
+                    this.RightBtn.UpImg = this.upImg;
+                }
                 this.Invalidate();
             }
             get
