@@ -468,6 +468,12 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 				case Keys.Enter://エンターの処理
 					if(this.baseComboBox != null){
 						if(this.baseComboBox.DroppedDown == true){
+							if(this.baseComboBox.SelectedItem == null){
+								this.baseComboBox.DroppedDown = false;
+								//テキストボックスのロック解除
+								this.ReadOnly = false;
+								break;
+							}
 							string comboselect = this.baseComboBox.SelectedItem.ToString();
 							int number = this.baseComboBox.SelectedIndex;
 							// MenuSelect is raised before the text box is updated, so handlers
