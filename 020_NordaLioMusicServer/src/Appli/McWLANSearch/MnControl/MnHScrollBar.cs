@@ -282,8 +282,8 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 		{
 			//↓おすと、次回のインターバルが短くなる。
 			ScrollTimer.Interval = ScrollInterval;
-			// From the first tick on, the interval stays at ScrollInterval, and only
-			// setScrollTimer sets ScrollStartInterval, so later holds repeat after 200 ms. Paging
+			// From the first tick on, the interval stays at ScrollInterval until mouse up restores
+			// ScrollStartInterval for the next hold. Paging
 			// goes on while the press point is still in the track beyond the box; once the box
 			// reaches DownX the flag clears, and ticks do nothing until mouse up stops the timer.
 			if (this.TimerDownF)
@@ -465,8 +465,8 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 			if (this.ScrollBoxRect.Width > 0)
 			{
 				DrawBox(ScrollBoxRect, e.Graphics);
+				BoxImage.LinePaint(e);
 			}
-			BoxImage.LinePaint(e);
 
 			base.OnPaint(e);
 		}
@@ -552,6 +552,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 		{
 			MouseDownF = false;
 			this.ScrollTimer.Stop();
+			this.ScrollTimer.Interval = ScrollStartInterval;
 			// A release in the track pages once more. A short click therefore pages exactly once,
 			// and a hold pages once per tick plus once on release.
 			if (!(ScrollBoxRect.Contains(e.X, e.Y)))
