@@ -277,7 +277,7 @@ System.EventArgs e);
             public MNListItem this[int index]
             {
                 get { return (MNListItem)(List[index]); }
-                set { List[index] = value; }
+                set { List[index] = value; LineStatus[index] = value.status; }
             }
             public int Add(MNListItem item)
             {
@@ -302,6 +302,7 @@ System.EventArgs e);
             }
             public void Insert(int idx, MNListItem item)
             {
+                OnBeforeChange(System.EventArgs.Empty);
                 List.Insert(idx, item);
                 LineStatus.Insert(idx, item.status);
                 OnDataNumChange(System.EventArgs.Empty);
@@ -850,7 +851,7 @@ System.EventArgs e);
                             backRect.Height = backRect.Height / 2;
                             backRect.Height -= 1;
                             DrawBackInOption(gc, line, colNo, backRect, (Color)(colorary[(int)ColorID_String.BACKGROUND]));
-                            backRect.Offset(0, backRect.Height / 2);
+                            backRect.Offset(0, backRect.Height + 1);
                             DrawBackInOption(gc, line, colNo, backRect, (Color)(colorary[(int)ColorID_String.BACKGROUND]));
                         }
                     }
@@ -2062,7 +2063,8 @@ System.EventArgs e);
                 // F2 edits the focused cell only in an editable column and not on a MaskStatus5
                 // row. The row is selected first because the editor is placed on the focus row.
                 case Keys.F2:
-                    if (columns[FocusColumn].attribute[(int)MNColumn.COLUMN_ATTR.EDIT])
+                    if ((FocusColumn >= 0) && (FocusLine >= 1) && (FocusLine <= AllLine)
+                        && columns[FocusColumn].attribute[(int)MNColumn.COLUMN_ATTR.EDIT])
                     {
                         BitArray statusArray = (BitArray)(items.LineStatus[FocusLine - 1]);
                         if (statusArray[MaskStatus5])
@@ -2185,6 +2187,8 @@ System.EventArgs e);
             int oldLine = FocusLine;
             // The bottom row of the page. For TopLine 11 and DispLine 10, that is 20.
             int cursorline = TopLine + DispLine - 1;
+            if ((AllLine > 0) && (cursorline > AllLine))
+                cursorline = AllLine;
             if (FocusLine != cursorline)
                 FocusLine = cursorline;
             else
@@ -2192,6 +2196,8 @@ System.EventArgs e);
 
                 ScrollRequest(MnVScrollBar.ScrollID.PageDown);
                 FocusLine = DispLastLine;
+                if ((AllLine > 0) && (FocusLine > AllLine))
+                    FocusLine = AllLine;
             }
             MoveSelectStatus(oldLine, FocusLine);
             if (CheckBoxColum <= 0)
