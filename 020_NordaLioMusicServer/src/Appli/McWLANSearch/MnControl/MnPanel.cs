@@ -125,7 +125,10 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 		private void DrawOneImage(PaintEventArgs pe)
 		{
 			Graphics g = pe.Graphics;
-			g.DrawImage(BGImage, 0, 0);
+			if(BGImage != null)
+			{
+				g.DrawImage(BGImage, 0, 0);
+			}
 		}
 		private Region GetOneImageRegion(Color col)
 		{
