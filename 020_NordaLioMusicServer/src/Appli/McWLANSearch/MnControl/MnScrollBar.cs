@@ -419,6 +419,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 			int toY;
 			toY = HBoxRest * ( TopLine - 1 ) / ( Max - DispLine );
 
+			BoxRect.Y = TopRect.Height;
 			BoxRect.Offset(0, toY);
 
 			MoveRangeRect = new Rectangle( BoxRect.X , TopRect.Height , BoxRect.Width , HBoxRest );			
