@@ -70,11 +70,12 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 			// selection. Other bits are never touched here.
 			BitArray ba =(BitArray)(linestatus[line-1]);
 
-			// This path sets only the bit. SelectNum and LastSelect stay at 0 as SelectClear
-			// leaves them.
+			// This path selects only this row and makes it the anchor, with SelectNum at 1.
 			if( selectOneF == true){	//選択状態を1に固定するなら
 				SelectClear(linestatus);
 				SetStatus(line, linestatus, Mask, true);
+				SelectNum = 1;
+				LastSelect = line;
 			}
 			else if( controlF == false){ //Ctrlが押されていない
 				if( shiftF == false){ //shiftも押されていないし、ctrlも押されてない。
