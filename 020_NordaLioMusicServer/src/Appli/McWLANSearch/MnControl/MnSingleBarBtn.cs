@@ -314,6 +314,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 
 			//子カーソルが当選コントロールから出た時
 			this.MouseLeave += new EventHandler(changeStatusLeave);
+			this.MouseEnter += new EventHandler(changeStatusHover);
 
 			//フォーカスイベントハンドラの設定
 			this.GotFocus += new EventHandler(MnSingleBarBtn_GotFocus);
@@ -875,7 +876,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 			base.OnMouseUp(me);
 			if (CheckStatus != BtnStatus.Disable)
 			{
-				if (me.Button == MouseButtons.Left)
+				if (me.Button == MouseButtons.Left && !SizeChgF)
 				{
 					//マウスが離されたとき（開始から）
 					timer.Stop();
@@ -1110,6 +1111,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 		/// <param name="e"></param>
 		protected void OnMnButtonHoldDown(object sender, EventArgs e)
 		{
+			timer.Interval = IntervalTime;
 
 			if ( MnButtonDownHoldEvent != null)
 			{
