@@ -72,6 +72,10 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Resource
             try
             {
                 Image image = (Image)filesRes.GetObject(filaname);
+                if (image == null)
+                {
+                    return new Bitmap(10, 10);
+                }
 
                 // 画像キャッシュに登録する
                 images.Add(filaname, image);
