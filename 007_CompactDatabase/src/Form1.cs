@@ -135,18 +135,19 @@ namespace CompactDatabase
 			
 			// 各種変数、IntPtr領域の準備
 			IntPtr pSID = System.IntPtr.Zero;
-			// Buffer sizes and offsets below follow the 32-bit layouts with 4-byte pointers:
-			// EXPLICIT_ACCESS_W is 32 bytes, SECURITY_DESCRIPTOR 20 and SECURITY_ATTRIBUTES 12.
+			// Buffer sizes and offsets below follow the process pointer size: EXPLICIT_ACCESS_W is
+			// 32 or 48 bytes, SECURITY_DESCRIPTOR 20 or 40 and SECURITY_ATTRIBUTES 12 or 24.
+			bool is64 = IntPtr.Size == 8;
 			IntPtr cACL = System.IntPtr.Zero;
 			IntPtr pIdentifierAuthority = Marshal.AllocHGlobal(6);
 			// EXPLICIT_ACCESS_Wの構造体領域
-			IntPtr apOpenExplicitEntryies = Marshal.AllocHGlobal(32);
+			IntPtr apOpenExplicitEntryies = Marshal.AllocHGlobal(is64 ? 48 : 32);
 			
 			// SECURITY_DESCRIPTORの構造体領域
-			IntPtr sd = Marshal.AllocHGlobal(20);
+			IntPtr sd = Marshal.AllocHGlobal(is64 ? 40 : 20);
 			
 			// SECURITY_ATTRIBUTESの構造体領域
-			IntPtr sa = Marshal.AllocHGlobal(12);
+			IntPtr sa = Marshal.AllocHGlobal(is64 ? 24 : 12);
 			
 			// 返り値用Mutexの作成
 			Mutex ret = null;
@@ -180,15 +181,15 @@ namespace CompactDatabase
 				// grfInheritance に NO_INHERITANCE を設定する。
 				Marshal.WriteInt32(apOpenExplicitEntryies, 8, 0);
 				// TrusteeのpMultipleTrusteeにNULL
-				Marshal.WriteIntPtr(apOpenExplicitEntryies, 12, IntPtr.Zero);
+				Marshal.WriteIntPtr(apOpenExplicitEntryies, is64 ? 16 : 12, IntPtr.Zero);
 				// TrusteeのMultipleTrusteeOperationに NO_MULTIPLE_TRUSTEE
-				Marshal.WriteInt32(apOpenExplicitEntryies, 16, 0);
+				Marshal.WriteInt32(apOpenExplicitEntryies, is64 ? 24 : 16, 0);
 				// TrusteeのTrusteeFormに TRUSTEE_IS_SID
-				Marshal.WriteInt32(apOpenExplicitEntryies, 20, 0);
+				Marshal.WriteInt32(apOpenExplicitEntryies, is64 ? 28 : 20, 0);
 				// TrusteeのTrusteeTypeに TRUSTEE_IS_WELL_KNOWN_GROUP
-				Marshal.WriteInt32(apOpenExplicitEntryies, 24, 5);
+				Marshal.WriteInt32(apOpenExplicitEntryies, is64 ? 32 : 24, 5);
 				// TrusteeのptstrNameにEveryoneのSID
-				Marshal.WriteIntPtr(apOpenExplicitEntryies, 28, pSID);
+				Marshal.WriteIntPtr(apOpenExplicitEntryies, is64 ? 40 : 28, pSID);
 
 				uint res = SetEntriesInAcl(1, apOpenExplicitEntryies , IntPtr.Zero , out cACL);
 				// SetEntriesInAcl returns its error code directly, with 0 meaning success, rather
@@ -222,10 +223,10 @@ namespace CompactDatabase
 				}
 
 				// SECURITY_ATTRIBUTESの値を入れる。
-				Marshal.WriteInt32(sa, 0, 12);
-				Marshal.WriteIntPtr(sa, 4, sd);
+				Marshal.WriteInt32(sa, 0, is64 ? 24 : 12);
+				Marshal.WriteIntPtr(sa, is64 ? 8 : 4, sd);
 				// bInheritHandle is false, so child processes do not inherit the mutex handle.
-				Marshal.WriteInt32(sa, 8, 0);
+				Marshal.WriteInt32(sa, is64 ? 16 : 8, 0);
 				
 				// Mutexの作成処理 handleをハンドルする
 				IntPtr handle = CreateMutex(sa , initiallyOwned ,name);
