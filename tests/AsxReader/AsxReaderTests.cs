@@ -1,4 +1,5 @@
 using System.Text;
+using System.Threading;
 using NordaLio.MusicServer.Library.McAsxReader;
 using Tests.Common;
 using Xunit;
@@ -24,6 +25,25 @@ namespace Tests.AsxReader
 				Assert.Equal("Band", reader.GetASXauthor(0));
 				Assert.Equal(http.Url("/one.wav"), reader.GetASXref(0));
 				Assert.Equal("Second Song", reader.GetASXtitle(1));
+			}
+		}
+
+		[Fact]
+		public void PlaylistWithoutClosingTagStillOpens()
+		{
+			using (LocalHttpServer http = new LocalHttpServer())
+			{
+				string asx = "<ASX version=\"3.0\"><ENTRY><TITLE>First Song</TITLE><REF HREF=\"" + http.Url("/one.wav") + "\"/></ENTRY>";
+				http.Serve("/cut.asx", "video/x-ms-asf", Encoding.ASCII.GetBytes(asx));
+				McAsxReader reader = new McAsxReader();
+				bool opened = false;
+				Thread open = new Thread(() => opened = reader.ASX_open(http.Url("/cut.asx"))) { IsBackground = true };
+				open.Start();
+
+				Assert.True(open.Join(10000)); // returns instead of spinning at the end of the text
+				Assert.True(opened);
+				Assert.Equal(1, reader.GetASXMaxProgram());
+				Assert.Equal("First Song", reader.GetASXtitle(0));
 			}
 		}
 
