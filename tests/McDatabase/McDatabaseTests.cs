@@ -105,6 +105,19 @@ public class McDatabaseTests : IDisposable
     }
 
     [Fact]
+    public void ContainmentsAddedAtTheFrontKeepTheirOrder()
+    {
+        int disc = Add(ObjectClassID.ImportDisc, "D", "A", 0);
+        int t1 = Add(ObjectClassID.Track, "1", "A", 1), t2 = Add(ObjectClassID.Track, "2", "A", 1), t3 = Add(ObjectClassID.Track, "3", "A", 1);
+        DataItemCollection children = Item(disc).ChildItems;
+        children.AddContainment(0, t1);
+        children.AddContainment(0, t2);
+        children.AddContainment(0, t3);
+        children.Update();
+        Assert.Equal(new[] { t3, t2, t1 }, Ids(Item(disc).ChildItems));
+    }
+
+    [Fact]
     public void DeleteRemovesTheItemAndItsContainments()
     {
         int disc = Add(ObjectClassID.ImportDisc, "D", "A", 0), t = Add(ObjectClassID.Track, "T", "A", 1);
