@@ -154,6 +154,16 @@ public class McDatabaseTests : IDisposable
     }
 
     [Fact]
+    public void DateNotEqualMatchesEveryOtherDay()
+    {
+        Add(ObjectClassID.Track, "a", "A", 1);
+        Add(ObjectClassID.Track, "b", "B", 1);
+        DataItemCollection all = set.AllItems;
+        Assert.Equal(2, all.GetConditionalCollection(new Filter(PropertyID.CreateDate, FilterOp.NotEqual, DateTime.UtcNow.AddDays(-3)), "").Count);
+        Assert.Equal(0, all.GetConditionalCollection(new Filter(PropertyID.CreateDate, FilterOp.NotEqual, DateTime.UtcNow), "").Count);
+    }
+
+    [Fact]
     public void SumOfPropertyAddsTheFilteredItems()
     {
         Add(ObjectClassID.Track, "a", "A", 100);
