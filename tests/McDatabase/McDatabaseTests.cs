@@ -1,6 +1,7 @@
 extern alias mcdb;
 using System;
 using System.IO;
+using System.Threading;
 using mcdb::NordaLio.MusicServer.Library.McDatabase;
 // McDatabase carries the OleDb stand-in; the alias keeps it apart from System.Data's.
 using OleDbConnection = mcdb::System.Data.OleDb.OleDbConnection;
@@ -203,6 +204,21 @@ public class McDatabaseTests : IDisposable
         Assert.Equal(1, list.Count);
         Assert.Equal(2, list.ChildCount[0]);
         Assert.Equal(30L, list.TotalDuration[0]);
+    }
+
+    [Fact]
+    public void ReadsAfterAHolderEndedWithoutReleasingTheDatabaseLock()
+    {
+        int id = Add(ObjectClassID.Track, "One", "A", 1);
+        Thread holder = new Thread(() => DbReaderWriter.DbAccessMutex.WaitOne());
+        holder.Start();
+        holder.Join();
+        Assert.Equal("One", Item(id)[PropertyID.Title1]);
+        object title = null;
+        Thread other = new Thread(() => { try { title = Item(id)[PropertyID.Title1]; } catch (Exception) { } }) { IsBackground = true };
+        other.Start();
+        Assert.True(other.Join(10000)); // the lock was released again
+        Assert.Equal("One", title);
     }
 
     [Fact]
