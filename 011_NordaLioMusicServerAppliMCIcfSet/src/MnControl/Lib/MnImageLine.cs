@@ -178,6 +178,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl.Lib
 			// starts at dst's corner.
 			tb.TranslateTransform( dst.X % src.Width, dst.Y % src.Height ); 
 			g.FillRectangle(tb, dst);
+			tb.Dispose();
 
 			// This method always returns true.
 			return true;
