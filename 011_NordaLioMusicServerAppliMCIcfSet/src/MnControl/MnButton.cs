@@ -236,6 +236,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl
                     transImage = new Bitmap(currentImage);
                     transImage.MakeTransparent(transparentCol);
                     pe.Graphics.DrawImage(transImage, this.ClientRectangle);
+                    transImage.Dispose();
                 }
             }
 
@@ -408,7 +409,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl
                 // which need Normal or Hover.
                 if (ke.KeyCode == Keys.Shift ||
                     ke.KeyCode == Keys.ShiftKey ||
-                    ke.KeyCode == Keys.Alt)
+                    ke.KeyCode == Keys.Menu)
                 {
                     if (OrgUpKeyEvent != null)
                     {
