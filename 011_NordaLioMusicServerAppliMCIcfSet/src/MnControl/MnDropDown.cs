@@ -490,6 +490,8 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl
 			Trace.WriteLine("Select Index");
 			// Choosing an item ends the drop-down, so the arrow button returns to normal.
 			DownButton.ButtonStatus = MnButton.BtnStatus.Normal;
+			if (ComboBox.baseComboBox.SelectedItem == null)
+				return;
 			//文字列の移し替え
 			if(PStrReflect)
 				Combotext = ComboBox.baseComboBox.SelectedItem.ToString();
