@@ -124,7 +124,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl
 					Point btnPt = baseMnButtonDown.ClientRectangle.Location;
 					Point dropPt = baseMnButtonDown.PointToScreen(btnPt);
 					dropPt.Offset(0,-40);
-					baseMnComboBox.baseComboBox.Location = dropPt;
+					baseMnComboBox.baseComboBox.Location = baseMnComboBox.baseComboBox.Parent.PointToClient(dropPt);
 					baseMnComboBox.baseComboBox.DroppedDown = true;
 				}
 				
@@ -216,7 +216,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl
 				Point btnPt = baseMnButtonDown.ClientRectangle.Location;
 				Point dropPt = baseMnButtonDown.PointToScreen(btnPt);
 				dropPt.Offset(0,-40);
-				baseMnComboBox.baseComboBox.Location = dropPt;
+				baseMnComboBox.baseComboBox.Location = baseMnComboBox.baseComboBox.Parent.PointToClient(dropPt);
 				baseMnComboBox.baseComboBox.DroppedDown = true;
 				baseMnButtonDown.DropFocused = true;
 			}
@@ -229,7 +229,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl
 			System.Diagnostics.Trace.WriteLine("Select Index");
 			// The button image goes back to Normal whenever a new item is picked.
 			baseMnButtonDown.ButtonStatus = MnButton.BtnStatus.Normal;
-			if(baseMnTextBox.Text != null)
+			if(baseMnComboBox.baseComboBox.SelectedItem != null)
 			{
 				// Index changes made by Up and Down also land here, so MenuSelect fires on every
 				// step, not only on Enter. It carries the item's text and the current Port value.
