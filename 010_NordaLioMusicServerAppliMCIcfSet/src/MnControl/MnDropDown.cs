@@ -139,7 +139,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl
 				Point p1= this.DownButton.ClientRectangle.Location;
 				Point p2 = this.DownButton.PointToScreen(p1);
 				p2.Offset(0,-40);
-				ComboBox.baseComboBox.Location = p2;
+				ComboBox.baseComboBox.Location = ComboBox.PointToClient(p2);
 				ComboBox.baseComboBox.DroppedDown = true;
 			}
 
@@ -215,7 +215,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl
 					Point p1 = this.DownButton.ClientRectangle.Location;
 					Point p2 = this.DownButton.PointToScreen(p1);
 					p2.Offset(0,-40);
-					ComboBox.baseComboBox.Location = p2;
+					ComboBox.baseComboBox.Location = ComboBox.PointToClient(p2);
 					ComboBox.baseComboBox.DroppedDown = true;
 				}
 				// From no selection (-1), Down selects item 0. At the last item or with an empty
@@ -515,7 +515,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl
 				Point p2 = this.DownButton.PointToScreen(p1);
 				// Screen position of the arrow button's top-left corner, raised by 40 px.
 				p2.Offset(0,-40);
-				ComboBox.baseComboBox.Location = p2;
+				ComboBox.baseComboBox.Location = ComboBox.PointToClient(p2);
 				ComboBox.baseComboBox.DroppedDown = true;
 			}
 		}
