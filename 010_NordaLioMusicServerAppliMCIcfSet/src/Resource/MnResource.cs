@@ -56,6 +56,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Resource
 				// If InitResource has not run, or the object is not an Image, this throws and the
 				// caller gets the blank image.
 				Image imageData = (Image)filesRes.GetObject(name);
+				if(imageData == null)
+				{
+					throw new MissingManifestResourceException(name);
+				}
 				images.Add(name, imageData);
 				return imageData;
 			}
