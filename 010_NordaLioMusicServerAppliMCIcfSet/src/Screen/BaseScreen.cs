@@ -616,6 +616,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 				// Buttons are re-enabled here rather than in the thread handler, so the change
 				// happens on the paint pass.
 				if(F_END){
+					F_END = false;
 					SettingBtn.Enabled = true;
 					SettingBtn.ButtonStatus = MnButton.BtnStatus.Normal;
 					CloseBtn.Enabled = true;
@@ -1318,7 +1319,8 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			MouseDownPoint = new Point(e.X, e.Y);
-			MouseIsDown = true;
+			if(e.Button == MouseButtons.Left)
+				MouseIsDown = true;
 
 			base.OnMouseDown (e);
 		}
