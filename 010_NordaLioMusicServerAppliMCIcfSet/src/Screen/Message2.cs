@@ -299,7 +299,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 		protected override void OnMouseDown(MouseEventArgs e) 
 		{
 			MouseDownPoint = new Point( e.X, e.Y );
-			MouseIsDown = true;
+			if( e.Button == MouseButtons.Left ){ MouseIsDown = true; }
 			base.OnMouseDown (e);
 		}
 		protected override void OnMouseMove(MouseEventArgs e) 
@@ -316,7 +316,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 		}
 		protected override void OnMouseUp(MouseEventArgs e) 
 		{
-			// Any mouse button starts a drag, but only a left release ends it.
+			// Only a left press starts a drag, and a left release ends it.
 			if( e.Button == MouseButtons.Left ){ MouseIsDown = false; }
 			base.OnMouseUp (e);
 		}
