@@ -411,7 +411,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 			MouseDownPoint = new System.Drawing.Point(e.X, e.Y);
 
 			//マウスボタン状態
-			MouseIsDown = true;
+			if(e.Button == MouseButtons.Left)
+			{
+				MouseIsDown = true;
+			}
 
 			base.OnMouseDown(e);
 		}
@@ -443,7 +446,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 		/// <param name="e"></param>
 		protected override void OnMouseUp (System.Windows.Forms.MouseEventArgs e)
 		{
-			// Any button press sets MouseIsDown, but only a left release clears it.
+			// Only a left press sets MouseIsDown, and a left release clears it.
 			if(e.Button == MouseButtons.Left) 
 			{
 				MouseIsDown = false;
