@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.ServiceProcess;
 using System.Text;
 using Microsoft.Win32;
 using Xunit;
@@ -78,6 +81,42 @@ namespace PccdServiceTests
 				Assert.Equal(3, Svc.Value(Svc.Const("Startup")));
 				Assert.Throws<SocketException>(() => other.Ask("COMMAND: GetDrive"));
 			} finally { other.Stop(); }
+		}
+
+		[Fact]
+		public void AutomaticResumeAfterSuspend_OpensTheSocketAgainOnce()
+		{
+			Svc other = new Svc();
+			MethodInfo power = typeof(McPccdService.PccdService).GetMethod("OnPowerEvent", BindingFlags.NonPublic | BindingFlags.Instance);
+			try {
+				power.Invoke(other.Service, new object[] { PowerBroadcastStatus.QuerySuspend });
+				Assert.Throws<SocketException>(() => other.Ask("COMMAND: GetDrive"));
+				// a wake without user input brings only ResumeAutomatic; ResumeSuspend follows once the user acts
+				power.Invoke(other.Service, new object[] { PowerBroadcastStatus.ResumeAutomatic });
+				other.Port = (int)Svc.Value("$port-pccd");
+				Assert.Equal(Reply("STATUS: OK", "DRIVE: 0"), other.Ask("COMMAND: GetDrive"));
+				power.Invoke(other.Service, new object[] { PowerBroadcastStatus.ResumeSuspend });
+				Assert.Equal(other.Port, Svc.Value("$port-pccd"));
+				Assert.Equal(2, Svc.Value(Svc.Const("Startup")));
+			} finally { other.Stop(); }
+		}
+
+		[Fact]
+		public void AllTenPortsTaken_StartFails()
+		{
+			List<Socket> held = new List<Socket>();
+			try {
+				for (int port = 54000; port < 54010; port++) {
+					Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+					try { s.Bind(new IPEndPoint(IPAddress.Loopback, port)); s.Listen(1); held.Add(s); } catch (SocketException) { s.Close(); }
+				}
+				McPccdService.PccdService service = new McPccdService.PccdService();
+				TargetInvocationException e = Assert.Throws<TargetInvocationException>(() => service.GetType().GetMethod("OnStart", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, new object[] { null }));
+				Assert.IsType<ApplicationException>(e.InnerException);
+				Assert.Equal(3, Svc.Value(Svc.Const("Startup")));
+			} finally {
+				foreach (Socket s in held) s.Close();
+			}
 		}
 
 		[Fact]
