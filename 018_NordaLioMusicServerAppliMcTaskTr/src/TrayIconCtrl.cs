@@ -198,12 +198,12 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
             IntPtr pSid = IntPtr.Zero;
             IntPtr pAcl = IntPtr.Zero;
             // Buffer sizes follow the layouts used below: a 6-byte identifier authority, a 32-byte
-            // EXPLICIT_ACCESS, a 20-byte security descriptor and a 12-byte SECURITY_ATTRIBUTES.
-            // All offsets written into them assume 4-byte pointers.
+            // EXPLICIT_ACCESS, a 20-byte security descriptor and a 12-byte SECURITY_ATTRIBUTES
+            // with 4-byte pointers; 48, 40 and 24 bytes with 8-byte pointers.
             IntPtr pAuth = Marshal.AllocHGlobal(6);
-            IntPtr pEa = Marshal.AllocHGlobal(32);
-            IntPtr pSd = Marshal.AllocHGlobal(20);
-            IntPtr pSA = Marshal.AllocHGlobal(12);
+            IntPtr pEa = Marshal.AllocHGlobal(IntPtr.Size == 8 ? 48 : 32);
+            IntPtr pSd = Marshal.AllocHGlobal(IntPtr.Size == 8 ? 40 : 20);
+            IntPtr pSA = Marshal.AllocHGlobal(IntPtr.Size == 8 ? 24 : 12);
             Mutex mutex = null;
 
             try
@@ -219,16 +219,17 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
                 }
 
                 // EXPLICIT_ACCESS fields sit at fixed offsets: permissions at 0, mode at 4,
-                // inheritance at 8, then the TRUSTEE from 12 on, with the SID pointer in its last
-                // field at 28.
+                // inheritance at 8, then the TRUSTEE from 12 on (16 with 8-byte pointers), with
+                // the SID pointer in its last field at 28 (40).
+                int trustee = IntPtr.Size == 8 ? 16 : 12;
                 Marshal.WriteInt32(pEa, 0, (int)MUTEX_ALL_ACCESS);
                 Marshal.WriteInt32(pEa, 4, (int)2); // grfAccessMode = SET_ACCESS
                 Marshal.WriteInt32(pEa, 8, (int)0); // grfInheritance = NO_INHERITANCE
-                Marshal.WriteIntPtr(pEa, 12, IntPtr.Zero); // pMultipleTrustee = NULL
-                Marshal.WriteInt32(pEa, 16, (int)0); // MULTIPLE_TRUSTEE_OPERATION = NO_MULTIPLE_TRUSTEE
-                Marshal.WriteInt32(pEa, 20, (int)0); // TRUSTEE_FORM = TRUSTEE_IS_SID
-                Marshal.WriteInt32(pEa, 24, (int)5); // TRUSTEE_TYPE = TRUSTEE_IS_WELL_KNOWN_GROUP
-                Marshal.WriteIntPtr(pEa, 28, pSid);
+                Marshal.WriteIntPtr(pEa, trustee, IntPtr.Zero); // pMultipleTrustee = NULL
+                Marshal.WriteInt32(pEa, trustee + IntPtr.Size, (int)0); // MULTIPLE_TRUSTEE_OPERATION = NO_MULTIPLE_TRUSTEE
+                Marshal.WriteInt32(pEa, trustee + IntPtr.Size + 4, (int)0); // TRUSTEE_FORM = TRUSTEE_IS_SID
+                Marshal.WriteInt32(pEa, trustee + IntPtr.Size + 8, (int)5); // TRUSTEE_TYPE = TRUSTEE_IS_WELL_KNOWN_GROUP
+                Marshal.WriteIntPtr(pEa, IntPtr.Size == 8 ? 40 : 28, pSid);
 
                 // SetEntriesInAcl returns its error code directly instead of through GetLastError.
                 // It allocates the new ACL with LocalAlloc, which is why finally frees it with
@@ -258,11 +259,11 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
                         "(" + GetLastError().ToString() + ")");
                 }
 
-                // SECURITY_ATTRIBUTES holds nLength 12, the descriptor pointer at offset 4, and
-                // bInheritHandle 0, so child processes do not inherit the handle.
-                Marshal.WriteInt32(pSA, 0, (int)12);
-                Marshal.WriteIntPtr(pSA, 4, pSd);
-                Marshal.WriteInt32(pSA, 8, 0);
+                // SECURITY_ATTRIBUTES holds nLength 12 (24), the descriptor pointer at offset 4
+                // (8), and bInheritHandle 0, so child processes do not inherit the handle.
+                Marshal.WriteInt32(pSA, 0, IntPtr.Size == 8 ? 24 : 12);
+                Marshal.WriteIntPtr(pSA, IntPtr.Size, pSd);
+                Marshal.WriteInt32(pSA, 2 * IntPtr.Size, 0);
                 IntPtr handle = CreateMutex(pSA, initiallyOwned, name);
                 if (handle == IntPtr.Zero)
                 {
