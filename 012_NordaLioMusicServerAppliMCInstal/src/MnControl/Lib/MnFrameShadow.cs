@@ -92,6 +92,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl.Lib
 			// start exactly at dst's left and top edges.
 			TB.TranslateTransform(dst.X % src.Width, dst.Y % src.Height);
 			g.FillRectangle(TB, dst);
+			TB.Dispose();
 
 			return true;
 		}
