@@ -359,6 +359,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
             // shift is 2, so tiles begin at 2, 10, 18 and one lines up with x=10.
             tb.TranslateTransform(dst.X % src.Width, dst.Y % src.Height);
             g.FillRectangle(tb,dst);
+            tb.Dispose();
             return true;
         }
         private GraphicsPath CreateBmpGPath(Bitmap img , Color col){
