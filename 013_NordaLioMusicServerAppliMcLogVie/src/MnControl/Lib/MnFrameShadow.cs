@@ -108,6 +108,7 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl.Lib
 			// offset of 5, so tiles start at 5, 13, 21.
 			tb.TranslateTransform(dst.X%src.Width,dst.Y%src.Height);
 			g.FillRectangle(tb,dst);
+			tb.Dispose();
 			return true;
 		}
 
