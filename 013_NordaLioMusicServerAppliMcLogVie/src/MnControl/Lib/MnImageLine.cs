@@ -295,6 +295,7 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl.Lib
 
 			//ブラシを使用する
 			g.FillRectangle(brush, dst);
+			brush.Dispose();
 
 			return true;
 		}
