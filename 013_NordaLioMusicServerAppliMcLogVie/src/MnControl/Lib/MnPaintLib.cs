@@ -131,6 +131,7 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl.Lib
 			brush.TranslateTransform(dst.X % src.Width, dst.Y % src.Height);
 			// 描画
 			g.FillRectangle(brush, dst);
+			brush.Dispose();
 			// The shown code has no path that returns false.
 			return true;
 		}
