@@ -74,6 +74,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
             // offset of 20, so tiles start at 20, 80 and 140.
             tb.TranslateTransform(dst.X % src.Width,dst.Y % src.Height);
             g.FillRectangle(tb,dst);
+            tb.Dispose();
             return true;
         }
 
@@ -290,7 +291,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
             this.DownButton.ButtonStatus = MnButton.BtnStatus.Normal;
             // When StrReflect is false, selecting an item leaves the drawn text unchanged.
             if(PStrReflect){
-                this.Combotext = this.ComboBox.SelectedItem.ToString();
+                this.Combotext = Convert.ToString(this.ComboBox.SelectedItem);
             }
             this.Invalidate();
         }
@@ -361,6 +362,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
                     this.ComboBox.DroppedDown = false;
                 }
             }
+            base.OnKeyDown(key);
         }
 
         protected override void OnLeave(EventArgs e) {
@@ -371,9 +373,11 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
                 this.ComboBox.DroppedDown = false;
             }
             this.Invalidate();
+            base.OnLeave(e);
         }
         protected override void OnEnter(EventArgs e) {
 				this.Invalidate();        
+				base.OnEnter(e);
         }
         //PROP
         public Point DownBtnLocation {
