@@ -549,14 +549,16 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 				if(this.BeforeStatus == BtnStatus.High){
 					this.CheckStatus    = BtnStatus.High;
 					return;
+				}else if(this.BeforeStatus == BtnStatus.Disable){
+					this.CheckStatus    = BtnStatus.Disable;
+					return;
 				}else{
 					this.CheckStatus    = BtnStatus.Normal;
 					return;
 				}
 			}else if(Visibility == false){
 				// A hidden button is kept Disable so hover, key and mouse handlers do nothing. On
-				// show only High comes back. Any other saved state, Disable included, comes back
-				// as Normal.
+				// show High and Disable come back. Any other saved state comes back as Normal.
 				this.BeforeStatus = this.CheckStatus;
 				this.CheckStatus    = BtnStatus.Disable;
 			}
