@@ -175,7 +175,7 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl
 			// Index changes made by the keys in OnKeyDown also arrive here.
 			if( PStrReflect == true )
 			{
-				Combotext		= ComboBox.SelectedItem.ToString();
+				Combotext		= Convert.ToString(ComboBox.SelectedItem);
 				selectindex		= ComboBox.SelectedIndex;
 			}
 
@@ -304,6 +304,7 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl
 						ComboBox.SelectedIndex++;
 					break;
 			}
+			base.OnKeyDown(key);
 		} // OnKeyDown
 
 		/// <summary>
@@ -336,6 +337,7 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl
 			}
 
 			Invalidate();
+			base.OnLeave(e);
 		} // OnLeave
 
 		/// <summary>
@@ -345,6 +347,7 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl
 		protected override void OnEnter(EventArgs e)
 		{
 			Invalidate();
+			base.OnEnter(e);
 		} // OnEnter
 
 		/// <summary>
