@@ -718,6 +718,8 @@ System.EventArgs e);
             ColSetID colSet = GetColsetID(line);
             if ((colSet < 0) && (colSet >= ColSetID.COLSETMAX))
                 return;
+            if (colNo >= columns.Count)
+                return;
             // The background is drawn only when the column defines colours for this set. In Line
             // drop mode, the target row shows the drag-over image instead, with its end slices on
             // the first and last columns.
@@ -821,6 +823,8 @@ System.EventArgs e);
         {
             ColSetID colSet = GetColsetID(line);
             if ((colSet < 0) && (colSet >= ColSetID.COLSETMAX))
+                return;
+            if (colNo >= columns.Count)
                 return;
             // The colour list for the row's set needs BACKGROUND at index 0 and TEXT at index 1.
             // If the list is empty, neither background nor text is drawn for this cell.
@@ -1095,7 +1099,7 @@ System.EventArgs e);
             Rectangle focusRect;
             do
             {
-                if (FocusColumn == 0)
+                if (FocusColumn <= 0)
                     return;
                 if (columns[(FocusColumn - 1)].attribute[(int)MNColumn.COLUMN_ATTR.CANFOCUS] == false)
                     return;
@@ -2207,6 +2211,7 @@ System.EventArgs e);
             int oldLine = FocusLine;
             // The bottom row of the page. For TopLine 11 and DispLine 10, that is 20.
             int cursorline = TopLine + DispLine - 1;
+            if (cursorline > AllLine) cursorline = AllLine;
             if (FocusLine != cursorline)
                 FocusLine = cursorline;
             else
