@@ -126,7 +126,8 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl
 		private void DrawOneImage(PaintEventArgs pe)
 		{
 			Graphics g = pe.Graphics;
-			g.DrawImage(BGImage, 0, 0);
+			if(BGImage != null)
+				g.DrawImage(BGImage, 0, 0);
 		}
 		private Region GetOneImageRegion(Color col)
 		{
@@ -344,7 +345,8 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl
 			Graphics g;
 			// Keeps the source pixel format. The clear leaves anything outside the source area
 			// transparent.
-			destImg = new Bitmap(cutRect.Width, cutRect.Height, srcImg.PixelFormat);
+			destImg = new Bitmap(cutRect.Width, cutRect.Height,
+				((srcImg.PixelFormat & System.Drawing.Imaging.PixelFormat.Indexed) != 0) ? System.Drawing.Imaging.PixelFormat.Format32bppArgb : srcImg.PixelFormat);
 			g = Graphics.FromImage(destImg);
 			g.Clear(Color.Transparent);
 			g.DrawImage(srcImg, 0, 0, cutRect, GraphicsUnit.Pixel);
@@ -363,6 +365,7 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl
 			tb = new TextureBrush(img,WrapMode.Tile,src);
 			tb.TranslateTransform(dst.X%src.Width,dst.Y%src.Height);
 			g.FillRectangle(tb,dst);
+			tb.Dispose();
 			return true;
 		}
 		// 指定色以外のGraphicsPathを生成
@@ -381,7 +384,7 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl
 				for(int localX=0; localX < img.Width; localX++)
 				{
 					Color curPix = img.GetPixel(localX, localY);
-					if(curPix == col || (bTransparent && curPix.A == 0))
+					if(curPix.ToArgb() == col.ToArgb() || (bTransparent && curPix.A == 0))
 					{
 						if(identLength > 0)
 						{
