@@ -257,10 +257,10 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl
 				// 行をなくす
 				boxSize = 0;
 			}
-			else
+			else if( LineHeight != 0 )
 			{
-				// LineHeight must be nonzero once Max is positive, or this division throws. With
-				// Max at 0 or below, DispLine keeps its old value.
+				// The division runs only when LineHeight is nonzero. With Max at 0 or below, or
+				// LineHeight 0, DispLine keeps its old value.
 				this.PDispLine = Height / LineHeight;
 			}
 
