@@ -73,6 +73,11 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.Resource
             try
             {
                 Image image = (Image)filesRes.GetObject(filaname);
+                if (image == null)
+                {
+                    System.Diagnostics.Trace.WriteLine("Resource File reading error:(" + filaname + ")");
+                    return new Bitmap(10, 10);
+                }
 
                 // 画像キャッシュに登録する
                 images.Add(filaname, image);
