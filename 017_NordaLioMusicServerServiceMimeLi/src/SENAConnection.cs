@@ -221,7 +221,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 						Message=http.Body;								// ボディ部を取得
 						if(Message.CompareTo("") != 0)
 						{
-							bodyLen = Message.Length;						// 現在のボディ部の長さ
+							bodyLen = System.Text.Encoding.UTF8.GetByteCount(Message);	// 現在のボディ部の長さ
 						}
 						while(conLen > bodyLen)							// Streamスタイルでデータ受信
 						{
