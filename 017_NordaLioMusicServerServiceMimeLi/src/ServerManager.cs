@@ -486,7 +486,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                 body = recieveRequestMsg.Body;
                 if (body.CompareTo("") != 0)
                 {
-                    bodySize = body.Length;
+                    bodySize = System.Text.Encoding.UTF8.GetByteCount(body);
                 }
                 strBuf = "";
                 strBuf = recieveRequestMsg.GetHeaderValue("Expect");
