@@ -106,11 +106,16 @@ namespace NordaLio.MusicServer.Service.MimeLia
                 case PowerBroadcastStatus.Suspend:
                     OnStop();
                     break;
+                // A wake without user input brings only ResumeAutomatic; a user's wake brings
+                // ResumeSuspend after it, when the server may already run again.
+                case PowerBroadcastStatus.ResumeAutomatic:
                 case PowerBroadcastStatus.ResumeSuspend:
                     // Status is reset before restarting; OnStart then writes Process, then
                     // Succeeded or Failed.
-                    RegEdit.WriteStartupStatus(StartupStatus.Failed);
-                    OnStart(new string[] { "Restart" });
+                    if (UPnP == null) {
+                        RegEdit.WriteStartupStatus(StartupStatus.Failed);
+                        OnStart(new string[] { "Restart" });
+                    }
                     break;
                 // Stopping on the query means a refused suspend needs the restart below.
                 case PowerBroadcastStatus.QuerySuspend:
