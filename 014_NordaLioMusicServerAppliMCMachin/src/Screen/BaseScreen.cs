@@ -872,7 +872,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 
 			try
 			{
-				rKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Sony Corporation\\Mcrew Music Server\\WinPos");
+				rKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Sony Corporation\\Mcrew Music Server\\WinPos");
 				str = (string)rKey.GetValue("Equip", "0,0,0,0");
 				rKey.Close();
 
