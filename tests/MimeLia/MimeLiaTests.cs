@@ -199,6 +199,16 @@ namespace MimeLiaTests
 		}
 
 		[Fact]
+		public void SoapTakesAChunkedBody()
+		{
+			string body = "<?xml version=\"1.0\"?><s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><u:GetCurrentConnectionInfo xmlns:u=\"urn:schemas-upnp-org:service:ConnectionManager:1\"><ConnectionID>0</ConnectionID></u:GetCurrentConnectionInfo></s:Body></s:Envelope>";
+			string a = body.Substring(0, 100), b = body.Substring(100);
+			string r = Svc.Http(S.Soap, "POST " + S.Desc("MediaServer/ConnectionManager/control") + " HTTP/1.1\r\nHOST: 127.0.0.1\r\nCONTENT-TYPE: text/xml; charset=\"utf-8\"\r\nSOAPACTION: \"urn:schemas-upnp-org:service:ConnectionManager:1#GetCurrentConnectionInfo\"\r\nTransfer-Encoding: chunked\r\n\r\n"
+				+ a.Length.ToString("x") + "\r\n" + a + "\r\n" + b.Length.ToString("x") + "\r\n" + b + "\r\n0\r\n\r\n");
+			Assert.Contains("<Direction>Output</Direction>", r);
+		}
+
+		[Fact]
 		public void GenaSubscribeSendsInitialNotify()
 		{
 			TcpListener cb = new TcpListener(IPAddress.Loopback, 0);
@@ -274,6 +284,14 @@ namespace MimeLiaTests
 			Assert.Contains("<ClientName>Den</ClientName>", Assist("GetClientName", id));
 			Assert.StartsWith("HTTP/1.1 400", Assist("GetClientName", id, false));
 			Assert.StartsWith("HTTP/1.1 500", Assist("RegistClient", "<ClientID>02:00:00:00:00:02</ClientID><ClientName>K</ClientName><ClientNameReadOnly>maybe</ClientNameReadOnly>"));
+		}
+
+		[Fact]
+		public void AssistTakesABodyWithMultibyteText()
+		{
+			string id = "<ClientID>02:00:00:00:00:04</ClientID>";
+			Assert.StartsWith("HTTP/1.1 200 OK", Assist("RegistClient", id + "<ClientName>\u53f0\u6240</ClientName><ProfileCount>1</ProfileCount><ClientNameLimit>16</ClientNameLimit><ClientNameReadOnly>no</ClientNameReadOnly><ModelName>X</ModelName>"));
+			Assert.Contains("<ClientName>\u53f0\u6240</ClientName>", Assist("GetClientName", id));
 		}
 
 		// A PCM WAV file imported through the library (019) as the programs add one: the track is then in the
