@@ -167,7 +167,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 			// send response Thread control object
 			TerminateSOAPSendThread = false;
-			SOAPRequestInfoQueue = new Queue();
+			SOAPRequestInfoQueue = Queue.Synchronized(new Queue());
 		}
 		
 		/// <summary>
