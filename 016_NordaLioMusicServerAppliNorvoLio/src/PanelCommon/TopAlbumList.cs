@@ -218,8 +218,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
         private void Calc_TIMEs_width(String time) {
             if(TrackView == null) return;
             try {
-                Graphics gr = Graphics.FromHwnd(TrackView.Handle);
-                SizeF size = gr.MeasureString(time, SmallFont, new SizeF(TrackView.Width, TrackView.Height));
+                SizeF size;
+                using(Graphics gr = Graphics.FromHwnd(TrackView.Handle))
+                    size = gr.MeasureString(time, SmallFont, new SizeF(TrackView.Width, TrackView.Height));
                 if(size.Width > LongestTime) {
                     ChangeTIMEsWidth = true;
                     // Five pixels of padding are added, so a measured width of 57.3 becomes 62.
