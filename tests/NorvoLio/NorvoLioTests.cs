@@ -1,7 +1,11 @@
 using System;
+using System.Collections;
+using System.Drawing;
+using System.Reflection;
 using System.IO;
 using System.Windows.Forms;
 using NordaLio.MusicServer.Appli.NorvoLio;
+using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
 using Xunit;
@@ -32,6 +36,43 @@ namespace Tests.NorvoLio
 				Assert.True(launcher.IsDisposed);
 			}
 			finally { Directory.Delete(dir, true); }
+		}
+	}
+
+	public class ControlTests
+	{
+		// PageDown in a list whose rows do not fill the view moves the focus to the last row and selects it.
+		[Fact]
+		public void PageDownOnShortListSelectsLastRow()
+		{
+			MnResource.InitResource();
+			MnListView v = new MnListView();
+			v.columns.Add(new MnListView.MNColumn(100));
+			v.DispLine = 10;
+			for (int n = 0; n < 3; n++)
+			{
+				int i = v.items.Add(new MnListView.MNListItem());
+				v.items[i].data = n;
+				v.items[i].subitems.Add(new MnListView.MNLD_String("row" + n));
+			}
+			typeof(MnListView).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, new object[] { new KeyEventArgs(Keys.Next) });
+			ArrayList sel;
+			v.GetSelectline(out sel);
+			Assert.Equal(new object[] { 2 }, sel.ToArray());
+		}
+
+		// a control in the upper part of a dialog taller than two gradient bands gets the flat tiles
+		// above the band painted behind it
+		[Fact]
+		public void DialogBackgroundAboveTheGradientBand()
+		{
+			MnResource.InitResource();
+			using (Bitmap b = new Bitmap(200, 20))
+			using (Graphics g = Graphics.FromImage(b))
+			{
+				DialogScreen2.CntrlWhiteBackDraw(new Point(10, 60), new Size(200, 20), g, 400);
+				Assert.NotEqual(0, b.GetPixel(5, 5).A);
+			}
 		}
 	}
 }
