@@ -83,12 +83,12 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 
 			Mutex               retMutex;
 
-			// Unmanaged buffers are laid out by hand with 32-bit offsets. All of them are freed in
-			// finally, even when a step throws.
+			// Unmanaged buffers are laid out by hand with offsets that follow the pointer size. All
+			// of them are freed in finally, even when a step throws.
 			vbIA = Marshal.AllocHGlobal( Marshal.SizeOf( typeof( Byte ) )*6 );
-			vvEA = Marshal.AllocHGlobal( 32 );     // EXPLICIT_ACCESS
-			vvSD = Marshal.AllocHGlobal( 20 );     // SECURITY_DESCRIPTOR
-			vvSA = Marshal.AllocHGlobal( 12 );     // SECURITY_ATTRIBUTES
+			vvEA = Marshal.AllocHGlobal( 16 + 4 * IntPtr.Size );     // EXPLICIT_ACCESS
+			vvSD = Marshal.AllocHGlobal( 5 * IntPtr.Size );     // SECURITY_DESCRIPTOR
+			vvSA = Marshal.AllocHGlobal( 3 * IntPtr.Size );     // SECURITY_ATTRIBUTES
 			retMutex = null;
 
 			try {
@@ -117,14 +117,14 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				Marshal.WriteInt32( vvEA, 0, 0x001F0001 );     // アクセス権
 				Marshal.WriteInt32( vvEA, 4, 2 );              // アクセスモード
 				Marshal.WriteInt32( vvEA, 8, 0 );
-				Marshal.WriteIntPtr( vvEA, 12, IntPtr.Zero );
+				Marshal.WriteIntPtr( vvEA, 8 + IntPtr.Size, IntPtr.Zero );
 				// TRUSTEE構造体の生成
-				Marshal.WriteInt32( vvEA, 16, 0 );
-				Marshal.WriteInt32( vvEA, 20, 0 );
-				Marshal.WriteInt32( vvEA, 24, 5 );             // TRUSTEE_IS_WELL_KNOWN_GROUP
+				Marshal.WriteInt32( vvEA, 8 + 2 * IntPtr.Size, 0 );
+				Marshal.WriteInt32( vvEA, 12 + 2 * IntPtr.Size, 0 );
+				Marshal.WriteInt32( vvEA, 16 + 2 * IntPtr.Size, 5 );             // TRUSTEE_IS_WELL_KNOWN_GROUP
 				// The trustee points at the SID, so the SID must stay allocated until
 				// SetEntriesInAcl has copied it.
-				Marshal.WriteIntPtr( vvEA, 28, vviWorldSID );
+				Marshal.WriteIntPtr( vvEA, 16 + 3 * IntPtr.Size, vviWorldSID );
 
 				uint  vbvRet;
 				// DACLの生成
@@ -152,9 +152,9 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				}
 
 				// SECURITY_ATTRIBUTES構造体の生成
-				Marshal.WriteInt32( vvSA, 0, 12 );
-				Marshal.WriteIntPtr( vvSA, 4, vvSD );
-				Marshal.WriteInt32( vvSA, 8, 0 );
+				Marshal.WriteInt32( vvSA, 0, 3 * IntPtr.Size );
+				Marshal.WriteIntPtr( vvSA, IntPtr.Size, vvSD );
+				Marshal.WriteInt32( vvSA, 2 * IntPtr.Size, 0 );
 
 				// Mutexの生成
 				IntPtr mutexHandle;
