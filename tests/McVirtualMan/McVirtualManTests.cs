@@ -316,6 +316,52 @@ namespace McVirtualManTests
 				Assert.True(disc.Stop());
 			}
 		}
+
+		[Fact]
+		public void DeletingByIdsLeavesTracksNotAskedFor()
+		{
+			using (Lib l = Filled())
+			{
+				VirtualMusicLibrary m = l.Music;
+				Client c = m.AllClients.AddItem(new ClientParam("Room", "Room", "0011AABBCCDD"));
+				Func<PlayListCollection> lists = () => (PlayListCollection)c.ChildItems[0].ChildItems;
+				Assert.NotNull(lists().AddItem(new PlayListParam(ObjectClass.NormalPlayList, "Mix", "Mix")));
+				int[] ids = { m.AllTracks[0].ObjectID, m.AllTracks[1].ObjectID, m.AllTracks[2].ObjectID };
+				Assert.True(((TrackCollection)lists()[0].ChildItems).AddContainments(0, ids));
+				// one track of the list and one that is not in it
+				Assert.True(((TrackCollection)lists()[0].ChildItems).DeleteItemsFromObjectID(new[] { ids[2], ids[2] + 1000 }));
+				ObjectCollection left = lists()[0].ChildItems;
+				Assert.Equal(ids[0] + "," + ids[1], left[0].ObjectID + "," + left[1].ObjectID);
+				Assert.Equal(2, left.Count);
+			}
+		}
+
+		[Fact]
+		public void FindsTheITunesFolderAfterALongLine()
+		{
+			string music = VirtualMusicLibrary.GetMyMusicPath();
+			string dir = Path.Combine(music, "iTunes");
+			bool made = !Directory.Exists(dir);
+			Directory.CreateDirectory(dir);
+			string file = Path.Combine(dir, "iTunes Music Library.xml");
+			try
+			{
+				// a line longer than one 256-byte read before the music folder line
+				File.WriteAllText(file, "<plist><dict><key>Comment</key><string>" + new string('x', 300) + "</string>\n"
+					+ "<key>Music Folder</key><string>file://localhost/C:/Tunes/iTunes%20Music/</string>\n</dict></plist>\n");
+				string found = null;
+				System.Threading.Thread t = new System.Threading.Thread(() => found = VirtualMusicLibrary.GetiTuneDestAudioPath());
+				t.IsBackground = true;
+				t.Start();
+				Assert.True(t.Join(10000));
+				Assert.Equal("C:\\Tunes\\iTunes Music", found);
+			}
+			finally
+			{
+				File.Delete(file);
+				if (made) Directory.Delete(dir);
+			}
+		}
 	}
 
 	public class ServerTests
