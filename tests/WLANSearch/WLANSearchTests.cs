@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Threading;
 using NordaLio.MusicServer.Appli.McWLANSearch;
+using NordaLio.MusicServer.Appli.McWLANSearch.Common;
 using NordaLio.MusicServer.Appli.McWLANSearch.Dialog;
 using NordaLio.MusicServer.Appli.McWLANSearch.McVirtualMan;
 using NordaLio.MusicServer.Appli.McWLANSearch.Resource;
@@ -160,6 +161,38 @@ namespace Tests.WLANSearch
 			Assert.Null(got);
 			ssdp.parseSSDPPacket("HTTP/1.1 200 OK\r\nX-AV-Client-Info: av=5.0\r\nLocation: " + Url + "\r\n\r\n");
 			Assert.Equal(Url, got);
+		}
+
+		[Fact]
+		public void RetryAfterACancelledSearchStaysOnTheStartPage()
+		{
+			WLANSearchDlg dlg = new WLANSearchDlg();
+			bool start = false, error = true;
+			Show(dlg, 20, d =>
+			{
+				Click(d, "Next");
+				Click(d, "Cancel");
+				Until(() => Btn(d, "Retry").Visible);
+				typeof(WLANSearchDlg).GetField("timerCount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(d, 2);
+				Click(d, "Retry");
+				Until(() => Btn(d, "Next").Visible);
+				for (Stopwatch w = Stopwatch.StartNew(); w.Elapsed.TotalSeconds < 3.5; ) { Application.DoEvents(); Thread.Sleep(20); }
+				start = Btn(d, "Next").Visible;
+				error = Btn(d, "Retry").Visible;
+				d.Close();
+			});
+			Assert.True(start);
+			Assert.False(error);
+		}
+
+		[Fact]
+		public void SelfClosingPartsStayInTheirPanel()
+		{
+			Form f = new Form();
+			string xml = "<Panel id=\"P\"><MnButton id=\"a\" picName=\"dialog_bar_e.png\" pw=\"80\" ph=\"110\"/><MnButton id=\"b\" picName=\"dialog_bar_e.png\" pw=\"80\" ph=\"110\"/></Panel>";
+			MnPartsManager parts = new MnPartsManager(f, new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)), "P");
+			Assert.Same(f, ((Control)parts.GetPartsObj("a")).Parent);
+			Assert.Same(f, ((Control)parts.GetPartsObj("b")).Parent);
 		}
 	}
 }
