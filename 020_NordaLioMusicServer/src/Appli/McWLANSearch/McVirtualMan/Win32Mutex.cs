@@ -83,13 +83,13 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.McVirtualMan
             IntPtr pSidWorld = IntPtr.Zero;
             IntPtr pAcl = IntPtr.Zero;
 
-            // Buffer sizes match the layouts written below with 4-byte pointers: 6 bytes for the
-            // identifier authority, 32 for EXPLICIT_ACCESS (eight 4-byte fields), 20 for the
-            // security descriptor and 12 for SECURITY_ATTRIBUTES (length, pointer, flag).
+            // Buffer sizes match the layouts written below, which follow the pointer size: 6 bytes
+            // for the identifier authority, then EXPLICIT_ACCESS, the security descriptor and
+            // SECURITY_ATTRIBUTES (length, pointer, flag).
             IntPtr pIdentAuth = Marshal.AllocHGlobal(6);
-            IntPtr pEa = Marshal.AllocHGlobal(32);
-            IntPtr pSD = Marshal.AllocHGlobal(0x14);
-            IntPtr pSa = Marshal.AllocHGlobal(12);
+            IntPtr pEa = Marshal.AllocHGlobal(16 + 4 * IntPtr.Size);
+            IntPtr pSD = Marshal.AllocHGlobal(5 * IntPtr.Size);
+            IntPtr pSa = Marshal.AllocHGlobal(3 * IntPtr.Size);
 
             Mutex result = null;
 
@@ -107,11 +107,11 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.McVirtualMan
                 Marshal.WriteInt32(pEa, 0, 0x1F0001);//EXPLICIT_ACCESS.grfAccessPermissions
                 Marshal.WriteInt32(pEa, 4, 2);//EXPLICIT_ACCESS.grfAccessMode 2:SET_ACCESS
                 Marshal.WriteInt32(pEa, 8, 0);//EXPLICIT_ACCESS.grfInheritance
-                Marshal.WriteIntPtr(pEa, 12, IntPtr.Zero);//EXPLICIT_ACCESS.Trustee.pMultipleTrustee
-                Marshal.WriteInt32(pEa, 16, 0);//EXPLICIT_ACCESS.Trustee.MultipleTrusteeOperation
-                Marshal.WriteInt32(pEa, 20, 0);//EXPLICIT_ACCESS.Trustee.TrusteeForm
-                Marshal.WriteInt32(pEa, 24, 5);//EXPLICIT_ACCESS.Trustee.TrusteeType
-                Marshal.WriteIntPtr(pEa, 28, pSidWorld);//EXPLICIT_ACCESS.Trustee.ptstrName
+                Marshal.WriteIntPtr(pEa, 8 + IntPtr.Size, IntPtr.Zero);//EXPLICIT_ACCESS.Trustee.pMultipleTrustee
+                Marshal.WriteInt32(pEa, 8 + 2 * IntPtr.Size, 0);//EXPLICIT_ACCESS.Trustee.MultipleTrusteeOperation
+                Marshal.WriteInt32(pEa, 12 + 2 * IntPtr.Size, 0);//EXPLICIT_ACCESS.Trustee.TrusteeForm
+                Marshal.WriteInt32(pEa, 16 + 2 * IntPtr.Size, 5);//EXPLICIT_ACCESS.Trustee.TrusteeType
+                Marshal.WriteIntPtr(pEa, 16 + 3 * IntPtr.Size, pSidWorld);//EXPLICIT_ACCESS.Trustee.ptstrName
 
                 // SetEntriesInAcl returns its error code directly instead of through GetLastError,
                 // so res goes into the message.
@@ -134,10 +134,10 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.McVirtualMan
                     throw new ApplicationException("SetSecurityDescriptorDacl failed.(" + GetLastError().ToString() + ")");
                 }
 
-                Marshal.WriteInt32(pSa, 0, 12);//SECURITY_ATTRIBUTES.nLength
+                Marshal.WriteInt32(pSa, 0, 3 * IntPtr.Size);//SECURITY_ATTRIBUTES.nLength
                 // pSD is likewise only referenced and must outlive the CreateMutex call.
-                Marshal.WriteIntPtr(pSa, 4, pSD);//SECURITY_ATTRIBUTES.lpSecurityDescriptor
-                Marshal.WriteInt32(pSa, 8, 0);//SECURITY_ATTRIBUTES.bInheritHandle
+                Marshal.WriteIntPtr(pSa, IntPtr.Size, pSD);//SECURITY_ATTRIBUTES.lpSecurityDescriptor
+                Marshal.WriteInt32(pSa, 2 * IntPtr.Size, 0);//SECURITY_ATTRIBUTES.bInheritHandle
 
                 // CreateMutex returns a usable handle both for a new mutex and for an existing one
                 // of this name; only the last error tells them apart. For an existing mutex,
