@@ -240,7 +240,7 @@ namespace CompactDatabase
 					+ "(" + GetLastError().ToString() + ")");
 				}
 				// ERROR_ALREADY_EXISTS
-				if(GetLastError() == 183)
+				if(Marshal.GetLastWin32Error() == 183)
 				{
 					createdNew = false;
 				}

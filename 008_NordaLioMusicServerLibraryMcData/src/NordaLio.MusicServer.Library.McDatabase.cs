@@ -114,7 +114,7 @@ namespace NordaLio.MusicServer.Library.McDatabase
                 // existing one. The code treats 0xb7 from GetLastError as meaning the named mutex
                 // already existed, and must read it immediately after the call, before any other
                 // API can overwrite it.
-                if (GetLastError() == 0xb7)
+                if (Marshal.GetLastWin32Error() == 0xb7)
                 {
                     createdNew = false;
                 }

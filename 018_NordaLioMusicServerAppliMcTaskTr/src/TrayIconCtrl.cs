@@ -274,7 +274,7 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
                 // When the name already exists, CreateMutex still returns a handle and reports
                 // ERROR_ALREADY_EXISTS. initiallyOwned is then ignored, so the caller does not own
                 // the mutex.
-                if (GetLastError() == ERROR_ALREADY_EXISTS)
+                if (Marshal.GetLastWin32Error() == ERROR_ALREADY_EXISTS)
                 {
                     createdNew = false;
                 }

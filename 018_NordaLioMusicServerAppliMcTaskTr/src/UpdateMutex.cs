@@ -142,7 +142,7 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
                     throw new ApplicationException(msg);
                 }
 
-                if (GetLastError() == 183/*ERROR_ALREADY_EXISTS*/)
+                if (Marshal.GetLastWin32Error() == 183/*ERROR_ALREADY_EXISTS*/)
                     createdNew = false;
 
                 else

@@ -166,7 +166,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				// Must be read straight after CreateMutex. A non-zero handle with
 				// ERROR_ALREADY_EXISTS means an existing mutex was opened, and in that case
 				// initiallyOwned is ignored.
-				if (GetLastError() == ERROR_ALREADY_EXISTS) 
+				if (Marshal.GetLastWin32Error() == ERROR_ALREADY_EXISTS) 
 				{
 					createdNew = false;
 				}

@@ -148,7 +148,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.McVirtualMan
                     throw new ApplicationException("CreateMutex failed.(" + GetLastError().ToString() + ")");
                 }
 
-                if (GetLastError() == (uint)0xb7)//ERROR_ALREADY_EXISTS
+                if (Marshal.GetLastWin32Error() == 0xb7)//ERROR_ALREADY_EXISTS
                 {
                     createdNew = false;
                 }
