@@ -297,9 +297,14 @@ namespace Tests.IcfSetting
 			for (DateTime end = DateTime.Now.AddSeconds(60); (ICFSetting2.screenMan == null || !ICFSetting2.screenMan.MainScreen.Visible) && DateTime.Now < end; ) Thread.Sleep(50);
 			Assert.Equal(new[] { S2("Error4_1") }, Answering(() => main.Invoke(null, null)));
 			Form f = ICFSetting2.screenMan.MainScreen;
+			string log = Dir + "run/MCFirewallSettingGuide.log";
+			int before = File.Exists(log) ? File.ReadAllLines(log).Length : 0;
 			f.Invoke((MethodInvoker)(() => Answering(() => Call(f, "BaseCancel"))));
 			f.BeginInvoke((MethodInvoker)f.Close);
 			Assert.True(first.WaitOne(30000));
+			// Cancel starts the guide too: its line is waited for here, not counted by the next test
+			for (DateTime end = DateTime.Now.AddSeconds(30); (!File.Exists(log) || File.ReadAllLines(log).Length == before) && DateTime.Now < end; ) Thread.Sleep(100);
+			Assert.Equal(before + 1, File.ReadAllLines(log).Length);
 		}
 	}
 
