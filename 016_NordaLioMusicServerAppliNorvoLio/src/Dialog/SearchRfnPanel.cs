@@ -743,36 +743,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                             break;
                     }
 
-                    switch (ProPanel.ProProperty)
-                    {
-                        case Property.Genre:
-                            s = new string[RfnSearch.AllGenres.Count];
-                            for (int num = 0; num < RfnSearch.AllGenres.Count; num++)
-                            {
-                                s[num] = RfnSearch.AllGenres[num].Name;
-                            }
-                            ProPanel.Prolist = s;
-                            break;
-
-                        case Property.Artist1:
-                            s = new string[RfnSearch.AllArtists.Count];
-                            for (int num = 0; num < RfnSearch.AllArtists.Count; num++)
-                            {
-                                s[num] = RfnSearch.AllArtists[num].Name;
-                            }
-                            ProPanel.Prolist = s;
-                            break;
-
-                        case Property.DiscName:
-                            s = new string[RfnSearch.AllDiscs.Count];
-                            for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
-                            {
-                                s[num] = RfnSearch.AllDiscs[num].Name;
-                            }
-                            ProPanel.Prolist = s;
-                            break;
-
-                    }
+                    SetProList();
 
                     OnRfnSerch(new RfnSerchEventArgs(RfnSearch.AllTracks));
 
@@ -844,38 +815,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
                     RfnSearch.SetFilter(DownPanel.DownProperty, DownPanel.Selstr);
 
-                    string[] s = null;
-
-                    switch (ProPanel.ProProperty)
-                    {
-                        case Property.Genre:
-                            s = new string[RfnSearch.AllGenres.Count];
-                            for (int num = 0; num < RfnSearch.AllGenres.Count; num++)
-                            {
-                                s[num] = RfnSearch.AllGenres[num].Name;
-                            }
-                            ProPanel.Prolist = s;
-                            break;
-
-                        case Property.Artist1:
-                            s = new string[RfnSearch.AllArtists.Count];
-                            for (int num = 0; num < RfnSearch.AllArtists.Count; num++)
-                            {
-                                s[num] = RfnSearch.AllArtists[num].Name;
-                            }
-                            ProPanel.Prolist = s;
-                            break;
-
-                        case Property.DiscName:
-                            s = new string[RfnSearch.AllDiscs.Count];
-                            for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
-                            {
-                                s[num] = RfnSearch.AllDiscs[num].Name;
-                            }
-                            ProPanel.Prolist = s;
-                            break;
-
-                    }
+                    SetProList();
                 }
                 else
                 {
@@ -928,39 +868,47 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
                 RfnSearch.SetFilter(TopPanel.TopProperty, TopPanel.Selstr);
 
-                string[] s = null;
-
-                switch (ProPanel.ProProperty)
-                {
-                    case Property.Genre:
-                        s = new string[RfnSearch.AllGenres.Count];
-                        for (int num = 0; num < RfnSearch.AllGenres.Count; num++)
-                        {
-                            s[num] = RfnSearch.AllGenres[num].Name;
-                        }
-                        ProPanel.Prolist = s;
-                        break;
-
-                    case Property.Artist1:
-                        s = new string[RfnSearch.AllArtists.Count];
-                        for (int num = 0; num < RfnSearch.AllArtists.Count; num++)
-                        {
-                            s[num] = RfnSearch.AllArtists[num].Name;
-                        }
-                        ProPanel.Prolist = s;
-                        break;
-
-                    case Property.DiscName:
-                        s = new string[RfnSearch.AllDiscs.Count];
-                        for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
-                        {
-                            s[num] = RfnSearch.AllDiscs[num].Name;
-                        }
-                        ProPanel.Prolist = s;
-                        break;
-                }
+                SetProList();
 
                 OnRfnSerch(new RfnSerchEventArgs(RfnSearch.AllTracks));
+            }
+        }
+
+        // ------------------------------------
+        // プロ部リストを今の絞り込みで作り直す
+        // ------------------------------------
+        void SetProList()
+        {
+            string[] s = null;
+
+            switch (ProPanel.ProProperty)
+            {
+                case Property.Genre:
+                    s = new string[RfnSearch.AllGenres.Count];
+                    for (int num = 0; num < RfnSearch.AllGenres.Count; num++)
+                    {
+                        s[num] = RfnSearch.AllGenres[num].Name;
+                    }
+                    ProPanel.Prolist = s;
+                    break;
+
+                case Property.Artist1:
+                    s = new string[RfnSearch.AllArtists.Count];
+                    for (int num = 0; num < RfnSearch.AllArtists.Count; num++)
+                    {
+                        s[num] = RfnSearch.AllArtists[num].Name;
+                    }
+                    ProPanel.Prolist = s;
+                    break;
+
+                case Property.DiscName:
+                    s = new string[RfnSearch.AllDiscs.Count];
+                    for (int num = 0; num < RfnSearch.AllDiscs.Count; num++)
+                    {
+                        s[num] = RfnSearch.AllDiscs[num].Name;
+                    }
+                    ProPanel.Prolist = s;
+                    break;
             }
         }
 
