@@ -416,6 +416,22 @@ namespace NordaLio.MusicServer.Service.MimeLia
 		}
 
 		/// <summary>
+		/// 通知先の"ホスト[:ポート]"をIPアドレスとポートに分けます。ポート省略時はHTTPの既定ポート。
+		/// </summary>
+		private static void SplitHost(string sHost, out string sIP, out string sPort)
+		{
+			int nSep = sHost.IndexOf(":", 0);
+			if (nSep < 0) {
+				sIP = sHost;
+				sPort = "80";
+			}
+			else {
+				sIP = sHost.Substring(0, nSep);
+				sPort = sHost.Substring(nSep+1, sHost.Length-(nSep+1));
+			}
+		}
+
+		/// <summary>
 		/// 通知要求登録端末にNotifyを送信し、応答データを受け取ります。
 		/// </summary>
 		protected int SendGENANotify(string[] variableName, string[] str)
@@ -479,16 +495,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					}
 					//送信データ作成
 					//通知用IPアドレス,ポート取得
-					nSep1 = sHost.IndexOf(":", 0);
-					if (nSep1 < 0) {
-						//ポート省略時はHTTPの既定ポート
-						sIP = sHost;
-						sPort = "80";
-					}
-					else {
-						sIP = sHost.Substring(0, nSep1);
-						sPort = sHost.Substring(nSep1+1, sHost.Length-(nSep1+1));
-					}
+					SplitHost(sHost, out sIP, out sPort);
 					try {
 						nPort = System.Convert.ToInt32(sPort);
 					}
@@ -626,16 +633,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 						}
 						//送信データ作成
 						//通知用IPアドレス,ポート取得
-						nSep1 = sHost.IndexOf(":",0);
-						if (nSep1 < 0) {
-							//ポート省略時はHTTPの既定ポート
-							sIP = sHost;
-							sPort = "80";
-						}
-						else {
-							sIP = sHost.Substring(0,nSep1);
-							sPort = sHost.Substring(nSep1+1, sHost.Length-(nSep1+1));
-						}
+						SplitHost(sHost, out sIP, out sPort);
 						try {
 							nPort = System.Convert.ToInt32(sPort);
 						}
