@@ -173,6 +173,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Screen
 
 			// Runs after InitializeComponent, so the bars use the 640 by 640 client size it sets.
 			StaticDataMake();
+			ResizeRectCulc();
 
 			this.Resize += new EventHandler(SearchDlg_Resize);
 
@@ -317,7 +318,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Screen
 					// The text starts 3 pixels right of the active icon and is centred vertically
 					// using its measured height.
 					g.DrawString(PTitleStr, PStrFont, bruAct,
-						PTitleX + PTitleimgA.Width + 3,
+						PTitleX + (PTitleimgA != null ? PTitleimgA.Width : 0) + 3,
 						((float)HeaderImageH - sf.Height)/ 2);
 				}
 
@@ -335,7 +336,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Screen
 					sf = g.MeasureString(PTitleStr, PStrFont,
 						new SizeF(Width, Height));
 					g.DrawString(PTitleStr, PStrFont, bruNAc,
-						PTitleX + PTitleimgA.Width + 3,
+						PTitleX + (PTitleimg != null ? PTitleimg.Width : 0) + 3,
 						((float)HeaderImageH - sf.Height) / 2);
 				}
 
