@@ -1,6 +1,7 @@
 #!/usr/bin/env python3
 # Stands in for the wireless audio client on the network: answers each SSDP M-SEARCH sent to
-# 239.255.255.250:1900 with an X-AV-Client-Info header and the Location given as argument 1.
+# 239.255.255.250:1900 with an X-AV-Client-Info header naming the maker and model that the search asks
+# for, and the Location given as argument 1.
 # Run it inside the same network namespace as the searching program.
 import socket, struct, sys
 s = socket.socket(socket.AF_INET, socket.SOCK_DGRAM)
@@ -11,4 +12,4 @@ while True:
     data, peer = s.recvfrom(10240)
     if data.startswith(b'M-SEARCH'):
         print('M-SEARCH from %s:%d' % peer, flush=True)
-        s.sendto(('HTTP/1.1 200 OK\r\nST: upnp:rootdevice\r\nX-AV-Client-Info: av=5.0; mn="wireless client"\r\nLocation: %s\r\n\r\n' % sys.argv[1]).encode(), peer)
+        s.sendto(('HTTP/1.1 200 OK\r\nST: upnp:rootdevice\r\nX-AV-Client-Info: av=5.0; cn="SonyCorporation"; mn="CPF-IX001"\r\nLocation: %s\r\n\r\n' % sys.argv[1]).encode(), peer)

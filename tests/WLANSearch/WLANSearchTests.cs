@@ -19,6 +19,7 @@ namespace Tests.WLANSearch
 	{
 		static readonly string Stubs = Path.Combine(Path.GetDirectoryName(typeof(WLANSearchTests).Assembly.Location), "..", "stubs");
 		const string Url = "http://127.0.0.1:8080/wlan/setup.html";
+		const string Client = "av=5.0; cn=\"SonyCorporation\"; mn=\"CPF-IX001\""; // the maker and model the search asks for
 		readonly string dir = Path.Combine(Path.GetTempPath(), "wlan" + Guid.NewGuid().ToString("N"));
 		readonly string log;
 		Process responder;
@@ -157,9 +158,11 @@ namespace Tests.WLANSearch
 			SSDPControl ssdp = new SSDPControl("127.0.1.1");
 			ssdp.WLAN_URLGet += l => got = l;
 			ssdp.parseSSDPPacket("HTTP/1.1 200 OK\r\nLocation: " + Url + "\r\n\r\n");
-			ssdp.parseSSDPPacket("HTTP/1.1 200 OK\r\nX-AV-Client-Info: av=5.0\r\n\r\n");
-			Assert.Null(got);
+			ssdp.parseSSDPPacket("HTTP/1.1 200 OK\r\nX-AV-Client-Info: " + Client + "\r\n\r\n");
 			ssdp.parseSSDPPacket("HTTP/1.1 200 OK\r\nX-AV-Client-Info: av=5.0\r\nLocation: " + Url + "\r\n\r\n");
+			ssdp.parseSSDPPacket("HTTP/1.1 200 OK\r\nX-AV-Client-Info: av=5.0; cn=\"SonyCorporation\"\r\nLocation: " + Url + "\r\n\r\n");
+			Assert.Null(got);
+			ssdp.parseSSDPPacket("HTTP/1.1 200 OK\r\nX-AV-Client-Info: " + Client + "\r\nLocation: " + Url + "\r\n\r\n");
 			Assert.Equal(Url, got);
 		}
 

@@ -177,8 +177,8 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			}
 
 			/// <summary>
-			/// Always returns 0. A response is reported only when it has both a non-empty
-			/// X-AV-Client-Info and a non-empty Location.
+			/// Always returns 0. A response is reported only when its X-AV-Client-Info names both
+			/// the maker and the CPF-IX001 model, and its Location is not empty.
 			/// </summary>
 			public int parseSSDPPacket(string sSSDP)
 			{
@@ -194,12 +194,12 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				{
 					return iRet;
 				}
-				if (X_AV_Client_Info_SonyCorporation == 0)
+				if (X_AV_Client_Info_SonyCorporation < 0)
 				{
 				    //　このアプリが検索するのはSony製クレードルのみ
 					return iRet;
 				}
-				if (X_AV_Client_Info_CPFIX == 0)
+				if (X_AV_Client_Info_CPFIX < 0)
 				{
 				    //　このアプリが検索するのはCPF-IX制限つきの機器のみ
 					return iRet;
