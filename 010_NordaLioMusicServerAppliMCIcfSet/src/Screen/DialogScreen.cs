@@ -128,6 +128,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 
 			// テーブルヘッダー.
 			StaticDataMake();
+			ResizeRectCulc();
 
 			// OnResize applies Limit before base.OnResize raises this event, so the handler always
 			// sees the clamped size.
@@ -269,7 +270,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 					leng	= g.MeasureString( PTitleStr, PStrFont, new SizeF(Width, Height) );
 					// ウインドウのタイトル文字列.
 					g.DrawString(PTitleStr, PStrFont,stringcolbgray,
-						PTitleX + (PTitleimgA != null ? PTitleimgA.Width : 0) + 3, ( HeaderImageH - leng.Height ) / 2);
+						PTitleX + (PTitleimg != null ? PTitleimg.Width : 0) + 3, ( HeaderImageH - leng.Height ) / 2);
 				}
 				// フッター.
 				FootBar.LinePaintG( g );
