@@ -1,0 +1,18 @@
+// Copied from NordaLio.MusicServer.Appli.MCInstall/src/MnControl/ScrollChangeEventArgs.cs for MCIcfSetting (namespace renamed).
+using System;
+
+namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl
+{
+	/// <summary>
+	/// Summary description for ScrollChangeEventArgs.
+	/// </summary>
+	public class ScrollChangeEventArgs : EventArgs
+	{
+		/// <summary>
+		/// Carries no data; handlers learn only that scrolling changed.
+		/// </summary>
+		public ScrollChangeEventArgs()
+		{
+		}
+	}
+}
