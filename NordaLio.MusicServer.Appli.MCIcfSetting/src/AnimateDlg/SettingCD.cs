@@ -32,7 +32,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.AnimateDlg
 		public static ManualResetEvent manualEvent;
 
 		public delegate void AnimeDlgStopEventHandler( object sender, EventArgs e );
-		private AnimeDlgStopEventHandler bv;
+		private AnimeDlgStopEventHandler _animeDlgStop;
 		#endregion
 
 		#region ウインドウハンドル関係のメソッド
@@ -253,7 +253,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.AnimateDlg
 		//動作中止イベント通知
 		private void OnAnimeDlgStop( EventArgs e )
 		{
-			if ( bv != null ) bv( this, e );
+			if ( _animeDlgStop != null ) _animeDlgStop( this, e );
 		}
 
 		//動作中止のディレゲートの定義
@@ -261,9 +261,9 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.AnimateDlg
 		{
 			// Synchronized locks this instance, so add and remove do not race.
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add{ bv += value; }
+			add{ _animeDlgStop += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove{ bv -= value; }
+			remove{ _animeDlgStop -= value; }
 		}
 
 		//アニメーションダイアログを閉じる

@@ -561,7 +561,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 		#region ApliCloseイベント
 
 
-		private MessageDlgCloseEventHandler bk;
+		private MessageDlgCloseEventHandler apliCloseHandler;
 
 		/// <summary>
 		/// イベントアーギュメント
@@ -602,19 +602,19 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 		{
 			add
 			{
-				// The lock serializes concurrent add and remove on bk.
+				// The lock serializes concurrent add and remove on apliCloseHandler.
 				lock(this)
 				{
-					bk = (MessageDlgCloseEventHandler)
-						System.Delegate.Combine(bk, value);
+					apliCloseHandler = (MessageDlgCloseEventHandler)
+						System.Delegate.Combine(apliCloseHandler, value);
 				}
 			}
 			remove
 			{
 				lock(this)
 				{
-					bk = (MessageDlgCloseEventHandler)
-						System.Delegate.Remove(bk, value);
+					apliCloseHandler = (MessageDlgCloseEventHandler)
+						System.Delegate.Remove(apliCloseHandler, value);
 				}
 			}
 		}
@@ -630,10 +630,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 		/// <param name="e"></param>
 		private void OnApliClose(MessageDlgCloseEventArgs e)
 		{
-			// bk is null while there are no subscribers.
-			if(bk != null)
+			// apliCloseHandler is null while there are no subscribers.
+			if(apliCloseHandler != null)
 			{
-				bk(this, e);
+				apliCloseHandler(this, e);
 			}
 		}
 

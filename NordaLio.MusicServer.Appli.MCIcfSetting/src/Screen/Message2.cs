@@ -41,15 +41,15 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 		private Image TitleOnImage = null,TitleOffImage;
 		private ResourceManager LocRM = null;
 		private string[] m_string = new string[10];
-        private MessageDlgCloseEventHandler v;
+        private MessageDlgCloseEventHandler apliCloseHandler;
 			
 		// event hangler
 		public delegate void MessageDlgCloseEventHandler(object sender, EventArgs e);
 		public event MessageDlgCloseEventHandler ApliClose
 		{
-			// Subscribers are kept in v, and OnApliClose invokes them.
-			add {v =(MessageDlgCloseEventHandler) Delegate.Combine(v, value);} 
-			remove {v =(MessageDlgCloseEventHandler) Delegate.Remove(v,value);}
+			// Subscribers are kept in apliCloseHandler, and OnApliClose invokes them.
+			add {apliCloseHandler =(MessageDlgCloseEventHandler) Delegate.Combine(apliCloseHandler, value);} 
+			remove {apliCloseHandler =(MessageDlgCloseEventHandler) Delegate.Remove(apliCloseHandler,value);}
 		}
 		
 		public Message2()
@@ -379,9 +379,9 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 		}
 		private void OnApliClose(MessageDlgCloseEventArgs e)
 		{
-			if (v != null)
+			if (apliCloseHandler != null)
 			{
-				v(this, e);
+				apliCloseHandler(this, e);
 			}
 		}
 		public class MessageDlgCloseEventArgs : System.EventArgs 

@@ -562,7 +562,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 		#region ApliCloseイベント
 
 
-		private MessageDlgCloseEventHandler bk;
+		private MessageDlgCloseEventHandler apliCloseHandler;
 
 		/// <summary>
 		/// イベントアーギュメント
@@ -603,19 +603,19 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 		{
 			add
 			{
-				// The lock serializes concurrent add and remove on bk.
+				// The lock serializes concurrent add and remove on apliCloseHandler.
 				lock(this)
 				{
-					bk = (MessageDlgCloseEventHandler)
-						System.Delegate.Combine(bk, value);
+					apliCloseHandler = (MessageDlgCloseEventHandler)
+						System.Delegate.Combine(apliCloseHandler, value);
 				}
 			}
 			remove
 			{
 				lock(this)
 				{
-					bk = (MessageDlgCloseEventHandler)
-						System.Delegate.Remove(bk, value);
+					apliCloseHandler = (MessageDlgCloseEventHandler)
+						System.Delegate.Remove(apliCloseHandler, value);
 				}
 			}
 		}
@@ -631,10 +631,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 		/// <param name="e"></param>
 		private void OnApliClose(MessageDlgCloseEventArgs e)
 		{
-			// bk is null while there are no subscribers.
-			if(bk != null)
+			// apliCloseHandler is null while there are no subscribers.
+			if(apliCloseHandler != null)
 			{
-				bk(this, e);
+				apliCloseHandler(this, e);
 			}
 		}
 

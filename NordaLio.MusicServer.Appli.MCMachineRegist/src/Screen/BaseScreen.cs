@@ -212,7 +212,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 		
 		public delegate void ApliCloseEventHandler(Object sender, ApliCloseEventArgs e);
 	
-		private ApliCloseEventHandler bg;
+		private ApliCloseEventHandler apliCloseHandler;
 		
 		public BaseScreen()
 		{
@@ -1146,7 +1146,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 					// The position is saved before Close so that DesktopBounds still holds the
 					// current location.
 					BaseCancel();
-					bg(this, null);
+					apliCloseHandler(this, null);
 					Close();
 					return;
 				}
@@ -1162,7 +1162,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 						}
 					}
 					BaseClose();
-					bg(this, null);
+					apliCloseHandler(this, null);
 					Close();
 					return;
 				}
@@ -1258,7 +1258,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 			if(this.CancelActiveBtn.Focused || this.CancelNonActiveBtn.Focused)
 			{
 				BaseCancel();
-				bg(this, null);
+				apliCloseHandler(this, null);
 				Close();
 				return;
 			}
@@ -1266,7 +1266,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 			if(this.CloseBtn.Focused)
 			{
 				BaseClose();
-				bg(this, null);
+				apliCloseHandler(this, null);
 				Close();
 			}
 		}
@@ -1676,22 +1676,22 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 		}
 		
 		/// <summary>
-		/// Subscribers are kept in bg, which the close paths call directly.
+		/// Subscribers are kept in apliCloseHandler, which the close paths call directly.
 		/// </summary>
 		public event ApliCloseEventHandler ApliClose{
 			add{
-				bg += new ApliCloseEventHandler(value);
+				apliCloseHandler += new ApliCloseEventHandler(value);
 			}
 			remove{
-				bg -= new ApliCloseEventHandler(value);
+				apliCloseHandler -= new ApliCloseEventHandler(value);
 			}
 		}
 
 		private void OnApliClose(ApliCloseEventArgs e)
 		{
-			if(bg != null)
+			if(apliCloseHandler != null)
 			{
-				bg(this, e);
+				apliCloseHandler(this, e);
 			}
 		}
 
