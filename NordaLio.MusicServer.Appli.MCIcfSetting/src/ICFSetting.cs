@@ -283,7 +283,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting
                 //check Process list
                 string sProcessName;
 		        string sWindowTitle;
-				bool bMen  = false;
+				bool bFound  = false;
 		        System.Diagnostics.Process[] Proc;
 		        Proc = System.Diagnostics.Process.GetProcesses();    
                 foreach (System.Diagnostics.Process p in Proc)
@@ -300,7 +300,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting
                         if(sProcessName.ToUpper() == "MCIcfSetting".ToUpper() && 
                            sWindowTitle.ToUpper() == sManagerWindowTitle.ToUpper())
                         {
-                            bMen  = true; 
+                            bFound  = true; 
                             IntPtr winH;
                             winH = FindWindow(null, sWindowTitle);
                             // A matching but hidden window still counts as found, so nothing is
@@ -313,7 +313,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting
                         }
                     }         
 		        }
-                if(!bMen)
+                if(!bFound)
                 {
                     // Activate Service already Exists
                     string[] sMessage4_1 = new string[10];

@@ -297,23 +297,23 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
         {
             try
             {
-                string svi = null;
+                string installPath = null;
                 RegistryKey regKeyKey
                     = Registry.LocalMachine.CreateSubKey(REG_SUBKEY);
-                svi = (string)regKeyKey.GetValue(INST_REG_VALNAME);
+                installPath = (string)regKeyKey.GetValue(INST_REG_VALNAME);
                 if (regKeyKey != null)
                 {
                     regKeyKey.Close();
                 }
 
-                if (svi == null)
+                if (installPath == null)
                 {
                     // The backslash is appended so callers can concatenate sub-paths such as DB\
                     // directly.
                     return Application.StartupPath + "\\";
                 }
 
-                return svi;
+                return installPath;
             }
             catch
             {

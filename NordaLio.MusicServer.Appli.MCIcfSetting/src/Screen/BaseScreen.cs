@@ -1236,11 +1236,11 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Screen
 				for(int i=0;i<3;i++){
 					scr_buffer[i] = 0;
 
-					int ptrfid = scr_reg.IndexOf(',');
-					if(ptrfid > 0){
-						string num_string = scr_reg.Remove(ptrfid);
+					int commaIndex = scr_reg.IndexOf(',');
+					if(commaIndex > 0){
+						string num_string = scr_reg.Remove(commaIndex);
 						scr_buffer[i] = Int32.Parse(num_string);
-						scr_reg = scr_reg.Remove(0,ptrfid + 1);
+						scr_reg = scr_reg.Remove(0,commaIndex + 1);
 						index++;
 					}
 				}

@@ -906,8 +906,8 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 
 		private	void		RunFirewallSettingDlg()
 		{
-			string	flp = null;
-			string	slp = null;
+			string	installPath = null;
+			string	guidePath = null;
 
 			// ガイドを起動
 			if( launchmode == 2 || launchmode == 0) // 開かなかったとき或いは呼ばなかったとき
@@ -916,7 +916,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 				try
 				{
 					rk	= Registry.LocalMachine.OpenSubKey(RegKeyNameServer);
-					flp	= (string)rk.GetValue(INSTALLName);
+					installPath	= (string)rk.GetValue(INSTALLName);
 					rk.Close();
 				}
 				catch
@@ -932,7 +932,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 					}
 					return;
 				}
-				if(File.Exists(flp + GUIDE_FILE_NAME) == false)
+				if(File.Exists(installPath + GUIDE_FILE_NAME) == false)
 				{
 					if(MessageDialog == null)
 					{
@@ -947,11 +947,11 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 				}
 				
 
-				slp	= flp + GUIDE_FILE_NAME;
+				guidePath	= installPath + GUIDE_FILE_NAME;
 				bool	bret = false;
 				try{
 					Process		p = new Process();
-					p.StartInfo.FileName = slp;
+					p.StartInfo.FileName = guidePath;
 					bret = p.Start();
 				}
 				catch
