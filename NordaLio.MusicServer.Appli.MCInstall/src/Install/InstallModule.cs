@@ -1088,21 +1088,21 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Install
 					if (str2.ToUpper()== "Setting File Maintenance".ToUpper())
 					{
 						string Inst_IS12fix_app;
-						string AppWill;
+						string setupIniPath;
 						Inst_IS12fix_app = GetFixInstallshieldInfoPathApp();
-						AppWill = LaunchProgram;
-						AppWill = AppWill.ToUpper();
+						setupIniPath = LaunchProgram;
+						setupIniPath = setupIniPath.ToUpper();
 						// Both sides are upper-cased so the swap matches whatever case the
 						// settings file used. The copied path therefore ends up upper case, which
 						// the file system accepts.
-						AppWill = AppWill.Replace( "ProcessTerminate.exe".ToUpper() , "Setup.ini".ToUpper() );
+						setupIniPath = setupIniPath.Replace( "ProcessTerminate.exe".ToUpper() , "Setup.ini".ToUpper() );
 						
 						//書き込み禁止属性をはずしてファイル削除と再コピー
 						if (File.Exists(Inst_IS12fix_app))
 						{
 							File.SetAttributes( Inst_IS12fix_app, FileAttributes.Normal );
 							File.Delete(Inst_IS12fix_app);
-							File.Copy( AppWill, Inst_IS12fix_app );
+							File.Copy( setupIniPath, Inst_IS12fix_app );
 						}
 						ContinueFlag=false;
 					}

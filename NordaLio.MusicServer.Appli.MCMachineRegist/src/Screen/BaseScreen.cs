@@ -415,12 +415,12 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 			ScrollView.TabStop = false;
 			ScrollView.VsclBar.TabStop = false;
 
-			Image _V = MnResource.GetPicture("scrollpng");
+			Image sclImage = MnResource.GetPicture("scrollpng");
 			
-			ScrollView.VsclBar.TopBtnSet	= MnPaintLib.CreateClipImage(_V	, 0  , 0, 12, 40);
-			ScrollView.VsclBar.BottomBtnSet	= MnPaintLib.CreateClipImage(_V	, 1 * 12, 0, 12, 40);
-			ScrollView.VsclBar.SclBarImage	= MnPaintLib.CreateClipImage(_V	, 2 * 14, 0, 14, 8);
-			ScrollView.VsclBar.SclBoxImage	= MnPaintLib.CreateClipImage(_V	, 44, 0, 14, 8);
+			ScrollView.VsclBar.TopBtnSet	= MnPaintLib.CreateClipImage(sclImage	, 0  , 0, 12, 40);
+			ScrollView.VsclBar.BottomBtnSet	= MnPaintLib.CreateClipImage(sclImage	, 1 * 12, 0, 12, 40);
+			ScrollView.VsclBar.SclBarImage	= MnPaintLib.CreateClipImage(sclImage	, 2 * 14, 0, 14, 8);
+			ScrollView.VsclBar.SclBoxImage	= MnPaintLib.CreateClipImage(sclImage	, 44, 0, 14, 8);
 			ScrollView.VsclBar.Max			= SCL_MAX;
 			ScrollView.VsclBar.LineHeight	= SCL_LINEHEIGHT;
 			ScrollView.VsclBar.MoveDispLine(1);
