@@ -84,8 +84,8 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting
             OSVERSIONINFOEX osInfo = new OSVERSIONINFOEX();
             osInfo.dwOSVersionInfoSize = Marshal.SizeOf(typeof(OSVERSIONINFOEX));
             GetVersionEx(ref osInfo);
-            OS_Major_Ver = (int)osInfo.dwMajorVersion;
-            OS_Minor_Ver = (int)osInfo.dwMinorVersion;                        
+            OS_Major_Ver = osInfo.dwMajorVersion;
+            OS_Minor_Ver = osInfo.dwMinorVersion;                        
         }
         #endregion  Method "GetOSVerEx"
 		

@@ -694,7 +694,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
                         {
                             // Port must be at least as long as the index of the matching name, or
                             // an exception ends up in the error dialog.
-                            k = (int)Port[i];
+                            k = Port[i];
                             a = k.ToString();
                             regKey.SetValue(REG_VALNAME1, a);
                             break;
@@ -719,7 +719,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
                     {
                         if (s1 == "[Mcrew Music Server]HTTP Server[HTTPS]")
                         {
-                            k = (int)Port[i];
+                            k = Port[i];
                             a = k.ToString();
                             regKey.SetValue(REG_VALNAME9, a);
                             break;
@@ -745,7 +745,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
                     {
                         if (s1 == "[Mcrew Music Server]UPnP Server[SOAP]")
                         {
-                            k = (int)Port[i];
+                            k = Port[i];
                             a = k.ToString();
                             regKey.SetValue(REG_VALNAME1, a);
                             break;
@@ -772,7 +772,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
                     {
                         if (s1 == "[Mcrew Webradio Server]SPECIFIC[TCP]")
                         {
-                            k = (int)Port[i];
+                            k = Port[i];
                             regKey.SetValue(REG_VALNAME0, k);
                             break;
                         }
@@ -798,7 +798,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
                     {
                         if (s1 == "[Mcrew Webradio Server]HTTP Server[HTTP]")
                         {
-                            k = (int)Port[i];
+                            k = Port[i];
                             regKey.SetValue(REG_VALNAME2, k);
                             break;
                         }
@@ -823,7 +823,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
                     {
                         if (s1 == "[Mcrew Webradio Server]UPnP Server[SOAP]")
                         {
-                            k = (int)Port[i];
+                            k = Port[i];
                             regKey.SetValue(REG_VALNAME3, k);
                             break;
                         }
@@ -847,7 +847,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
                     {
                         if (s1 == "[Mcrew Webradio Server]EVENT[TCP]")
                         {
-                            k = (int)Port[i];
+                            k = Port[i];
                             regKey.SetValue(REG_VALNAME4, k);
                             break;
                         }

@@ -344,7 +344,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 			{
 				string xmlpath = LocRM.GetString("buttonXML");
 				System.IO.Stream strm = MnResource.GetXml(xmlpath);
-				PartsMan = new MnPartsManager((Control)this, strm);
+				PartsMan = new MnPartsManager(this, strm);
 				// If loading the layout XML fails, the error is only traced and PartsMan stays
 				// null.
 				strm.Close();

@@ -84,7 +84,7 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.Dialog
             try
             {
                 BadaxmlStream = res.MnResource.GetXml("Dlg.xml");
-                PartsMan = new cmn.MnPartsManager((Control)this, BadaxmlStream, "DlgBase");
+                PartsMan = new cmn.MnPartsManager(this, BadaxmlStream, "DlgBase");
                 BadaxmlStream.Close();
             }
             catch
