@@ -338,7 +338,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
                 this.ICFManager = new McIcfWrapperLib.IcfManagerClass();
 
                 //ポート番号クリア
-                for (i = 0; i < 10; i++)
+                for (i = 0; i < ICFDefine.PORT_SERVICE_NUM; i++)
                 {
                     this.PortNo[i] = -1;
                 }
@@ -408,7 +408,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
 
                 // This runs after the retries so that indexes 0 to 2 are looked up under whatever
                 // names they ended with.
-                for (i = 0; i < 10; i++)
+                for (i = 0; i < ICFDefine.PORT_SERVICE_NUM; i++)
                 {
                     this.PortNo[i] = ICFManager.GetPortNoandStatus(PortServiceName[i], i);
                 }
@@ -446,7 +446,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
                 this.ICFManager = new McIcfWrapperLib.IcfManagerClass();
 
                 //ポート番号クリア
-                for (i = 0; i < 10; i++)
+                for (i = 0; i < ICFDefine.PORT_SERVICE_NUM; i++)
                 {
                     this.PortNo[i] = -1;
                 }
@@ -465,7 +465,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
 
                 // i is left at 3 when this loop ends, and the next loop continues from there
                 // without resetting it.
-                for (i = 0; i < 3; i++)
+                for (i = 0; i < ICFDefine.PORT_FIXSERVICE_NUM; i++)
                 {
                     //ポート番号確認
                     rtn2 = ICFManager.Add(
@@ -509,7 +509,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
                 // For indexes 3 to 9, an existing rule found by name keeps its port. Only a
                 // missing one (-1) gets the column-0 candidate opened, and failures here are not
                 // reflected in the return code.
-                for (; i < 10; i++)
+                for (; i < ICFDefine.PORT_SERVICE_NUM; i++)
                 {
                     this.PortNo[i] = ICFManager.GetPortNo(PortServiceName[i]);
 
@@ -1141,7 +1141,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
             // PortNo.
             int Port = -1;
 
-            if (Num < 10)
+            if (Num < ICFDefine.PORT_SERVICE_NUM)
             {
                 Port = this.PortNo[Num];
             }
@@ -1208,8 +1208,8 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
         {
             bool rtn = false;
 
-            // 6 is PORT_OPEN_SUCCESS; any other result from Open counts as failure.
-            if (6 == ICFManager.Open(
+            // Any result from Open other than PORT_OPEN_SUCCESS counts as failure.
+            if (PORT_OPEN_SUCCESS == ICFManager.Open(
                 Protocol,
                 Port,
                 Name,
@@ -1234,8 +1234,8 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
         {
             bool rtn = false;
 
-            // Same success code as OpenPort: only 6 is taken as opened.
-            if (6 == ICFManager.Open2(
+            // Same success code as OpenPort: only PORT_OPEN_SUCCESS is taken as opened.
+            if (PORT_OPEN_SUCCESS == ICFManager.Open2(
                 Protocol,
                 Port,
                 Name,
@@ -1258,7 +1258,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
         public string GetPortServiceName(int index)
         {
             // An out-of-range index gives an empty string rather than throwing.
-            if ((index < 0) || (index >= 10))
+            if ((index < 0) || (index >= ICFDefine.PORT_SERVICE_NUM))
             {
                 return "";
             }
