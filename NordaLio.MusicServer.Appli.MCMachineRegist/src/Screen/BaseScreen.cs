@@ -877,9 +877,9 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 				rKey.Close();
 
 				int[] coord = new int[4];
-				int test = 0;
+				int index = 0;
 				// Each of the first three fields must end in a comma and be non-empty (pt > 0). An
-				// empty field such as ",50,618,355" is skipped without counting, so test stays
+				// empty field such as ",50,618,355" is skipped without counting, so index stays
 				// below 3 and the stored value is rejected.
 				for(int i = 0;i < 3;i ++)
 				{
@@ -890,12 +890,12 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Screen
 						string tmp = str.Remove(pt);
 						coord[i] = Int32.Parse(tmp);
 						str = str.Remove(0, pt + 1);
-						test ++;
+						index ++;
 					}
 				}
 
 				bool tFlag = true;
-				if(test != 3)
+				if(index != 3)
 				{
 					tFlag = false;
 				}
