@@ -269,8 +269,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
             {
                 return true;
             }
-            Boolean result = this.VServer.StartServer();
-            return result;
+            return this.VServer.StartServer();
         }
 
         public Boolean StopVServer()
@@ -284,8 +283,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf
             {
                 return true;
             }
-            Boolean result = this.VServer.StopServer();
-            return result;
+            return this.VServer.StopServer();
         }
 
         /// <summary>

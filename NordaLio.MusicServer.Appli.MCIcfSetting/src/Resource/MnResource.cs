@@ -96,9 +96,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Resource
 			Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
 			// This reads from this assembly's manifest, not through xmlRes. It returns null when
 			// no such name exists, and the caller disposes the stream.
-			Stream stream = asm.GetManifestResourceStream("MCIcfSetting.Resource.XML."+name);
-			
-			return stream;
+			return asm.GetManifestResourceStream("MCIcfSetting.Resource.XML."+name);
 		}
 
 		/// <summary>

@@ -95,9 +95,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Resource
 			Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
 			// This reads from this assembly's manifest, not through xmlRes. It returns null when
 			// no such name exists, and the caller disposes the stream.
-			Stream stream = asm.GetManifestResourceStream("MCIcfSetting2.Resource.XML."+name);
-			
-			return stream;
+			return asm.GetManifestResourceStream("MCIcfSetting2.Resource.XML."+name);
 		}
 
 		/// <summary>

@@ -92,8 +92,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Common
 		}
 		// cloneメソッド
 		public Object Clone() {
-			SColset setcolor = new SColset(this.BackCol,this.TextFore,this.TextBack,this.AttriFore,this.AttriBack);
-			return setcolor;
+			return new SColset(this.BackCol,this.TextFore,this.TextBack,this.AttriFore,this.AttriBack);
 		}
 
 	}

@@ -65,8 +65,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Resource
 			Assembly ExecAssembly = Assembly.GetExecutingAssembly();
 			// Reads the manifest stream directly instead of xmlRes; the result is null if no
 			// resource has this name.
-			Stream stream = ExecAssembly.GetManifestResourceStream("MCInstall.Resource.XML." + name);
-			return stream;
+			return ExecAssembly.GetManifestResourceStream("MCInstall.Resource.XML." + name);
 		}
 	}
 }

@@ -67,9 +67,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.Resource
 			Assembly asm = Assembly.GetExecutingAssembly();
 			// Returns null when no embedded resource has this name. The caller owns and disposes
 			// the stream.
-			Stream stream = asm.GetManifestResourceStream("MCMachineRegist.Resource.XML."+name);
-
-			return stream;
+			return asm.GetManifestResourceStream("MCMachineRegist.Resource.XML."+name);
 		}
 	}
 }

@@ -125,8 +125,7 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.Resource
             Assembly nowAssembly2 = Assembly.GetExecutingAssembly();
             // GetManifestResourceStream returns null when no resource has this name; a returned
             // stream belongs to the caller, who must dispose it.
-            System.IO.Stream stream = nowAssembly2.GetManifestResourceStream("McLogViewer.Resource.XML." + xmlName);
-            return stream;
+            return nowAssembly2.GetManifestResourceStream("McLogViewer.Resource.XML." + xmlName);
         }
     }
 }

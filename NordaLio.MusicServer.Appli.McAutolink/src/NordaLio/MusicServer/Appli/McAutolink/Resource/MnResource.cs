@@ -120,8 +120,7 @@ namespace NordaLio.MusicServer.Appli.McAutolink.Resource
             Assembly nowAssembly2 = Assembly.GetExecutingAssembly();
             // GetManifestResourceStream returns null when no resource has this name; a returned
             // stream belongs to the caller, who must dispose it.
-            System.IO.Stream stream = nowAssembly2.GetManifestResourceStream("McAutolink.Resource.XML." + xmlName);
-            return stream;
+            return nowAssembly2.GetManifestResourceStream("McAutolink.Resource.XML." + xmlName);
         }
     }
 }
