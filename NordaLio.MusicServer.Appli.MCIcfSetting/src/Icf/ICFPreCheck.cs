@@ -113,7 +113,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf {
 
             // The loop stops at the first unreadable or failing port, so later ports are not
             // checked.
-            for (; nCount < 10; nCount++)
+            for (; nCount < ICFDefine.PORT_SERVICE_NUM; nCount++)
             {
                 port = IcfModule.ReadCOMPortData(nCount);
 
@@ -179,7 +179,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.Icf {
 				int[]	port = new int[10];
 
 				// All ten ports are read, including any -1 values, and passed on as they are.
-				for(ii=0; ii<10; ii++)
+				for(ii=0; ii<ICFDefine.PORT_SERVICE_NUM; ii++)
 				{
 					port[ii] = IcfModule.ReadCOMPortData(ii);
 				}
