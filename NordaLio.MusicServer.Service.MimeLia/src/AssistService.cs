@@ -194,7 +194,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			{
 				RequestSOAP.GetContentLength();
 				RequestSOAP.GetContentType();
-				act = RequestSOAP.GetSOAPAction((ServiceType)ServiceType.CXAssist);
+				act = RequestSOAP.GetSOAPAction(ServiceType.CXAssist);
 				sEncodingStyle = RequestSOAP.EncodingStyle;
 				sNameSpaceEnv = RequestSOAP.EnvelopeNameSpaceUri;
 				sNameSpaceAction = RequestSOAP.ActionNameSpaceUri;

@@ -2838,7 +2838,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					long longRetVal;
 					// This is the PCM rate in bytes per second. For example, 44100 Hz * 2 channels
 					// * 16 bits / 8 = 176400.
-					longRetVal = samplingrate * channels * (int)samplingbits;
+					longRetVal = samplingrate * channels * samplingbits;
 					longRetVal = longRetVal / 8;	// byte per sec
 					sRetVal = longRetVal.ToString();
 					break;

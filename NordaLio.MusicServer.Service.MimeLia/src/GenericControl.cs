@@ -907,7 +907,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 					// Save the information.
 					string	sTitle = MediaMan.GetObjectTitle( nPlaylistID );
-					int nPlayorder = MediaMan.GetAudioObjectOrderOfPlaylist((int)nPlaylistID);
+					int nPlayorder = MediaMan.GetAudioObjectOrderOfPlaylist(nPlaylistID);
 					string sKeywords = MediaMan.GetObjectKeywords( nPlaylistID );
 
 					// Remove the track.
@@ -918,7 +918,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 						// This probe only tests whether the playlist still exists.
 						// ERROR_OBJECT_NOT_FOUND means it went away with its last track and is
 						// recreated. Any other error is ignored and still counts as success.
-						MediaMan.GetObjectTitle( (int) nPlaylistID );
+						MediaMan.GetObjectTitle( nPlaylistID );
 					}
 					catch (COMException e)
 					{
