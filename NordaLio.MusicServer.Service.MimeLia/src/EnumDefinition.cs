@@ -69,16 +69,16 @@ namespace NordaLio.MusicServer.Service.MimeLia
 		eERR_400_BAD_REQUEST = -1,						/// "Bad Request" (Error code = 400)
 		eERR_401_INVALID_ACTION = -2,					/// "Invalid Action" (Error code = 401)
 		eERR_402_INVALID_ARGS = -3,					/// "Invalid Args" (Error code = 402)
-		eERR_403_FORBIDDEN = -4,							/// "Forbidden Args" (Error code = 403) [Q361]
+		eERR_403_FORBIDDEN = -4,							/// "Forbidden Args" (Error code = 403)
 		eERR_403_OUT_OF_SYNC = -5,						/// "Out Of Sync Args" (Error code = 403)
 		eERR_404_INVALID_VAR = -6,					/// "Invalid Variable" (Error code = 404)
-		eERR_404_NOT_FOUND = -7,							/// "Not Found" (Error code = 404) [Q361]
-		eERR_405_METHOD_NOT_ALLOWED = -8,			/// "Method Not Allow" (Error code = 405) [Q361]
+		eERR_404_NOT_FOUND = -7,							/// "Not Found" (Error code = 404)
+		eERR_405_METHOD_NOT_ALLOWED = -8,			/// "Method Not Allow" (Error code = 405)
 		eERR_406_NOT_ACCEPTABLE = -9,					/// "Not Acceptable" (Error code = 406)
-		eERR_GENA_412_PRECONDITION_FAILED = -10,	/// "Precondition Failed" (Error code = 412) [Q601 GENA]
+		eERR_GENA_412_PRECONDITION_FAILED = -10,	/// "Precondition Failed" (Error code = 412) [GENA]
 		eERR_500_INTERNAL_SERVER_ERROR = -11,			/// Internal Server Error(500)
-		eERR_501_ACTION_FAILED = -12,					/// "Action Failed" (Error code = 501) [Q601]
-		eERR_503_SERVICE_UNAVAILABLE = -13,			/// "Service Unavailable" (Error code = 503) [Q361]
+		eERR_501_ACTION_FAILED = -12,					/// "Action Failed" (Error code = 501)
+		eERR_503_SERVICE_UNAVAILABLE = -13,			/// "Service Unavailable" (Error code = 503)
 		eERR_600_ARGUMENT_VALUE_INVALID = -14,		/// "Argument Value Invalid" (Error code = 600)
 		eERR_604_HUMAN_INTERVENTION_REQD = -15,		/// "Human Intervention Required" ( Error code 604 )
 		eERR_701_NO_SUCH_OBJ = -16,					/// "No Such Object" (Error code = 701)
@@ -105,7 +105,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 		eERR_713_RESTRICTED_PARENT_OBJECT = -37,			/// "Restricted Parent Object" (Error code = 713)
 		eERR_714_NO_SUCH_RESOURCE = -38,				/// "No Such Resource" (Error Code = 714)
 		eERR_715_RES_ACCESS_DENIED = -39,				/// "Res Access Denied" (Error code = 715)
-		eERR_716_RES_NOT_FOUND = -40,					/// "Res Not Found" (Error code = 716) [Q600 GENA]
+		eERR_716_RES_NOT_FOUND = -40,					/// "Res Not Found" (Error code = 716) [GENA]
 		eERR_720_CANT_PROCESS_REQ = -41,					///"Cant_Process_Request" (Error code = 720)
 
 		/// <summary>
