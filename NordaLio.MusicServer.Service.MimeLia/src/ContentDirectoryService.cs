@@ -953,7 +953,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 											throw new ApplicationException("Server cannot play.");
 										}
 
-										wmfPlayer.Open2(sRes1, 10000);
+										wmfPlayer.Open2(sRes1, Define.WMF_TIMEOUT);
 										
 										// [AP00422]->
 										if (HTTPMediaServer.IsAudioL16(wmfPlayer))
@@ -1025,7 +1025,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 												throw new COMException("Server cannot play.");
 											}
 
-											wmfPlayer.Open2(sRes2, 10000);
+											wmfPlayer.Open2(sRes2, Define.WMF_TIMEOUT);
 											
 											// [AP00422]->
 											if (HTTPMediaServer.IsAudioL16(wmfPlayer))
@@ -1716,7 +1716,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 										throw new ApplicationException("Server cannot play.");
 									}
 
-									wmfPlayer.Open2(sProgramUrl, 10000);
+									wmfPlayer.Open2(sProgramUrl, Define.WMF_TIMEOUT);
 									
 									if (HTTPMediaServer.IsAudioL16(wmfPlayer))
 									{
@@ -1789,7 +1789,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 											throw new COMException("Server cannot play.");
 										}
 
-										wmfPlayer.Open2(sProgramUrl2, 10000);
+										wmfPlayer.Open2(sProgramUrl2, Define.WMF_TIMEOUT);
 										
 										if (HTTPMediaServer.IsAudioL16(wmfPlayer))
 										{
@@ -3024,12 +3024,12 @@ namespace NordaLio.MusicServer.Service.MimeLia
 						// The IE proxy is used only when a host is set.
 						if ((RegEdit.GetProxyHostIE() != null) && !RegEdit.GetProxyHostIE().Equals(""))
 						{
-							bRet = reader.ASX_open(url, 10000, codepage, 
+							bRet = reader.ASX_open(url, Define.ASX_TIMEOUT, codepage, 
 								RegEdit.GetProxyHostIE(), RegEdit.GetProxyPortIE());
 						}
 						else
 						{
-							bRet = reader.ASX_open(url, 10000, codepage);
+							bRet = reader.ASX_open(url, Define.ASX_TIMEOUT, codepage);
 						}
 						
 						if (bRet)
