@@ -449,7 +449,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			int nIntReturn = -1;
 
 			int nPort = 0;												//通知先ポート
-			byte[] result = new byte[20480];							//受信用
+			byte[] result = new byte[Define.MAX_MESSAGEPACKET_SIZE];							//受信用
 			IPEndPoint bind = null;
 			IPEndPoint ClientEP = null;
 
@@ -553,7 +553,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 						if ( TcpClient.Poll(3000000, SelectMode.SelectRead) )
 						{
-							nIntReturn = ExceptionSocket.Receive(TcpClient, result, 0, 20480, SocketFlags.None);
+							nIntReturn = ExceptionSocket.Receive(TcpClient, result, 0, Define.MAX_MESSAGEPACKET_SIZE, SocketFlags.None);
 						}
 
 						if ( (TcpClient != null) && (TcpClient.SocketType != SocketType.Unknown) ) {
@@ -588,7 +588,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			int nIntReturn = -1;
 
 			int nPort;													//通知先ポート
-			byte[] result = new byte[20480];							//受信用
+			byte[] result = new byte[Define.MAX_MESSAGEPACKET_SIZE];							//受信用
 			IPEndPoint ClientEP = null;
 			IPEndPoint bind = null;
 
@@ -686,7 +686,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 							if ( TcpClient.Poll(3000000, SelectMode.SelectRead) )
 							{
-								nIntReturn = ExceptionSocket.Receive(TcpClient, result, 0, 20480, SocketFlags.None);
+								nIntReturn = ExceptionSocket.Receive(TcpClient, result, 0, Define.MAX_MESSAGEPACKET_SIZE, SocketFlags.None);
 								if (nIntReturn > 0) {
 									string sRtn = System.Text.Encoding.UTF8.GetString(result);
 								}

@@ -194,15 +194,15 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			// (2005.08.26) timeout設定(無くても良いかも??)
 			socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, 5000);
 
-			Buffer		= new byte[20480];
-			iRet = ExceptionSocket.Receive(socket,Buffer,0,20480,SocketFlags.None);
+			Buffer		= new byte[Define.MAX_MESSAGEPACKET_SIZE];
+			iRet = ExceptionSocket.Receive(socket,Buffer,0,Define.MAX_MESSAGEPACKET_SIZE,SocketFlags.None);
 			if(iRet > 0)
 			{
 				RecieveString			= System.Text.Encoding.UTF8.GetString(Buffer,0,iRet);
 				//Streamスタイルの受信待ち文字列受信終了まで続ける。
 				while(true)
 				{
-					Buffer = new byte[20480];
+					Buffer = new byte[Define.MAX_MESSAGEPACKET_SIZE];
 					if( RecieveString.IndexOf("\r\n\r\n") >= 0 ) // (2007.8.29) ヘッダ終端チェック
 					{
 						http.SetAlldata(RecieveString);
@@ -225,8 +225,8 @@ namespace NordaLio.MusicServer.Service.MimeLia
 						}
 						while(conLen > bodyLen)							// Streamスタイルでデータ受信
 						{
-							Buffer = new byte[20480];
-							iRet = ExceptionSocket.Receive(socket,Buffer,0,20480,SocketFlags.None);
+							Buffer = new byte[Define.MAX_MESSAGEPACKET_SIZE];
+							iRet = ExceptionSocket.Receive(socket,Buffer,0,Define.MAX_MESSAGEPACKET_SIZE,SocketFlags.None);
 							if(iRet > 0)
 							{
 								message2 = System.Text.Encoding.UTF8.GetString(Buffer,0,iRet);
@@ -242,7 +242,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 						break;
 					}
 
-					iRet = ExceptionSocket.Receive(socket,Buffer,0,20480,SocketFlags.None);
+					iRet = ExceptionSocket.Receive(socket,Buffer,0,Define.MAX_MESSAGEPACKET_SIZE,SocketFlags.None);
 					if(iRet > 0)
 					{
 						RecieveString = RecieveString + System.Text.Encoding.UTF8.GetString(Buffer,0,iRet);

@@ -442,18 +442,18 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
             socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, 5000);
 
-            buf = new byte[20480];
+            buf = new byte[Define.MAX_MESSAGEPACKET_SIZE];
             // メッセージの受信を行う
-            recievedSize = ExceptionSocket.Receive(socket, buf, 0, 20480, SocketFlags.None);
+            recievedSize = ExceptionSocket.Receive(socket, buf, 0, Define.MAX_MESSAGEPACKET_SIZE, SocketFlags.None);
             if (recievedSize > 0)      // recieveSizeが正の値 （受信が取れている）
             {
                 request = System.Text.Encoding.UTF8.GetString(buf, 0, recievedSize);
                 while (true)
                 {
-                    buf = new byte[20480];
+                    buf = new byte[Define.MAX_MESSAGEPACKET_SIZE];
                     if (request.IndexOf("\r\n\r\n") >= 0)
                         break;
-                    recievedSize = ExceptionSocket.Receive(socket, buf, 0, 20480, SocketFlags.None);
+                    recievedSize = ExceptionSocket.Receive(socket, buf, 0, Define.MAX_MESSAGEPACKET_SIZE, SocketFlags.None);
                     if (recievedSize <= 0)
                     {
                         ExceptionSocket.Close(socket);
@@ -520,8 +520,8 @@ namespace NordaLio.MusicServer.Service.MimeLia
             {
                 while (content_length > bodySize)
                 {
-                    buf = new byte[20480];
-                    recievedSize = ExceptionSocket.Receive(socket, buf, 0, 20480, SocketFlags.None);
+                    buf = new byte[Define.MAX_MESSAGEPACKET_SIZE];
+                    recievedSize = ExceptionSocket.Receive(socket, buf, 0, Define.MAX_MESSAGEPACKET_SIZE, SocketFlags.None);
                     if (recievedSize <= 0)
                     {
                         break;
@@ -536,8 +536,8 @@ namespace NordaLio.MusicServer.Service.MimeLia
                 chunkLen = 0;
                 while (request.IndexOf("\r\n0\r\n") == -1)
                 {
-                    buf = new byte[20480];
-                    recievedSize = ExceptionSocket.Receive(socket, buf, 0, 20480, SocketFlags.None);
+                    buf = new byte[Define.MAX_MESSAGEPACKET_SIZE];
+                    recievedSize = ExceptionSocket.Receive(socket, buf, 0, Define.MAX_MESSAGEPACKET_SIZE, SocketFlags.None);
                     if (recievedSize <= 0)
                     {
                         break;

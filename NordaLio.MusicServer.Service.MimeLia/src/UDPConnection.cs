@@ -130,7 +130,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			//スレッド
 			while (true){
 				// データ確保
-				rcvbuffer = new byte[ 10240 ];
+				rcvbuffer = new byte[ Define.MAX_SSDP_PACKET_SIZE ];
 				//  受信
 				nResult = ExceptionSocket.ReceiveFrom(
 												MultiRecvSocket,
