@@ -808,7 +808,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
                     //オブジェクトの新規作成、プロパティの追加
                     clientInfo = clientCollection.AddItem();
-                    clientInfo.ObjectClassID = 900;
+                    clientInfo.ObjectClassID = (int)McDatabase.ObjectClassID.Client;
 
                     if (sTitleReadOnly.Equals("yes"))
                     {
@@ -1122,11 +1122,11 @@ namespace NordaLio.MusicServer.Service.MimeLia
                 for (int i = 0; i < childNum; i++)
                 {
                     listItem = childCollection[i];
-                    if (listItem.ObjectClassID == 500)
+                    if (listItem.ObjectClassID == (int)McDatabase.ObjectClassID.FavoritePlayList)
                     {
                         genericInfoStr = "FAVORITE," + sClientID + "_" + number.ToString();
                     }
-                    else if (listItem.ObjectClassID == 600)
+                    else if (listItem.ObjectClassID == (int)McDatabase.ObjectClassID.SmartPlayList)
                     {
                         if (!listItem.IsNull(McDatabase.PropertyID.SearchCondition)
                          && ConvertSearchConditionReverse(listItem.SearchCondition) == SmartCondition.NonListenSongs)
@@ -1237,11 +1237,11 @@ namespace NordaLio.MusicServer.Service.MimeLia
                 for (int i = 0; i < childNum; i++)
                 {
                     listItem = childCollection[i];
-                    if (listItem.ObjectClassID == 500)
+                    if (listItem.ObjectClassID == (int)McDatabase.ObjectClassID.FavoritePlayList)
                     {
                         genericInfoStr = "FAVORITE," + freeProfileInfo.ClientInfo;
                     }
-                    else if (listItem.ObjectClassID == 600)
+                    else if (listItem.ObjectClassID == (int)McDatabase.ObjectClassID.SmartPlayList)
                     {
                         if (!listItem.IsNull(McDatabase.PropertyID.SearchCondition)
                          && ConvertSearchConditionReverse(listItem.SearchCondition) == SmartCondition.NonListenSongs)
@@ -1280,7 +1280,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
             //プロファイルオブジェクトの新規作成、プロパティの追加
             profileInfo = profileCollection.AddItem();
-            profileInfo.ObjectClassID = 800;
+            profileInfo.ObjectClassID = (int)McDatabase.ObjectClassID.Profile;
             profileInfo.Title1 = StringRes.GetString("USER_PROFILE") + profileNo.ToString("00");		//１から順番にNo.を付与
             profileInfo.ClientInfo = sClientID + "_" + number.ToString();   // このレコードは（PC-SERVER及びiPodDock）互換性を出すためのもの
             try
@@ -1352,7 +1352,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
             if(contentNum < 1)
             {   // お気に入りが無かった場合：お気に入りを作成する
                 profileCollection = playlistCollection.AddItem();
-                profileCollection.ObjectClassID = 500;
+                profileCollection.ObjectClassID = (int)McDatabase.ObjectClassID.FavoritePlayList;
                 profileCollection.Title1 = StringRes.GetString("FAVORITE_NAME");
 				
                 genericInfoStr = "FAVORITE," + sClientID + "_" + number.ToString();
@@ -1408,7 +1408,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                 if(contentNum < (plNum + 2))
                 {
                     profileCollection = playlistCollection.AddItem();
-                    profileCollection.ObjectClassID = 600;
+                    profileCollection.ObjectClassID = (int)McDatabase.ObjectClassID.SmartPlayList;
                     profileCollection.Title1 = StringRes.GetString(DefaultSimplePlaylist[plNum].Title);
                     profileCollection.SearchCondition = ConvertSearchCondition(DefaultSimplePlaylist[plNum].Condition);
 
