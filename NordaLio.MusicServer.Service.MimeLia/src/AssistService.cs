@@ -905,7 +905,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                     if (myProfileNum > 0)
                     {
                         //--通常処理(プロファイル数100以下 & アルバム数上限以下)
-                        if (myProfileNum <= 100 - nProfileCount && myAlbumNum <= nClientMax)
+                        if (myProfileNum <= PROFILE_MAX - nProfileCount && myAlbumNum <= nClientMax)
                         {                            
                             for (profileNo = 0; profileNo < nProfileCount; profileNo++)
                             {
@@ -929,7 +929,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                                 int number = profileNo + 1;
                                 lastPosition++;
 
-                                if (myProfileNum + (profileNo + 1) <= 100 && myAlbumNum <= nClientMax)
+                                if (myProfileNum + (profileNo + 1) <= PROFILE_MAX && myAlbumNum <= nClientMax)
                                 {
                                     CreateProfile(containmentCollection, sClientID, lastPosition, number, ref myAlbumNum);
                                 }
@@ -1000,7 +1000,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                     int myProfileNum = profileCollection.Count;
                     lastPosition = profileCollection.Count;
 
-                    if (myProfileNum <= 100 - nDefault && albumNum <= nClientMax)
+                    if (myProfileNum <= PROFILE_MAX - nDefault && albumNum <= nClientMax)
                     {
                         for (int num = nProfileCount - nDefault; num < nProfileCount; num++)
                         {
@@ -1022,7 +1022,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
                             profileNumber = num + 1;
                             lastPosition++;
 
-                            if (myProfileNum + (num + 1) <= 100 && albumNum <= nClientMax)
+                            if (myProfileNum + (num + 1) <= PROFILE_MAX && albumNum <= nClientMax)
                             {
                                 CreateProfile(containmentCollection, sClientID, lastPosition, profileNumber, ref albumNum);
                             }
