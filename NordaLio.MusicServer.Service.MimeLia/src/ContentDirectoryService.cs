@@ -1102,7 +1102,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			{
 				// Sorting is accepted only when listing the root or the WebRadio container. Only
 				// +dc:title and -dc:title are understood.
-				if (internalId == 0 || internalId == -1)
+				if (internalId == ROOT_CONTAINER_ID || internalId == WEBRADIO_CONTAINER_ID)
 				{
 					if (sSortCriteria.Equals("+dc:title"))
 					{
@@ -1581,7 +1581,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			bool itemSkip = false;
 
 			// Object 0 is the root. Its single child is the WebRadio container.
-			if (ObjectId == 0)
+			if (ObjectId == ROOT_CONTAINER_ID)
 			{
 				numberTotalMatch = 1;
 
@@ -1600,14 +1600,14 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				{
 					for (i = startIndex; i < numberRecord; i++)
 					{
-						SetBrowseMeataDataResult(dataCollection, -1, filterArray,
+						SetBrowseMeataDataResult(dataCollection, WEBRADIO_CONTAINER_ID, filterArray,
 							ref sResult, ref sNumberReturned, ref sTotalMatches, ref sUpdateID);
 
 						numberReturned += 1;
 					}
 				}
 			}
-			else if (ObjectId == -1)
+			else if (ObjectId == WEBRADIO_CONTAINER_ID)
 			{
 				numberTotalMatch = dataCollection.Count;
 
@@ -2080,7 +2080,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			eErrorCode errorCode = eErrorCode.eERR_200_OK;
 
 			// Search is supported only from the root or the WebRadio container.
-			if ((containerId != 0) && (containerId != -1))
+			if ((containerId != ROOT_CONTAINER_ID) && (containerId != WEBRADIO_CONTAINER_ID))
 			{
 				return -14;
 			}
@@ -2110,12 +2110,12 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				// returned.
 				if (objectId.Equals(ALBUM_CLASSID) || objectId.Equals(MUSICALBUM_CLASSID) || objectId.Equals(CX_MUSICTSTATION_CLASSID))	// [AP00315]
 				{
-					errorCode = (eErrorCode)SetBrowseDirectChildrenResult(dataCollection, -1, startIndex, requestCount, 
+					errorCode = (eErrorCode)SetBrowseDirectChildrenResult(dataCollection, WEBRADIO_CONTAINER_ID, startIndex, requestCount, 
 						sSortCriteria, filterArray, resExist, ref sResult, ref sNumberReturned, ref sTotalMatches, ref sUpdateID);
 				}
-				else if (containerId == -1)
+				else if (containerId == WEBRADIO_CONTAINER_ID)
 				{
-					errorCode = (eErrorCode)SetBrowseDirectChildrenResult(dataCollection, -1, startIndex, requestCount, 
+					errorCode = (eErrorCode)SetBrowseDirectChildrenResult(dataCollection, WEBRADIO_CONTAINER_ID, startIndex, requestCount, 
 						sSortCriteria, filterArray, resExist, ref sResult, ref sNumberReturned, ref sTotalMatches, ref sUpdateID);
 				}
 				else	// containerId == 0
@@ -2151,7 +2151,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 						{
 							if (i == internId)
 							{
-								SetBrowseMeataDataResult(dataCollection, -1, filterArray,
+								SetBrowseMeataDataResult(dataCollection, WEBRADIO_CONTAINER_ID, filterArray,
 									ref sResult, ref sNumberReturned, ref sTotalMatches, ref sUpdateID);
 							}
 							else
@@ -2486,13 +2486,13 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				case CDS_SEARCHCLASS:
 					// The root and the WebRadio container each report four search classes.
 					// Stations report none.
-					if ((ObjectId == 0) || (ObjectId == -1))
+					if ((ObjectId == ROOT_CONTAINER_ID) || (ObjectId == WEBRADIO_CONTAINER_ID))
 					{
 						iRetVal = 4;
 					}
 					break;
 				case CDS_SEARCHCLASS_INCLUDEDERIVED:
-					if ((ObjectId == 0) || (ObjectId == -1))
+					if ((ObjectId == ROOT_CONTAINER_ID) || (ObjectId == WEBRADIO_CONTAINER_ID))
 					{
 						iRetVal = 3;
 					}
@@ -2521,7 +2521,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			switch(sPropName)
 			{
 				case CDS_CONTENTID:
-					if (ObjectId == -1)
+					if (ObjectId == WEBRADIO_CONTAINER_ID)
 					{
 						sRetVal = WEBRADIO_CONTAINER_CDS_ID;
 					}
@@ -2531,11 +2531,11 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					}
 					break;
 				case CDS_PARENTID:
-					if (ObjectId == 0)
+					if (ObjectId == ROOT_CONTAINER_ID)
 					{
 						sRetVal = "-1";
 					}
-					else if (ObjectId == -1)
+					else if (ObjectId == WEBRADIO_CONTAINER_ID)
 					{
 						sRetVal = "0";
 					}
@@ -2549,11 +2549,11 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					sRetVal = "1";
 					break;
 				case CDS_TITLE:
-					if (ObjectId == 0)
+					if (ObjectId == ROOT_CONTAINER_ID)
 					{
 						sRetVal = "Root";
 					}
-					else if (ObjectId == -1)
+					else if (ObjectId == WEBRADIO_CONTAINER_ID)
 					{
 						sRetVal = WEBRADIO_CONTAINER_NAME;
 					}
@@ -2572,11 +2572,11 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					}
 					break;
 				case CDS_CLASSID:
-					if (ObjectId == 0)
+					if (ObjectId == ROOT_CONTAINER_ID)
 					{
 						sRetVal = CONTAINER_CLASSID;
 					}
-					else if (ObjectId == -1)
+					else if (ObjectId == WEBRADIO_CONTAINER_ID)
 					{
 						sRetVal = CONTAINER_CLASSID;
 					}
@@ -2588,11 +2588,11 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				case CDS_CHILDCOUNT:
 					// The root's only child is the WebRadio container. That container's children
 					// are the stations.
-					if (ObjectId == 0)
+					if (ObjectId == ROOT_CONTAINER_ID)
 					{
 						sRetVal = "1";
 					}
-					else if (ObjectId == -1)
+					else if (ObjectId == WEBRADIO_CONTAINER_ID)
 					{
 						int tmp = dataCollection.Count;
 						
@@ -2604,11 +2604,11 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					}
 					break;
 				case CDS_DATE:
-					if (ObjectId == 0)
+					if (ObjectId == ROOT_CONTAINER_ID)
 					{
 						current = File.GetCreationTime(RegEdit.GetPath(PathId.Database));
 					}
-					else if (ObjectId == -1)
+					else if (ObjectId == WEBRADIO_CONTAINER_ID)
 					{
 						current = File.GetCreationTime(RegEdit.GetPath(PathId.Database));
 					}
@@ -2631,7 +2631,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					sRetVal = current.Year + "-" + string.Format("{0:00}", current.Month) + "-" + string.Format("{0:00}", current.Day);
 					break;
 				case CDS_SEARCHCLASS:
-					if ((ObjectId == 0) || (ObjectId == -1))
+					if ((ObjectId == ROOT_CONTAINER_ID) || (ObjectId == WEBRADIO_CONTAINER_ID))
 					{
 						// propIndex is the value index from the builder loop. It runs from 0 to 3
 						// and matches the count of 4 in GetPropertyCount.
@@ -2654,13 +2654,13 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					}
 					break;
 				case CDS_SEARCHCLASS_INCLUDEDERIVED:
-					if ((ObjectId == 0) || (ObjectId == -1))
+					if ((ObjectId == ROOT_CONTAINER_ID) || (ObjectId == WEBRADIO_CONTAINER_ID))
 					{
 						sRetVal = "1";
 					}
 					break;
 				case CDS_SEARCHABLE:
-					if ((ObjectId == 0) || (ObjectId == -1))
+					if ((ObjectId == ROOT_CONTAINER_ID) || (ObjectId == WEBRADIO_CONTAINER_ID))
 					{
 						sRetVal = "1";
 					}
@@ -3076,7 +3076,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				// mapped to -1.
 				if (sObjectId.Equals(WEBRADIO_CONTAINER_CDS_ID))
 				{
-					ObjectId = -1;
+					ObjectId = WEBRADIO_CONTAINER_ID;
 					retVal = true;
 				}
 				else
@@ -3088,7 +3088,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					{
 						ObjectId = Convert.ToInt32(sObjectId);
 
-						if (ObjectId == 0)
+						if (ObjectId == ROOT_CONTAINER_ID)
 						{
 							retVal = true;
 						}
