@@ -421,12 +421,12 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 				if (sKey == null)
 				{
-					return -2;
+					return (int)eErrorCode.eERR_401_INVALID_ACTION;
 				}
 			}
 			else
 			{
-				return -2;
+				return (int)eErrorCode.eERR_401_INVALID_ACTION;
 			}
 
 			// Connection "0" is the only one described, with placeholder IDs of -1 and an Unknown
@@ -449,11 +449,11 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					// The parsed value is not used; the conversion only separates non-numeric IDs
 					// (-3) from numeric ones (-28).
 					int nNum = Convert.ToInt32(sKey);
-					return -28;
+					return (int)eErrorCode.eERR_706_INVALID_CONNECTION_REFERENCE;
 				}
 				catch (Exception )
 				{
-					return -3;
+					return (int)eErrorCode.eERR_402_INVALID_ARGS;
 				}
 			}
 		}

@@ -800,18 +800,18 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				// if empty. Filter and SortCriteria are optional.
 				if ((browseFlag == null) || (sStartIndex == null) || (sObjectId == null) || (sReqCount == null))
 				{
-					return -2;
+					return (int)eErrorCode.eERR_401_INVALID_ACTION;
 				}
 			}
 			else
 			{
-				return -2;
+				return (int)eErrorCode.eERR_401_INVALID_ACTION;
 			}
 
 			if ((browseFlag.Equals("")) || 
 				((!browseFlag.Equals("BrowseMetadata")) && (!browseFlag.Equals("BrowseDirectChildren"))))
 			{
-				return -3;
+				return (int)eErrorCode.eERR_402_INVALID_ARGS;
 			}
 
 			// An empty StartingIndex means 0, and an empty RequestedCount means "all".
@@ -827,12 +827,12 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				}
 				catch
 				{
-					return -3;
+					return (int)eErrorCode.eERR_402_INVALID_ARGS;
 				}
 
 				if (startIdx < 0)
 				{
-					return -3;
+					return (int)eErrorCode.eERR_402_INVALID_ARGS;
 				}
 			}
 
@@ -848,7 +848,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				}
 				catch
 				{
-					return -3;
+					return (int)eErrorCode.eERR_402_INVALID_ARGS;
 				}
 			}
 
@@ -861,7 +861,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			// ObjectId is invalid format
 			if (!ParseObjectId(dataCollection, sObjectId, out internalId, out idx))
 			{
-				return -16;
+				return (int)eErrorCode.eERR_701_NO_SUCH_OBJ;
 			}
 
 			if (idx != -1)
@@ -1119,12 +1119,12 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					{
 						// Negative returns are cast to eErrorCode by the caller, the same as the
 						// other early exits.
-						return -32;
+						return (int)eErrorCode.eERR_709_INVALID_SORT_CRITERIA;
 					}
 				}
 				else if (!sSortCriteria.Equals(""))
 				{
-					return -32;
+					return (int)eErrorCode.eERR_709_INVALID_SORT_CRITERIA;
 				}
 
 				if (!resExist)
@@ -1861,7 +1861,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				else if (numberTotalMatch == -1)
 				{
 					//File open error
-					return -11;
+					return (int)eErrorCode.eERR_500_INTERNAL_SERVER_ERROR;
 				}
 
 				if (reader != null)
@@ -1950,12 +1950,12 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 				if ((sStartIndex == null) || (sContainerId == null) || (sReqCount == null))
 				{
-					return -2;
+					return (int)eErrorCode.eERR_401_INVALID_ACTION;
 				}
 			}
 			else
 			{
-				return -2;
+				return (int)eErrorCode.eERR_401_INVALID_ACTION;
 			}
 			// <-[AP00316]
 
@@ -1967,12 +1967,12 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				}
 				catch
 				{
-					return -3;
+					return (int)eErrorCode.eERR_402_INVALID_ARGS;
 				}
 
 				if (startIdx < 0)
 				{
-					return -3;
+					return (int)eErrorCode.eERR_402_INVALID_ARGS;
 				}
 			}
 			else
@@ -1988,7 +1988,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				}
 				catch
 				{
-					return -3;
+					return (int)eErrorCode.eERR_402_INVALID_ARGS;
 				}
 			}
 			else
@@ -2003,7 +2003,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			
 			if (!ParseObjectId(dataCollection, sContainerId, out internalId, out idx))
 			{
-				return -33;
+				return (int)eErrorCode.eERR_710_NO_SUCH_CONTAINER;
 			}
 
 			// sortCriteria == "+title"
@@ -2020,7 +2020,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			}
 			else if (!sSortCriteria.Equals(""))	//sortCriteria != ""
 			{
-				return -32;
+				return (int)eErrorCode.eERR_709_INVALID_SORT_CRITERIA;
 			}
 			
 			bool propertyFilter = false;
@@ -2082,7 +2082,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			// Search is supported only from the root or the WebRadio container.
 			if ((containerId != ROOT_CONTAINER_ID) && (containerId != WEBRADIO_CONTAINER_ID))
 			{
-				return -14;
+				return (int)eErrorCode.eERR_600_ARGUMENT_VALUE_INVALID;
 			}
 
 			// Delete spaces
