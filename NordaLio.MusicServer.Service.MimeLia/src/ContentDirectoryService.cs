@@ -306,7 +306,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				do
 				{
 					ByStr = new byte[256];
-					readLen = fstream.Read(ByStr, 0, 256);	// [AP00313]
+					readLen = fstream.Read(ByStr, 0, 256);
 					if( readLen <= 0 )
 					{
 						break;
@@ -955,7 +955,6 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 										wmfPlayer.Open2(sRes1, Define.WMF_TIMEOUT);
 										
-										// [AP00422]->
 										if (HTTPMediaServer.IsAudioL16(wmfPlayer))
 										{
 											errorCode = (eErrorCode)SetBrowseMeataDataResult(reader, wmfPlayer, internalId, idx,
@@ -966,7 +965,6 @@ namespace NordaLio.MusicServer.Service.MimeLia
 											errorCode = (eErrorCode)SetBrowseMeataDataResult(reader, internalId, idx,
 												properties, ref sParse, ref NumberReturned, ref TotalMatches, ref UpdateID);
 										}
-										// <-[AP00422]
 
 										wmfPlayer.Close();
 										break;
@@ -995,7 +993,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 										{
 											if (i == 1)
 											{
-												i = 0;	// [AP00475]
+												i = 0;
 											}
 											
 											accessRetry = false;
@@ -1027,7 +1025,6 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 											wmfPlayer.Open2(sRes2, Define.WMF_TIMEOUT);
 											
-											// [AP00422]->
 											if (HTTPMediaServer.IsAudioL16(wmfPlayer))
 											{
 												errorCode = (eErrorCode)SetBrowseMeataDataResult(reader, wmfPlayer, internalId, idx,
@@ -1038,7 +1035,6 @@ namespace NordaLio.MusicServer.Service.MimeLia
 												errorCode = (eErrorCode)SetBrowseMeataDataResult(reader, internalId, idx,
 													properties, ref sParse, ref NumberReturned, ref TotalMatches, ref UpdateID);
 											}
-											// <-[AP00422]
 
 											wmfPlayer.Close();
 										}
@@ -1386,12 +1382,10 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					
 					idxIndex2++;
 
-					// [AP00593]->
 					if(idxIndex2 >= filterArray.Count)
 					{
 						break;
 					}
-					// <-[AP00593]
 
 					strParent = (string)filterArray[idxIndex2];
 				}
@@ -1510,12 +1504,10 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					
 					idxIndex2++;
 				
-					// [AP00593]->
 					if(idxIndex2 >= filterArray.Count)
 					{
 						break;
 					}
-					// <-[AP00593]
 					strParent = (string)filterArray[idxIndex2];
 				}
 				
@@ -1756,7 +1748,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 									{
 										if (j == 1)
 										{
-											j = 0;	// [AP00475]
+											j = 0;
 										}
 										
 										warning2 = false;
@@ -1911,7 +1903,6 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 			ArrayList properties = new ArrayList();
 
-			// [AP00316]->
 			int iArgCount;
 
 			bool bOK = true;
@@ -1957,7 +1948,6 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			{
 				return (int)eErrorCode.eERR_401_INVALID_ACTION;
 			}
-			// <-[AP00316]
 
 			if (!sStartIndex.Equals(""))
 			{
@@ -2091,7 +2081,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			if(!searchCriteria.Equals("upnp:classderivedfrom\"object.container\"") &&
 				!searchCriteria.Equals("upnp:classderivedfrom\"object.container.album\"") &&
 				!searchCriteria.Equals("upnp:classderivedfrom\"object.container.album.musicAlbum\"") &&
-				!searchCriteria.Equals("upnp:classderivedfrom\"object.container.album.musicAlbum.cxMusicStation\""))	// [AP00315]
+				!searchCriteria.Equals("upnp:classderivedfrom\"object.container.album.musicAlbum.cxMusicStation\""))
 			{
 				errorCode = eErrorCode.eERR_708_INVALID_SEARCH_CRITERIA;
 			}
@@ -2108,7 +2098,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 				// Every station class matches a search for album classes, so the station list is
 				// returned.
-				if (objectId.Equals(ALBUM_CLASSID) || objectId.Equals(MUSICALBUM_CLASSID) || objectId.Equals(CX_MUSICTSTATION_CLASSID))	// [AP00315]
+				if (objectId.Equals(ALBUM_CLASSID) || objectId.Equals(MUSICALBUM_CLASSID) || objectId.Equals(CX_MUSICTSTATION_CLASSID))
 				{
 					errorCode = (eErrorCode)SetBrowseDirectChildrenResult(dataCollection, WEBRADIO_CONTAINER_ID, startIndex, requestCount, 
 						sSortCriteria, filterArray, resExist, ref sResult, ref sNumberReturned, ref sTotalMatches, ref sUpdateID);
@@ -2296,19 +2286,15 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			if (sCSV.CompareTo("*") == 0)
 			{
 				resExist = true;
-				// [AP00431]->
 				array.AddRange(PropertyArray);
 				return;
-				// <-[AP00431]
 			}
-			//[AP00416]->
 			int length;
 			// The first DEFAULT_PROPERTY_COUNT entries of PropertyArray (10 of them, @id through
 			// upnp:searchClass@includeDerived) are always returned, whatever the client asks for.
 			string[] def = new string[DEFAULT_PROPERTY_COUNT];
 			Array.Copy(PropertyArray, 0, def, 0, DEFAULT_PROPERTY_COUNT);
 			vector.AddRange(def);
-			// <-[AP00416]
 
 			if (sCSV.Equals(""))
 			{
@@ -2708,7 +2694,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				case CDS_CREATOR:
 				case CDS_DATE:
 				case CDS_ORIGINALTRACKNUMBER:
-				case CDS_CXEVENTINGURL:	// [AP00315]
+				case CDS_CXEVENTINGURL:
 					iRetVal = 1;
 					break;
 				default:
@@ -2780,9 +2766,9 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 			switch(sPropName)
 			{
-				case CDS_CONTENTID:	// [AP00479]->
+				case CDS_CONTENTID:
 					sRetVal = "P=\"" + parentObjectId.ToString() + "\":" + "Order=\"" + order.ToString() + "\"";
-					break;	// <-[AP00479]
+					break;
 				case CDS_PARENTID:
 					sRetVal = parentObjectId.ToString();
 					break;
@@ -2859,13 +2845,11 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					long duration = 0;
 					try
 					{
-						//[AP00464]->
 						duration = wmfPlayer.Get_duration();
 						// A duration of 3725000 ms becomes 3725 s, which is formatted as
 						// 01:02:05.000. A zero, or a failure to read the duration, leaves the
 						// attribute empty, and the builder then omits it.
 						duration /= 1000;	// msec to seconds
-						// <-[AP00464]
 					}
 					catch{}
 					long hh, mm, ss;
@@ -2903,7 +2887,6 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					sRetVal = tmpOrder.ToString();
 					break;
 				case CDS_CXEVENTINGURL:
-					// [AP00337]
 					sRetVal = "http://" + sEndPoint + ":" + this.SENAPort.ToString() + @"/Mcrew/SENA";
 					break;
 				default:
@@ -2931,9 +2914,9 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 			switch(sPropName)
 			{
-				case CDS_CONTENTID:	// [AP00479]->
+				case CDS_CONTENTID:
 					sRetVal = "P=\"" + parentObjectId.ToString() + "\":" + "Order=\"" + order.ToString() + "\"";
-					break;	// <-[AP00479]
+					break;
 				case CDS_PARENTID:
 					sRetVal = parentObjectId.ToString();
 					break;
