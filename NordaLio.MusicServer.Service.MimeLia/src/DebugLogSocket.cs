@@ -31,26 +31,22 @@ namespace NordaLio.MusicServer.Service.MimeLia
 		/// </summary>
 		public static int Send(Socket socket, byte[] Buffer,int offset,int size, SocketFlags socketflags)
 		{
-			int returnSize = socket.Send(Buffer, offset, size, socketflags);
-			return returnSize;
+			return socket.Send(Buffer, offset, size, socketflags);
 		}
 
 		public static int Receive(Socket socket, byte[] Buffer,int offset,int size, SocketFlags socketflags)
 		{
-			int returnSize = socket.Receive(Buffer, offset, size, socketflags);
-			return returnSize;
+			return socket.Receive(Buffer, offset, size, socketflags);
 		}
 
 		public static int SendTo(Socket socket, byte[] Buffer,int offset,int size, SocketFlags socketflags,EndPoint remoteEP)
 		{
-			int returnSize = socket.SendTo(Buffer, offset, size, socketflags , remoteEP);
-			return returnSize;
+			return socket.SendTo(Buffer, offset, size, socketflags , remoteEP);
 		}
 
 		public static int ReceiveFrom(Socket socket, byte[] Buffer,int offset,int size, SocketFlags socketflags , ref EndPoint remoteEP )
 		{
-			int returnSize = socket.ReceiveFrom(Buffer, offset, size, socketflags, ref remoteEP);
-			return returnSize;
+			return socket.ReceiveFrom(Buffer, offset, size, socketflags, ref remoteEP);
 		}
 	}
 }
