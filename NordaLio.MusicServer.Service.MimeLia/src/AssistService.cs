@@ -182,10 +182,10 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			int				nSend = -1;
             eErrorCode      eError;
             byte[] sendBuf, headBuf;
-            bool boo = RequestSOAP.SetAlldata(sRequest);
+            bool bParse = RequestSOAP.SetAlldata(sRequest);
             string tag = RequestSOAP.XML;
 
-			if(boo == false)
+			if(bParse == false)
 			{
 				//不正な値でエラー
 				eError = eErrorCode.eERR_401_INVALID_ACTION;
