@@ -144,8 +144,8 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 		protected override void RecieveThreadProc()
 		{
-			WaitHandle[] ww;
-			ww = new WaitHandle[]{  EndProcEvent,CreateSocketEvent};		// (2005.01.11)
+			WaitHandle[] Wait;
+			Wait = new WaitHandle[]{  EndProcEvent,CreateSocketEvent};		// (2005.01.11)
 			Socket tempSocket = null;
 			
 			while(true)
@@ -161,7 +161,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 
 				// (2005.01.11)ガベージ発生対策
 				//イベントを待つ
-				int ret = WaitHandle.WaitAny(ww);
+				int ret = WaitHandle.WaitAny(Wait);
 				switch(ret)
 				{
 					case 0:
