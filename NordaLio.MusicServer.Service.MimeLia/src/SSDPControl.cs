@@ -93,7 +93,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			try{
 				// Four hops is the minimum time to live the UPnP 1.0 rule in the comment asks for;
 				// a smaller value would let routers drop notices early.
-				int optionValue = 4;//最大ルーターホップ数=4
+				int optionValue = Define.DEFAULT_TTL;//最大ルーターホップ数=4
 				int UDP_PORT = RegEdit.GetPort( PortId.UDP );
 				IPEndPoint	ipepLclEndPoint = new IPEndPoint( IPAddress.Parse( IPAddr ), UDP_PORT );
 

@@ -66,7 +66,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				// パブリックIPアドレスをバインド
 				try
 				{
-					int ttl  = 4;
+					int ttl  = Define.DEFAULT_TTL;
 					int port = 0;
 					// Port 0 lets the system pick a free port. The actual port is read back after
 					// Bind.
