@@ -119,7 +119,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				//ソケットにポートを割り当てる
 				IPEndPoint myEP = new IPEndPoint(IPAddress.Any, port+i);
 				if(ExceptionSocket.Bind(TcpSocket,myEP) &&
-					ExceptionSocket.Listen(TcpSocket,5))
+					ExceptionSocket.Listen(TcpSocket,Define.CONNECT_BACKLOG))
 				{
 					rtn=true;
 					//ポート番号登録

@@ -118,7 +118,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				{
 					continue;
 				}
-				if( ExceptionSocket.Listen(TcpSocket,5) == false)
+				if( ExceptionSocket.Listen(TcpSocket,Define.CONNECT_BACKLOG) == false)
 				{
 					continue;
 				}
