@@ -728,19 +728,15 @@ System.Diagnostics.Trace.WriteLine("Buffering =" + percent.ToString());
 		private int SendChunkSize(int size)
 		{
 			string szChunkSize;
-			int sendChunkSize = -1;
 			// The chunk size line is hex. For example, 4096 becomes "1000\r\n".
 			szChunkSize = size.ToString("x") + "\r\n";
 			byte[] chunksize = System.Text.Encoding.ASCII.GetBytes(szChunkSize);
-			sendChunkSize = Send(chunksize, chunksize.GetLength(0));
-			return sendChunkSize;
+			return Send(chunksize, chunksize.GetLength(0));
 		}
 
 		private int Send(byte[] sendBuffer, int count)
 		{
-			int sendChunkSize = -1;
-			sendChunkSize = ExceptionSocket.Send(TcpSocket, sendBuffer, 0, count, SocketFlags.None, false);
-			return sendChunkSize;
+			return ExceptionSocket.Send(TcpSocket, sendBuffer, 0, count, SocketFlags.None, false);
 		}
 
 		public void SetSENASession(SENAConnection sena, string sSessionID) {
