@@ -560,13 +560,13 @@ namespace NordaLio.MusicServer.Library.McDatabase {
 			}
 
 			if (obj is Int64) {
-				return (long)((Int64)obj);
+				return (Int64)obj;
 			}
 			if (obj is double) {
 				return (long)((double)obj);
 			}
 			if (obj is int) {
-				return (int)((int)obj);
+				return (int)obj;
 			}
 		
 			return 0;
@@ -585,7 +585,7 @@ namespace NordaLio.MusicServer.Library.McDatabase {
 			}
 
 			if (obj is int) {
-				return (int)((int)obj);
+				return (int)obj;
 			}
 			if (obj is double) {
 				return (int)((double)obj);
@@ -610,7 +610,7 @@ namespace NordaLio.MusicServer.Library.McDatabase {
 			}
 
 			if (obj is System.String) {
-				return (string)((string)obj);
+				return (string)obj;
 			}
 			return "";
 		}

@@ -250,13 +250,13 @@ namespace NordaLio.MusicServer.Library.McDatabase {
 			}
 
 			if (obj is Int64) {
-				return (long)((Int64)obj);
+				return (Int64)obj;
 			}
 			if (obj is double) {
 				return (long)((double)obj);
 			}
 			if (obj is int) {
-				return (int)((int)obj);
+				return (int)obj;
 			}
 		
 			return 0;
@@ -275,7 +275,7 @@ namespace NordaLio.MusicServer.Library.McDatabase {
 			}
 
 			if (obj is int) {
-				return (int)((int)obj);
+				return (int)obj;
 			}
 			if (obj is double) {
 				return (int)((double)obj);
@@ -300,7 +300,7 @@ namespace NordaLio.MusicServer.Library.McDatabase {
 			}
 
 			if (obj is System.String) {
-				return (string)((string)obj);
+				return (string)obj;
 			}
 			return "";
 
