@@ -24,7 +24,7 @@ namespace McOmgWrapperLib
 			IConnectionPoint connectionPoint = null;
 			Guid g = new Guid(new byte[] { 34, 112, 74, 90, 5, 151, 125, 72, 156, 155, 137, 11, 87, 96, 248, 165 });
 			m_ConnectionPointContainer.FindConnectionPoint(ref g, out connectionPoint);
-			m_ConnectionPoint = (IConnectionPoint) connectionPoint;
+			m_ConnectionPoint = connectionPoint;
 			m_aEventSinkHelpers = new ArrayList();
 		}
 		public void add_DeviceChange(_IOmwPCCDEvents_DeviceChangeEventHandler handler)

@@ -23,7 +23,7 @@ namespace McOmgWrapperLib
 			IConnectionPoint connectionPoint = null;
 			Guid g = new Guid(new byte[] { 161, 226, 19, 163, 127, 87, 89, 70, 154, 175, 15, 194, 123, 193, 218, 40 });
 			m_ConnectionPointContainer.FindConnectionPoint(ref g, out connectionPoint);
-			m_ConnectionPoint = (IConnectionPoint) connectionPoint;
+			m_ConnectionPoint = connectionPoint;
 			m_aEventSinkHelpers = new ArrayList();
 		}
 		public void add_StateChange(_IOmwPCFileEvents_StateChangeEventHandler handler)

@@ -19,7 +19,7 @@ namespace McPccdService
 		public PccdCtrlWrapp()
 		{
 			
-			CtrlCOM = (IPccdCtrl)(new PccdCtrl());
+			CtrlCOM = new PccdCtrl();
 		}
 
 		/// <summary>

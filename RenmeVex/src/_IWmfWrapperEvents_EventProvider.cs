@@ -26,7 +26,7 @@ using System.Runtime.InteropServices.ComTypes;
 			// to.
 			Guid g = new Guid(0x510B4652,0xA1D2,0x4D60,0x81,0x39,0xF1,0xA9,0x2D,0xb6,0xa4,0xf4);
 			m_ConnectionPointContainer.FindConnectionPoint(ref g, out tmp);
-			m_ConnectionPoint = (IConnectionPoint) tmp;
+			m_ConnectionPoint = tmp;
 			m_aEventSinkHelpers = new ArrayList();
 		}
 

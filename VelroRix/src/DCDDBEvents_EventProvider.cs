@@ -20,7 +20,7 @@ namespace VelroRix
             // This GUID selects the event interface's connection point on the container.
             Guid aGuidTemp = new Guid(new byte[] { 0xd3, 0xac, 0xbc, 0xec, 0x3b, 0x6b, 0x9c, 0x48, 0xbd, 0x56, 0x68, 0x22, 0x5f, 0xac, 0x65, 0x49 });
             m_ConnectionPointContainer.FindConnectionPoint(ref aGuidTemp, out aConnectionPoint);
-            m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)aConnectionPoint;
+            m_ConnectionPoint = aConnectionPoint;
             // Init always starts a fresh empty list, which matches a connection point that has no
             // sinks advised yet.
             m_aEventSinkHelpers = new System.Collections.ArrayList();
