@@ -997,33 +997,33 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
             if (UpdateF || UpdateAnimeF)
             {
                 // When the scan animation starts, its first frame is 8 if the services run and 4
-                // otherwise. num2 is recomputed on every tick, so a status change during a scan
+                // otherwise. startFrame is recomputed on every tick, so a status change during a scan
                 // moves the end frame.
-                int num2 = 0;
+                int startFrame = 0;
 
                 status = GetUnifiedStatus();
                 if (status == ServiceControllerStatus.Running)
                 {
-                    num2 = 8;
+                    startFrame = 8;
                 }
                 else
                 {
-                    num2 = 4;
+                    startFrame = 4;
                 }
 
                 if (!UpdateAnimeF)
                 {
                     UpdateAnimeF = true;
-                    UpdateIconIndex = num2;
+                    UpdateIconIndex = startFrame;
                 }
 
                 if (!UpdateF)
                 {
-                    // Clearing UpdateAnimeF here still lets this tick draw frame num2, so the
+                    // Clearing UpdateAnimeF here still lets this tick draw frame startFrame, so the
                     // animation always ends on the frame matching the status read on that tick.
                     // With services running the sequence is 8, 1, 2, ..., 7, 8, and the normal
                     // icon returns on the next tick.
-                    if (UpdateIconIndex == num2)
+                    if (UpdateIconIndex == startFrame)
                         UpdateAnimeF = false;
                 }
 
