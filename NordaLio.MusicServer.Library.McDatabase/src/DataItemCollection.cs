@@ -199,8 +199,7 @@ namespace NordaLio.MusicServer.Library.McDatabase
 			// assigns them.
 			row[PropertyID.CreateDate.ColumnName] = DateTime.UtcNow;
 			row.EndEdit();
-			DataItem item = new DataItem( this, row.Row );
-			return item;
+			return new DataItem( this, row.Row );
 		}
 		public void SetAllItemProperty( PropertyID property, object value )
 		{
@@ -612,32 +611,28 @@ namespace NordaLio.MusicServer.Library.McDatabase
 			{
 				// Groups use this collection's object filter, so they cover only the items it
 				// selects.
-				GroupCollection ret = new GroupCollection( PropertyID.Artist1, _DbConnection, _ObjectWhere, SortCondition.Artist1Sort );
-				return ret;
+				return new GroupCollection( PropertyID.Artist1, _DbConnection, _ObjectWhere, SortCondition.Artist1Sort );
 			}
 		}
 		public GroupCollection AllArtists2
 		{
 			get
 			{
-				GroupCollection ret = new GroupCollection( PropertyID.Artist2, _DbConnection, _ObjectWhere, SortCondition.Artist2Sort );
-				return ret;
+				return new GroupCollection( PropertyID.Artist2, _DbConnection, _ObjectWhere, SortCondition.Artist2Sort );
 			}
 		}
 		public GroupCollection AllGenres
 		{
 			get
 			{
-				GroupCollection ret = new GroupCollection( PropertyID.Genre, _DbConnection, _ObjectWhere, SortCondition.GenreSort );
-				return ret;
+				return new GroupCollection( PropertyID.Genre, _DbConnection, _ObjectWhere, SortCondition.GenreSort );
 			}
 		}
 		public GroupCollection AllDiscs
 		{
 			get
 			{
-				GroupCollection ret = new GroupCollection( PropertyID.DiscName, _DbConnection, _ObjectWhere, SortCondition.DiscsSort );
-				return ret;
+				return new GroupCollection( PropertyID.DiscName, _DbConnection, _ObjectWhere, SortCondition.DiscsSort );
 			}
 		}
 		public CollectionChildList CollectionChildList

@@ -143,8 +143,7 @@ namespace NordaLio.MusicServer.Library.McDatabase
 		/// <param name="filterop">比較演算子(＞、＜、＞＝、＜＝、＝)</param>
 		public static Filter GetSearchFilterCreateDate(DateTime datetime, FilterOp filterop)
 		{
-			Filter filter = new Filter(PropertyID.CreateDate, filterop, datetime);
-			return filter;
+			return new Filter(PropertyID.CreateDate, filterop, datetime);
 		}
 
 
@@ -155,8 +154,7 @@ namespace NordaLio.MusicServer.Library.McDatabase
 		/// <param name="filterop">比較演算子(＞、＜、＞＝、＜＝、＝)</param>
 		public static Filter GetSearchFilterLastPlayDate(DateTime datetime, FilterOp filterop)
 		{
-			Filter filter = new Filter(PropertyID.LastPlayDate, filterop, datetime);
-			return filter;
+			return new Filter(PropertyID.LastPlayDate, filterop, datetime);
 		}
 
 		/// <summary>
@@ -166,8 +164,7 @@ namespace NordaLio.MusicServer.Library.McDatabase
 		/// <param name="filterop">比較演算子(＞、＜、＞＝、＜＝、＝)</param>
 		public static Filter GetSearchFilterReleaseDate(DateTime datetime, FilterOp filterop)
 		{
-			Filter filter = new Filter(PropertyID.ReleaseDate, filterop, datetime);
-			return filter;
+			return new Filter(PropertyID.ReleaseDate, filterop, datetime);
 		}
 
 		public static string Escape(string value, bool like)
