@@ -648,9 +648,8 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 				Key.Close();
 			}
 
-			string DbFilePath = InstallPath + MusicServer.Service.McFolderWatcher.FolderWatcher.DatabaseName;
 
-			return DbFilePath;
+			return InstallPath + MusicServer.Service.McFolderWatcher.FolderWatcher.DatabaseName;
 		}
 
 
