@@ -1478,8 +1478,7 @@ namespace NordaLio.MusicServer.Library.McAsxReader
 		/// <returns></returns>
 		private bool CheckRes(string res)
 		{
-			bool check = true;
-			return (check);
+			return true;
 		}
 		#endregion
 
