@@ -1529,7 +1529,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 			{
 				ArrayList list;
 				string ext;
-				int Index2;
+				int DotIndex;
             	DirectoryInfo DirInfo = new System.IO.DirectoryInfo(newPath);
             	if ((DirInfo.Attributes & FileAttributes.Directory) != FileAttributes.Directory)
             	{
@@ -1537,10 +1537,10 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 
 					// ファイルの拡張子を判別。リストにないファイルはインポートしない
 					ext = "";
-					Index2 = oldPath.LastIndexOf(".");
-					if (Index2 != -1) 
+					DotIndex = oldPath.LastIndexOf(".");
+					if (DotIndex != -1) 
 					{
-						ext = oldPath.Substring(Index2,oldPath.Length - Index2);
+						ext = oldPath.Substring(DotIndex,oldPath.Length - DotIndex);
 					}
 					list = new System.Collections.ArrayList(MusicLib.GetSupportedFileExtensions());
 					if (list.IndexOf(ext) == -1)
