@@ -951,7 +951,7 @@ namespace CompactDatabase
 			// dbPath must contain a file extension, because the temporary file name is built by
 			// inserting _temp before the last dot.
 			bool result = true;
-			int num;
+			int dotIndex;
 			string dbTemp;
 			
 			JetEngine jro = new JetEngineClass();
@@ -960,20 +960,20 @@ namespace CompactDatabase
 			try
 			{
 				//データベース圧縮
-				num = connectionString.LastIndexOf(".");
+				dotIndex = connectionString.LastIndexOf(".");
 				// For example, data source=C:\Srv\DB\McServer.mdb gives a destination of data
 				// source=C:\Srv\DB\McServer_temp.mdb.
-				dbTemp = connectionString.Substring(0,num) + "_temp" 
-					+ connectionString.Substring(num,
-					connectionString.Length - num);
+				dbTemp = connectionString.Substring(0,dotIndex) + "_temp" 
+					+ connectionString.Substring(dotIndex,
+					connectionString.Length - dotIndex);
 				jro.CompactDatabase(connectionString, dbTemp);
 
 				//圧縮後データベースを置換
-				num = dbPath.LastIndexOf(".");
+				dotIndex = dbPath.LastIndexOf(".");
 				// Recomputed from the bare path to get the file name of the same temporary file.
 				// That file then overwrites the original and is deleted.
-				dbTemp = dbPath.Substring(0,num) + "_temp" + 
-					dbPath.Substring(num, dbPath.Length - num);
+				dbTemp = dbPath.Substring(0,dotIndex) + "_temp" + 
+					dbPath.Substring(dotIndex, dbPath.Length - dotIndex);
 				if(System.IO.File.Exists(dbTemp) == true)
 				{
 					System.IO.File.Copy(dbTemp, dbPath, true);
@@ -984,9 +984,9 @@ namespace CompactDatabase
 			{
 				// A temporary file left by a failed compaction is removed so the next run does not
 				// find it. Any error while deleting it is ignored.
-				num = dbPath.LastIndexOf(".");
-				dbTemp = dbPath.Substring(0,num) + "_temp" + 
-					dbPath.Substring(num, dbPath.Length - num);
+				dotIndex = dbPath.LastIndexOf(".");
+				dbTemp = dbPath.Substring(0,dotIndex) + "_temp" + 
+					dbPath.Substring(dotIndex, dbPath.Length - dotIndex);
 				if(System.IO.File.Exists(dbTemp) == true)
 				{
 					//データベース圧縮一時ファイルを削除
