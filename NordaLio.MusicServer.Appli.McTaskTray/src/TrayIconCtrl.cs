@@ -223,12 +223,12 @@ namespace NordaLio.MusicServer.Appli.McTaskTray
                 // the SID pointer in its last field at 28 (40).
                 int trustee = IntPtr.Size == 8 ? 16 : 12;
                 Marshal.WriteInt32(pEa, 0, (int)MUTEX_ALL_ACCESS);
-                Marshal.WriteInt32(pEa, 4, (int)2); // grfAccessMode = SET_ACCESS
-                Marshal.WriteInt32(pEa, 8, (int)0); // grfInheritance = NO_INHERITANCE
+                Marshal.WriteInt32(pEa, 4, 2); // grfAccessMode = SET_ACCESS
+                Marshal.WriteInt32(pEa, 8, 0); // grfInheritance = NO_INHERITANCE
                 Marshal.WriteIntPtr(pEa, trustee, IntPtr.Zero); // pMultipleTrustee = NULL
-                Marshal.WriteInt32(pEa, trustee + IntPtr.Size, (int)0); // MULTIPLE_TRUSTEE_OPERATION = NO_MULTIPLE_TRUSTEE
-                Marshal.WriteInt32(pEa, trustee + IntPtr.Size + 4, (int)0); // TRUSTEE_FORM = TRUSTEE_IS_SID
-                Marshal.WriteInt32(pEa, trustee + IntPtr.Size + 8, (int)5); // TRUSTEE_TYPE = TRUSTEE_IS_WELL_KNOWN_GROUP
+                Marshal.WriteInt32(pEa, trustee + IntPtr.Size, 0); // MULTIPLE_TRUSTEE_OPERATION = NO_MULTIPLE_TRUSTEE
+                Marshal.WriteInt32(pEa, trustee + IntPtr.Size + 4, 0); // TRUSTEE_FORM = TRUSTEE_IS_SID
+                Marshal.WriteInt32(pEa, trustee + IntPtr.Size + 8, 5); // TRUSTEE_TYPE = TRUSTEE_IS_WELL_KNOWN_GROUP
                 Marshal.WriteIntPtr(pEa, IntPtr.Size == 8 ? 40 : 28, pSid);
 
                 // SetEntriesInAcl returns its error code directly instead of through GetLastError.

@@ -1478,7 +1478,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 						if (Tracks != null && Tracks.Count == 0)
 						{
 							DiscFilter = new FilterOperation(Property.Title1, Operator.Equal, (string)deleteDiscNames[i]);
-							DiscColl = (ObjectCollection)MusicLib.AllDiscs.GetFilterCollection(DiscFilter, null);
+							DiscColl = MusicLib.AllDiscs.GetFilterCollection(DiscFilter, null);
 							if (DiscColl.Count > 0)
 							{
 								pickDisc = (Disc)DiscColl[0];

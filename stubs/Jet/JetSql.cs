@@ -75,7 +75,7 @@ namespace System.Data.OleDb
     {
         readonly DbDataReader r;
         internal JetReader(DbDataReader reader) { r = reader; }
-        internal static object Jet(object v) { return v is long ? (object)(int)(long)v : v; }
+        internal static object Jet(object v) { return v is long ? (int)(long)v : v; }
         static Type Jet(Type t) { return t == typeof(long) ? typeof(int) : t; }
         public override DataTable GetSchemaTable()
         {
