@@ -89,8 +89,8 @@ namespace Tests.CDRip
 			using (Cd cd = new Cd("TITLE=Found\nARTIST=Band\nTITLE1=First\nTITLE2=Second\n"))
 			{
 				Assert.Equal(3, cd.V.Disc.TrackCount);
-				Assert.Equal("Found", ((ObjectCD)cd.V.Disc).Title1);
-				Assert.Equal("Second", ((ObjectCD)cd.V.Tracks[1]).Title1);
+				Assert.Equal("Found", cd.V.Disc.Title1);
+				Assert.Equal("Second", cd.V.Tracks[1].Title1);
 				Assert.Equal("00'03\"", cd.V.GetTimeString(1));
 			}
 		}
@@ -313,7 +313,7 @@ namespace Tests.CDRip
 				}
 				typeof(CDRipCDPanelE).GetMethod("TrackView_ListTextChange", Any).Invoke(p, new object[] { null,
 					new NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.ListTextChangeEventArgs(2, 1, "Tune") });
-				Assert.Equal("Album|Player|Tune", cd.V.Disc.Title1 + "|" + cd.V.Disc.Artist1 + "|" + ((ObjectCD)cd.V.Tracks[1]).Title1);
+				Assert.Equal("Album|Player|Tune", cd.V.Disc.Title1 + "|" + cd.V.Disc.Artist1 + "|" + cd.V.Tracks[1].Title1);
 			}
 		}
 
@@ -453,13 +453,13 @@ namespace Tests.CDRip
 				Press(typeof(CDDBSel), "AcceptMatch"));
 			using (Cd cd = new Cd("TITLE=One\n", "TITLE=Other\n"))
 			{
-				for (int i = 0; i < 100 && ((ObjectCD)cd.V.Disc).Title1 != "Other"; i++) { Thread.Sleep(50); System.Windows.Forms.Application.DoEvents(); }
-				Assert.Equal("Other", ((ObjectCD)cd.V.Disc).Title1);
+				for (int i = 0; i < 100 && cd.V.Disc.Title1 != "Other"; i++) { Thread.Sleep(50); System.Windows.Forms.Application.DoEvents(); }
+				Assert.Equal("Other", cd.V.Disc.Title1);
 			}
 			using (Cd cd = new Cd())
 			{
 				cd.V.CurTextInfo = DiscTextInfo.CDText;
-				Assert.Equal("Text Disc|Two", ((ObjectCD)cd.V.Disc).Title1 + "|" + ((ObjectCD)cd.V.Tracks[1]).Title1);
+				Assert.Equal("Text Disc|Two", cd.V.Disc.Title1 + "|" + cd.V.Tracks[1].Title1);
 			}
 		}
 
@@ -498,7 +498,7 @@ namespace Tests.CDRip
 				cd.V.Disc.CDDBGetEvent += (s, e) => looked.Set();
 				Assert.True(cd.V.Disc.GetCDDBInfo(false));
 				Assert.True(looked.WaitOne(10000));
-				Assert.Equal("Text Disc|Two", ((ObjectCD)cd.V.Disc).Title1 + "|" + ((ObjectCD)cd.V.Tracks[1]).Title1);
+				Assert.Equal("Text Disc|Two", cd.V.Disc.Title1 + "|" + cd.V.Tracks[1].Title1);
 			}
 		}
 
