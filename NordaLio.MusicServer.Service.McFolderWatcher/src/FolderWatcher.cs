@@ -604,7 +604,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 			{
 				Int32 ErrorCode = ((System.ComponentModel.Win32Exception)e.GetException()).ErrorCode;
 
-				if (ErrorCode == unchecked((int)0x80004005))
+				if (ErrorCode == unchecked((int)AccessError))
 				{
 					FileWatcherProcEvent data;
 
@@ -701,7 +701,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 						Win32Exception er;
 						Args = Data.ErrorEventArgs;
 						er = (Win32Exception)Args.GetException();
-						if ((unchecked((int)0x80004005)) == er.ErrorCode)
+						if ((unchecked((int)AccessError)) == er.ErrorCode)
 						{
 							DeleteSuperviseFolderByError((FileSystemWatcher)Data.Sender);
 						}
