@@ -240,7 +240,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
         private int PListPanel_TreeObjectID = -1;                   // 上位画面からプレイリストIDを取得 
 
         /// <summary> 再生開始・停止した時に発生するイベントのハンドラ </summary>
-        private PlayStopEventHandler cu;
+        private PlayStopEventHandler playStopHandler;
 
 		/// <summary>
 		/// Images and strings are loaded once per type and shared by every panel.
@@ -1089,9 +1089,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		/// <summary> 再生開始・停止した時イベント発行用メソッド</summary>
 		private void OnPlayStop(PlayStopEventArgs e)
 		{
-			if(cu != null)
+			if(playStopHandler != null)
 			{
-				cu(this,e);
+				playStopHandler(this,e);
 			}
 		}
 
@@ -2537,11 +2537,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
         // 検索結果のプレイリスト追加通知
         public event SearchResultPanel.AddToPlaylistEventHandler AddPlaylistEvent
         {
-            add { this.cv += value; }
-            remove { this.cv -= value; }
+            add { this.addPlaylistHandler += value; }
+            remove { this.addPlaylistHandler -= value; }
         }
         // 検索リスナー
-        private SearchResultPanel.AddToPlaylistEventHandler cv;
+        private SearchResultPanel.AddToPlaylistEventHandler addPlaylistHandler;
 
 
         // 検索ダイアログ表示
@@ -2580,9 +2580,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
         // 検索ダイアログからのプレイリスト追加を通知
         private void SearchDialog_Addplaylist(object sender,NordaLio.MusicServer.Appli.NorvoLio.Dialog.SearchResultPanel.AddPlaylistArgs  args)
         {
-            if (cv != null)
+            if (addPlaylistHandler != null)
 			{
-                cv(sender, args);
+                addPlaylistHandler(sender, args);
 			}
         }
 
@@ -3538,8 +3538,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		/// <summary> 再生開始・停止した時に発生するイベント </summary>
 		public event PlayStopEventHandler PlayStop
 		{
-			add { this.cu += value; }
-			remove { this.cu -= value; }
+			add { this.playStopHandler += value; }
+			remove { this.playStopHandler -= value; }
 		}
 		private delegate void InvokeHandler();
 		private delegate void InvokeHandler2();

@@ -62,7 +62,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		/// </summary>
 		public bool InitDataListUPdateing = false ;
 		public delegate void DownPanelUpdateEventHandler();
-		private event DownPanelUpdateEventHandler ek;
+		private event DownPanelUpdateEventHandler dataListInvalidateHandler;
 
 		private delegate void InvokeHandlerInitDataListUPdateingSet(bool UPdate) ;
 
@@ -79,12 +79,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			add
 			{
-				ek += value;
+				dataListInvalidateHandler += value;
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			remove
 			{
-				ek -= value;
+				dataListInvalidateHandler -= value;
 			}
 		}
 
@@ -269,7 +269,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 		private void InitDataListUPdateingSet(bool UPdate)
 		{
-			// Called from the fill thread, so the flag change, the ek call and Close are moved
+			// Called from the fill thread, so the flag change, the dataListInvalidateHandler call and Close are moved
 			// onto the dialog's thread.
 			if(this.exedlg.InvokeRequired)
 			{
@@ -278,9 +278,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			else
 			{
 				InitDataListUPdateing = UPdate ;
-				// ek is called with no null check, so a DataListInvalidate handler must be
+				// dataListInvalidateHandler is called with no null check, so a DataListInvalidate handler must be
 				// attached before any fill.
-				ek();
+				dataListInvalidateHandler();
 				if(!UPdate)
 				{
 					this.exedlg.Close() ;

@@ -23,14 +23,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		private MLibWrapper MLibWrap = null;
 
 		private Disc CddbDisc = null;
-		private DataUpdateEventHandler eh = null;
-		private TimeUpdateEventHandler ei = null;
+		private DataUpdateEventHandler dataUpdateHandler = null;
+		private TimeUpdateEventHandler timeUpdateHandler = null;
 		private TrackCollection currentTracks = null;
 		private Codec codecType;
 		private int curBitrate = 0;
 		private ArrayList A3bitrate = null;
 		private ArrayList A3Pbitrate = null;
-		private StatusChgEventHandler ej = null;
+		private StatusChgEventHandler statusChgHandler = null;
 		#endregion
 
 		/// <summary>constructor</summary>
@@ -542,14 +542,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		public event DataUpdateEventHandler DataUpdate
 		{
 			// Adding and removing handlers are serialized on this instance's lock.
-			add{ lock(this){ eh += value; } }
-			remove{ lock(this){ eh -= value; } }
+			add{ lock(this){ dataUpdateHandler += value; } }
+			remove{ lock(this){ dataUpdateHandler -= value; } }
 		}
 		private void OnDataUpdate()
 		{
-			if(eh != null){
+			if(dataUpdateHandler != null){
 				// Handlers run synchronously on the thread that raised the update.
-				eh(this, new EventArgs());
+				dataUpdateHandler(this, new EventArgs());
 			}		
 		}
 
@@ -568,8 +568,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 		private void OnTimeUpdate(TimeUpdateEventArgs e)
 		{
-			if(ei != null){
-				ei(this, e);
+			if(timeUpdateHandler != null){
+				timeUpdateHandler(this, e);
 			}
 		}
 		public class TimeUpdateEventArgs : EventArgs {
@@ -594,8 +594,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		public delegate void TimeUpdateEventHandler(object sender, TimeUpdateEventArgs e);
 		public event TimeUpdateEventHandler TimeUpdate
 		{
-			add{ lock(this){ ei += value; } }
-			remove{ lock(this){ ei -= value; } }
+			add{ lock(this){ timeUpdateHandler += value; } }
+			remove{ lock(this){ timeUpdateHandler -= value; } }
 		}
 
 		#region プロパティ
@@ -714,8 +714,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		/// <summary>プレイステートイベント 生成</summary>
 		private void OnStatusChg(StatusChgEventArgs e)
 		{
-			if(ej != null){
-				ej(this, e);
+			if(statusChgHandler != null){
+				statusChgHandler(this, e);
 			}
 		}
 		/// <summary>プレイステートイベント型</summary>
@@ -739,8 +739,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		public delegate void StatusChgEventHandler(object sender, StatusChgEventArgs e);
 		public event StatusChgEventHandler StatusChg
 		{
-			add{ lock(this){ ej += value; } }
-			remove{ lock(this){ ej -= value; } }
+			add{ lock(this){ statusChgHandler += value; } }
+			remove{ lock(this){ statusChgHandler -= value; } }
 		}
 
 	}

@@ -46,13 +46,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                gk = (MNTreeView.ItemEventHandler)Delegate.Combine(gk, value);
+                treeViewSelectHandler = (MNTreeView.ItemEventHandler)Delegate.Combine(treeViewSelectHandler, value);
             }
 
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                gk = (MNTreeView.ItemEventHandler)Delegate.Remove(gk, value);
+                treeViewSelectHandler = (MNTreeView.ItemEventHandler)Delegate.Remove(treeViewSelectHandler, value);
             }
         }
 
@@ -218,12 +218,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
         #endregion
 
         // リスナーオブジェクト
-        private MNTreeView.ItemEventHandler gk;
+        private MNTreeView.ItemEventHandler treeViewSelectHandler;
 
         private Rectangle TreeRect;
 
         // プレイ・ストップイベントを返す
-        private PlayStopEventHandler gl;
+        private PlayStopEventHandler playStopHandler;
 
         private bool activeF;
 
@@ -2306,9 +2306,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             }
             ProListMan.InitData();
 
-            if (gk != null)
+            if (treeViewSelectHandler != null)
             {
-                gk(sender, e);
+                treeViewSelectHandler(sender, e);
             }
         }
 
@@ -2837,9 +2837,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
         /// <param name="e"></param>
         private void OnPlayStop(PlayStopEventArgs e)
         {
-            if (gl != null)
+            if (playStopHandler != null)
             {
-                gl(this, e);  // イベント発生
+                playStopHandler(this, e);  // イベント発生
             }
         }
 
@@ -2848,13 +2848,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                gl = (PlayStopEventHandler)Delegate.Combine(gl, value);
+                playStopHandler = (PlayStopEventHandler)Delegate.Combine(playStopHandler, value);
             }
 
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                gl = (PlayStopEventHandler)Delegate.Remove(gl, value);
+                playStopHandler = (PlayStopEventHandler)Delegate.Remove(playStopHandler, value);
             }
         }
         #endregion

@@ -16,7 +16,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
 		VirtualMusicLibrary MusicLib;
 
 		public delegate void PhaseChangeEventHandler(object sender,ScreenManager.FuncStatusEventArgs e);
-		PhaseChangeEventHandler ct;	// Phase Change Event
+		PhaseChangeEventHandler phaseChangeHandler;	// Phase Change Event
 
 		ScreenManager.Function function;
 
@@ -63,12 +63,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
 
 
 		// PhaseChange
-		protected void OnPhaseChange(ScreenManager.FuncStatusEventArgs e) {if( ct != null ) ct(this,e);}
+		protected void OnPhaseChange(ScreenManager.FuncStatusEventArgs e) {if( phaseChangeHandler != null ) phaseChangeHandler(this,e);}
 		public event PhaseChangeEventHandler PhaseChange
 		{
 			// Synchronized locks this instance, so concurrent add and remove calls are serialized.
-			[MethodImpl(MethodImplOptions.Synchronized)] add {ct +=value;}
-			[MethodImpl(MethodImplOptions.Synchronized)] remove {ct -=value;}
+			[MethodImpl(MethodImplOptions.Synchronized)] add {phaseChangeHandler +=value;}
+			[MethodImpl(MethodImplOptions.Synchronized)] remove {phaseChangeHandler -=value;}
 		}
 
 
