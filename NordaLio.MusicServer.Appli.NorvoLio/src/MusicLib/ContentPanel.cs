@@ -2339,8 +2339,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		{
 			CanOperation = false;
 			AsyncProcAbortF = false;
-			DialogResult uvret = exeStopdlg.ShowDialog();
-			if(uvret == DialogResult.OK)
+			DialogResult dlgret = exeStopdlg.ShowDialog();
+			if(dlgret == DialogResult.OK)
 			{
 				AsyncProcAbortF = true;
 				if(AsyncProcCollect !=  null)
@@ -3289,13 +3289,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				ExecDlgModalOpen();
 				//リストアイテムを再初期化
 				LastClickTrack = 0;
-				ArrayList tes =  new ArrayList();
-				AlbumList.GetSelectline(out tes);
+				ArrayList selLines =  new ArrayList();
+				AlbumList.GetSelectline(out selLines);
 				AlbumListMan.InitData(KeywordText,true);				// アルバムの更新
-				// The previously selected album row (0-based tes[0]) is reselected after the
+				// The previously selected album row (0-based selLines[0]) is reselected after the
 				// rebuild.
-				AlbumList.SetLineStatus((int)tes[0]+1,MnListView.MaskSelect,true);
-				AlbumList.SetFocusByLine((int)tes[0]+1);
+				AlbumList.SetLineStatus((int)selLines[0]+1,MnListView.MaskSelect,true);
+				AlbumList.SetFocusByLine((int)selLines[0]+1);
 			}
 		}
 

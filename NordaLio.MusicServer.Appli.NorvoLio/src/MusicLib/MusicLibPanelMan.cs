@@ -221,10 +221,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib {
             //ウインドウ画面が分離していないと、表示ON OFFが必要
             //タグは、ウインドウ画面が一つ
             //ライブラリは、ウインドウ画面が二つ
-            bool fred = PropertyDispF;
+            bool propDispF = PropertyDispF;
             // The toggle starts from Content's value and writes the result to both panels, so if
             // the two ever differ, Content's state decides.
-            PropertyDispF = !fred;
+            PropertyDispF = !propDispF;
             return PropertyDispF;
         }
 
