@@ -183,7 +183,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			// とりあえず取る
 			MLibV.Mlib.Reading(ObjectClass.Unknown);
 
-			/* filter条件を設定(disclistの中からTitle１名で抽出) AR2422 対応 */
+			/* filter条件を設定(disclistの中からTitle１名で抽出) */
 			FilterOperation filler1 = new FilterOperation(
 				Property.Title1,
 				Operator.Like, keyword );
