@@ -507,7 +507,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib {
             if (e.TrackTime == 0) {
                 percent = 0;
             } else {
-                percent = (int)(e.Current * 100 / e.TrackTime);
+                percent = e.Current * 100 / e.TrackTime;
             }
 
             if (MLibV.Mlib.CurrentTrackCollection != null) {

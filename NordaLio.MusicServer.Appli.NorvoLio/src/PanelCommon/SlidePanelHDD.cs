@@ -668,7 +668,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
         // FreeSpace is in bytes. Dividing by 1,000,000 gives whole decimal megabytes; Gremain
         // keeps the whole gigabytes and Mremain the tenths digit. For 12,345,678,901 bytes: y =
         // 12345, Gremain = 12, Mremain = 123 - 120 = 3, painted as "12.3".
-        ulong y = (ulong)(x/1000000);
+        ulong y = x/1000000;
         Gremain = y/1000;
         Mremain = y/100 - Gremain*10;
       }
