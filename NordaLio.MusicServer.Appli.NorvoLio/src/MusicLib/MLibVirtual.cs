@@ -168,8 +168,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				sec = tracks[trackNo].Duration;
 			}
 
-			string str = GetTimeString(sec);
-			return str;
+			return GetTimeString(sec);
 		}
 		/// <summary>残り時間の表示文字列 取得</summary>
 		/// <param name="discNo">ディスク No（０始まり）</param>
@@ -195,8 +194,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				sec = tracks[trackNo].Duration;
 			}
 
-			string str = GetTimeString(sec);
-			return str;
+			return GetTimeString(sec);
 		}
 		/// <summary>残り時間の表示文字列 取得</summary>
 		/// <param name="tracks">トラック一覧</param>
@@ -210,8 +208,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			else
 				sec = tracks[trackNo].Duration;
 
-			string str = GetTimeString(sec);
-			return str;
+			return GetTimeString(sec);
 		}
 		public string GetTimeString(int sec)
 		{
