@@ -248,8 +248,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 					if(increase_width)
 					{
-						TrackView.columns[2].width = LongestTime;
-						TrackView.columns[1].width = TrackView.Width - (TrackView.columns[2].width + TrackView.columns[0].width + 20);
+						TrackView.columns[(int)ListColumnID.TIME].width = LongestTime;
+						TrackView.columns[(int)ListColumnID.TRACKNAME].width = TrackView.Width - (TrackView.columns[(int)ListColumnID.TIME].width + TrackView.columns[(int)ListColumnID.ICON].width + 20);
 					}
 				}
 				catch(Exception e)
@@ -294,8 +294,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 				if(increase_width)
 				{
-					TrackView.columns[2].width = LongestTime;
-					TrackView.columns[1].width = TrackView.Width - (TrackView.columns[2].width + TrackView.columns[0].width + 20);
+					TrackView.columns[(int)ListColumnID.TIME].width = LongestTime;
+					TrackView.columns[(int)ListColumnID.TRACKNAME].width = TrackView.Width - (TrackView.columns[(int)ListColumnID.TIME].width + TrackView.columns[(int)ListColumnID.ICON].width + 20);
 				}
 			}
 			catch(Exception e)
