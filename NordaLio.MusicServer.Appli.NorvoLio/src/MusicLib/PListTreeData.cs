@@ -621,9 +621,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		public ArrayList GetTreeNodeFromObjID( int objID )
 		{
 
-			ArrayList returnValue = GetTreeNodeRecursive( treeView.Nodes,objID );
-
-			return returnValue;
+			return GetTreeNodeRecursive( treeView.Nodes,objID );
 		}
 		private ArrayList GetTreeNodeRecursive( TreeNodeCollection searchNodes,int objID )
 		{

@@ -417,7 +417,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 		/// <returns>[分]:[秒]の文字列</returns>
 		public string msec2time(long msec)
 		{
-			string ret = null;
 			long l_sec = 0;
 			long l_min = 0;
 			// Integer division drops leftover milliseconds: 125500 gives 125 s, then 2 min and 5
@@ -427,9 +426,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 			l_min  = l_sec/60;
 			l_sec -= l_min*60;
 
-			ret = l_min.ToString().PadLeft(3, '0') + ":" + l_sec.ToString().PadLeft(2, '0');
-
-			return ret;
+			return l_min.ToString().PadLeft(3, '0') + ":" + l_sec.ToString().PadLeft(2, '0');
 			
 		}
 		private string GetEncodingString(AsxEncoding encoding)

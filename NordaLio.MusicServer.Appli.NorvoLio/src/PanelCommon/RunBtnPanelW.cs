@@ -205,7 +205,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 		/// </summary>
 		public string msec2time(long msec)
 		{
-			string rt = null;
 			long min = 0;
 			long sec = 0;
 
@@ -213,8 +212,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 			min = sec/60;			//秒を分へ変換
 			sec = sec - (min * 60);		//分より変換された秒を秒から引く
 
-			rt = min.ToString().PadLeft(3,'0') + ":" + sec.ToString().PadLeft(2,'0');
-			return rt;
+			return min.ToString().PadLeft(3,'0') + ":" + sec.ToString().PadLeft(2,'0');
 		}
 		#region プライベートメソッド
 

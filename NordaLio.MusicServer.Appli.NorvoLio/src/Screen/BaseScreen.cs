@@ -526,8 +526,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
 			gp.AddArc( 0, Height - 15, 15, 15, 90, 90 );
 			gp.AddLine( 0, Height - 15, 0, 15 );
 			gp.CloseFigure();
-			Region	mr = new Region( gp );
-			Region	= mr;
+			Region	= new Region( gp );
 		}
 		#endregion
 		#region ベース背景描画処理(OnPaint)
@@ -1020,10 +1019,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
 
 				Process	ChmProcess	= new Process();
 				ChmProcess.StartInfo.FileName = FullPath;
-				bool	HelpFileExec = false;
-				HelpFileExec = ChmProcess.Start();
-				
-				return HelpFileExec;
+				return ChmProcess.Start();
 			}
 		}
 		private void ReceiveShortcutKey( KeyEventArgs e ) {
