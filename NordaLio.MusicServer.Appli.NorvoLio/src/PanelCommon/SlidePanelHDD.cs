@@ -3168,11 +3168,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
     /// </summary>
     private void AlbumList_BackDraw(object sender, System.Windows.Forms.PaintEventArgs e)
     {
-      Point del;
+      Point drawPnt;
       Point pos   = AlbumList.Location;
-      del         = new Point( pos.X, AlbumList.Location.Y );
+      drawPnt     = new Point( pos.X, AlbumList.Location.Y );
 
-      CntrlBlueBackDraw( del, AlbumList.Size, e.Graphics, Height );
+      CntrlBlueBackDraw( drawPnt, AlbumList.Size, e.Graphics, Height );
     }
 
     /// <summary>
@@ -3180,11 +3180,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
     /// </summary>
     private void ArtistList_BackDraw(object sender, System.Windows.Forms.PaintEventArgs e)
     {
-      Point del;
+      Point drawPnt;
       Point pos   = ArtistList.Location;
-      del         = new Point( pos.X, ArtistList.Location.Y );
+      drawPnt     = new Point( pos.X, ArtistList.Location.Y );
 
-      CntrlBlueBackDraw( del, ArtistList.Size, e.Graphics, Height );
+      CntrlBlueBackDraw( drawPnt, ArtistList.Size, e.Graphics, Height );
     }
 
     /// <summary>
@@ -3192,11 +3192,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
     /// </summary>
     private void AlbumListScl_BackDraw(object sender, System.Windows.Forms.PaintEventArgs e)
     {
-      Point del;
+      Point drawPnt;
       Point pos   = AlbumListScl.Location;
-      del         = new Point( pos.X, AlbumListScl.Location.Y );
+      drawPnt     = new Point( pos.X, AlbumListScl.Location.Y );
 
-      CntrlBlueBackDraw( del, AlbumListScl.Size, e.Graphics, Height );
+      CntrlBlueBackDraw( drawPnt, AlbumListScl.Size, e.Graphics, Height );
     }
 
     /// <summary>
@@ -3204,11 +3204,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
     /// </summary>
     private void ArtistListScl_BackDraw(object sender, System.Windows.Forms.PaintEventArgs e)
     {
-      Point del;
+      Point drawPnt;
       Point pos   = ArtistListScl.Location;
-      del         = new Point( pos.X, ArtistListScl.Location.Y );
+      drawPnt     = new Point( pos.X, ArtistListScl.Location.Y );
 
-      CntrlBlueBackDraw( del, ArtistListScl.Size, e.Graphics, Height );
+      CntrlBlueBackDraw( drawPnt, ArtistListScl.Size, e.Graphics, Height );
     }
 
     #endregion
