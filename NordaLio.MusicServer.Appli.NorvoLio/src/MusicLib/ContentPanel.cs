@@ -476,7 +476,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			tabView.shadowimg = MnPaintLib.CreateClipImage(imglower,0,91,26,8);			// タブ シャドウ
 			// The TabObjParam order (album, artist, genre, all) must match ContentTab and the
 			// OnTab values used throughout.
-			tabView.OnTab = 0;
+			tabView.OnTab = (int)ContentTab.Album;
 			tabView.TabNum = 4;
 			tabView.PanelLocation = new Point(8,29);
 			ArrayList tabobjs = new ArrayList();
@@ -1128,7 +1128,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			
 			// OnTab 3 is the All tab. It has no top list, so its down list is built by
 			// ResetTopListData instead.
-			if(tabView.OnTab == 3)		// Allのタブのときはスルー
+			if(tabView.OnTab == (int)ContentTab.All)		// Allのタブのときはスルー
 			{
 				return;
 			}
@@ -1140,7 +1140,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			else
 			{
 				DownListView.EditFinishEnd();
-				if(tabView.OnTab == 0)		// アルバムタブ状態
+				if(tabView.OnTab == (int)ContentTab.Album)		// アルバムタブ状態
 				{
 					if(AlbumList.items.Count <= selectLine)
 					{
@@ -1166,7 +1166,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					// 下側のリストアイテムを作る
 					MLibV.CurrentTracks = (TrackCollection)obj.ChildItems;
 				}
-				else if (tabView.OnTab == 1)
+				else if (tabView.OnTab == (int)ContentTab.Artist)
 				{
 					DownListView.ParentObjNo = -1;
 					if(MLibV.AllArtists.Count <= selectLine)
@@ -1180,7 +1180,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					// 下側のリストアイテムを作る
 					MLibV.CurrentTracks = (TrackCollection)MLibV.AllArtists[selectLine].ChildItems;
 				}
-				else if (tabView.OnTab == 2)
+				else if (tabView.OnTab == (int)ContentTab.Genre)
 				{
 					DownListView.ParentObjNo = -2;
 					if(MLibV.AllGenres.Count <= selectLine)
@@ -1361,7 +1361,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 		private void AlbumMake()
 		{
 			// 新規作成
-			if(tabView.OnTab != 0)
+			if(tabView.OnTab != (int)ContentTab.Album)
 			{
 				// アルバムタブ以外では作成できない
 				MessageBoxDlg warnmsg = new MessageBoxDlg(WARNINGTITLE,MnResource.GetString("MusicLib_Err21"),"W",DialogResult.OK,"",DialogResult.OK,OKBTN);
@@ -1433,7 +1433,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 return;
             }           
 
-            if(this.tabView.OnTab == 0)     // 現在ディスクTab表示時
+            if(this.tabView.OnTab == (int)ContentTab.Album)     // 現在ディスクTab表示時
 			{
 				// クリックしたリストによって挙動を変える
 				if(LastClickObj == ClickObject.ALBUM)
@@ -1620,7 +1620,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     break;
                 // CDDBからアルバム情報取得
                 case 4:
-                    if (this.tabView.OnTab == 0)
+                    if (this.tabView.OnTab == (int)ContentTab.Album)
                     {
                         // アルバム選択状態チェック
                         ArrayList rowIndexes;
@@ -1646,7 +1646,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     break;
                 // CDTEXTからアルバム情報取得
                 case 5:
-                    if (this.tabView.OnTab == 0)
+                    if (this.tabView.OnTab == (int)ContentTab.Album)
                     {
                         // アルバム選択状態チェック
                         ArrayList rowIndexes;
@@ -1699,7 +1699,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			// selected and loaded.
 			CurTopLine = -1;
 			// 基本が一番上にあるもので表示するようにする
-			if(tabView.OnTab == 0)		// アルバムタブ状態
+			if(tabView.OnTab == (int)ContentTab.Album)		// アルバムタブ状態
 			{
 				if(AlbumList.AllLine > 0)
 				{
@@ -1714,7 +1714,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					MLibV.CurrentTracks = null;
 				}
 			}
-			else if (tabView.OnTab == 1)
+			else if (tabView.OnTab == (int)ContentTab.Artist)
 			{
 				if(ArtistList.AllLine > 0)
 				{
@@ -1729,7 +1729,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					MLibV.CurrentTracks = null;
 				}
 			}
-			else if (tabView.OnTab == 2)
+			else if (tabView.OnTab == (int)ContentTab.Genre)
 			{
 				if(GenreList.AllLine > 0)
 				{
@@ -1980,7 +1980,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			}
 			else
 			{
-                if (this.tabView.OnTab == 0)
+                if (this.tabView.OnTab == (int)ContentTab.Album)
 				{
 					// ドロップ許可
 					DownListView.AllowDrop = true;
@@ -2019,7 +2019,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			}
 			else
 			{
-                if (this.tabView.OnTab == 0)
+                if (this.tabView.OnTab == (int)ContentTab.Album)
 				{
 					// ドロップ許可
 					DownListView.AllowDrop = true;
@@ -2446,17 +2446,17 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			}
 			Trace.WriteLine("Call CDRipV_CreateDisc!!");
 			// Album
-            if (tabView.OnTab == 0)		// アルバムタブ状態
+            if (tabView.OnTab == (int)ContentTab.Album)		// アルバムタブ状態
 			{
 				AlbumListMan.InitData(KeywordText,false);
 				AlbumList.Invalidate();
 			}	// Artist
-            else if (tabView.OnTab == 1)
+            else if (tabView.OnTab == (int)ContentTab.Artist)
 			{
 				ArtistListMan.InitData(KeywordText,false);
 				ArtistList.Invalidate();
 			} // Genre
-            else if (tabView.OnTab == 2)
+            else if (tabView.OnTab == (int)ContentTab.Genre)
 			{
 				GenreListMan.InitData(KeywordText,false);
 				GenreList.Invalidate();
@@ -2677,19 +2677,19 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			{
 				switch(tabView.OnTab)
 				{
-					case 0:
+					case (int)ContentTab.Album:
 						AlbumList.Focus();
 						LastClickObj = ContentPanel.ClickObject.ALBUM;
 						break;
-					case 1:
+					case (int)ContentTab.Artist:
 						ArtistList.Focus();
 						LastClickObj = ContentPanel.ClickObject.ALBUM;
 						break;
-					case 2:
+					case (int)ContentTab.Genre:
 						GenreList.Focus();
 						LastClickObj = ContentPanel.ClickObject.ALBUM;
 						break;
-					case 3:
+					case (int)ContentTab.All:
 						DownListView.Focus();
 						LastClickObj = ContentPanel.ClickObject.TRACK;
 						break;
@@ -3206,7 +3206,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				((MnListView.MNLD_String)DownListView.items[e.Line - 1].subitems[e.Column]).text1 = tmpoj.Title1;	// 表示アイテムの文字列の変更
 
 				// フィルター条件を満たさなくなったら、リストから削除する
-				if( (tabView.OnTab == 3) && ( tmpoj.Title1.ToLower().IndexOf(this.KeywordText.ToLower()) < 0) )
+				if( (tabView.OnTab == (int)ContentTab.All) && ( tmpoj.Title1.ToLower().IndexOf(this.KeywordText.ToLower()) < 0) )
 				{
 					FilterOperation filter = new FilterOperation(Property.Title1,Operator.LikeNoCase,this.KeywordText);
 					MLibV.CurrentTracks = (TrackCollection)MLibV.AllTracks.GetFilterCollection(filter, null);
