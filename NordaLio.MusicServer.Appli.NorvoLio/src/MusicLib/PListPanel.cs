@@ -540,7 +540,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             tabView.frameimg = MnPaintLib.CreateClipImage(TabImage, 0, 64, 26, 26);
             tabView.shadowimg = MnPaintLib.CreateClipImage(TabImage, 0, 91, 26, 8);
 
-            tabView.OnTab = 0;
+            tabView.OnTab = (int)ContentTab.Assign;
             tabView.TabNum = 2;
             tabView.PanelLocation = new Point(8, 29);
             //タブオブジェクトを指定

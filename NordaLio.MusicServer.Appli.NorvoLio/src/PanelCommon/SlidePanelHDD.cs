@@ -618,8 +618,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
       DownPanelHDef          = 125;
       PropPanelHDef          = 200;
 
-      // The album tab is shown first; TabID.ALBUM is 0.
-      tabView.OnTab          = 0;
+      // The album tab is shown first.
+      tabView.OnTab          = (int)TabID.ALBUM;
       MLibV.StatusChg       += new MLibVirtual.StatusChgEventHandler(MLibV_StatusChg);
       Exedlg                 = new AnimetionDlg( MnResource.GetString( "MusicLib_ExeDlgMsg" ), "");
       ExeStopdlg             = new AnimetionDlg( MnResource.GetString( "MusicLib_ExeDlgMsg" ), MnResource.GetString( "Dlg_Stop" ) );
