@@ -8,14 +8,13 @@ using System.Drawing;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl;
 using NordaLio.MusicServer.Appli.NorvoLio.PanelCommon;
 using NordaLio.MusicServer.Appli.NorvoLio.Screen;
-// ADD-I 2008/08/06 不具合No.63対応
 using NordaLio.MusicServer.Appli.NorvoLio.MusicLib;
 using NordaLio.MusicServer.Appli.NorvoLio.Common;
 using NordaLio.MusicServer.Appli.NorvoLio.Resource;
 using NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib;
 
 using NordaLio.MusicServer.Library.McVirtualMan;
-using _VirtualMan = NordaLio.MusicServer.Library.McVirtualMan;	// ADD 2008/10/10 #157320＜400対応
+using _VirtualMan = NordaLio.MusicServer.Library.McVirtualMan;
 
 namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 {
@@ -26,7 +25,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 	{
 		//////////////////////////////部品関連///////////////////////////// 
 
-        MLibVirtual MLibV; // MOD 2008/08/06 不具合No.63対応
+        MLibVirtual MLibV;
 
 		MnPartsManager PartsMan;				// XML部品管理
 		
@@ -37,10 +36,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         MnDropDown TopSelBtnA;                          // 同上(Active時画像)
 
         MnButton ClearBtn;                              // クリアボタン
-        MnButton ClearBtnA;                             // 同上(Active時画像)       // ADD 2008/12/02 BUG #161712対応
+        MnButton ClearBtnA;                             // 同上(Active時画像)
 
         MnButton NonClearBtn;                           // 非選択状態時のクリアボタン(使用不可)
-        MnButton NonClearBtnA;                          // 同上(Active時画像)       // ADD 2008/12/02 BUG #161712対応
+        MnButton NonClearBtnA;                          // 同上(Active時画像)
 
 		public MnListView TopListView;					// リストビュー部品
 
@@ -128,7 +127,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			/// Holds the SearchMenu ordinal of the chosen entry.
 			/// </summary>
 			int selnumber;	// 選択した項目番号
-			_VirtualMan.Property property;	// ADD 2008/10/10 #157320＜400対応
+			_VirtualMan.Property property;
 			
 			// 仮想化対応
 			/// <summary>
@@ -162,7 +161,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				set{ this.selnumber = value; }
 			}//public int SelectMenuNum
 
-            // ADD 2008/10/10 #157320＜400対応 --->>>>>
             /// <summary>
 			/// アクセサ宣言
 			/// </summary>
@@ -171,7 +169,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				get { return( this.property ); }
 				set { this.property = value;   }
 			}//public _VirtualMan.Property SelectProperty
-            // ADD 2008/10/10 #157320＜400対応 <<<<<---
         }
 		#endregion
 
@@ -187,27 +184,27 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				case ( int )SearchMenu.GENRE	:		// ジャンル
                     // Fringe and topProperty are always set together; the TopProperty setter keeps
                     // the same pairing.
-                    TopListMan.Fringe = _VirtualMan.Property.Genre;            // MOD 2008/10/10 #157320＜400対応
-                    topProperty       = _VirtualMan.Property.Genre;            // MOD 2008/10/10 #157320＜400対応
+                    TopListMan.Fringe = _VirtualMan.Property.Genre;
+                    topProperty       = _VirtualMan.Property.Genre;
                     SingleBtn.BarName = MnResource.GetString("Search_GENRE");
 					break;
 
 				case ( int )SearchMenu.ARTIST	:		// アーティスト
-                    TopListMan.Fringe = _VirtualMan.Property.Artist1;           // MOD 2008/10/10 #157320＜400対応
-                    topProperty       = _VirtualMan.Property.Artist1;           // MOD 2008/10/10 #157320＜400対応
+                    TopListMan.Fringe = _VirtualMan.Property.Artist1;
+                    topProperty       = _VirtualMan.Property.Artist1;
                     SingleBtn.BarName = MnResource.GetString("Search_ARTIST");
 					break;
 
 				case ( int )SearchMenu.ALBUM	:		// アルバム
-                    TopListMan.Fringe = _VirtualMan.Property.DiscName;        // MOD 2008/10/10 #157320＜400対応
-                    topProperty       = _VirtualMan.Property.DiscName;        // MOD 2008/10/10 #157320＜400対応
+                    TopListMan.Fringe = _VirtualMan.Property.DiscName;
+                    topProperty       = _VirtualMan.Property.DiscName;
                     SingleBtn.BarName = MnResource.GetString("Search_ALBUM");
 					break;
 			}
 
             // A number outside SearchMenu changes nothing above, so the event carries the previous
             // topProperty.
-            OnSelTopMenu( new SelTopMenuEventArgs(e.MenuName, e.MenuNumber, topProperty)); // MOD 2008/10/10 #157320＜400対応
+            OnSelTopMenu( new SelTopMenuEventArgs(e.MenuName, e.MenuNumber, topProperty));
             // The bar name and sort button become visible after any menu choice.
             SingleBtn.BarnameVisibleF = true;
 			SingleBtn.SortBtnVisibleF = true;
@@ -406,12 +403,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			SingleBtn.SortBtnVisibleF = true;
 			SingleBtn.ActiveF = false;		
 
-            // ADD 2008/12/02 BUG #161712対応 ------>>>>>>
             NonClearBtnA.Visible = false;
             NonClearBtn.Visible  = true;
             
             listVisibleFlag = false;            // ADD 2008/12/05 IPOD VSTATE 対応
-            // ADD 2008/12/02 BUG #161712対応 ------<<<<<<
 		}
 
 
@@ -427,10 +422,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			selstr=new string[0];
 			TopListView.SetAllLineStatus( MnListView.MaskSelect, false );
             
-            // ADD 2008/12/05 BUG #161712対応 ->>>>>>
             ClearBtnA.Visible = false;
             NonClearBtnA.Visible = true;
-            // ADD 2008/12/05 BUG #161712対応 -<<<<<<
 
 			Invalidate();
 
@@ -511,9 +504,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		/// <param name="shiftKeyF"></param>
 		public void RceiveParentKey(bool controlKeyF, bool shiftKeyF)
 		{
-			if ( !TopListView.Focused ) // MOD 2008/09/16 不具合No.225対応
+			if ( !TopListView.Focused )
 			{
-			    TopListView.RceiveParentKey( controlKeyF, shiftKeyF );	// MOD 2008/08/01 不具合改修(iPod対応)(未造盤-34)
+			    TopListView.RceiveParentKey( controlKeyF, shiftKeyF );
 			}
 		}
         #endregion
@@ -541,18 +534,18 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 					{
 						SingleBtn.ActiveF=false;
 
-                        NonClearBtn.Visible = true ; // ADD 2008/12/02 BUG #161712対応
-                        NonClearBtnA.Visible = false;// ADD 2008/12/02 BUG #161712対応
-                        ClearBtn.Visible = false;    // ADD 2008/12/02 BUG #161712対応
-                        ClearBtnA.Visible = false;   // ADD 2008/12/02 BUG #161712対応
+                        NonClearBtn.Visible = true ;
+                        NonClearBtnA.Visible = false;
+                        ClearBtn.Visible = false;
+                        ClearBtnA.Visible = false;
 					}
 					else
 					{
 						SingleBtn.ActiveF=true;
                         NonClearBtn.Visible  = false;
                         NonClearBtnA.Visible = false;
-                        ClearBtn.Visible     = false; // MOD 2008/08/06 不具合No.63対応
-                        ClearBtnA.Visible    = true;  // MOD 2008/08/06 不具合No.63対応
+                        ClearBtn.Visible     = false;
+                        ClearBtnA.Visible    = true;
 					}
 					TopSelBtn.Visible=false;
 				    TopSelBtnA.Visible=false;
@@ -579,7 +572,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
  					TopSelBtnA.Visible=false;
 				}
 				// Repaints so the frame matches the new active state straight away.
-				Invalidate();	// ADD 2008/10/03 #128115対応残 クリアキャンセル対応
+				Invalidate();
 			}//public bool ActiveF
 		}
 
@@ -597,9 +590,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				toplist=value;
 				TopListMan.Listitem=toplist;
                 // This is set true on every list assignment and reset only in ClearTopPanel.
-                listVisibleFlag = true; // ADD 2008/12/05 IPOD VSTATE 未造盤54対応
+                listVisibleFlag = true;
                 // Top要素にALBUMNAMEが指定された場合のみ、非表示
-                if (topProperty != _VirtualMan.Property.DiscName)	// MOD 2008/10/10 #157320＜400対応
+                if (topProperty != _VirtualMan.Property.DiscName)
 				{
 					// For ALBUMNAME the list is not built here; the AlbumKind setter builds it
 					// once the album kind is known.
@@ -624,15 +617,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
 				switch( topProperty )
 				{
-                    case _VirtualMan.Property.Genre:            // MOD 2008/10/10 #157320＜400対応
+                    case _VirtualMan.Property.Genre:
 						SingleBtn.BarName = MnResource.GetString("Search_GENRE" );
 						break;
 
-                    case _VirtualMan.Property.Artist1:           // MOD 2008/10/10 #157320＜400対応
+                    case _VirtualMan.Property.Artist1:
 						SingleBtn.BarName = MnResource.GetString("Search_ARTIST" );
 						break;
 
-                    case _VirtualMan.Property.DiscName:        // MOD 2008/10/10 #157320＜400対応
+                    case _VirtualMan.Property.DiscName:
 						SingleBtn.BarName = MnResource.GetString("Search_ALBUM" );
 						break;
 				}
@@ -675,7 +668,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				// SearchAlbum must be set before InitData so the list is built with the new album
 				// kind.
 				this.TopListMan.SearchAlbum = this.albumKind;
-				this.TopListMan.InitData( this.topProperty );			// ADD 2008/10/10 #157320＜400対応
+				this.TopListMan.InitData( this.topProperty );
 			}
 		}
 
@@ -699,7 +692,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
         #region メンバ変数
 
-        private bool activeF; // ADD 2008/10/03 #128115対応残 クリアキャンセル対応
+        private bool activeF;
 
 		/// <summary>
 		/// TOPの絞り込みリスト
@@ -710,7 +703,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		/// <summary>
 		///  TOPの絞り込みプロパティ
 		/// </summary>
-        private _VirtualMan.Property topProperty;	// MOD 2008/10/10 #157320＜400対応
+        private _VirtualMan.Property topProperty;
 
 		/// <summary>
 		/// 選択しているリスト
@@ -733,9 +726,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		/// <summary>
 		/// SearchRfnPanelTopコンストラクタ
 		/// </summary>
-        public RfnTopPanel(NordaLio.MusicServer.Appli.NorvoLio.MusicLib.MLibVirtual mvir) // MOD 2008/08/06 不具合No.63対応
+        public RfnTopPanel(NordaLio.MusicServer.Appli.NorvoLio.MusicLib.MLibVirtual mvir)
 		{
-            this.MLibV = mvir; // ADD 2008/08/06 不具合No.63対応
+            this.MLibV = mvir;
 			//  コントロールのスタイルを変更
 			SetStyle( ControlStyles.AllPaintingInWmPaint, true );
 			SetStyle( ControlStyles.UserPaint, true );
@@ -769,18 +762,18 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			ClearBtn = (MnButton)PartsMan.GetPartsObj("TopClearBtn");				//  ClearBtn初期化
 			ClearBtn.Visible = false;
 
-			ClearBtnA = (MnButton)PartsMan.GetPartsObj("TopClearBtnA");				// 	左上部固定ボタン(active)読み込み	ADD 2008/12/02 BUG #161712対応
+			ClearBtnA = (MnButton)PartsMan.GetPartsObj("TopClearBtnA");				// 	左上部固定ボタン(active)読み込み
 			ClearBtnA.Visible = false;
 
 			// Both clear-button variants share one handler.
 			ClearBtn.MnButtonClickEvent += new EventHandler(this.ClearBtn_MnButtonClickEvent);		//  クリアボタンクリックイベント作成
-			ClearBtnA.MnButtonClickEvent += new EventHandler(this.ClearBtn_MnButtonClickEvent);		// 	クリアボタンクリックイベント作成	ADD 2008/12/02 BUG #161712対応
+			ClearBtnA.MnButtonClickEvent += new EventHandler(this.ClearBtn_MnButtonClickEvent);		// 	クリアボタンクリックイベント作成
 
 			//  非選択時のクリアボタン有り
 			NonClearBtn = (MnButton)PartsMan.GetPartsObj("TopNonClearBtn");			//  非選択時のボタン(非表示用)初期化
 			NonClearBtn.Visible = false;
 
-			NonClearBtnA = (MnButton)PartsMan.GetPartsObj("TopNonClearBtnA");		// 	非選択時のボタン読み込み(Active時画像)		ADD 2008/12/02 BUG #161712対応
+			NonClearBtnA = (MnButton)PartsMan.GetPartsObj("TopNonClearBtnA");		// 	非選択時のボタン読み込み(Active時画像)
 			NonClearBtnA.Visible = false;
 
 			Image Separateimg=MnResource.GetPicture("list_bar_e_png");					// 単体レイアウトボタン画像読み込み
@@ -788,7 +781,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			// The size and location here are replaced on the first OnResize.
 			SingleBtn.Size = new Size(100,22);
 			SingleBtn.Location=new Point(50, 0);
-			SingleBtn.BarName = MnResource.GetString("Search_GENRE"); // MOD 2008/08/01 不具合No.122対応
+			SingleBtn.BarName = MnResource.GetString("Search_GENRE");
 			SingleBtn.BarImg=MnPaintLib.CreateClipImage(Separateimg, 502,	0, 26, 138);
 			SingleBtn.BarImgA=MnPaintLib.CreateClipImage( Separateimg, 393,	0, 26, 138 );
 
@@ -844,7 +837,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
 							
 			// リストビューウインドウ管理クラス作成（コンテナー側で管理している）
-			TopListMan = new SearchRfnListTop( TopListView , this.MLibV ); // MOD 2008/08/06 不具合No.63対応
+			TopListMan = new SearchRfnListTop( TopListView , this.MLibV );
 			// Hooked after TopListMan exists, because the handler reads TopListMan.DispStr.
 			TopListView.LineSelect += new MnListView.LineSelectEventHandler( this.TopListView_LineSelect );	// リストビューウインドウ作成
 
@@ -853,7 +846,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
 			// ClearBtnA and NonClearBtnA share a tab index; the code shows them in turn, never
 			// both together.
-			ClearBtnA.TabIndex = TabCount;	// ADD 2008/12/02 BUG #161712対応
+			ClearBtnA.TabIndex = TabCount;
 			NonClearBtnA.TabIndex = TabCount;
 			TabCount++;
 			SingleBtn.TabIndex = TabCount;
@@ -865,7 +858,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
 			// ツールチップのメッセージをXMLから読み込み設定する(クリアボタンのみ)
 			ScreenTool.SetToolTip( ClearBtn			, MnResource.GetString("Tool_ClearBtn") );
-			ScreenTool.SetToolTip( ClearBtnA		, MnResource.GetString("Tool_ClearBtn") );	// ADD 2008/12/02 BUG #161712対応
+			ScreenTool.SetToolTip( ClearBtnA		, MnResource.GetString("Tool_ClearBtn") );
 			ScreenTool.SetToolTip( NonClearBtn		, MnResource.GetString("Tool_ClearBtn") );
 			ScreenTool.SetToolTip( NonClearBtnA		, MnResource.GetString("Tool_ClearBtn") );
 			ScreenTool.SetToolTip( TopSelBtn.DownButton		, MnResource.GetString("Tool_NarrowSearchSelectBtn") );
@@ -910,7 +903,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			SingleBtn.Location = new Point(ClearBtn.Width, 0);
 			// メニュー切り換えボタンの設定
 			TopSelBtn.Location = new Point(SingleBtn.Right, 0);
-			TopSelBtnA.Location = new Point(SingleBtn.Right, 0);	// ADD 2008/12/02 BUG #161712対応
+			TopSelBtnA.Location = new Point(SingleBtn.Right, 0);
 
 			// The scroll view is inset 6 pixels from the left and placed 4 pixels below the bar,
 			// with 10 and 8 pixels taken off the size. For example, a 150x300 panel with a 23-high
