@@ -312,7 +312,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		private void SettingCD_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 			//背景再構築と書き換え
-			String discstr= (String)MnResource.GetString("CDDB_FoundDisc2");
+			String discstr= MnResource.GetString("CDDB_FoundDisc2");
 			e.Graphics.DrawString(discstr, this.Font, new SolidBrush(ColDef.DLG_Title_BLACK), 9, 33);
 
 			// Panels are filled first so the header bars, seam caps and captions drawn afterwards
@@ -330,13 +330,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			e.Graphics.DrawImage(TitleCenterImageL, ArtistBar.DrawRect.Right - 8, 59);
 			e.Graphics.DrawImage(TitleCenterImageR, ArtistBar.DrawRect.Right, 59);
 			String Ttile;
-			Ttile = (String)MnResource.GetString("CDDB_Album");
+			Ttile = MnResource.GetString("CDDB_Album");
 			e.Graphics.DrawString(Ttile, this.Font, new SolidBrush(ColDef.DLG_Title_WHITE),
 				AlbumBar.DrawRect.Left +7, AlbumBar.DrawRect.Top+3);
-			Ttile = (String)MnResource.GetString("CDDB_Artist");
+			Ttile = MnResource.GetString("CDDB_Artist");
 			e.Graphics.DrawString(Ttile, this.Font, new SolidBrush(ColDef.DLG_Title_WHITE),
 				ArtistBar.DrawRect.Left +6, ArtistBar.DrawRect.Top+3);
-			Ttile = (String)MnResource.GetString("CDDB_Language");
+			Ttile = MnResource.GetString("CDDB_Language");
 			e.Graphics.DrawString(Ttile, this.Font, new SolidBrush(ColDef.DLG_Title_WHITE),
 				LangBar.DrawRect.Left +5, LangBar.DrawRect.Top+3);
 		}

@@ -313,12 +313,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				{
 					if (ResultPanel.LimitHeigt > RfnPanel.LimitHeigt)
 					{
-						max = ((SearchResultPanel)ResultPanel).LimitHeigt;
+						max = ResultPanel.LimitHeigt;
 						max += 80;
 					}
 					else
 					{
-						max = ((SearchRfnPanel)RfnPanel).LimitHeigt;
+						max = RfnPanel.LimitHeigt;
 						// The filter panel gets 100 of margin here, where the other cases get 80.
 						max += 100;
 					}
@@ -327,12 +327,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				{
 					if (ResultPanel.LimitHeigt > TextPanel.LimitHeigt)
 					{
-						max = ((SearchResultPanel)ResultPanel).LimitHeigt;
+						max = ResultPanel.LimitHeigt;
 						max += 80;
 					}
 					else
 					{
-						max = ((TextSearchPanel)TextPanel).LimitHeigt;
+						max = TextPanel.LimitHeigt;
 						max += 80;
 					}
 				}
@@ -517,7 +517,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			{
 				// Only the first object matching the ID is checked. A null or empty result leaves
 				// keyflag false.
-				ObjectClass classid = ((ObjectItem)hpl[0]).ClassID;
+				ObjectClass classid = hpl[0].ClassID;
 				if ((classid == ObjectClass.SmartPlayList) ||
 				   (classid == ObjectClass.NormalPlayList))
 				{

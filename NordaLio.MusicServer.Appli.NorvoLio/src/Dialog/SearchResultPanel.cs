@@ -463,7 +463,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog {
 			// with a width of 400 and buttons 80 wide, Cancel X = 313 and Add X = 313 - 6 - 80 =
 			// 227.
 			CancelBtn.Location = new Point(TopPanel.Width - (CancelBtn.Width + 7), TopPanel.Height  - CancelBtn.Height - 7);
-			AddBtn.Location = new Point(CancelBtn.Location.X - (Int32)(6) - AddBtn.Width, TopPanel.Height  - AddBtn.Height - 7);
+			AddBtn.Location = new Point(CancelBtn.Location.X - 6 - AddBtn.Width, TopPanel.Height  - AddBtn.Height - 7);
 
 			// 枠と背景データの生成
 			StaticDataMake();

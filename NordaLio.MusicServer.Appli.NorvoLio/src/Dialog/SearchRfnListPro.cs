@@ -163,7 +163,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			// アイテムイメージ用のアルバム名判定用アルバム一覧
 			if (this.fringe == Property.DiscName)
 			{
-				sa		= ((ObjectCollection)MLibV.AllDiscs).ChildList;
+				sa		= MLibV.AllDiscs.ChildList;
 				SaTitle	= sa.Title1;
 			}
 		
@@ -261,7 +261,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			// アイテムイメージ用のアルバム名判定用アルバム一覧
 			if (this.fringe == Property.DiscName)
 			{
-				sa		= ((ObjectCollection)MLibV.AllDiscs).ChildList;
+				sa		= MLibV.AllDiscs.ChildList;
 				SaTitle	= sa.Title1;
 			}
 

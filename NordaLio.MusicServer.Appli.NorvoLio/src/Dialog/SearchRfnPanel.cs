@@ -287,13 +287,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             // and pins it to the bottom: h 400 gives y 326 and height 74.
             if (h <= gradH)
             {
-                calGradH = (int)h;
+                calGradH = h;
                 gradLocY = 0;
                 return;
             }
 
-            calGradH = (int)gradH;
-            gradLocY = (int)(h - gradH);
+            calGradH = gradH;
+            gradLocY = h - gradH;
 
         }
 

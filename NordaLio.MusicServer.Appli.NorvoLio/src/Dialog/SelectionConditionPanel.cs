@@ -990,8 +990,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                         // keeps what it already has.
                         if(condition != null)
                         {
-                            ((ObjectCollection)MLibV.Mlib.AllPlayLists).GetItemFromObjectID(ObjectID).SearchCondition = condition;
-                            ((ObjectCollection)MLibV.Mlib.AllPlayLists).Update();
+                            MLibV.Mlib.AllPlayLists.GetItemFromObjectID(ObjectID).SearchCondition = condition;
+                            MLibV.Mlib.AllPlayLists.Update();
                         }
 
                         //親フォームに伝える
@@ -1301,11 +1301,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         {
             if(this.NewData == true)
             {
-                ((ObjectCollection)this.MLibV.Mlib.AllPlayLists).DeleteItemFromObjectID(this.ObjectID);
+                this.MLibV.Mlib.AllPlayLists.DeleteItemFromObjectID(this.ObjectID);
             }
             else
             {
-                ObjectItem pitem = ((ObjectCollection)this.MLibV.Mlib.AllPlayLists).GetItemFromObjectID(this.ObjectID);
+                ObjectItem pitem = this.MLibV.Mlib.AllPlayLists.GetItemFromObjectID(this.ObjectID);
                 if(pitem != null)
                 {
                     // An existing playlist is saved back only if the kind or the parameter differs
@@ -1313,10 +1313,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
                     // outright.
                     if(pitem.SearchCondition.Condition != this.PListParam.Condition.Condition) {
                         pitem.SearchCondition = this.PListParam.Condition;
-                        ((ObjectCollection)this.MLibV.Mlib.AllPlayLists).Update();
+                        this.MLibV.Mlib.AllPlayLists.Update();
                     } else if(!pitem.SearchCondition.Param.Equals(this.PListParam.Condition.Param)) {
                         pitem.SearchCondition = this.PListParam.Condition;
-                        ((ObjectCollection)this.MLibV.Mlib.AllPlayLists).Update();
+                        this.MLibV.Mlib.AllPlayLists.Update();
                     }
                 }
             }

@@ -466,7 +466,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			int line = -1;
 			for (int i = 0; i < this.CurrentTracks.Count; i++)
 			{
-				NordaLio.MusicServer.Library.McVirtualMan.ObjectItem oi = (NordaLio.MusicServer.Library.McVirtualMan.ObjectItem)this.CurrentTracks[i];
+				NordaLio.MusicServer.Library.McVirtualMan.ObjectItem oi = this.CurrentTracks[i];
 				// OriginalTrackNo is 1-based while trackNo is 0-based, so trackNo 0 matches
 				// OriginalTrackNo 1. The result is the 1-based line, or -1 if no track matches.
 				if (oi.OriginalTrackNo - 1 == trackNo)
@@ -490,7 +490,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			for (int i = 0; i < selectline.Count; i++)
 			{
 				// ファイル存在チェック
-				if (((NordaLio.MusicServer.Library.McVirtualMan.ObjectItem)this.CurrentTracks[(int)selectline[i]]).Existance != (int)default(NordaLio.MusicServer.Library.McVirtualMan.ExistCode))
+				if (this.CurrentTracks[(int)selectline[i]].Existance != (int)default(NordaLio.MusicServer.Library.McVirtualMan.ExistCode))
 					selplay.Add(selectline[i]);																									// 選択リストに追加
 			}
 		}
@@ -535,12 +535,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// its own status.
 			if (trackno != -1)
 			{
-				objectid = ((NordaLio.MusicServer.Library.McVirtualMan.ObjectItem)this.MLibV.Mlib.CurrentTrackCollection[trackno]).ObjectID;
-				parentId = ((NordaLio.MusicServer.Library.McVirtualMan.ObjectCollection)this.MLibV.Mlib.CurrentTrackCollection).ParentObjectID;
-				parentClass = ((NordaLio.MusicServer.Library.McVirtualMan.ObjectCollection)this.MLibV.Mlib.CurrentTrackCollection).ParentClass;
+				objectid = this.MLibV.Mlib.CurrentTrackCollection[trackno].ObjectID;
+				parentId = this.MLibV.Mlib.CurrentTrackCollection.ParentObjectID;
+				parentClass = this.MLibV.Mlib.CurrentTrackCollection.ParentClass;
 				// アルバムのカレントラインを変える為
-				if (((NordaLio.MusicServer.Library.McVirtualMan.ObjectCollection)tlist).ParentObjectID == parentId &&
-					((NordaLio.MusicServer.Library.McVirtualMan.ObjectCollection)tlist).ParentClass == parentClass)
+				if (tlist.ParentObjectID == parentId &&
+					tlist.ParentClass == parentClass)
 					albumF = true;
 			}
 			// topline is 1-based, so i is the 0-based index into tlist, and the line passed on is
@@ -549,7 +549,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			{
 				if (i >= tlist.Count)
 					return;
-				oi = (NordaLio.MusicServer.Library.McVirtualMan.ObjectItem)tlist[i];
+				oi = tlist[i];
 				// For the playing album only the current row gets MaskStatus2, and MaskStatus5 is
 				// neither set nor cleared on any row.
 				if (albumF)
@@ -593,7 +593,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				return;
 			for (int i = 0; i < this.CurrentTracks.Count; i++)
 			{
-				NordaLio.MusicServer.Library.McVirtualMan.ObjectItem oi = (NordaLio.MusicServer.Library.McVirtualMan.ObjectItem)this.CurrentTracks[i];
+				NordaLio.MusicServer.Library.McVirtualMan.ObjectItem oi = this.CurrentTracks[i];
 				int index = TrackView.items.Add(new NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MNListItem());
 				TrackView.items[index].data = i;
 				TrackView.items[index].subitems.Add(new NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.MNLD_String((i + 1).ToString(), null));
