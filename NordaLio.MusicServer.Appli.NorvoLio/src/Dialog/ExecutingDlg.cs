@@ -37,7 +37,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		private delegate int MyMethodAsyncDelegate(int param);
 		private System.Threading.Thread _thread;
 		public delegate void AnimeDlgStopEventHandler(object sender, System.EventArgs e);
-		AnimeDlgStopEventHandler di;
+		AnimeDlgStopEventHandler animeDlgStopHandler;
 	
 		public ExecutingDlg(string str, string BtnName) : base(242, 114)
 		{
@@ -282,8 +282,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		//Eventをあげる処理
 		private void OnAnimeDlgStop(EventArgs e)
 		{
-			if(di != null)
-				di(this,e);
+			if(animeDlgStopHandler != null)
+				animeDlgStopHandler(this,e);
 		}
 		//イベントを受け取る処理
 		new public event AnimeDlgStopEventHandler AnimeDlgStop
@@ -291,9 +291,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			// Synchronized locks on this instance, so handlers added or removed from different
 			// threads aren't lost.
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add{di+=value;}
+			add{animeDlgStopHandler+=value;}
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove{di-=value;}
+			remove{animeDlgStopHandler-=value;}
 		}
 
 		public void CloseExecutingDlg()

@@ -82,12 +82,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             add
             {
                 lock (this)
-                    hd += value;
+                    selDownMenuHandler += value;
             }
             remove
             {
                 lock (this)
-                    hd -= value;
+                    selDownMenuHandler -= value;
             }
         }
         /// <summary>
@@ -99,12 +99,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             add
             {
                 lock (this)
-                    he += value;
+                    downLineSelHandler += value;
             }
             remove
             {
                 lock (this)
-                    he -= value;
+                    downLineSelHandler -= value;
             }
         }
         /// <summary>
@@ -115,12 +115,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             add
             {
                 lock (this)
-                    hg += value;
+                    clearHandler += value;
             }
             remove
             {
                 lock (this)
-                    hg -= value;
+                    clearHandler -= value;
             }
         }
         #endregion
@@ -223,13 +223,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
         #region デリゲート
         /*DropdownlistMenu*/
-        private SelDownMenuEventHandler hd;
+        private SelDownMenuEventHandler selDownMenuHandler;
         /*DropDownlist_TreeControleNoDeleyG*/
-        private DownLineSelEventHandler he;
+        private DownLineSelEventHandler downLineSelHandler;
 
-        private MouseAttachEventHandler hf;
+        private MouseAttachEventHandler mouseAttachHandler;
 
-        private ClearEventHandler hg;
+        private ClearEventHandler clearHandler;
         #endregion
 
         // 普通のデータ宣言-----------------------------------------------
@@ -553,8 +553,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         /// <param name="e">ドロップダウンリストで選択された肩書き</param>
         private void OnSelDownMenu(SelDownMenuEventArgs e)
         {
-            if (hd != null)
-                hd(this, e);
+            if (selDownMenuHandler != null)
+                selDownMenuHandler(this, e);
         }
         #endregion
         #endregion
@@ -629,8 +629,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         /// <param name="e">downlistviewで選択された場所</param>
         private void OnDownLineSel(DownLineSelEventArgs e)
         {
-            if (he != null)
-                he(this, e);
+            if (downLineSelHandler != null)
+                downLineSelHandler(this, e);
         }
         #endregion
         #endregion
@@ -644,12 +644,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             add
             {
                 lock (this)
-                    hf += value;
+                    mouseAttachHandler += value;
             }
             remove
             {
                 lock (this)
-                    hf -= value;
+                    mouseAttachHandler -= value;
             }
         }
         /// <summary>
@@ -658,8 +658,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         /// <param name="e">マウスがはいった時の指示</param>
         protected void OnMouseAttach(EventArgs e)
         {
-            if (hf != null)
-                hf(this, e);
+            if (mouseAttachHandler != null)
+                mouseAttachHandler(this, e);
         }
 
         /// <summary>
@@ -814,8 +814,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         /// <param name="e">クリアボタン</param>
         private void OnClear(ClearEventArgs e)
         {
-            if (hg != null)
-                hg(this, e);
+            if (clearHandler != null)
+                clearHandler(this, e);
         }
         #endregion
 

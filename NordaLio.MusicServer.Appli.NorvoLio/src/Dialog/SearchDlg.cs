@@ -106,7 +106,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
 		//------------------------------- 部品定義終端 -------------------------------
 
-		private SearchResultPanel.AddToPlaylistEventHandler dw;
+		private SearchResultPanel.AddToPlaylistEventHandler addPlaylistHandler;
 		/// <summary>
 		/// Clips the shadow pieces once for all dialogs. The bottom strip is 38x12 taken at (0,26)
 		/// and the right strip is 12x38 taken at (39,0). Their height and width set the size of the
@@ -533,9 +533,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		void ResultPanel_Addplaylist(object sender, SearchResultPanel.AddPlaylistArgs args)
 		{
 			// With no subscribers, add requests are dropped.
-			if (dw != null)
+			if (addPlaylistHandler != null)
 			{
-				dw(sender, args);
+				addPlaylistHandler(sender, args);
 			}
 		}
 
@@ -544,12 +544,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			[MethodImplAttribute(MethodImplOptions.Synchronized)]
 			add
 			{
-				this.dw += value;
+				this.addPlaylistHandler += value;
 			}
 			[MethodImplAttribute(MethodImplOptions.Synchronized)]
 			remove
 			{
-				this.dw -= value;
+				this.addPlaylistHandler -= value;
 			}
 		}
 
@@ -559,20 +559,20 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			{
 				// A handler that is already subscribed isn't added again, so it is called once per
 				// request however often it subscribes.
-				if (this.dw != null)//もし、イベントが既に何かによって受け取られていたら
+				if (this.addPlaylistHandler != null)//もし、イベントが既に何かによって受け取られていたら
 				{
-					Delegate[] s = dw.GetInvocationList();
+					Delegate[] s = addPlaylistHandler.GetInvocationList();
 					for (int n = 0; n < s.GetLength(0); n++)
 					{
 						if (s[n] == value) return;
 					}
 				}
-				this.dw += value;//それ以外だったら、イベントにこれを入れる。
+				this.addPlaylistHandler += value;//それ以外だったら、イベントにこれを入れる。
 			}
 			remove
 			{
 				// Removes one occurrence of the handler.
-				this.dw -= value;
+				this.addPlaylistHandler -= value;
 			}
 		}
 	}

@@ -666,17 +666,17 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         /// <summary>
         /// This backs the RfnSerch event. OnRfnSerch does nothing while it is null.
         /// </summary>
-        RfnSerchEventHandler hp;
+        RfnSerchEventHandler rfnSerchHandler;
         void OnRfnSerch(RfnSerchEventArgs e)
         {
-            if (hp != null)
-                hp(this, e);
+            if (rfnSerchHandler != null)
+                rfnSerchHandler(this, e);
         }
 
         public event RfnSerchEventHandler RfnSerch
         {
-            add { hp += value; }
-            remove { hp -= value; }
+            add { rfnSerchHandler += value; }
+            remove { rfnSerchHandler -= value; }
         }
 
         // ------------------------------------
