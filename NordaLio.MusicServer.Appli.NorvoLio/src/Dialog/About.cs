@@ -77,7 +77,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			{
 				pe.Graphics.DrawImage(aImage,0 ,0 , 400 , 600);
 
-				string strausse;
+				string verStr;
 				Font pfont;
 				Graphics g = pe.Graphics;
 				g.SmoothingMode = SmoothingMode.AntiAlias;
@@ -86,9 +86,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				Assembly myAssembly = Assembly.GetExecutingAssembly();
 				Version Ver = myAssembly.GetName().Version;
 
-				strausse = "Ver." + Ver.ToString();
+				verStr = "Ver." + Ver.ToString();
 		
-				g.DrawString(strausse,pfont, new SolidBrush(ColDef.ABOUTBOX_STR_GRAY),18,168);
+				g.DrawString(verStr,pfont, new SolidBrush(ColDef.ABOUTBOX_STR_GRAY),18,168);
 				
 				base.OnPaint(pe);
 			} catch {}

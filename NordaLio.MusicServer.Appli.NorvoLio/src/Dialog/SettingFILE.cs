@@ -414,22 +414,22 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		private void FileInformatonbtn_BackDraw  (object sender,System.Windows.Forms.PaintEventArgs e)
 		{
 			Point location;
-			Point aaa = FileInformatonbtn.Location;
-			location = new Point(aaa.X,FileInformatonbtn.Location.Y);
+			Point partLocation = FileInformatonbtn.Location;
+			location = new Point(partLocation.X,FileInformatonbtn.Location.Y);
 			CntrlBlueBackDraw(location,FileInformatonbtn.Size,e.Graphics,this.Height);
 		}
 		private void DirectoryNamebtn_BackDraw  (object sender,System.Windows.Forms.PaintEventArgs e)
 		{
 			Point location;
-			Point aaa = DirectoryNamebtn.Location;
-			location = new Point(aaa.X,DirectoryNamebtn.Location.Y);
+			Point partLocation = DirectoryNamebtn.Location;
+			location = new Point(partLocation.X,DirectoryNamebtn.Location.Y);
 			CntrlBlueBackDraw(location,DirectoryNamebtn.Size,e.Graphics,this.Height);
 		}
 		private void Radiobox_BackDraw  (object sender,System.Windows.Forms.PaintEventArgs e)
 		{
 			Point location;
-			Point aaa = Radiobox.Location;
-			location = new Point(aaa.X,Radiobox.Location.Y);
+			Point partLocation = Radiobox.Location;
+			location = new Point(partLocation.X,Radiobox.Location.Y);
 			CntrlBlueBackDraw(location,Radiobox.Size,e.Graphics,this.Height);
 		}
 	}

@@ -106,8 +106,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
         //リストの外枠用の変数--------------------------------
         static TextInputPanel()
         {
-            Image HenMeta = MnResource.GetPicture("tripartition_png");
-            BoxImage = MnPaintLib.CreateClipImage(HenMeta,80,0,26,24); //画像切り出しおよび目的の画像を作成
+            Image tripartitionImg = MnResource.GetPicture("tripartition_png");
+            BoxImage = MnPaintLib.CreateClipImage(tripartitionImg,80,0,26,24); //画像切り出しおよび目的の画像を作成
             BoxH = BoxImage.Height;  //画像の高さ
             BoxW = BoxImage.Width;  //画像の幅
         }
