@@ -54,10 +54,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				};
 
 			TrackView.colors[0] = ColDef.PANEL_TOPBACK;
-			// 008_J 3/30追加部分
 			TrackView.colors[1] = ColDef.SELECT_YELLOW;
 			TrackView.colors[2] = ColDef.SELECT_YELLOW;
-			// 008_Jここまで
 
 			//カラーを作って
 			MakeColumn();
