@@ -113,7 +113,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				new Color[]{ColDef.LIST_REC_BACK,ColDef.LIST_REC_STRING}};
 			MnListView.MNColumn col;
 
-			col = new MnListView.MNColumn(col_w[0]);
+			col = new MnListView.MNColumn(col_w[(int)ListColumnID.ICON]);
 			col.colors[0].AddRange(col_on[0]);
 			col.colors[1].AddRange(col_on[1]);
 			col.colors[2].AddRange(col_on[2]);
@@ -124,7 +124,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			col.v_Alignment = MnListView.SubItem_Alignment.Center;
 			col.attribute[2]=true;
 			TrackView.columns.Add(col);
-			col = new MnListView.MNColumn(col_w[1]);
+			col = new MnListView.MNColumn(col_w[(int)ListColumnID.TRACKNAME]);
 			col.colors[0].AddRange(col_off[0]);
 			col.colors[1].AddRange(col_off[1]);
 			col.colors[2].AddRange(col_off[2]);

@@ -105,7 +105,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 							};
 
 			// Set width and style.
-			MnListView.MNColumn col = new MnListView.MNColumn(col_w[0]);
+			MnListView.MNColumn col = new MnListView.MNColumn(col_w[(int)ListColumnID.ICON]);
 			// Each column takes six colour states. The icon column gives only a background, while
 			// the name column below also gives a text colour.
 			col.colors[0].AddRange(col1[0]);
@@ -122,7 +122,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			// This is column 2 (name)
 			// -----------------------------------------------------
 			// Set colors.
-			col = new MnListView.MNColumn(col_w[1]);
+			col = new MnListView.MNColumn(col_w[(int)ListColumnID.TRACKNAME]);
 			col.colors[0].AddRange(col2[0]);
 			col.colors[1].AddRange(col2[1]);
 			col.colors[2].AddRange(col2[2]);

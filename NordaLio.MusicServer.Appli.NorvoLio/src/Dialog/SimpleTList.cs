@@ -112,7 +112,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			// Color set k of each column takes entry k of the arrays above, six in the order the
 			// comment lists. The first column gets only a background; the name column gets a
 			// background and a text color.
-			column = new MnListView.MNColumn( col_w[0]	 );
+			column = new MnListView.MNColumn( col_w[(int)ListColumnID.ICON]	 );
 			column.colors[ 0 ].AddRange( firstCol[0] );
 			column.colors[ 1 ].AddRange( firstCol[1] );
 			column.colors[ 2 ].AddRange( firstCol[2] );
@@ -124,7 +124,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			column.v_Alignment	= MnListView.SubItem_Alignment.Center;
 			TrackView.columns.Add( column );
 
-			column = new MnListView.MNColumn( col_w[1] );
+			column = new MnListView.MNColumn( col_w[(int)ListColumnID.TRACKNAME] );
 			column.colors[ 0 ].AddRange( dispColor[0] );
 			column.colors[ 1 ].AddRange( dispColor[1] );
 			column.colors[ 2 ].AddRange( dispColor[2] );
