@@ -233,8 +233,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Common
 		/// </summary>
 		public object Clone()
 		{
-			SColset c = new SColset(BackCol,TextFore,TextBack,AttriFore,AttriBack);
-			return c;
+			return new SColset(BackCol,TextFore,TextBack,AttriFore,AttriBack);
 		}
 	}
 }
