@@ -537,7 +537,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 
 		private void WriteSetting()
 		{
-			bool flagpow2;
+			bool allDigitsF;
 			MnEnv mEnv = new MnEnv();
 
 
@@ -573,15 +573,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				{
 					if(PortEdit.Text.Length<=5)
 					{
-						flagpow2=true;
+						allDigitsF=true;
 						for(int i22=0;i22<PortEdit.Text.Length;i22++)
 						{
 							if(PortEdit.Text[i22] < '0' || PortEdit.Text[i22] > '9')
 							{
-								flagpow2 = false;
+								allDigitsF = false;
 							}
 						}
-						if(flagpow2==true)
+						if(allDigitsF==true)
 						{
 							mEnv.PortNoIE = Convert.ToInt32(PortEdit.Text);
 						}
