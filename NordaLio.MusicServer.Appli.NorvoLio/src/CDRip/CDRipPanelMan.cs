@@ -245,37 +245,37 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 			//算出
 			RunPanel.Left = ParentForm.Width - RunPanel.Width - 9;
-			int euqa;		
+			int panelWidth;		
 			// Both panel widths come from the width left after the fixed margins, Width - 130,
 			// split in the ratio CDPANELW:HDPANELW (400:271). The product is formed before the
 			// integer division so no share is lost. For Width 800, the 670 pixels left give the CD
 			// side 670*400/671 = 399.
-			euqa = (ParentForm.Width - LEFTMARGIN - RIGHTMARGIN - CENTERMARGIN - SHADOWWIDTH) * CDPANELW / (CDPANELW + HDPANELW);		//サイズ算出
+			panelWidth = (ParentForm.Width - LEFTMARGIN - RIGHTMARGIN - CENTERMARGIN - SHADOWWIDTH) * CDPANELW / (CDPANELW + HDPANELW);		//サイズ算出
 			// The width adds back the shadow band plus one pixel (399 + 12 + 1 = 412). For Height
 			// 600 the height is 600 - 80 - 49 + 12 + 1 = 484.
-			CDPanelE.Size = new Size(euqa + SHADOWWIDTH + 1,ParentForm.Height - TOPMARGIN - BOTTOMMARGIN +  SHADOWWIDTH + 1);
+			CDPanelE.Size = new Size(panelWidth + SHADOWWIDTH + 1,ParentForm.Height - TOPMARGIN - BOTTOMMARGIN +  SHADOWWIDTH + 1);
 			// The centre buttons are placed just right of the CD panel's edge and centred in the
 			// band between header and bottom strip. With Height 600: 68 + (600 - 68 - 32 - 48)/2 -
 			// 2 = 292.
 			BtnPanelE.Location = new Point(CDPanelE.Left + CDPanelE.Size.Width + CENTERBTNLEFTMARGINE -1, HEADERHEIGHT +(ParentForm.Height - HEADERHEIGHT - BACKBOTTOMHEIGHT - CENTERBTNHEIGHTE)/2 -2);
 			// The HD panel starts after the CD share and the centre gap; for Width 800, 16 + 399 +
 			// 97 = 512.
-			HDPanelE.Location = new Point(LEFTMARGIN + euqa + CENTERMARGIN, TOPMARGIN);
+			HDPanelE.Location = new Point(LEFTMARGIN + panelWidth + CENTERMARGIN, TOPMARGIN);
 			// This is the HD share of the same 670 pixels: 670*271/671 = 270. It becomes 284 wide
 			// after the shadow band and two extra pixels.
-			euqa = (ParentForm.Width - LEFTMARGIN - RIGHTMARGIN - CENTERMARGIN - SHADOWWIDTH) * HDPANELW / (CDPANELW + HDPANELW);		//サイズ算出
-			HDPanelE.Size = new Size(euqa + SHADOWWIDTH + 2, ParentForm.Height - TOPMARGIN - BOTTOMMARGIN + SHADOWWIDTH + 1);	// + 1
+			panelWidth = (ParentForm.Width - LEFTMARGIN - RIGHTMARGIN - CENTERMARGIN - SHADOWWIDTH) * HDPANELW / (CDPANELW + HDPANELW);		//サイズ算出
+			HDPanelE.Size = new Size(panelWidth + SHADOWWIDTH + 2, ParentForm.Height - TOPMARGIN - BOTTOMMARGIN + SHADOWWIDTH + 1);	// + 1
 
 			// The detailed panels repeat the simple-mode arithmetic. Both sets are laid out on
 			// every resize, whichever mode is showing, so a mode switch needs no relayout.
-			euqa = (ParentForm.Width - LEFTMARGIN - RIGHTMARGIN - CENTERMARGIN - SHADOWWIDTH) * CDPANELW / (CDPANELW + HDPANELW);		//サイズ算出
-			CDPanel.Size = new Size(euqa + SHADOWWIDTH + 1, ParentForm.Height +  SHADOWWIDTH - TOPMARGIN - BOTTOMMARGIN + 1);	// + 2
+			panelWidth = (ParentForm.Width - LEFTMARGIN - RIGHTMARGIN - CENTERMARGIN - SHADOWWIDTH) * CDPANELW / (CDPANELW + HDPANELW);		//サイズ算出
+			CDPanel.Size = new Size(panelWidth + SHADOWWIDTH + 1, ParentForm.Height +  SHADOWWIDTH - TOPMARGIN - BOTTOMMARGIN + 1);	// + 2
 			// The detailed button column is taller (204), so with Height 600 it sits at 68 + (600
 			// - 68 - 32 - 204)/2 - 2 = 214.
 			BtnPanel.Location = new Point(CDPanel.Left + CDPanel.Size.Width + CENTERBTNLEFTMARGIN -1 , HEADERHEIGHT + (ParentForm.Height - HEADERHEIGHT - BACKBOTTOMHEIGHT - CENTERBTNHEIGHT)/2 -2); // + 16
-			HDPanel.Location = new Point(LEFTMARGIN + euqa + CENTERMARGIN,TOPMARGIN);
-			euqa = (ParentForm.Width - LEFTMARGIN - RIGHTMARGIN - CENTERMARGIN - SHADOWWIDTH) * HDPANELW / (CDPANELW + HDPANELW);		//サイズ算出
-			HDPanel.Size = new Size(euqa + SHADOWWIDTH + 2, ParentForm.Height +  SHADOWWIDTH - TOPMARGIN - BOTTOMMARGIN  + 1); // + 1
+			HDPanel.Location = new Point(LEFTMARGIN + panelWidth + CENTERMARGIN,TOPMARGIN);
+			panelWidth = (ParentForm.Width - LEFTMARGIN - RIGHTMARGIN - CENTERMARGIN - SHADOWWIDTH) * HDPANELW / (CDPANELW + HDPANELW);		//サイズ算出
+			HDPanel.Size = new Size(panelWidth + SHADOWWIDTH + 2, ParentForm.Height +  SHADOWWIDTH - TOPMARGIN - BOTTOMMARGIN  + 1); // + 1
 
 			//最後に設定
 			ParentForm.ResumeLayout();
