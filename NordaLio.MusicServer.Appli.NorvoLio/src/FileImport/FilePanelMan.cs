@@ -717,19 +717,19 @@ private void FileM_StatusChg(object sender, FilePanelM.StatusChgEventArgs e)
         return;
     }
     beforeStatusFile = e.Status;
-    int hoge = e.Param;
+    int param = e.Param;
 
     // A negative Param becomes -2 and any init becomes -1. Those are the only negative values
     // passed on in place of a percentage.
-    if (hoge < 0)
+    if (param < 0)
     {
-        hoge = (-2); 
+        param = (-2); 
     }
     if (e.Status == PlayStatus.Stopped)
     {
-        hoge = (-1);
+        param = (-1);
     }
-    RunPanel.ChangeStatus(e.Status, hoge, true); 
+    RunPanel.ChangeStatus(e.Status, param, true); 
 }
 
         #endregion
@@ -833,11 +833,11 @@ private void MLibVh_StatusChg(object sender, NordaLio.MusicServer.Appli.NorvoLio
         return;
     }
     beforeStatusHDD = e.Status;
-    int hoge = e.Param;
+    int param = e.Param;
 
-    if (hoge < 0)
+    if (param < 0)
     {
-        hoge = (-2); 
+        param = (-2); 
     }
     if (MLibVh.Mlib.CurrentTrackCollection != null)
     {
@@ -845,10 +845,10 @@ private void MLibVh_StatusChg(object sender, NordaLio.MusicServer.Appli.NorvoLio
     // if Param is negative.
     if (MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.Stopped || MLibVh.Mlib.CurrentTrackCollection.Status == PlayStatus.Stopped)
     {
-        hoge = (-1);
+        param = (-1);
     }
     }
-    RunPanel.ChangeStatus(e.Status, hoge, true); 
+    RunPanel.ChangeStatus(e.Status, param, true); 
     System.Diagnostics.Trace.WriteLine("e.Param:" + e.Param);
 
     // FileM learns the HDD side status only when the control is visible and the status is not a
