@@ -55,7 +55,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
         private PanelID    curPanelID;
 
         public delegate void FuncStatusEventHandler(object sender, ScreenManager.FuncStatusEventArgs e);
-        private FuncStatusEventHandler hc;
+        private FuncStatusEventHandler funcStatusHandler;
 
         /// <summary>
         /// FilePanelManコンストラクタ
@@ -305,9 +305,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
             // Adding and removing handlers lock on this instance. Raising the event in
             // OnFuncStatus does not take the lock.
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { hc += value; }
+            add { funcStatusHandler += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { hc -= value; }
+            remove { funcStatusHandler -= value; }
         }
         /// <summary>
         /// 別画面に遷移するイベントを起動する
@@ -315,9 +315,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
         /// <param name="e">遷移したい画面等が入ったパラメータオブジェクト</param>
         protected void OnFuncStatus(ScreenManager.FuncStatusEventArgs e)
         {
-            if (hc != null)
+            if (funcStatusHandler != null)
             {
-                hc(this, e);
+                funcStatusHandler(this, e);
             }
         }
 

@@ -32,7 +32,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
     private WebRadioVirtual MLibV;
 
     public delegate void FuncStatusEventHandler(object sender, ScreenManager.FuncStatusEventArgs e );
-    private FuncStatusEventHandler er;
+    private FuncStatusEventHandler funcStatusHandler;
 
     private enum PanelID
     {
@@ -191,8 +191,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
     protected void OnFuncStatus(ScreenManager.FuncStatusEventArgs e)
     {
       // With no handler attached, the notice is dropped.
-      if(er != null){
-        er(this, e);
+      if(funcStatusHandler != null){
+        funcStatusHandler(this, e);
       }
     }
 
@@ -218,12 +218,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
       [MethodImpl(MethodImplOptions.Synchronized)]
       add
       {
-        er += value;
+        funcStatusHandler += value;
       }
       [MethodImpl(MethodImplOptions.Synchronized)]
       remove
       {
-        er -= value;
+        funcStatusHandler -= value;
       }
     }
    
