@@ -463,22 +463,22 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
                     FolderInfo[count].Flag = SuperviseFlag.OnGray;
                 }
                 
-                ArrayList shoulica = new ArrayList();
-                TopListView.GetSelectline(out shoulica); 
-                for (int i = 0; i < shoulica.Count; i++) {
+                ArrayList selectedLines = new ArrayList();
+                TopListView.GetSelectline(out selectedLines); 
+                for (int i = 0; i < selectedLines.Count; i++) {
                     // GetSelectline yields 0-based positions that index FolderInfo directly, while
                     // SetLineStatus takes 1-based line numbers (ii + 1). The line-select handler
                     // relies on the same offset (e.SelectLine - 1).
-                    FolderInfo[(int)shoulica[i]].Flag = SuperviseFlag.On;
+                    FolderInfo[(int)selectedLines[i]].Flag = SuperviseFlag.On;
                 }
                 
-                ArrayList non = new ArrayList();
+                ArrayList markedLines = new ArrayList();
                 // Lines marked through a parent are saved as excluded too, exactly like directly
                 // selected lines.
-                TopListView.GetSelectlineMask(MnListView.MaskStatus6, out non);
+                TopListView.GetSelectlineMask(MnListView.MaskStatus6, out markedLines);
                 
-                for (int i = 0; i < non.Count; i++) {
-                    FolderInfo[(int)non[i]].Flag = SuperviseFlag.On;
+                for (int i = 0; i < markedLines.Count; i++) {
+                    FolderInfo[(int)markedLines[i]].Flag = SuperviseFlag.On;
                 }
                 // Setting DialogResult closes the modal dialog. If the library rejects the change,
                 // it closes as Cancel.
@@ -579,10 +579,10 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
     }
     private void TopListView_LineSelect( object sender, MnListView.LineSelectEventArgs e )
     {
-        ArrayList shoulica = new ArrayList();
-        ArrayList non = new ArrayList();
-        TopListView.GetSelectline( out shoulica );
-        TopListView.GetSelectlineMask( MnListView.MaskStatus6, out non );
+        ArrayList selectedLines = new ArrayList();
+        ArrayList markedLines = new ArrayList();
+        TopListView.GetSelectline( out selectedLines );
+        TopListView.GetSelectlineMask( MnListView.MaskStatus6, out markedLines );
         // The separator is appended so the prefix test only hits folders below the clicked one.
         // For example, "C:\Music\" matches "C:\Music\Rock" but not "C:\Music2", and not "C:\Music"
         // itself, so the clicked line keeps its own state.
@@ -591,7 +591,7 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
         // Lines marked through a parent carry MaskStatus6 and lose MaskSelect. Clicking such a
         // line changes nothing. Clicking a line that is not selected turns its subfolders back
         // into plain selected lines, so they stay excluded on their own.
-        if( shoulica.Contains(e.SelectLine - 1))
+        if( selectedLines.Contains(e.SelectLine - 1))
         {
             for (int i = 0; i < TopListMan.Path.Count; i++ )
             {
@@ -603,7 +603,7 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
                 }
             }
         }
-        else if( non.Contains( e.SelectLine - 1 ) )
+        else if( markedLines.Contains( e.SelectLine - 1 ) )
         {
            // none
         }
