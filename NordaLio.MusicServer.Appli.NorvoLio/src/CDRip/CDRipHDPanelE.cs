@@ -142,16 +142,16 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			StaticDataMake();
 			
 			//****コントロール配置****
-			Image mode2 = MnResource.GetPicture("tripartition_png");
+			Image partsImage = MnResource.GetPicture("tripartition_png");
 
 			//登録合計
 			RegistTotalPrg = new MnProgress();
-			RegistTotalPrg.BackImage_Left = MnPaintLib.CreateClipImage(mode2, 112, 40, 8, 16);
-			RegistTotalPrg.BackImage_Center = MnPaintLib.CreateClipImage(mode2, 121, 40, 8, 16);
-			RegistTotalPrg.BackImage_Right = MnPaintLib.CreateClipImage(mode2, 130, 40, 8, 16);
-			RegistTotalPrg.Image_Left = MnPaintLib.CreateClipImage(mode2, 112, 57, 8, 14);
-			RegistTotalPrg.Image_Center = MnPaintLib.CreateClipImage(mode2, 121, 57, 8, 14);
-			RegistTotalPrg.Image_Right = MnPaintLib.CreateClipImage(mode2, 130, 57, 8, 14);
+			RegistTotalPrg.BackImage_Left = MnPaintLib.CreateClipImage(partsImage, 112, 40, 8, 16);
+			RegistTotalPrg.BackImage_Center = MnPaintLib.CreateClipImage(partsImage, 121, 40, 8, 16);
+			RegistTotalPrg.BackImage_Right = MnPaintLib.CreateClipImage(partsImage, 130, 40, 8, 16);
+			RegistTotalPrg.Image_Left = MnPaintLib.CreateClipImage(partsImage, 112, 57, 8, 14);
+			RegistTotalPrg.Image_Center = MnPaintLib.CreateClipImage(partsImage, 121, 57, 8, 14);
+			RegistTotalPrg.Image_Right = MnPaintLib.CreateClipImage(partsImage, 130, 57, 8, 14);
 	
 			// The height follows the back image so that the bar matches the skin.
 			RegistTotalPrg.Size = new Size(250, RegistTotalPrg.BackImage_Left.Height);
@@ -169,12 +169,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			
 			//現在の登録曲
 			CurrentPrg = new MnProgress();
-			CurrentPrg.BackImage_Left = MnPaintLib.CreateClipImage(mode2, 112, 72, 8, 8);
-			CurrentPrg.BackImage_Center = MnPaintLib.CreateClipImage(mode2, 121, 72, 8, 8);
-			CurrentPrg.BackImage_Right = MnPaintLib.CreateClipImage(mode2, 130, 72, 8, 8);
-			CurrentPrg.Image_Left = MnPaintLib.CreateClipImage(mode2, 112, 81, 8, 6);
-			CurrentPrg.Image_Center = MnPaintLib.CreateClipImage(mode2, 121, 81, 8, 6);
-			CurrentPrg.Image_Right = MnPaintLib.CreateClipImage(mode2, 130, 81, 8, 6);
+			CurrentPrg.BackImage_Left = MnPaintLib.CreateClipImage(partsImage, 112, 72, 8, 8);
+			CurrentPrg.BackImage_Center = MnPaintLib.CreateClipImage(partsImage, 121, 72, 8, 8);
+			CurrentPrg.BackImage_Right = MnPaintLib.CreateClipImage(partsImage, 130, 72, 8, 8);
+			CurrentPrg.Image_Left = MnPaintLib.CreateClipImage(partsImage, 112, 81, 8, 6);
+			CurrentPrg.Image_Center = MnPaintLib.CreateClipImage(partsImage, 121, 81, 8, 6);
+			CurrentPrg.Image_Right = MnPaintLib.CreateClipImage(partsImage, 130, 81, 8, 6);
 
 			CurrentPrg.Size = new Size(250, CurrentPrg.BackImage_Left.Height);
 			CurrentPrg.Location = new Point(11, 147);
