@@ -108,7 +108,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					SmallFont,new SizeF( Width, Height ) );
 				int left = RecStartBtn.Left;
 				int width = RecStartBtn.Width;
-				int widthHalf = (int)width/2;
+				int widthHalf = width/2;
 				int strwidthHalf = (int)strsize.Width/2;
 
 				//２行表示
@@ -155,7 +155,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 					SmallFont,new SizeF( Width, Height ) );
 				int left = RecStartBtn.Left;
 				int width = RecStartBtn.Width;
-				int widthHalf = (int)width/2;
+				int widthHalf = width/2;
 				int strwidthHalf = (int)strsize.Width/2;
 
 

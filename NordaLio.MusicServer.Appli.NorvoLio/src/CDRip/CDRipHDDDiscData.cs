@@ -219,7 +219,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			{
 				// データの抜き取り
 				objid = (int)DiscObjID[i];
-				item = (ObjectItem)MLibV.AllDiscs.GetItemFromObjectID( objid );
+				item = MLibV.AllDiscs.GetItemFromObjectID( objid );
 
 				// １行分
 				int index = TrackView.items.Add( new MnListView.MNListItem() );
@@ -323,7 +323,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// yet.
 			for( int i = DiscObjID.Count-1; i >= 0; --i )
 			{
-				item = (ObjectItem)MLibV.AllDiscs.GetItemFromObjectID((int)DiscObjID[i]);
+				item = MLibV.AllDiscs.GetItemFromObjectID((int)DiscObjID[i]);
 				// Only DiscObjID changes here; rows already in TrackView stay until InitData
 				// rebuilds them.
 				if( item == null )

@@ -916,7 +916,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// the line of the disc being ripped is selected again.
 			if(CDRipV.IsRipping)
 			{
-				AlbumList.SetLineStatus((int)e.SelectLine,MnListView.MaskSelect,false);
+				AlbumList.SetLineStatus(e.SelectLine,MnListView.MaskSelect,false);
 				int no = AlbumListMan.GetLineNoFromObjID(CurDiscID);
 				AlbumList.SetLineStatus(no,MnListView.MaskSelect,true);
 				return;
@@ -925,7 +925,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// This must run while CurDiscID still holds the disc being left, so its ripping
 			// candidates are undone before the id changes below.
 			UndoAllTracks();
-			int id = (int)AlbumList.items[(int)e.SelectLine -1].data;
+			int id = (int)AlbumList.items[e.SelectLine -1].data;
 			this.CurDiscID = id;
 			TopFocusLine = e.SelectLine -1;
 			// The 300 ms timer is restarted on every click, so only the last of several quick
@@ -1159,7 +1159,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			LastClickObj = ClickObject.TRACK;
 			TrackCollection tracks = DownListMan.CurrentTracks;
 
-			DownFocusLine = (int)e.SelectLine -1;
+			DownFocusLine = e.SelectLine -1;
 
 			// Same restart pattern with 500 ms. The property panel is filled only after the
 			// selection settles.
@@ -1777,7 +1777,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// disc's line is selected again.
 			if (CDRipV.IsRipping)
 			{
-				AlbumList.SetLineStatus((int)e.Line,MnListView.MaskSelect,false);
+				AlbumList.SetLineStatus(e.Line,MnListView.MaskSelect,false);
 				int no = AlbumListMan.GetLineNoFromObjID(CurDiscID);
 				AlbumList.SetLineStatus(no,MnListView.MaskSelect,true);
 
@@ -1885,7 +1885,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			if(DownListMan.CurrentTracks.Status != PlayStatus.Stopped && DownListMan.CurrentTracks.Status != PlayStatus.Paused)
 			{
 				// The player's current track is a zero-based index, and focus lines are 1-based.
-				DownListView.SetFocusByLine_Focus((int)MLibV.CurrentTracks.CurrentTrack + 1);
+				DownListView.SetFocusByLine_Focus(MLibV.CurrentTracks.CurrentTrack + 1);
 			}
 			
 		}
@@ -2216,7 +2216,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				return;
 			}
 
-			ProListMan.PropDataSet((ObjectItem)obj);
+			ProListMan.PropDataSet(obj);
 		}
 
 

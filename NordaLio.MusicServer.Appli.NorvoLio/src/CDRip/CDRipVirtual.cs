@@ -1191,7 +1191,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			{
 				MnEnv env = new MnEnv();
 				curBitrate = value;
-				env.CDRecBitRate = (int)value;
+				env.CDRecBitRate = value;
 			}
 		}
 		private int curBitrate;

@@ -81,23 +81,23 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport{
             if(registBtn.Visible){
                 //登録ﾎﾞﾀﾝ下の文字列ﾁｪｯｸ表示
                 String registText = MnResource.GetString("FileAuto_RegsterBtn_small");
-                e.Graphics.MeasureString(registText, font, new SizeF((float) Width, (float) Height));
+                e.Graphics.MeasureString(registText, font, new SizeF(Width, Height));
                 //文字列を書く位置の調整
                 String bMoveX = MnResource.GetString("Register_LocationX");
                 // Throws if the resource value is not an integer within -32768..32767.
                 int moveBX = Convert.ToInt16(bMoveX);
                 // The caption starts 1 px under the button at the x from resources and is clipped
                 // to 27 px in height.
-                e.Graphics.DrawString(registText, font, brh, new RectangleF(moveBX, (float) (registBtn.Location.Y + registBtn.Height + 1), (float) Width, 27));
+                e.Graphics.DrawString(registText, font, brh, new RectangleF(moveBX, registBtn.Location.Y + registBtn.Height + 1, Width, 27));
 
 
                 //登録解除ﾎﾞﾀﾝ下の文字列ﾁｪｯｸ表示
                 String removeText = MnResource.GetString("FileAuto_RemoveBtn_small");
-                e.Graphics.MeasureString(removeText, font, new SizeF((float) Width, (float) Height));
+                e.Graphics.MeasureString(removeText, font, new SizeF(Width, Height));
                 //文字列を書く位置の調整
                 String c_moveX = MnResource.GetString("Remove_LocationX");
                 int moveCX = Convert.ToInt16(c_moveX);
-                e.Graphics.DrawString(removeText, font, brh, new RectangleF(moveCX, (float) (unregistBtn.Location.Y + unregistBtn.Height + 1), (float) Width, 27));
+                e.Graphics.DrawString(removeText, font, brh, new RectangleF(moveCX, unregistBtn.Location.Y + unregistBtn.Height + 1, Width, 27));
 
             }
             base.OnPaint(e);

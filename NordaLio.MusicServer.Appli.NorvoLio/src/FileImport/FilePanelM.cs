@@ -685,7 +685,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 					new SizeF(this.Size.Width,this.Size.Height));
 
 				string s1;
-				s1 = (string)ImportPriority;
+				s1 = ImportPriority;
 				e.Graphics.DrawString(s1,
 					TitleFont,
 					b2,

@@ -201,7 +201,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 					if( false == SSCollection.StationReadInitPlay( selectStation ) )
 					{
 						//なんらかのエラー　が発生したらチェンジトラック叩く?
-						if( (ErrorCode)SSCollection.GetLastError() != ErrorCode.WMFError )
+						if( SSCollection.GetLastError() != ErrorCode.WMFError )
 						{
 							// After a proxy error the collection is kept. Any other error stops it
 							// and drops the reference.
@@ -283,7 +283,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 				if( false == SSCollection.StationReadInit( selectStation ) )
 				{
 					//なんらかのエラー　が発生したらチェンジトラック叩く?
-					if( (ErrorCode)SSCollection.GetLastError() != 
+					if( SSCollection.GetLastError() != 
 						ErrorCode.ASXError  )
 					{
 						// After a REDIRECTNONE error the collection is kept. Any other error stops
@@ -347,7 +347,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 				if( false == SSCollection.StationReadInit( selectStation ) )
 				{
 					//なんらかのエラー　が発生したらチェンジトラック叩く?
-					if( (ErrorCode)SSCollection.GetLastError() != 
+					if( SSCollection.GetLastError() != 
 						ErrorCode.ASXError )
 					{
 						PPCollection.clearStop();
