@@ -538,8 +538,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				}
 			}
 
-			bool ret = PCCDWrap.Play(t);
-			return ret;
+			return PCCDWrap.Play(t);
 		}
 
 		public bool PlayClick(ArrayList selTrack, bool compelF)
@@ -567,14 +566,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				}
 			}
 
-			bool ret = PCCDWrap.PlayTrack(t);
-			return ret;
+			return PCCDWrap.PlayTrack(t);
 		}
 
 		public bool StopClick()
 		{
-			bool ret = PCCDWrap.Stop();
-			return ret;
+			return PCCDWrap.Stop();
 		}
 
 		public bool PauseClick(ArrayList selTrack)
@@ -634,41 +631,35 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 		public bool NextClick()
 		{
-			bool ret = PCCDWrap.Next();
-			return ret;
+			return PCCDWrap.Next();
 		}
 
 		public bool PrevClick()
 		{
-			bool ret = PCCDWrap.Prev();
-			return ret;
+			return PCCDWrap.Prev();
 		}
 
 		public bool FFDown()
 		{
 			System.Diagnostics.Trace.WriteLine("FFDown");
-			bool ret = PCCDWrap.FastForward();
-			return ret;
+			return PCCDWrap.FastForward();
 		}
 
 		public bool FRDown()
 		{
 			System.Diagnostics.Trace.WriteLine("FRDown");
-			bool ret = PCCDWrap.FastRewind();
-			return ret;
+			return PCCDWrap.FastRewind();
 		}
 
 		public bool FFFRUp()
 		{
 			System.Diagnostics.Trace.WriteLine("FRUp");
-			bool ret = PCCDWrap.FastOff();
-			return ret;
+			return PCCDWrap.FastOff();
 		}
 
 		public bool EjectClick()
 		{
-			bool ret = PCCDWrap.Eject();
-			return ret;
+			return PCCDWrap.Eject();
 		}
 
 		public bool Seek(int percent)
@@ -877,8 +868,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 		public int CreateToDatabaseSurely()
 		{
 			// Unlike the other two, this leaves RipAlbumID and CDAlbumObjID unchanged.
-			int discID = PCCDWrap.CreateToDatabaseSurely(MusicLib);
-			return discID;
+			return PCCDWrap.CreateToDatabaseSurely(MusicLib);
 		}
 
 		public event StatusChgEventHandler StatusChg;

@@ -61,8 +61,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Resource {
 			Assembly assem = System.Reflection.Assembly.GetExecutingAssembly();
 			// This is null when no embedded resource matches. The caller owns the stream and must
 			// close it.
-			Stream stream = assem.GetManifestResourceStream("NorvoLio.Resource.XML." + tmpName);
-			return stream;
+			return assem.GetManifestResourceStream("NorvoLio.Resource.XML." + tmpName);
 		}
 	}
 }
