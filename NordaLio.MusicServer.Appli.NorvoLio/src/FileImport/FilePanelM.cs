@@ -30,12 +30,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 		public class PlayTimerUpdateEventArgs : EventArgs
 		{
 			private int duration;
-			private int    e;
+			private int    position;
 
 			public PlayTimerUpdateEventArgs(int PlayFileDuration, int args)
 			{
 				this.duration = PlayFileDuration;
-				this.e = args;
+				this.position = args;
 			}
 
 			public int Duration
@@ -45,8 +45,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 			}
 			public int Position
 			{
-				get{return this.e;}
-				set{this.e = value;}
+				get{return this.position;}
+				set{this.position = value;}
 			}
 		}
 		public delegate void PlayTimerUpdateEventHandler(
