@@ -926,8 +926,8 @@ public void ReceiveShortcutKey(bool controlKeyF, bool shiftKeyF, System.Windows.
                 RunPanel_BtnClick(ParentForm, c);
                 break;
             case Keys.L :
-                ScreenManager.Function a0 = ScreenManager.Function.Back;
-			    OnFuncStatus(new ScreenManager.FuncStatusEventArgs(a0, CurMode));
+                ScreenManager.Function func = ScreenManager.Function.Back;
+			    OnFuncStatus(new ScreenManager.FuncStatusEventArgs(func, CurMode));
 			    break;
 //***追加　030603
             case Keys.M:
