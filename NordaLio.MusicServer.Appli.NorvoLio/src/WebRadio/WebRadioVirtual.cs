@@ -396,10 +396,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
 			//キキイテルか
 			bool ret = false;
 
-			StationDelete dfalse = new StationDelete();
+			StationDelete deleteDlg = new StationDelete();
 			// The confirmation is shown before the index check, so a negative index still prompts
 			// and then returns false.
-			DialogResult result = dfalse.ShowDialog();
+			DialogResult result = deleteDlg.ShowDialog();
 			if( result == DialogResult.OK )
 			{
 				if(selectStation < 0)
