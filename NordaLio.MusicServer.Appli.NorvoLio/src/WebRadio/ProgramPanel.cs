@@ -605,11 +605,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio {
 				if ((s.IsCurrent)                             //選択ステーションが有効
 				&& (s.ProgramItems != null)                   //楽曲リストが有効	
 				) {
-					int m4 = sCl[selectStation].ProgramItems.SelectProgram;
+					int currentselect = sCl[selectStation].ProgramItems.SelectProgram;
 					// -1 means no program is selected, so the list is cleared. A null item leaves
 					// the previous properties on screen.
-					if (m4 != -1) {
-						ObjectItem trk = sCl[selectStation].ProgramItems[m4];
+					if (currentselect != -1) {
+						ObjectItem trk = sCl[selectStation].ProgramItems[currentselect];
 						if (trk != null) {
 							ProListMan.PropDataSet(trk);
 							PropertyPanel.Invalidate();
