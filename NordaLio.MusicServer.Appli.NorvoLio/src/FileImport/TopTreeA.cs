@@ -898,33 +898,33 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
             objInfo = new MnPanel.MNTreeViewNodeTag();
 
             //ツリー添付画像登録
-            System.Drawing.Image idschen1 = MyRes.MnResource.GetPicture("icon_png");
+            System.Drawing.Image iconImage = MyRes.MnResource.GetPicture("icon_png");
 
             //登録済・登録不可フォルダ画像
-            System.Drawing.Image idschen7 = MyRes.MnResource.GetPicture("icon_add_png");
+            System.Drawing.Image addIconImage = MyRes.MnResource.GetPicture("icon_add_png");
 
             // 表示用画像の追加
 
-            if (idschen1 != null)
+            if (iconImage != null)
             {
                 // SystemImages slots take the enum values. Each source is a 16×16 tile at the
                 // given x, y in the sheet.
-                treeView.SystemImages.Add((int)IconImageID.FOLDER, idschen1, 176, 120, 16, 16);   // フォルダ
-                treeView.SystemImages.Add((int)IconImageID.FOLDER_S, idschen1, 160, 120, 16, 16); // フォルダ
-                treeView.SystemImages.Add((int)IconImageID.FILE, idschen1, 176, 136, 16, 16);     // ファイル
-                treeView.SystemImages.Add((int)IconImageID.FILE_S, idschen1, 160, 136, 16, 16);   // ファイル
+                treeView.SystemImages.Add((int)IconImageID.FOLDER, iconImage, 176, 120, 16, 16);   // フォルダ
+                treeView.SystemImages.Add((int)IconImageID.FOLDER_S, iconImage, 160, 120, 16, 16); // フォルダ
+                treeView.SystemImages.Add((int)IconImageID.FILE, iconImage, 176, 136, 16, 16);     // ファイル
+                treeView.SystemImages.Add((int)IconImageID.FILE_S, iconImage, 160, 136, 16, 16);   // ファイル
                 
                  // IconImages slots 0–7 must keep the same numbers as IconImageID, and 4–7 come
                  // from the second sheet. Nothing is registered when the main sheet is missing.
-                 treeView.IconImages.Add(0, idschen1, 128, 136, 16, 16); 
-                 treeView.IconImages.Add(1, idschen1, 128, 120, 16, 16); 
-                 treeView.IconImages.Add(2, idschen1, 64, 136, 16, 16);  
-                 treeView.IconImages.Add(3, idschen1, 64, 120, 16, 16);  
+                 treeView.IconImages.Add(0, iconImage, 128, 136, 16, 16); 
+                 treeView.IconImages.Add(1, iconImage, 128, 120, 16, 16); 
+                 treeView.IconImages.Add(2, iconImage, 64, 136, 16, 16);  
+                 treeView.IconImages.Add(3, iconImage, 64, 120, 16, 16);  
   
-                 treeView.IconImages.Add(4, idschen7, 0, 48, 16, 16);  
-                 treeView.IconImages.Add(5, idschen7, 0, 32, 16, 16);  
-                 treeView.IconImages.Add(6, idschen7, 16, 32, 16, 16);  
-                 treeView.IconImages.Add(7, idschen7, 16, 48, 16, 16);  
+                 treeView.IconImages.Add(4, addIconImage, 0, 48, 16, 16);  
+                 treeView.IconImages.Add(5, addIconImage, 0, 32, 16, 16);  
+                 treeView.IconImages.Add(6, addIconImage, 16, 32, 16, 16);  
+                 treeView.IconImages.Add(7, addIconImage, 16, 48, 16, 16);  
             }
 
 			// ツリー色設定
