@@ -916,15 +916,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
                 
                  // IconImages slots 0–7 must keep the same numbers as IconImageID, and 4–7 come
                  // from the second sheet. Nothing is registered when the main sheet is missing.
-                 treeView.IconImages.Add(0, iconImage, 128, 136, 16, 16); 
-                 treeView.IconImages.Add(1, iconImage, 128, 120, 16, 16); 
-                 treeView.IconImages.Add(2, iconImage, 64, 136, 16, 16);  
-                 treeView.IconImages.Add(3, iconImage, 64, 120, 16, 16);  
+                 treeView.IconImages.Add((int)IconImageID.FOLDER_S, iconImage, 128, 136, 16, 16); 
+                 treeView.IconImages.Add((int)IconImageID.FOLDER, iconImage, 128, 120, 16, 16); 
+                 treeView.IconImages.Add((int)IconImageID.FILE_S, iconImage, 64, 136, 16, 16);  
+                 treeView.IconImages.Add((int)IconImageID.FILE, iconImage, 64, 120, 16, 16);  
   
-                 treeView.IconImages.Add(4, addIconImage, 0, 48, 16, 16);  
-                 treeView.IconImages.Add(5, addIconImage, 0, 32, 16, 16);  
-                 treeView.IconImages.Add(6, addIconImage, 16, 32, 16, 16);  
-                 treeView.IconImages.Add(7, addIconImage, 16, 48, 16, 16);  
+                 treeView.IconImages.Add((int)IconImageID.CFOLDER_S, addIconImage, 0, 48, 16, 16);  
+                 treeView.IconImages.Add((int)IconImageID.CFOLDER, addIconImage, 0, 32, 16, 16);  
+                 treeView.IconImages.Add((int)IconImageID.DFOLDER_S, addIconImage, 16, 32, 16, 16);  
+                 treeView.IconImages.Add((int)IconImageID.DFOLDER, addIconImage, 16, 48, 16, 16);  
             }
 
 			// ツリー色設定
