@@ -172,7 +172,6 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 		/*取得したコーデックの情報からBitreteの情報を取得の取得*/
 		private void GetBitrateInfo(uint type)
 		{
-			uint typex = type;
 			int  ntype;
 			Array CdBitrate;
 			ArrayList arybit = new ArrayList();

@@ -564,10 +564,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
         private string GetCodecString(uint type)
         {
             string codecStr;
-            uint typetemp = type;
             // The shift of 0x10 (16) moves the upper half down, so the option fits in an int
             // without a sign problem.
-            int maskcodecoption = (int)((typetemp & 0xffff0000) >> 0x00000010);
+            int maskcodecoption = (int)((type & 0xffff0000) >> 0x00000010);
             int maskcodec = (int)(type & 0x0000ffff);
 
             switch ((Codec)maskcodec)
