@@ -1504,9 +1504,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 						break;					
 					}
 					
-					ArrayList A = new ArrayList();
-					DownListView.GetSelectline(out A);
-					if (A.Count==0)
+					ArrayList selectedLines = new ArrayList();
+					DownListView.GetSelectline(out selectedLines);
+					if (selectedLines.Count==0)
 					{
 						MessageBoxDlg msgDlg = new MessageBoxDlg(WARNINGTITLE, MnResource.GetString("CenterBtnWarning2"), "W", DialogResult.OK, "", DialogResult.OK, OKBTN);
 						msgDlg.ShowDialog();
