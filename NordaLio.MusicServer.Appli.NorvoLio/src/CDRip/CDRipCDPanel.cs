@@ -1104,19 +1104,19 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 							DirectoryInfo CheckDir = new DirectoryInfo(fdlg.SelectedPath);
 							CheckDir.GetFiles();
 							DirectoryInfo Dn = new DirectoryInfo(fdlg.SelectedPath);
-							bool F = false;
+							bool DriveRootF = false;
 							// A drive root counts as acceptable even when it does not carry the
 							// Directory attribute.
 							if (Directory.GetDirectoryRoot(fdlg.SelectedPath) == fdlg.SelectedPath)
 							{
-								F = true;
+								DriveRootF = true;
 							}
 							// A folder whose attributes are exactly Hidden, System and Directory
 							// is refused.
 							if(Dn.Attributes != (FileAttributes.Hidden | FileAttributes.System | FileAttributes.Directory))
 							{
 								// FileAttributes.Directory
-								if ((Dn.Attributes & FileAttributes.Directory) != 0 || F == true )
+								if ((Dn.Attributes & FileAttributes.Directory) != 0 || DriveRootF == true )
 								{
 									// Only folders on a fixed drive are accepted, checked on the
 									// drive's root.
