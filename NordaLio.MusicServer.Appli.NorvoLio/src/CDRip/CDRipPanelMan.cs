@@ -328,9 +328,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// current flag.
 			if (CurMode == ScreenManager.RegistMode.Manual)
 			{
-				bool tmp;
-				tmp = !PropertyDispF;
-				PropertyDispF = tmp;
+				PropertyDispF = !PropertyDispF;
 				CDPanel.Invalidate();
 			}
 			return PropertyDispF;

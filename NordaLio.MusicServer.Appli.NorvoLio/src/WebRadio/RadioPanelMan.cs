@@ -150,8 +150,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
     public bool PropertyClick()
     {
       // Flips the property display and returns the new state.
-      bool flag = !PropertyDispF;
-      PropertyDispF = flag;
+      PropertyDispF = !PropertyDispF;
       return PropertyDispF;
     }
 
