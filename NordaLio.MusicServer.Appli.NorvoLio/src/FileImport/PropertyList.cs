@@ -287,8 +287,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
         private string GetFormatString(Format formatn)
         {
             string str = "";
-            Format fmt = formatn;
-            switch (fmt)
+            switch (formatn)
             {
                 case Format.ATP:
                     str = MnResource.GetString("PropFormat_ATP");
