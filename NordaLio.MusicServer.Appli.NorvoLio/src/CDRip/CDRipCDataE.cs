@@ -53,9 +53,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 		{
 			TrackView = list;
 			CDRipV = ripv;
-			TrackView.colors[0] = ColDef.PANEL_DOWNBACK;
-			TrackView.colors[1] = ColDef.SELECT_YELLOW;
-			TrackView.colors[2] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_DOWNBACK;
+			TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;
 
 			FontFamily font=new FontFamily("Arial");
 			// 12 px Arial, assigned only to the number column and exposed through smallFont.

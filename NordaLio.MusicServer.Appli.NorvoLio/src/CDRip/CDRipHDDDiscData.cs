@@ -106,9 +106,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			onpuIcons[1] = CMNImageNode.CreateClipImage( image, 0, 0x88, 0x10, 0x10 );	// HD curr
 
 			//カラーのセット
-			TrackView.colors[0] = ColDef.PANEL_DOWNBACK2;
-			TrackView.colors[1] = ColDef.SELECT_YELLOW;
-			TrackView.colors[2] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_DOWNBACK2;
+			TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;
 
 			FontFamily family = new FontFamily( "Arial" );
 			SmallFont = new Font( family, 12, FontStyle.Regular, GraphicsUnit.Pixel );	

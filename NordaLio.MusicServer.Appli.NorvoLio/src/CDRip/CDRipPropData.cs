@@ -37,9 +37,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 		public CDRipPropData(MnListView list)
 		{
 			TrackView = list;
-			TrackView.colors[0] = Color.Transparent;
-			TrackView.colors[1] = ColDef.SELECT_YELLOW;
-			TrackView.colors[2] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.NORMAL] = Color.Transparent;
+			TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;
 			MakeColumn();
 
 			// AllLine is reset together with items each time, here and in InitData and

@@ -51,9 +51,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.WebRadio
         public PlistTrackData(MnListView list, WebRadioVirtual mvir) {
             TrackView = list;
             MLibV = mvir;
-            TrackView.colors[0] = ColDef.PANEL_DOWNBACK;
-            TrackView.colors[1] = ColDef.SELECT_YELLOW;
-            TrackView.colors[2] = ColDef.SELECT_YELLOW;
+            TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_DOWNBACK;
+            TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;
+            TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;
             FontFamily ff = new FontFamily("Arial");
             // The size is 12 pixels, not 12 points.
             SmallFont = new Font(ff , 12 , FontStyle.Regular , GraphicsUnit.Pixel);
