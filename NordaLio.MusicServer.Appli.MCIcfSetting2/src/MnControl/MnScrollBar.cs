@@ -89,10 +89,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl
 			set{this.PMax=value;
 				this.CalucSize();
 			    Invalidate();
-				if (this.ba !=null)
+				if (this.scrollChangeHandler !=null)
 				{
 					ScrollChangeEventArgs e = new ScrollChangeEventArgs();
-					this.ba.Invoke(this, e);
+					this.scrollChangeHandler.Invoke(this, e);
 				}
 			}
 		}
@@ -131,10 +131,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl
 
 				this.CalucBoxLocation();
 				Invalidate();
-				if (this.ba !=null)
+				if (this.scrollChangeHandler !=null)
 				{
 					ScrollChangeEventArgs e = new ScrollChangeEventArgs();
-					this.ba.Invoke(this, e);
+					this.scrollChangeHandler.Invoke(this, e);
 				}
 			}
 		}
@@ -171,13 +171,13 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl
 			ScrollChangeEventArgs e);
 		public event ScrollChangeEventHandler ScrollChange
 		{
-			add { this.ba += value; }
-			remove { this.ba -= value; }
+			add { this.scrollChangeHandler += value; }
+			remove { this.scrollChangeHandler -= value; }
 		}
 		#endregion
 
 		#region デリゲートの定義
-		ScrollChangeEventHandler ba;
+		ScrollChangeEventHandler scrollChangeHandler;
 		#endregion
 
 		#region コンストラクタ
@@ -450,10 +450,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl
 				CulcTopLine();
 				Invalidate();
 				Update();
-				if (this.ba !=null)
+				if (this.scrollChangeHandler !=null)
 				{
 					ScrollChangeEventArgs b = new ScrollChangeEventArgs();
-					this.ba.Invoke(this, b);
+					this.scrollChangeHandler.Invoke(this, b);
 				}
 			}
 		}
@@ -555,10 +555,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl
 			if (a)
 			{
 				CalucBoxLocation();
-				if (this.ba !=null)
+				if (this.scrollChangeHandler !=null)
 				{
 					ScrollChangeEventArgs b = new ScrollChangeEventArgs();
-					this.ba.Invoke(this, b);
+					this.scrollChangeHandler.Invoke(this, b);
 				}
 			}
 			Invalidate();
@@ -602,10 +602,10 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl
 		{
 			this.CalucSize();
 			Invalidate();
-			if (this.ba !=null)
+			if (this.scrollChangeHandler !=null)
 			{
 				ScrollChangeEventArgs ee = new ScrollChangeEventArgs();
-				this.ba.Invoke(this, ee);
+				this.scrollChangeHandler.Invoke(this, ee);
 			}
 		}
 

@@ -88,10 +88,10 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			set{this.PMax=value;
 				this.CalucSize();
 			    Invalidate();
-				if (this.ba !=null)
+				if (this.scrollChangeHandler !=null)
 				{
 					ScrollChangeEventArgs e = new ScrollChangeEventArgs();
-					this.ba.Invoke(this, e);
+					this.scrollChangeHandler.Invoke(this, e);
 				}
 			}
 		}
@@ -130,10 +130,10 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 
 				this.CalucBoxLocation();
 				Invalidate();
-				if (this.ba !=null)
+				if (this.scrollChangeHandler !=null)
 				{
 					ScrollChangeEventArgs e = new ScrollChangeEventArgs();
-					this.ba.Invoke(this, e);
+					this.scrollChangeHandler.Invoke(this, e);
 				}
 			}
 		}
@@ -170,13 +170,13 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			ScrollChangeEventArgs e);
 		public event ScrollChangeEventHandler ScrollChange
 		{
-			add { this.ba += value; }
-			remove { this.ba -= value; }
+			add { this.scrollChangeHandler += value; }
+			remove { this.scrollChangeHandler -= value; }
 		}
 		#endregion
 
 		#region デリゲートの定義
-		ScrollChangeEventHandler ba;
+		ScrollChangeEventHandler scrollChangeHandler;
 		#endregion
 
 		#region コンストラクタ
@@ -449,10 +449,10 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 				CulcTopLine();
 				Invalidate();
 				Update();
-				if (this.ba !=null)
+				if (this.scrollChangeHandler !=null)
 				{
 					ScrollChangeEventArgs b = new ScrollChangeEventArgs();
-					this.ba.Invoke(this, b);
+					this.scrollChangeHandler.Invoke(this, b);
 				}
 			}
 		}
@@ -554,10 +554,10 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			if (a)
 			{
 				CalucBoxLocation();
-				if (this.ba !=null)
+				if (this.scrollChangeHandler !=null)
 				{
 					ScrollChangeEventArgs b = new ScrollChangeEventArgs();
-					this.ba.Invoke(this, b);
+					this.scrollChangeHandler.Invoke(this, b);
 				}
 			}
 			Invalidate();
@@ -601,10 +601,10 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 		{
 			this.CalucSize();
 			Invalidate();
-			if (this.ba !=null)
+			if (this.scrollChangeHandler !=null)
 			{
 				ScrollChangeEventArgs ee = new ScrollChangeEventArgs();
-				this.ba.Invoke(this, ee);
+				this.scrollChangeHandler.Invoke(this, ee);
 			}
 		}
 

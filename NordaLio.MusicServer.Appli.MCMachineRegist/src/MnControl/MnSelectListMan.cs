@@ -35,16 +35,16 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 		private int Mask;
 
 		//ステータスが変化したら通知されるイベント
-		private StatusChangeEventHandler cb;
+		private StatusChangeEventHandler statusChangeHandler;
 		public event StatusChangeEventHandler StatusChange
 		{
 			add
 			{
-				cb += value;
+				statusChangeHandler += value;
 			}
 			remove
 			{
-				cb -= value;
+				statusChangeHandler -= value;
 			}
 		}
 
@@ -281,10 +281,10 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 		#region メインローカル関数
 		protected void OnStatusChange ( int line ,ArrayList linestatus )
 		{
-			if (cb!=null)
+			if (statusChangeHandler!=null)
 			{
 				// Handlers get the BitArray stored in the list itself, not a copy.
-				cb(this, new StatusChangeEventArgs( line, (BitArray)linestatus[line-1] ));
+				statusChangeHandler(this, new StatusChangeEventArgs( line, (BitArray)linestatus[line-1] ));
 			}		
 		}
 		#endregion

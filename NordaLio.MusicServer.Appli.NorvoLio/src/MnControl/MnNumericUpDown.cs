@@ -22,7 +22,7 @@ namespace	NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		int				maximum			= 0;
 		int				minimum			= 0;
 		int				updownValue		= 0;
-		private	EventHandler ey = null;
+		private	EventHandler valueChangedHandler = null;
         public event EventHandler MnValueChangedEvent
         {
             // Synchronized locks on this instance, so adding and removing handlers on the plain
@@ -30,13 +30,13 @@ namespace	NordaLio.MusicServer.Appli.NorvoLio.MnControl
             [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.Synchronized )]
             add
             {
-                ey += value;
+                valueChangedHandler += value;
             }
 
             [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.Synchronized )]
             remove
             {
-                ey -= value;
+                valueChangedHandler -= value;
             }
         }
 		#endregion
@@ -112,9 +112,9 @@ namespace	NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 		protected void OnValueChanged(object sender, EventArgs e)
 		{
-            if ( ey != null )
+            if ( valueChangedHandler != null )
             {
-                ey( this, e );
+                valueChangedHandler( this, e );
             }
 		}
 
@@ -307,9 +307,9 @@ namespace	NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		protected void MnNumericUpDown_OnValueChanged( object sender, EventArgs e )
 		{
 			// Value 値が変更されたとき
-            if ( ey != null )
+            if ( valueChangedHandler != null )
             {
-                ey( this, e );
+                valueChangedHandler( this, e );
             }
 		}
 

@@ -127,21 +127,21 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		
 		/// <param name="e"></param>
 		protected void OnBackDraw(System.Windows.Forms.PaintEventArgs e){
-			if(ebd!=null)
+			if(backDrawHandler!=null)
 			{
-				ebd(this, e);
+				backDrawHandler(this, e);
 			}
 		}
 		/// <summary>
 		/// 背景のみを描画
 		/// </summary>
 		public delegate void BackDrawEventHandler(object sender, System.Windows.Forms.PaintEventArgs e);
-		private MnRadioBox.BackDrawEventHandler ebd;
+		private MnRadioBox.BackDrawEventHandler backDrawHandler;
 		public event MnRadioBox.BackDrawEventHandler BackDraw{
 			add{
-				ebd += new BackDrawEventHandler(value);}
+				backDrawHandler += new BackDrawEventHandler(value);}
 			remove{
-				ebd -= new BackDrawEventHandler(value);}
+				backDrawHandler -= new BackDrawEventHandler(value);}
 		}
 
 

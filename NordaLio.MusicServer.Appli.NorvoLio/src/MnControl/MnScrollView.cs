@@ -43,7 +43,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		private MnListView TrackList;
 
 		
-		private BackDrawEventHandler hj;
+		private BackDrawEventHandler backDrawHandler;
 
 		private int allLine;
 
@@ -325,20 +325,20 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 		protected void OnBackDraw(PaintEventArgs e)
 		{
-			if(hj != null)
+			if(backDrawHandler != null)
 			{
-				hj(this,e);
+				backDrawHandler(this,e);
 			}
 		}
 		public event BackDrawEventHandler BackDraw
 		{
 			add
 			{
-				hj += value;
+				backDrawHandler += value;
 			}
 			remove
 			{
-				hj -= value;
+				backDrawHandler -= value;
 			}
 		}
 
@@ -464,19 +464,19 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		{
 			add
 			{
-				hk += value;
+				mouseAttachHandler += value;
 			}
 			remove
 			{
-				hk -= value;
+				mouseAttachHandler -= value;
 			}
 		}
 
 		private void OnMouseAttach(EventArgs e)
 		{
-			if(hk != null)
+			if(mouseAttachHandler != null)
 			{
-				hk(this,e);
+				mouseAttachHandler(this,e);
 			}
 		}
 
@@ -498,7 +498,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
  
 
 
-		private MouseAttachEventHandler hk;
+		private MouseAttachEventHandler mouseAttachHandler;
 
 
 		private void VsclBar_BackDraw(object sender, PaintEventArgs e)

@@ -48,27 +48,27 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		private SortBtnStatus sortStatus = SortBtnStatus.DOWN;
 
 		//イベント用
-		private EventHandler eb;
+		private EventHandler buttonStartHandler;
 		public event EventHandler MnButtonStartEvent{
-			add{eb += value;}
-			remove{eb -= value;}
+			add{buttonStartHandler += value;}
+			remove{buttonStartHandler -= value;}
 		}
 
-		private EventHandler ec;
+		private EventHandler buttonEndHandler;
 		public event EventHandler MnButtonEndEvent{
-			add{ec += value;}
-			remove{ec -= value;}
+			add{buttonEndHandler += value;}
+			remove{buttonEndHandler -= value;}
 		}
 
-		private EventHandler ed;
+		private EventHandler buttonDownHoldHandler;
 		public event EventHandler MnButtonDownHoldEvent{
-			add{ed += value;}
-			remove{ed -= value;}
+			add{buttonDownHoldHandler += value;}
+			remove{buttonDownHoldHandler -= value;}
 		}
-		private EventHandler ee;
+		private EventHandler changeStatusHandler;
 		public event EventHandler MnChangeStatusEvent{
-			add{ee += value;}
-			remove{ee -= value;}
+			add{changeStatusHandler += value;}
+			remove{changeStatusHandler -= value;}
 		}
 
 		//どっかのだれかさんが作ったタイマー
@@ -87,7 +87,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 		//ソート用のイベント設定
 		public delegate void SortStatusChangeEventHandler(object sender, SortStatusChangeEventArgs e);
-		private SortStatusChangeEventHandler ef;
+		private SortStatusChangeEventHandler sortStatusChangeHandler;
 		public class SortStatusChangeEventArgs : System.EventArgs{
 			private SortBtnStatus SortStatus;
 			public SortStatusChangeEventArgs(SortBtnStatus status){
@@ -104,7 +104,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 		//リサイズイベント用
 		public delegate void SizeChangeEventHandler(object sender, SizeChangeEventArgs e);
-		private SizeChangeEventHandler eg;
+		private SizeChangeEventHandler sizeChangeHandler;
 		public class SizeChangeEventArgs : System.EventArgs{
 			private int moveX;
 			public SizeChangeEventArgs(int x){
@@ -480,10 +480,10 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			timer.Tick += new EventHandler(OnMnButtonHoldDown);
 
 			timer.Stop();
-			ec += new EventHandler(setChangeStartTime);
+			buttonEndHandler += new EventHandler(setChangeStartTime);
 			// Every status change repaints at once through Invalidate plus Update rather than
 			// waiting for the next idle paint.
-			ee += new EventHandler(btnChangeStatus);
+			changeStatusHandler += new EventHandler(btnChangeStatus);
 
 			MouseLeave += new EventHandler(changeStatusLeave);
 			GotFocus += new EventHandler(MnSingleBarBtn_GotFocus);
@@ -1049,50 +1049,50 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		#region イベント発生
 		//ソート用設定を変更
 		private void OnSortStatusChange(SortStatusChangeEventArgs e){
-			if(ef != null){
-				ef(this,e);
+			if(sortStatusChangeHandler != null){
+				sortStatusChangeHandler(this,e);
 			}
 		}
 		public event SortStatusChangeEventHandler SortStatusChange{
-			add{ef += value;}
-			remove{ef -= value;}
+			add{sortStatusChangeHandler += value;}
+			remove{sortStatusChangeHandler -= value;}
 		}
 
 		//リサイズの設定
 		private void OnSizeChange(SizeChangeEventArgs e){
-			if(eg != null){
-				eg(this,e);
+			if(sizeChangeHandler != null){
+				sizeChangeHandler(this,e);
 			}
 		}
 		public event SizeChangeEventHandler SizeChange{
-			add{eg += value;}
-			remove{eg -= value;}
+			add{sizeChangeHandler += value;}
+			remove{sizeChangeHandler -= value;}
 		}
 
 		//ステータスが変わった時の設定
 		protected void OnMnChangeStatus(System.EventArgs e){
-			if(ee != null){
-				ee(this,e);
+			if(changeStatusHandler != null){
+				changeStatusHandler(this,e);
 			}
 		}
 
 		//常時ボタンが押された時の設定
 		protected void OnMnButtonHoldDown(Object sender, EventArgs e){
 			timer.Interval = IntervalTime;
-			if(ed != null){
-				ed(this,e);
+			if(buttonDownHoldHandler != null){
+				buttonDownHoldHandler(this,e);
 			}
 		}
 
 		//通常ボタンの押している時間の設定
 		protected void OnMnButtonStartEvent(System.EventArgs e){
-			if(eb != null){
-				eb(this,e);
+			if(buttonStartHandler != null){
+				buttonStartHandler(this,e);
 			}
 		}
 		protected void OnMnButtonEndEvent(System.EventArgs e){
-			if(ec != null){
-				ec(this,e);
+			if(buttonEndHandler != null){
+				buttonEndHandler(this,e);
 			}
 		}
 		#endregion

@@ -25,7 +25,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		private bool				MoveFlag;
 		private bool				MouseDownFlag;
 
-		private SliderVerEventHandler ae;
+		private SliderVerEventHandler slideUpdateHandler;
 		private bool				PHighlightF;
 		public MnSliderBar()
 		{
@@ -144,9 +144,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		
 		private void OnSlideUpdate( SliderVerEventArgs e )
 		{
-			if (ae != null)
+			if (slideUpdateHandler != null)
 			{
-				ae( this, e );
+				slideUpdateHandler( this, e );
 			}
 		}
 
@@ -184,14 +184,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 				// it.
 				lock(this)
 				{
-					ae += value;
+					slideUpdateHandler += value;
 				}
 			}
 			remove
 			{
 				lock(this)
 				{
-					ae -= value;
+					slideUpdateHandler -= value;
 				}
 			}
 		}

@@ -121,12 +121,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
         /// <summary>
         /// タブが変わったときのイベント
         /// </summary>
-        private TabChangeEventHandler cu;
+        private TabChangeEventHandler tabChangeHandler;
 
         /// <summary>
         /// マウスアタッチのイベント
         /// </summary>
-        private MouseAttachEventHandler cv;
+        private MouseAttachEventHandler mouseAttachHandler;
 
         /// <summary>
         /// フォーカスのフラグ
@@ -482,12 +482,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                cu += value;
+                tabChangeHandler += value;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                cu -= value;
+                tabChangeHandler -= value;
             }
         }
 
@@ -497,8 +497,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
         /// <param name="e">e</param>
         private void OnTabChange(TabChangeEventArgs e)
         {
-            if (cu != null)
-                cu(this, e);
+            if (tabChangeHandler != null)
+                tabChangeHandler(this, e);
         }
         #endregion
 
@@ -606,12 +606,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                cv += value;
+                mouseAttachHandler += value;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                cv -= value;
+                mouseAttachHandler -= value;
             }
         }
 
@@ -620,8 +620,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
         /// </summary>
         protected void OnMouseAttach(EventArgs e)
         {
-            if (cv != null)
-                cv(this, e);
+            if (mouseAttachHandler != null)
+                mouseAttachHandler(this, e);
         }
         #endregion
 

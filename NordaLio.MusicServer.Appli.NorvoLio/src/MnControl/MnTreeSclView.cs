@@ -34,7 +34,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		/// <summary>スクロール対象オブジェクト 指定横幅</summary>
 		private int sclObjWidth;
 		/// <summary>MouseAttachイベント</summary>
-		private MouseAttachEventHandler eu;
+		private MouseAttachEventHandler mouseAttachHandler;
 		
 		int	allLine;
 		int lineHeight;
@@ -42,7 +42,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		Color frameColor;
 		public delegate void BackDrawEventHandler(object sender, System.Windows.Forms.PaintEventArgs e);
 		public delegate void MouseAttachEventHandler(object sender, System.EventArgs e);
-		private BackDrawEventHandler ev;
+		private BackDrawEventHandler backDrawHandler;
 
 		private void InitializeComponent() {
 			this.MainView = new System.Windows.Forms.Panel();
@@ -338,11 +338,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		{
 			add
 			{
-				eu += new MouseAttachEventHandler(value);
+				mouseAttachHandler += new MouseAttachEventHandler(value);
 			}
 			remove
 			{
-				eu -= new MouseAttachEventHandler(value);
+				mouseAttachHandler -= new MouseAttachEventHandler(value);
 			}
 		}
 
@@ -353,9 +353,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		/// <param name="e"></param>
 		private void OnMouseAttach(EventArgs e)
 		{
-			if(eu != null)
+			if(mouseAttachHandler != null)
 			{
-				eu(this, e);
+				mouseAttachHandler(this, e);
 			}
 		}
 		#endregion
@@ -455,19 +455,19 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		}
 		/// <param name="e"></param>
 		protected void OnBackDraw(System.Windows.Forms.PaintEventArgs e){
-			if(ev!=null)
-				ev(this, e);
+			if(backDrawHandler!=null)
+				backDrawHandler(this, e);
 		}
 		
 		public event BackDrawEventHandler BackDraw
 		{
 			add
 			{
-				ev += new BackDrawEventHandler(value);
+				backDrawHandler += new BackDrawEventHandler(value);
 			}
 			remove
 			{
-				ev -= new BackDrawEventHandler(value);
+				backDrawHandler -= new BackDrawEventHandler(value);
 			}
 		}
 		

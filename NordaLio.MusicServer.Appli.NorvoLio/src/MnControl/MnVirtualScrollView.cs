@@ -22,11 +22,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 
 		public delegate void MouseAttachEventHandler(object sender, EventArgs e);
-	    private MouseAttachEventHandler hl;
+	    private MouseAttachEventHandler mouseAttachHandler;
 
 
 		public delegate void BackDrawEventHandler(object sender, PaintEventArgs e);
-		private BackDrawEventHandler hm;
+		private BackDrawEventHandler backDrawHandler;
 
 		private int allLine;
 
@@ -193,19 +193,19 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		{
 			add
 			{
-				hl += value;
+				mouseAttachHandler += value;
 			}
 			remove
 			{
-				hl -= value;
+				mouseAttachHandler -= value;
 			}
 		}
 
 		private void OnMouseAttach(EventArgs e)
 		{
-			if(hl != null)
+			if(mouseAttachHandler != null)
 			{
-				hl(this,e);
+				mouseAttachHandler(this,e);
 			}
 		}
 
@@ -218,19 +218,19 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		{
 			add
 			{
-				hm += value;
+				backDrawHandler += value;
 			}
 			remove
 			{
-				hm -= value;
+				backDrawHandler -= value;
 			}
 		}
 
 		private void OnBackDraw(PaintEventArgs e)
 		{
-			if(hm != null)
+			if(backDrawHandler != null)
 			{
-				hm(this,e);
+				backDrawHandler(this,e);
 			}
 		}
 

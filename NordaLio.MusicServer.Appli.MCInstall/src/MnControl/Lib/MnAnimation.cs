@@ -140,7 +140,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl.Lib
 
 		#region 独自イベント
 
-		private System.EventHandler ap;
+		private System.EventHandler animationChangeHandler;
 
 		/// <summary>
 		/// アニメーションが変化した
@@ -149,11 +149,11 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl.Lib
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			add{
-				ap += value;  
+				animationChangeHandler += value;  
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			remove{
-				ap -= value;  
+				animationChangeHandler -= value;  
 			}
 		}
 
@@ -163,8 +163,8 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl.Lib
 		/// </summary>
 		protected void OnAnimChange(EventArgs e)
 		{
-			if (ap != null){
-				ap(this,e);
+			if (animationChangeHandler != null){
+				animationChangeHandler(this,e);
 			}
 
 		}

@@ -24,7 +24,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 		private bool				MoveFlag;
 		private bool				MouseDownFlag;
 
-		private SliderVerEventHandler ae;
+		private SliderVerEventHandler slideUpdateHandler;
 		private bool				PHighlightF;
 		public MnSliderBar()
 		{
@@ -143,9 +143,9 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 		
 		private void OnSlideUpdate( SliderVerEventArgs e )
 		{
-			if (ae != null)
+			if (slideUpdateHandler != null)
 			{
-				ae( this, e );
+				slideUpdateHandler( this, e );
 			}
 		}
 
@@ -183,14 +183,14 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 				// it.
 				lock(this)
 				{
-					ae += value;
+					slideUpdateHandler += value;
 				}
 			}
 			remove
 			{
 				lock(this)
 				{
-					ae -= value;
+					slideUpdateHandler -= value;
 				}
 			}
 		}

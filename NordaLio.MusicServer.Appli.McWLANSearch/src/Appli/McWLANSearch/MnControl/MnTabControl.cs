@@ -120,12 +120,12 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
         /// <summary>
         /// タブが変わったときのイベント
         /// </summary>
-        private TabChangeEventHandler cu;
+        private TabChangeEventHandler tabChangeHandler;
 
         /// <summary>
         /// マウスアタッチのイベント
         /// </summary>
-        private MouseAttachEventHandler cv;
+        private MouseAttachEventHandler mouseAttachHandler;
 
         /// <summary>
         /// フォーカスのフラグ
@@ -481,12 +481,12 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                cu += value;
+                tabChangeHandler += value;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                cu -= value;
+                tabChangeHandler -= value;
             }
         }
 
@@ -496,8 +496,8 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
         /// <param name="e">e</param>
         private void OnTabChange(TabChangeEventArgs e)
         {
-            if (cu != null)
-                cu(this, e);
+            if (tabChangeHandler != null)
+                tabChangeHandler(this, e);
         }
         #endregion
 
@@ -605,12 +605,12 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                cv += value;
+                mouseAttachHandler += value;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                cv -= value;
+                mouseAttachHandler -= value;
             }
         }
 
@@ -619,8 +619,8 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
         /// </summary>
         protected void OnMouseAttach(EventArgs e)
         {
-            if (cv != null)
-                cv(this, e);
+            if (mouseAttachHandler != null)
+                mouseAttachHandler(this, e);
         }
         #endregion
 

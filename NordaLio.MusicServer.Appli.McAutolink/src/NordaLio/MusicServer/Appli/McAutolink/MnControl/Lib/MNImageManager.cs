@@ -123,16 +123,16 @@ namespace NordaLio.MusicServer.Appli.McAutolink.MnControl.Lib
 		
 		#region イベント
 	
-		private EventHandler cc;
+		private EventHandler animChangeHandler;
 		public event EventHandler AnimChange
 		{
 			add
 			{
-				cc += value;
+				animChangeHandler += value;
 			}
 			remove
 			{
-				cc -= value;
+				animChangeHandler -= value;
 			}
 		}
 
@@ -143,9 +143,9 @@ namespace NordaLio.MusicServer.Appli.McAutolink.MnControl.Lib
 
 		public void OnAnimChange( EventArgs e )
 		{
-			if( cc != null )
+			if( animChangeHandler != null )
 			{
-				cc( this, e );
+				animChangeHandler( this, e );
 			}
 		}
 		#endregion
