@@ -200,20 +200,20 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl
 					// 中側.
 					if ( iCenter > 0 )
 					{
-						int		gasdo = 0;
+						int		drawnWidth = 0;
 						// The center is tiled; the last tile is clipped to the remaining width.
-						for ( ; gasdo < iCenter; )
+						for ( ; drawnWidth < iCenter; )
 						{
-							if ( iCenter - gasdo > PImage_Center.Width )
+							if ( iCenter - drawnWidth > PImage_Center.Width )
 							{
 								// 繰り返し処理.
-								g.DrawImage( PImage_Center, wkx + this.LeftMargin + gasdo, iDrawPointY );
-								gasdo += PImage_Center.Width;
+								g.DrawImage( PImage_Center, wkx + this.LeftMargin + drawnWidth, iDrawPointY );
+								drawnWidth += PImage_Center.Width;
 							}
 							else
 							{
 								// 余り分.
-								g.DrawImage( PImage_Center, wkx + this.LeftMargin + gasdo, iDrawPointY, new Rectangle(0, 0, iCenter - gasdo, PImage_Left.Height), GraphicsUnit.Pixel );
+								g.DrawImage( PImage_Center, wkx + this.LeftMargin + drawnWidth, iDrawPointY, new Rectangle(0, 0, iCenter - drawnWidth, PImage_Left.Height), GraphicsUnit.Pixel );
 								break;
 							}
 						}
