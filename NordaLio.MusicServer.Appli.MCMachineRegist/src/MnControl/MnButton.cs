@@ -1,4 +1,4 @@
-// Copied from 010 src/MnControl/MnButton.cs (namespace renamed to MCMachineRegist).
+// Copied from NordaLio.MusicServer.Appli.MCIcfSetting/src/MnControl/MnButton.cs (namespace renamed to MCMachineRegist).
 using System;
 using System.Drawing;
 using System.Windows.Forms;

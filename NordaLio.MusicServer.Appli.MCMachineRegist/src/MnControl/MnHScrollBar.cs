@@ -1,4 +1,4 @@
-// Copied from 020 src/Appli/McWLANSearch/MnControl/MnHScrollBar.cs (namespace renamed to MCMachineRegist).
+// Copied from NordaLio.MusicServer.Appli.McWLANSearch/src/Appli/McWLANSearch/MnControl/MnHScrollBar.cs (namespace renamed to MCMachineRegist).
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// Copied from 020 src/Appli/McWLANSearch/MnControl/MnRadioCollection.cs (namespace renamed to MCMachineRegist).
+// Copied from NordaLio.MusicServer.Appli.McWLANSearch/src/Appli/McWLANSearch/MnControl/MnRadioCollection.cs (namespace renamed to MCMachineRegist).
 // Copied from NordaLio.MusicServer.Appli.McAutolink/src/NordaLio/MusicServer/Appli/McAutolink/MnControl/MnRadioCollection.cs, namespace renamed.
 using System.Collections;
 

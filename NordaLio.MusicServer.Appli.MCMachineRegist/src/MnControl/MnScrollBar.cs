@@ -1,4 +1,4 @@
-// Copied from 020 src/Appli/McWLANSearch/MnControl/MnScrollBar.cs (namespace renamed to MCMachineRegist).
+// Copied from NordaLio.MusicServer.Appli.McWLANSearch/src/Appli/McWLANSearch/MnControl/MnScrollBar.cs (namespace renamed to MCMachineRegist).
 using System.Resources;
 using System;
 using System.Drawing;

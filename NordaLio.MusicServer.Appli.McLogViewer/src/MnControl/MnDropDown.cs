@@ -1,4 +1,4 @@
-// Copied from 020 src/Appli/McWLANSearch/MnControl/MnDropDown.cs (namespace renamed to McLogViewer).
+// Copied from NordaLio.MusicServer.Appli.McWLANSearch/src/Appli/McWLANSearch/MnControl/MnDropDown.cs (namespace renamed to McLogViewer).
 /// MnDropDown
 
 using System;

@@ -1,5 +1,5 @@
-// Copied from 020 src/Appli/McWLANSearch/MnControl/MnHScrollBar.cs (namespace renamed to McLogViewer;
-// OnPaint draws the box only when there is one, as 006's copy does: Mono paints the hidden, 0-high bar).
+// Copied from NordaLio.MusicServer.Appli.McWLANSearch/src/Appli/McWLANSearch/MnControl/MnHScrollBar.cs (namespace renamed to McLogViewer;
+// OnPaint draws the box only when there is one, as McAutolink's copy does: Mono paints the hidden, 0-high bar).
 using System;
 using System.Drawing;
 using System.Windows.Forms;

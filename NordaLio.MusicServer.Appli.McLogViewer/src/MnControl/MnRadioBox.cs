@@ -1,4 +1,4 @@
-// Copied from 020 src/Appli/McWLANSearch/MnControl/MnRadioBox.cs (namespace renamed to McLogViewer).
+// Copied from NordaLio.MusicServer.Appli.McWLANSearch/src/Appli/McWLANSearch/MnControl/MnRadioBox.cs (namespace renamed to McLogViewer).
 // Copied from NordaLio.MusicServer.Appli.McAutolink/src/NordaLio/MusicServer/Appli/McAutolink/MnControl/MnRadioBox.cs, namespace renamed.
 using System;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// Copied from 020 src/Appli/McWLANSearch/MnControl/MnSelectListMan.cs (namespace renamed to McLogViewer).
+// Copied from NordaLio.MusicServer.Appli.McWLANSearch/src/Appli/McWLANSearch/MnControl/MnSelectListMan.cs (namespace renamed to McLogViewer).
 using System;
 using System.Collections ;
 using System.Windows.Forms ;

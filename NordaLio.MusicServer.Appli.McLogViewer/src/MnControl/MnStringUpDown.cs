@@ -1,4 +1,4 @@
-// Copied from 020 src/Appli/McWLANSearch/MnControl/MnStringUpDown.cs (namespace renamed to McLogViewer).
+// Copied from NordaLio.MusicServer.Appli.McWLANSearch/src/Appli/McWLANSearch/MnControl/MnStringUpDown.cs (namespace renamed to McLogViewer).
 // Copied from NordaLio.MusicServer.Appli.MCMachineRegist/src/MnControl/MnStringUpDown.cs, namespace renamed.
 using System;
 using System.Windows.Forms;

@@ -26,7 +26,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
         private System.ComponentModel.Container components;
         private ArrayList displayNodes;
         private MouseButtons LastClickButton;
-        // Added for 016, which calls these and no copy of MNTreeView has them:
+        // NorvoLio calls these and no copy of MNTreeView has them:
         // BackDraw paints the background first; MNTreeView_EditStart_sengOffset tells the x of the edit box.
         public delegate void BackDrawEventHandler(object sender, PaintEventArgs e);
         public event BackDrawEventHandler BackDraw;

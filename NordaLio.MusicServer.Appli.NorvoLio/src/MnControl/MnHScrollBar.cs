@@ -466,7 +466,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			if (this.ScrollBoxRect.Width > 0)
 			{
 				DrawBox(ScrollBoxRect, e.Graphics);
-				// Mended for 016: with no box (width 0) DrawBox never made BoxImage, so painting it threw.
+				// With no box (width 0) DrawBox never made BoxImage, so painting it threw.
 				BoxImage.LinePaint(e);
 			}
 

@@ -1,4 +1,4 @@
-// Copied from NordaLio.MusicServer.Appli.McWLANSearch/src/Appli/McWLANSearch/MnControl/MnList.cs, namespace renamed. MnCheckBox and MnCheckCollection left out: 016 has its own.
+// Copied from NordaLio.MusicServer.Appli.McWLANSearch/src/Appli/McWLANSearch/MnControl/MnList.cs, namespace renamed. MnCheckBox and MnCheckCollection left out: NorvoLio has its own.
 using System;
 using System.Collections;
 using System.ComponentModel;

@@ -344,7 +344,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 				text2 = null;
 				this.canEditF=true;
 			}
-			// Added for 016, which builds single-text cells with one argument.
+			// NorvoLio builds single-text cells with one argument.
 			public MNLD_String(string t1) : this(t1, null)
 			{
 			}
@@ -2494,7 +2494,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 		#region プロパティ
 
-		// Added for 016 (ContentPanel): false while the list is rebuilt, so nothing is painted meanwhile.
+		// Set by ContentPanel: false while the list is rebuilt, so nothing is painted meanwhile.
 		public bool onPeint_f = true;
 		protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
 		{

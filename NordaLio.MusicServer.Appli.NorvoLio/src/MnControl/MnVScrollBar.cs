@@ -441,7 +441,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 		}
 
-		// Added for 016 (ContentPanel): false while the list is rebuilt, so nothing is painted meanwhile.
+		// Set by ContentPanel: false while the list is rebuilt, so nothing is painted meanwhile.
 		public bool onPeint_f = true;
 
 		protected override void OnPaint(PaintEventArgs e)

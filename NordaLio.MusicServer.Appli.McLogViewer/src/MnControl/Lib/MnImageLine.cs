@@ -1,4 +1,4 @@
-// Copied from 020 src/Appli/McWLANSearch/MnControl/Lib/MnImageLine.cs (namespace renamed to McLogViewer).
+// Copied from NordaLio.MusicServer.Appli.McWLANSearch/src/Appli/McWLANSearch/MnControl/Lib/MnImageLine.cs (namespace renamed to McLogViewer).
 using System.Drawing;
 using System.Windows.Forms;
 

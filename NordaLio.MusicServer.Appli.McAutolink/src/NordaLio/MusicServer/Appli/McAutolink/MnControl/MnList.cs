@@ -1,4 +1,4 @@
-// Copied from NordaLio.MusicServer.Appli.McWLANSearch/src/Appli/McWLANSearch/MnControl/MnList.cs, namespace renamed; its MnCheckCollection left out (006 has its own, MnControl/MnCheckCollection.cs).
+// Copied from NordaLio.MusicServer.Appli.McWLANSearch/src/Appli/McWLANSearch/MnControl/MnList.cs, namespace renamed; its MnCheckCollection left out (McAutolink has its own, MnControl/MnCheckCollection.cs).
 using System;
 using System.Collections;
 using System.ComponentModel;

@@ -157,7 +157,7 @@ namespace NordaLio.MusicServer.Appli.McAutolink.MnControl
             {
                 EDIT = 1,
                 CANFOCUS = 2,
-                BOLD = 3,      // set by 006 RecommendList; no drawing code reads it
+                BOLD = 3,      // set by McAutolink's RecommendList; no drawing code reads it
             }
 
 
