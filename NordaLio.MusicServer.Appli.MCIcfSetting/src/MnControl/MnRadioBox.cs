@@ -39,7 +39,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting.MnControl {
         /// </summary>
         /// <param name="button"></param>
         public int RBtnAdd(MnOnOffButton button) {
-            this.Controls.Add((MnOnOffButton)button);
+            this.Controls.Add(button);
 
             // The group learns of clicks only through this subscription.
             button.MnButtonStartEvent += new EventHandler(radioBoxClickMethod);

@@ -345,7 +345,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl
             Graphics g = Graphics.FromImage(bmp);
 
             g.Clear(Color.Transparent);
-            g.DrawImage((Image)srcImg , 0 , 0 , cutRect , GraphicsUnit.Pixel);
+            g.DrawImage(srcImg , 0 , 0 , cutRect , GraphicsUnit.Pixel);
             g.Flush(FlushIntention.Flush);
             return bmp;
         }

@@ -40,7 +40,7 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.MnControl {
         /// </summary>
         /// <param name="button"></param>
         public int RBtnAdd(MnOnOffButton button) {
-            this.Controls.Add((MnOnOffButton)button);
+            this.Controls.Add(button);
 
             // The group learns of clicks only through this subscription.
             button.MnButtonStartEvent += new EventHandler(radioBoxClickMethod);

@@ -270,7 +270,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 				a = Height-TopRect.Height-BottomRect.Height;
 				// Box height is proportional to the visible share of lines. With Height 200, 16px
 				// arrows (a = 168), DispLine 10 and Max 40, b = 168*10/40 = 42.
-				b = (int)(a * DispLine/Max);
+				b = a * DispLine/Max;
 			}
 			BoxRect	= new Rectangle(0,TopRect.Height,Width,b);
 			if (b > 0)

@@ -119,7 +119,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 			// same size.
 			SortButtonImageW = SortButtonImageDown.Width;
 			SortButtonImageH = SortButtonImageDown.Height;
-			BarButtonImageH = (int)BarButtonImageNormal.Height;
+			BarButtonImageH = BarButtonImageNormal.Height;
 
 			// Slots 0 to 3 follow the Fringe enum order (ARTIST, TITLE, TIME, GENRE);
 			// StaticDataMake and SetFringeName index by that order.

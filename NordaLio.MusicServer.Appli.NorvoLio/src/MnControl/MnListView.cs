@@ -891,7 +891,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			{
 				return;
 			}
-			ArrayList al= (ArrayList)columns[colNo].colors[(int)colset];
+			ArrayList al= columns[colNo].colors[(int)colset];
 			if (al.Count>0)
 			{
 				Rectangle r = drawRect;
@@ -975,7 +975,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			{
 				return;
 			}
-			ArrayList al= (ArrayList)columns[colNo].colors[(int)colset];
+			ArrayList al= columns[colNo].colors[(int)colset];
 			Rectangle rr = drawRect, rcor = drawRect;
 			drawRect.Y += 1;
 			// The width is cut by the left margin before the text is shifted right by that margin,
@@ -1069,26 +1069,26 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 					{
 						gc.DrawString(
 							item.text1, ft, 
-							new SolidBrush((Color)((ArrayList)columns[colNo].colors[(int)colset])[1]), 
+							new SolidBrush((Color)columns[colNo].colors[(int)colset][1]), 
 							drawRect,f);
 					}else
 					{
 						gc.DrawString(
 							item.text2, ft, 
-							new SolidBrush((Color)((ArrayList)columns[colNo].colors[(int)colset])[1]), 
+							new SolidBrush((Color)columns[colNo].colors[(int)colset][1]), 
 							drawRect, f);
 					}
 				}else
 				{
 					gc.DrawString(
 						item.text1, ft, 
-						new SolidBrush((Color)((ArrayList)columns[colNo].colors[(int)colset])[1]), 
+						new SolidBrush((Color)columns[colNo].colors[(int)colset][1]), 
 						drawRect, f);
 					drawRect.Y += LineHeight/2;
 					drawRect.Offset( this.columns[colNo].LeftMargin,0);
 					gc.DrawString(
 						item.text2, ft, 
-						new SolidBrush((Color)((ArrayList)columns[colNo].colors[(int)colset])[1]), 
+						new SolidBrush((Color)columns[colNo].colors[(int)colset][1]), 
 						drawRect, f);
 
 				}

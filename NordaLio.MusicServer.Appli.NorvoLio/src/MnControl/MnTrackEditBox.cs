@@ -171,7 +171,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			// Enter and Tab confirm with result true and Esc (27) cancels. The event fires before
 			// base.OnKeyPress and the key is not marked handled, so the TextBox still receives the
 			// character.
-			if(e.KeyChar == (char) '\r')
+			if(e.KeyChar == '\r')
 			{
 				OnEditFinish(new EditFinishEventArgs(true,Text,true));	
 			}

@@ -373,7 +373,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 			}else{
 				if((int)maxwidth < this.baseMnButtonDown.Width){
 					this.baseComboBox.Size = new Size(this.baseMnButtonDown.Width, this.baseComboBox.Height);
-					return (int)(this.baseMnButtonDown.Width);
+					return this.baseMnButtonDown.Width;
 				}
 				this.baseComboBox.Size = new Size((int)maxwidth, this.baseComboBox.Height);
 				return (int)maxwidth;

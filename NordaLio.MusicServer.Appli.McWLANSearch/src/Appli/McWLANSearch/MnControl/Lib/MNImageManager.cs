@@ -77,7 +77,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl.Lib
 			// An unknown id is ignored here and in StartAnim and StopAnim, and GetImage returns
 			// null for it.
 			if( node != null )
-				node.Draw( g , (int)x, (int)y );
+				node.Draw( g , x, y );
 		}
 
 		public System.Drawing.Image GetImage(int id )

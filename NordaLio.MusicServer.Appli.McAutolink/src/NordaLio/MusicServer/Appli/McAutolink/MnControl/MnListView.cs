@@ -1991,7 +1991,7 @@ System.EventArgs e);
                 return ("");
             int lineNo = line - 1;
 
-            MNListSubItem sub = (MNListSubItem)(items[lineNo].subitems[column]);
+            MNListSubItem sub = items[lineNo].subitems[column];
             if (sub.GetType().Equals(typeof(MNLD_Image)))
                 return ("");
             if (sub.GetType().Equals(typeof(MNLD_String)))
@@ -2004,7 +2004,7 @@ System.EventArgs e);
             int lineno = e.Line - 1;
             if (lineno <= (items.Count - 1))
             {
-                MNListSubItem sub = (MNListSubItem)(items[lineno].subitems[FocusColumn]);
+                MNListSubItem sub = items[lineno].subitems[FocusColumn];
                 if (sub.GetType().Equals(typeof(MNLD_Image)))
                     return;
                 if (sub.GetType().Equals(typeof(MNLD_String)))
