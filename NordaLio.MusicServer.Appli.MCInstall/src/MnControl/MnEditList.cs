@@ -426,8 +426,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 		///	<param name="order">編集したい領域(行の左(Ordinalは1)or右(Orderinalは2))</param>
 		/// </summary>
 		public virtual Rectangle GetEditRect(int line,EditLineOrder order){
-			Rectangle rect = new Rectangle(0,0,0,0);
-			return rect;
+			return new Rectangle(0,0,0,0);
 		}
 
 		///	<summary>

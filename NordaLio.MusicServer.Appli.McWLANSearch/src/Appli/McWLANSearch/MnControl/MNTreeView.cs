@@ -1218,8 +1218,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
             mnD.SendData.Add(SendData);
             // OnDragEnter, OnDragOver and OnDragDrop recognise drops by the literal "MNCLIPDATA"
             // format. A drag started here is accepted only if MnClipFormat.Name has that value.
-            DataObject data = new DataObject(MnDragData.MnClipFormat.Name, mnD);
-            return data;
+            return new DataObject(MnDragData.MnClipFormat.Name, mnD);
         }
         private void CMNTreeView_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {

@@ -255,8 +255,7 @@ namespace NordaLio.MusicServer.Appli.McAutolink.MnControl
 
 		public int GetFirstSelect()
 		{
-			int select = 0;
-			return select;
+			return 0;
 		}
 
 		/// <summary>
@@ -384,8 +383,7 @@ namespace NordaLio.MusicServer.Appli.McAutolink.MnControl
 			{
 				// Example: TopLine 1, DispLine 10 gives 10. This can exceed AllLine when the list
 				// is short.
-				int Dl = this.TopLine + this.DispLine - 1;
-				return Dl;
+				return this.TopLine + this.DispLine - 1;
 			}
 		}
 
