@@ -367,8 +367,8 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
 
             // TopLine is 1-based, and the whole tree is shifted up by the height of the rows above
             // it. With ItemHeight 16 and TopLine 3 the offset is 32, so row 0 is drawn at y = -32
-            // and row 2 at y = 0. The 6 matches Item_XOffset.
-            DrawNodeCollection(g, treeData.Nodes, 6, -top, 0, ref count);
+            // and row 2 at y = 0.
+            DrawNodeCollection(g, treeData.Nodes, Item_XOffset, -top, 0, ref count);
             base.OnPaint(e);
         }
 
