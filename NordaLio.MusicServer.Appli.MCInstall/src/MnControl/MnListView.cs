@@ -1028,9 +1028,9 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			int colno = GetColumnNo( mouse );
 			if( colno <= -1 ) return false;
 			BitArray ba = columns[colno].attribute;
-			// Bit 1 is COLUMN_ATTR.EDIT; set attribute[(int)COLUMN_ATTR.EDIT] to make a column
+			// Set attribute[(int)COLUMN_ATTR.EDIT] to make a column
 			// editable.
-			return ba[1];
+			return ba[(int)MNColumn.COLUMN_ATTR.EDIT];
 		}
 
 		//
@@ -1154,7 +1154,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 					break;
 				case Keys.F2:
 					// F2 edits only when the focus column exists and has the EDIT bit.
-					if( FocusColumn >= 0 && FocusColumn < columns.Count && columns[FocusColumn].attribute[1] ){
+					if( FocusColumn >= 0 && FocusColumn < columns.Count && columns[FocusColumn].attribute[(int)MNColumn.COLUMN_ATTR.EDIT] ){
 						EditStart();
 					}
 					break;

@@ -1106,7 +1106,7 @@ namespace NordaLio.MusicServer.Appli.MCMachineRegist.MnControl
 		private bool CanEditArea(Point mouse)
 		{
 			int columnNo = GetColumnNo(mouse);
-			if(columnNo > -1 && columns[columnNo].attribute[1])//列アトリビュートが編集可能かどうかチェック
+			if(columnNo > -1 && columns[columnNo].attribute[(int)MNColumn.COLUMN_ATTR.EDIT])//列アトリビュートが編集可能かどうかチェック
 			{
 				return true;
 			}
