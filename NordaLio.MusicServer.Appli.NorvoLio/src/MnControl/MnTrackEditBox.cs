@@ -71,7 +71,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			}
 		}
 
-		private EditFinishEventHander hi;
+		private EditFinishEventHander editFinishHandler;
 
 
 		/// <summary>
@@ -81,11 +81,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 		{
 			add
 			{
-				hi += value;
+				editFinishHandler += value;
 			}
 			remove
 			{
-				hi -= value;
+				editFinishHandler -= value;
 			}
 		}
 
@@ -159,9 +159,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 
 		public void OnEditFinish(EditFinishEventArgs e)
 		{
-			if(hi != null)
+			if(editFinishHandler != null)
 			{
-				hi(this,e);
+				editFinishHandler(this,e);
 			}
 		}
 
