@@ -247,8 +247,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 		//取得
 		public int GetFirstSelect()
 		{
-			int ret = 0;
-			return(ret);
+			return 0;
 		}
 
 		//動かした行の通知
@@ -364,8 +363,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			{
 				// Not limited by AllLine. Example: TopLine 1 and DispLine 10 give 10 even with
 				// only 4 rows.
-				int line = TopLine + DispLine - 1;
-				return(line);
+				return TopLine + DispLine - 1;
 			}
 		}
 	}

@@ -138,8 +138,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
         }
 
         protected override bool ProcessDialogKey(Keys keyData) {
-            Keys key = keyData;
-            switch(key) {
+            switch(keyData) {
                 case Keys.Right:
                     if(this.Focused) {
                         OnTab += 1;
@@ -324,8 +323,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
         /// Claiming Up/Down as input keys routes them to OnKeyDown instead of focus navigation.
         /// </summary>
         protected override bool IsInputKey(Keys key) {
-            Keys kkey = key;
-            switch(kkey) {
+            switch(key) {
                 case Keys.Up:
                     return true;
                 case Keys.Down:
