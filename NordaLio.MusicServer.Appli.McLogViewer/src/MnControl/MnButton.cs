@@ -202,8 +202,8 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.MnControl
 			
 			// 初期設定
 			this.buttonName = " ";
-			FontFamily fantasyFontFamily = new FontFamily("Arial");
-			this.nameFont = new Font(fantasyFontFamily , 14 , 
+			FontFamily fm = new FontFamily("Arial");
+			this.nameFont = new Font(fm , 14 , 
 				FontStyle.Regular , GraphicsUnit.Pixel);
 
 			this.fontNormalColor = Color.FromArgb(77 , 77 , 77);
