@@ -912,7 +912,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 					//ここまで
 				}else
 				{
-					DrawBackInOption(gc, line, colNo, r, (Color)al[0]);
+					DrawBackInOption(gc, line, colNo, r, (Color)al[(int)ColorID_Image.BACKGROUND]);
 				}
 
 				r.Offset(2,0);
@@ -1001,17 +1001,17 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 					//ここまで
 				}else
 				{
-					System.Drawing.SolidBrush sb =   new SolidBrush((Color)al[0]);
+					System.Drawing.SolidBrush sb =   new SolidBrush((Color)al[(int)ColorID_String.BACKGROUND]);
 					// STATUS4 rows get only a frame in the background colour, with no fill.
 					if (colset == ColSetID.STATUS4)
 					{
 						Rectangle temprect = rr;
 						temprect.Height -= 2;
 						temprect.Width -= 1;
-						System.Drawing.Pen sb4 = new Pen((Color)al[0], 1) ;
+						System.Drawing.Pen sb4 = new Pen((Color)al[(int)ColorID_String.BACKGROUND], 1) ;
 						if (SmoothBackF)
 						{
-							DrawSmoothFrame(gc, temprect, (Color)al[0]);
+							DrawSmoothFrame(gc, temprect, (Color)al[(int)ColorID_String.BACKGROUND]);
 						}else
 						{
 							gc.DrawRectangle(sb4,temprect);
@@ -1020,14 +1020,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 					if (LineMode==DispMode.LINE_FIRST || LineMode==DispMode.LINE_SECOND || item.text2==null)
 					{
 						rr.Height -= 1;
-						DrawBackInOption(gc, line, colNo, rr, (Color)al[0]);
+						DrawBackInOption(gc, line, colNo, rr, (Color)al[(int)ColorID_String.BACKGROUND]);
 					}else
 					{
 						rr.Height = rr.Height/2;
 						rr.Height -= 1;
-						DrawBackInOption(gc, line, colNo, rr, (Color)al[0]);
+						DrawBackInOption(gc, line, colNo, rr, (Color)al[(int)ColorID_String.BACKGROUND]);
 						rr.Offset(0,rr.Height/2);
-						DrawBackInOption(gc, line, colNo, rr, (Color)al[0]);
+						DrawBackInOption(gc, line, colNo, rr, (Color)al[(int)ColorID_String.BACKGROUND]);
 					}
 				}
 
@@ -1069,26 +1069,26 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 					{
 						gc.DrawString(
 							item.text1, ft, 
-							new SolidBrush((Color)columns[colNo].colors[(int)colset][1]), 
+							new SolidBrush((Color)columns[colNo].colors[(int)colset][(int)ColorID_String.TEXT]), 
 							drawRect,f);
 					}else
 					{
 						gc.DrawString(
 							item.text2, ft, 
-							new SolidBrush((Color)columns[colNo].colors[(int)colset][1]), 
+							new SolidBrush((Color)columns[colNo].colors[(int)colset][(int)ColorID_String.TEXT]), 
 							drawRect, f);
 					}
 				}else
 				{
 					gc.DrawString(
 						item.text1, ft, 
-						new SolidBrush((Color)columns[colNo].colors[(int)colset][1]), 
+						new SolidBrush((Color)columns[colNo].colors[(int)colset][(int)ColorID_String.TEXT]), 
 						drawRect, f);
 					drawRect.Y += LineHeight/2;
 					drawRect.Offset( this.columns[colNo].LeftMargin,0);
 					gc.DrawString(
 						item.text2, ft, 
-						new SolidBrush((Color)columns[colNo].colors[(int)colset][1]), 
+						new SolidBrush((Color)columns[colNo].colors[(int)colset][(int)ColorID_String.TEXT]), 
 						drawRect, f);
 
 				}
@@ -2144,7 +2144,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
 			{
 				if (columns[FocusColumn].colors[(int)colset].Count > 0)
 				{
-					return (Color)columns[FocusColumn].colors[(int)colset][0];
+					return (Color)columns[FocusColumn].colors[(int)colset][(int)ColorID_String.BACKGROUND];
 				}
 			}
 			return this.BackColor;
