@@ -520,7 +520,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			tmp = columns[colNo].colors[(int) colID];
 			if( tmp.Count > 0 ){
 				gc.FillRectangle(
-					new SolidBrush( (Color)tmp[0] ),
+					new SolidBrush( (Color)tmp[(int)ColorID_Image.BACKGROUND] ),
 					drawRect);
 			}
 			
@@ -581,7 +581,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 				//
 				// 背景描画
 				//
-				SolidBrush brush = new SolidBrush( (Color)tmp[0] );
+				SolidBrush brush = new SolidBrush( (Color)tmp[(int)ColorID_String.BACKGROUND] );
 				if( LineMode == MnList.DispMode.LINE_HALF || LineMode == MnList.DispMode.LINE_SECOND || item.text2 == null ){
 					R.Height -= 1;
 					gc.FillRectangle( brush, R );
@@ -617,20 +617,20 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 					// LINE_HALF or a null text2 shows text1; LINE_SECOND shows text2.
 					if( LineMode == MnList.DispMode.LINE_HALF || item.text2 == null ){
 						gc.DrawString( item.text1, this.Font,
-							new SolidBrush( (Color)tmp[1] ),
+							new SolidBrush( (Color)tmp[(int)ColorID_String.TEXT] ),
 							drawRect, format );
 					}else{
 						gc.DrawString( item.text2, this.Font,
-							new SolidBrush( (Color)tmp[1] ),
+							new SolidBrush( (Color)tmp[(int)ColorID_String.TEXT] ),
 							drawRect, format );
 					}
 				}else{
 					gc.DrawString( item.text1, this.Font,
-						new SolidBrush( (Color)tmp[1] ),
+						new SolidBrush( (Color)tmp[(int)ColorID_String.TEXT] ),
 						drawRect, format );
 					drawRect.Y += LineHeight / 2 ;
 					gc.DrawString( item.text2, this.Font,
-						new SolidBrush( (Color)tmp[1] ),
+						new SolidBrush( (Color)tmp[(int)ColorID_String.TEXT] ),
 						drawRect, format );
 				}
 			}
@@ -1103,7 +1103,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.MnControl
 			colcode = (int) GetColsetID( line );
 			if( (int)colcode >= 0 && (int)colcode < (int)ColSetID.COLSETMAX
 				&& columns[FocusColumn].colors[colcode].Count > 0 ){
-				return (Color)(columns[FocusColumn].colors[colcode])[0];
+				return (Color)(columns[FocusColumn].colors[colcode])[(int)ColorID_String.BACKGROUND];
 			}
 			// Falls back to the control colour when the column has no background for this row's
 			// colour set.
