@@ -81,9 +81,9 @@ namespace NordaLio.MusicServer.Appli.McLogViewer.Dialog
 
 	
 			// Slots 0 to 2 of the view's own colors all get the same panel color.
-			TrackView.colors[0] = ColDef.PANEL_DOWNBACK;
-			TrackView.colors[1] = ColDef.PANEL_DOWNBACK;
-			TrackView.colors[2] = ColDef.PANEL_DOWNBACK;
+			TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_DOWNBACK;
+			TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.PANEL_DOWNBACK;
+			TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.PANEL_DOWNBACK;
 
 			MakeColumn();
 		}

@@ -56,9 +56,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			onpuIcons = new System.Drawing.Image[]{NordaLio.MusicServer.Appli.NorvoLio.MnControl.Lib.CMNImageNode.CreateClipImage(img1, 131, 125, 13, 11)};
 
 			// リストボックスの背景色とカラーバーの色
-			TrackView.colors[0] = NordaLio.MusicServer.Appli.NorvoLio.Common.ColDef.PANEL_DOWNBACK;
-			TrackView.colors[1] = NordaLio.MusicServer.Appli.NorvoLio.Common.ColDef.SELECT_YELLOW;
-			TrackView.colors[2] = NordaLio.MusicServer.Appli.NorvoLio.Common.ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.ColSetID.NORMAL] = NordaLio.MusicServer.Appli.NorvoLio.Common.ColDef.PANEL_DOWNBACK;
+			TrackView.colors[(int)NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.ColSetID.SELECT] = NordaLio.MusicServer.Appli.NorvoLio.Common.ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)NordaLio.MusicServer.Appli.NorvoLio.MnControl.MnListView.ColSetID.STATUS1] = NordaLio.MusicServer.Appli.NorvoLio.Common.ColDef.SELECT_YELLOW;
 		
 			System.Drawing.FontFamily ff = new System.Drawing.FontFamily("Arial");
 			SmallFont = new System.Drawing.Font(ff, 12.0f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);

@@ -45,9 +45,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		{
 			TrackView = list;
 			MLibV = mvir;
-			TrackView.colors[0] = ColDef.PANEL_DOWNBACK;
-			TrackView.colors[1] = ColDef.SELECT_YELLOW;
-			TrackView.colors[2] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_DOWNBACK;
+			TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;
 
 			MakeColumn();
 		}

@@ -55,9 +55,9 @@ public class SearchResultList {
 		chkIcons[0] = CMNImageNode.CreateClipImage( img, 168,82, 12,12);
 		chkIcons[1] = CMNImageNode.CreateClipImage( img, 168,69, 12,12);
 			chkIcons[2] = CMNImageNode.CreateClipImage(img, 168, 56, 12, 12);
-			TrackView.colors[0] = ColDef.PANEL_DOWNBACK;
-			TrackView.colors[1] = ColDef.SELECT_YELLOW;
-			TrackView.colors[2] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_DOWNBACK;
+			TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;
 			FontFamily hiFamily = new FontFamily("Arial");
 			SmallFont = new Font(hiFamily, 12, FontStyle.Regular, GraphicsUnit.Pixel);
 

@@ -63,9 +63,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 		{
 			TrackView = list;
 			MLibV = mvir;
-			TrackView.colors[0] = ColDef.PANEL_DOWNBACK;
-			TrackView.colors[1] = ColDef.SELECT_YELLOW;
-			TrackView.colors[2] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_DOWNBACK;
+			TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;
 			FontFamily ff = new FontFamily("Arial");
 			SmallFont = new Font(ff, 12, FontStyle.Regular, GraphicsUnit.Pixel);
 

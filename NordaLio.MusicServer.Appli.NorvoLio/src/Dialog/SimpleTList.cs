@@ -53,9 +53,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 					CMNImageNode.CreateClipImage(	iconImage, 230, 56, 14, 14 )
 				};
 
-			TrackView.colors[0] = ColDef.PANEL_TOPBACK;
-			TrackView.colors[1] = ColDef.SELECT_YELLOW;
-			TrackView.colors[2] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_TOPBACK;
+			TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;
 
 			//カラーを作って
 			MakeColumn();

@@ -32,9 +32,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 			// Icons[0] and Icons[1] are the 16x16 cells at (32,120) and (32,136) of the sheet.
 			Icons = new Image[]	{ CMNImageNode.CreateClipImage( bmp,  32, 120, 16, 16 ),
 								  CMNImageNode.CreateClipImage( bmp,  32, 136, 16, 16 ) };
-			this.TrackView.colors[0] = ColDef.PANEL_TOPBACK;//背景
-			this.TrackView.colors[1] = ColDef.SELECT_YELLOW;//選択時の色
-			this.TrackView.colors[2] = ColDef.SELECT_YELLOW;//選択時の色
+			this.TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_TOPBACK;//背景
+			this.TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;//選択時の色
+			this.TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;//選択時の色
 			MakeColumn();
 		}
 		#endregion

@@ -105,9 +105,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			onpuIcons[1] = CMNImageNode.CreateClipImage(resImg, 168, 69, 12, 12) ;
 			onpuIcons[2] = CMNImageNode.CreateClipImage(resImg, 168, 56, 12, 12) ;
 
-			this.TrackView.colors[0] = Common.ColDef.PANEL_DOWNBACK;
-			this.TrackView.colors[1] = Common.ColDef.SELECT_YELLOW;
-			this.TrackView.colors[2] = Common.ColDef.SELECT_YELLOW;
+			this.TrackView.colors[(int)MnListView.ColSetID.NORMAL] = Common.ColDef.PANEL_DOWNBACK;
+			this.TrackView.colors[(int)MnListView.ColSetID.SELECT] = Common.ColDef.SELECT_YELLOW;
+			this.TrackView.colors[(int)MnListView.ColSetID.STATUS1] = Common.ColDef.SELECT_YELLOW;
 
 			FontFamily f = new FontFamily("Arial");
 			this.SmallFont = new Font(f,12,

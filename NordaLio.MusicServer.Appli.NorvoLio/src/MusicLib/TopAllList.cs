@@ -74,9 +74,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
             {
                 //--- 列情報作成
                 //カラム0:アイコン
-                TrackView.colors[0] = ColDef.PANEL_TOPBACK;
-                TrackView.colors[1] = ColDef.SELECT_YELLOW;
-                TrackView.colors[2] = ColDef.SELECT_YELLOW;
+                TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_TOPBACK;
+                TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;
+                TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;
                 //<---
                 MakeColumn();
 

@@ -76,9 +76,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			onpuIcons[0] = CMNImageNode.CreateClipImage(tmp, 48, 120, 16, 16 );
 			onpuIcons[1] = CMNImageNode.CreateClipImage(tmp, 48, 136, 16, 16 );
 
-			TrackView.colors[0] = ColDef.PANEL_TOPBACK;
-			TrackView.colors[1] = ColDef.SELECT_YELLOW;
-			TrackView.colors[2] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_TOPBACK;
+			TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;
 
 			FontFamily ff = new FontFamily( "Arial" );
 			// Pixel units keep the time text at 12 px. The width check measures with this same

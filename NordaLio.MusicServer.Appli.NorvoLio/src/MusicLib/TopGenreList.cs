@@ -87,9 +87,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 								   CMNImageNode.CreateClipImage(icons, 32, 136, 16, 16)};
 
 			// リストを初期化
-			TrackView.colors[0] = ColDef.PANEL_TOPBACK;				// 通常時
-			TrackView.colors[1] = ColDef.SELECT_YELLOW;				// Ｕｐ時
-			TrackView.colors[2] = ColDef.SELECT_YELLOW;				// Ｄｏｗｎ時
+			TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_TOPBACK;				// 通常時
+			TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW;				// Ｕｐ時
+			TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;				// Ｄｏｗｎ時
 
 			// 文字用フォント
 			SmallFont = new Font(new FontFamily("Arial"), 12, FontStyle.Regular, GraphicsUnit.Pixel);

@@ -30,9 +30,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 		{
 			TrackView=list;
 
-			TrackView.colors[0] = ColDef.PANEL_DOWNBACK;
-			TrackView.colors[1] = ColDef.SELECT_YELLOW ;
-			TrackView.colors[2] = ColDef.SELECT_YELLOW;
+			TrackView.colors[(int)MnListView.ColSetID.NORMAL] = ColDef.PANEL_DOWNBACK;
+			TrackView.colors[(int)MnListView.ColSetID.SELECT] = ColDef.SELECT_YELLOW ;
+			TrackView.colors[(int)MnListView.ColSetID.STATUS1] = ColDef.SELECT_YELLOW;
 	
 			// Columns must exist before any row is added, because each row carries one subitem per
 			// column.
