@@ -18,7 +18,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 	{
 		private	const int	WMF_TIMEOUT   = 10000;		//WMFのtimeout Time
 		private const int	ASX_TIMEOUT   = 10000;		//ＡＳＸのtimeout Time
-		private const int   RECONNECT_TIMEOUT = 5000;	//6856対応：リコネクト開始からのタイムアウト時間 2007.06.20
+		private const int   RECONNECT_TIMEOUT = 5000;	//リコネクト開始からのタイムアウト時間
 		private	const int	WMF_OPEN_RETRY_COUNT = 5;	//Openタイムアウト時のリトライ回数
 
 		public   event StatusChangeEventHandler PStatusChangeEvent;
@@ -1265,7 +1265,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 							// Clearing the watchdog flag here means only a stall before this
 							// point, such as in ClearContentCache, triggers the exit dialog.
 							WmfWrapperInternalErrorF = false;
-							//VM6862対応：エラー（ネットワークエラー時）も５秒間くらいリトライしてみる 2007.07.19
+							//エラー（ネットワークエラー時）も５秒間くらいリトライしてみる
 							for(int i=0; i<WMF_OPEN_RETRY_COUNT; i++)
 							{
 								try
@@ -1558,7 +1558,6 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 						WebPlayTime = 0;
 						WmfColse();
 						break;
-//VM6855対応 2007.06.05
 					case RenmeVex.McWMT_STATUS.McWMT_CONNECTING:
 					case RenmeVex.McWMT_STATUS.McWMT_LOCATING:
 						// Raising ConnectingStop makes the retry loop in real_open give up. The
@@ -1584,7 +1583,6 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 
 						WebPlayInit();
 						break;
-//VM6855対応終わり
 					case RenmeVex.McWMT_STATUS.McWMT_CLOSED:
 					{
 						PlayStatus lastStatus = WebStatus;
@@ -1735,7 +1733,6 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			if(CurrentProgram == MaxPrograms - 1)
 			{
 				//リピートモードが有効な場合は0から再演奏
-//VM6862対応　2007.07.20
 				if(WebRadio.WebRadioRepeatMode == RepeatMode.RepeatAll)
 				{
 					if(MaxPrograms != 0)                                           //リストの最後の曲の場合
@@ -1798,7 +1795,6 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 			}
 			else
 			{
-//VM6854対応 2007.08.17
 				PCurrentProgram++;	//次に選択されている曲の番号を加算
 				// While stopped, Next only moves the selection. TrackChange tells listeners, and
 				// SendStatus always delivers it.
@@ -1964,7 +1960,6 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				else
 				if(CurrentProgram > 0)
 				{
-//VM6854対応 2007.08.17
 					PCurrentProgram--;	//前に選択されている曲の番号を減算
 					SendStatusEvent(PlayStatus.TrackChange);
 				}
@@ -2029,13 +2024,11 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				case RenmeVex.McWMT_STATUS.McWMT_STOPPED:
 					WebStatus = PlayStatus.Stopped;
 					break;
-//VM6863対応　2007.06.22
 				case RenmeVex.McWMT_STATUS.McWMT_ERROR:	// Error
 					WebStatus = PlayStatus.WmfError;
 					// A wrapper error replays the current program.
 					PlayProgram(CurrentProgram);
 					break;
-//VM6863対応終わり
 				case RenmeVex.McWMT_STATUS.McWMT_MISSING_CODEC:
 					WebStatus = PlayStatus.WmfError;
 					PCurrentProgram = -1;
@@ -2062,7 +2055,6 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 					}
 					InitBuffering = false;
 					break;
-//VM6853対応回避策
 				case RenmeVex.McWMT_STATUS.McWMT_CLIENT_DISCONNECT:
 					WebStatus = PlayStatus.Disconnect;
 					ReconnectThread = new Thread(new ThreadStart(ReconnectProc));
