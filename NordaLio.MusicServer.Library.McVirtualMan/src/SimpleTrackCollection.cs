@@ -359,22 +359,22 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				{
 					//Title1 半角昇順
 					updateCollection = new SimpleTrackCollection(this.MusicLib);
-					((SimpleTrackCollection)updateCollection).Set(this.PParentClass,this.ParentObjectID);
-					((SimpleTrackCollection)updateCollection).Set(this.PParentClass,this.ParentObjectID,true);
+					updateCollection.Set(this.PParentClass,this.ParentObjectID);
+					updateCollection.Set(this.PParentClass,this.ParentObjectID,true);
 				}
 				else if(sortStr.Equals("t_object.Title1 DESC"))
 				{
 					//Title1 半角降順
 					updateCollection = new SimpleTrackCollection(this.MusicLib);
-					((SimpleTrackCollection)updateCollection).Set(this.PParentClass,this.ParentObjectID);
-					((SimpleTrackCollection)updateCollection).Set(this.PParentClass,this.ParentObjectID,false);
+					updateCollection.Set(this.PParentClass,this.ParentObjectID);
+					updateCollection.Set(this.PParentClass,this.ParentObjectID,false);
 				}
 			}
 			else if((filter == null) && (sort == null))
 			{
 				//指示が何もないので自分を返す
 				updateCollection = new SimpleTrackCollection(this.MusicLib);
-				((SimpleTrackCollection)updateCollection).Set(this.PParentClass,this.ParentObjectID);
+				updateCollection.Set(this.PParentClass,this.ParentObjectID);
 			}
 			return updateCollection;
 		}
