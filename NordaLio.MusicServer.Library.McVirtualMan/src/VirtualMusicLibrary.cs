@@ -3023,7 +3023,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						{
 							ConvertProcCount = 0;                    
 							Array tmpArray = new int[ConvIndexToOMB.Count];
-							ConvIndexToOMB.CopyTo(0, tmpArray, 0, (int)ConvIndexToOMB.Count);
+							ConvIndexToOMB.CopyTo(0, tmpArray, 0, ConvIndexToOMB.Count);
 							ConvertIndexs = (int[])tmpArray.Clone();
 
 							ConvertTracks.ConvertThreadStart(Format.UnprotectedOMA);
