@@ -141,9 +141,9 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			String result = "";
 			
 			if (IsCDTextExist(32)){
-				string text1   = (string)PCCD.GetProperty(PTrackNo, 4615);		// タイトル
-				string artist1 = (string)PCCD.GetProperty(PTrackNo, 4624);		// アーティスト
-				string genre   = (string)PCCD.GetProperty(PTrackNo, 4616);		// ジャンル
+				string text1   = (string)PCCD.GetProperty(PTrackNo, (int)McOmgWrapperLib.CD_PROPERTYID.Prop_title_ascii);		// タイトル
+				string artist1 = (string)PCCD.GetProperty(PTrackNo, (int)McOmgWrapperLib.CD_PROPERTYID.Prop_artist_ascii);		// アーティスト
+				string genre   = (string)PCCD.GetProperty(PTrackNo, (int)McOmgWrapperLib.CD_PROPERTYID.Prop_cd_genre);		// ジャンル
 				// Joined with commas, so a comma inside a field makes different texts produce the
 				// same key.
 				result = text1 + "," + artist1 + "," + genre;
@@ -248,7 +248,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				// CDTextがあるか
 				if (IsCDTextExist(32)){
 					try{
-						returnValue = (string)PCCD.GetProperty(PTrackNo, 4615);
+						returnValue = (string)PCCD.GetProperty(PTrackNo, (int)McOmgWrapperLib.CD_PROPERTYID.Prop_title_ascii);
 					} catch(Exception) {}
 				}
 			} else {
@@ -270,7 +270,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			if (PTextInfo == DiscTextInfo.CDText){
 				if (IsCDTextExist(32)){
 					try{
-						returnValue = (string)PCCD.GetProperty(PTrackNo, 4624);
+						returnValue = (string)PCCD.GetProperty(PTrackNo, (int)McOmgWrapperLib.CD_PROPERTYID.Prop_artist_ascii);
 						returnValue = VirtualMusicLibrary.ConvertControlCode(returnValue);
 						// An all-space track artist falls back to the disc-level CD-Text artist
 						// before the UNKNOWN default applies.
@@ -298,7 +298,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			if (PTextInfo == DiscTextInfo.CDText){
 				if (IsCDTextExist(32)){
 					try{
-						returnValue = (string)PCCD.GetProperty(PTrackNo, 4616);
+						returnValue = (string)PCCD.GetProperty(PTrackNo, (int)McOmgWrapperLib.CD_PROPERTYID.Prop_cd_genre);
 						returnValue = VirtualMusicLibrary.ConvertControlCode(returnValue);
 						if (returnValue.Replace(" ", "").Equals("")){
 							returnValue = (string)PCCD.GetProperty(-1, 4616);
@@ -370,7 +370,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					// CDTextがあるか
 					if (IsCDTextExist(48)){
 						try{
-							returnValue = (string)PCCD.GetProperty(PTrackNo, 8200);
+							returnValue = (string)PCCD.GetProperty(PTrackNo, (int)McOmgWrapperLib.CD_PROPERTYID.Prop_title_sjis);
 						} catch(Exception) {}
 					}
 				} else {
@@ -406,7 +406,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				if (PTextInfo == DiscTextInfo.CDText){
 					if (IsCDTextExist(48)){
 						try{
-							returnValue = (string)PCCD.GetProperty(PTrackNo, 8450);
+							returnValue = (string)PCCD.GetProperty(PTrackNo, (int)McOmgWrapperLib.CD_PROPERTYID.Prop_artist_sjis);
 							returnValue = VirtualMusicLibrary.ConvertControlCode(returnValue);
 							if (returnValue.Replace(" ", "").Equals("")){
 								returnValue = (string)PCCD.GetProperty(-1, 8450);
@@ -446,7 +446,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				if (PCCD != null){
 					try{
 						// Returns 0 when there is no CD object or the read fails.
-						result = (int)PCCD.GetProperty(PTrackNo, 4352);
+						result = (int)PCCD.GetProperty(PTrackNo, (int)McOmgWrapperLib.CD_PROPERTYID.Prop_cd_duration);
 					} catch(Exception){}
 				}
 				return result;

@@ -162,7 +162,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							{
 								if (this.IsNull(Property.Bitrate) == true)
 								{
-									this.Bitrate = (int)this.PCFile.GetProperty(4355);
+									this.Bitrate = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_bitRate);
 								}
 							}
 							catch (Exception) 
@@ -174,7 +174,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							{
 								if (this.IsNull(Property.Codec) == true)
 								{
-									this.Codec = (int)this.PCFile.GetProperty(4354);
+									this.Codec = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_codecId);
 								}
 							}
 							catch (Exception) 
@@ -194,7 +194,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 									}
 									else
 									{
-										this.Format = (int)this.PCFile.GetProperty(4353);
+										this.Format = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_formatId);
 									}
 								}
 							}
@@ -207,7 +207,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							{
 								if (this.IsNull(Property.FileSize) == true)
 								{
-									this.FileSize = (int)this.PCFile.GetProperty(4356);
+									this.FileSize = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_fileSize);
 								}
 							}
 							catch (Exception) 
@@ -227,7 +227,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							{
 								if (this.IsNull(Property.DiscName) == true)
 								{
-									this.OriginalDiscName = (string)this.PCFile.GetProperty(4620);
+									this.OriginalDiscName = (string)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_album);
 								}
 							}
 							catch (Exception) {}
@@ -244,7 +244,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 									int CutposE = this.FilePath.LastIndexOf(".");
 									value = this.FilePath.Substring(CutposS+1, CutposE - (CutposS+1));
 									this.Title1 = value;
-									this.Title1 = (string)this.PCFile.GetProperty(4615);
+									this.Title1 = (string)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_title);
 								}
 							}
 							catch (Exception) {}
@@ -253,7 +253,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							{
 								if ( (this.IsNull(Property.Artist1) == true) && (this.IsNull(Property.Artist2) == true) )
 								{
-									value = (string)this.PCFile.GetProperty(4624);
+									value = (string)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_artist_principal);
 									// A null or empty tag from the file is stored as UNKNOWN, so
 									// Artist1 is never left empty once this step runs.
 									if ( (value != null) && (value.Equals("") == false) )
@@ -275,7 +275,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							{
 								if (this.IsNull(Property.Genre) == true)
 								{
-									value = (string)this.PCFile.GetProperty(4616);
+									value = (string)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_genre);
 									if ( (value != null) && (value.Equals("") == false) )
 									{
 										this.Genre = value;
@@ -295,7 +295,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							{
 								if (this.IsNull(Property.Copyright) == true)
 								{
-									this.Copyright = (string)this.PCFile.GetProperty(4617);
+									this.Copyright = (string)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_copyright);
 								}
 							}
 							catch (Exception) {}
@@ -317,7 +317,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 									}
 									else
 									{
-										this.Duration = (int)this.PCFile.GetProperty(4378);
+										this.Duration = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_exactDuration);
 									}
 								}
 							}
@@ -334,7 +334,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							{
 								if (this.IsNull(Property.OriginalTrackNo) == true)
 								{
-									this.OriginalTrackNo = (int)this.PCFile.GetProperty(4357);
+									this.OriginalTrackNo = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_cdTrackNumber);
 								}
 							}
 							catch (Exception) 
@@ -349,7 +349,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							{
 								if (this.IsNull(Property.PCMSize) == true)
 								{
-									this.PCMSize = (int)this.PCFile.GetProperty(4365);
+									this.PCMSize = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_pcmSize);
 								}
 							} 
 							catch (Exception) 
@@ -358,8 +358,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 								// channels × 2 bytes × seconds. For example, 44100 × 2 × 2 × 240 s
 								// gives 42,336,000. The product is int arithmetic, so at 44.1 kHz
 								// stereo it goes past Int32.MaxValue beyond about 12,174 seconds.
-								int SampleRatePerSec = (int)this.PCFile.GetProperty(4368);
-								int ChannelNum = (int)this.PCFile.GetProperty(4364);
+								int SampleRatePerSec = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_samplingRate);
+								int ChannelNum = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_channel);
 								// When Duration is 0 (under one whole second), the millisecond
 								// value is used as a fraction instead. For example, 500 ms at 44.1
 								// kHz stereo gives 44100 × 2 × 2 × 0.5 = 88,200.
@@ -554,13 +554,13 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				try
 				{
 					bool Modified = false;
-					int ChannelNum = (int)PCFile.GetProperty(4364);
+					int ChannelNum = (int)PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_channel);
 					if ( MediaMan.GetAudioObjectNrAudioChannels(objectID) != ChannelNum )
 					{
 						MediaMan.SetObjectAttributeValue( objectID, (int)MCGSWRAPPERLib.ATTRIBUTE.NrAudioChannels, ""+ChannelNum );
 						Modified = true;
 					}
-					int SampleRatePerSec = (int)PCFile.GetProperty(4368);
+					int SampleRatePerSec = (int)PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_samplingRate);
 					if ( MediaMan.GetAudioObjectSampleFrequency(objectID) != SampleRatePerSec )
 					{
 						MediaMan.SetObjectAttributeValue( objectID, (int)MCGSWRAPPERLib.ATTRIBUTE.Samplefrequency, ""+SampleRatePerSec );
@@ -939,19 +939,19 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             {
                 try
                 {
-                    this.Bitrate = (int)this.PCFile.GetProperty(4355);
-                    this.Codec = (int)this.PCFile.GetProperty(4354);
-                    this.Format = (int)this.PCFile.GetProperty(4353);
+                    this.Bitrate = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_bitRate);
+                    this.Codec = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_codecId);
+                    this.Format = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_formatId);
                     // The PCM size fallback uses the Duration held before this call. Duration is
                     // refreshed only afterwards.
                     try
                     {
-                        this.PCMSize = (int)this.PCFile.GetProperty(4365);
+                        this.PCMSize = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_pcmSize);
                     }
                     catch (Exception)
                     {
-						int SampleRatePerSec = (int)this.PCFile.GetProperty(4368);
-						int ChannelNum = (int)this.PCFile.GetProperty(4364);
+						int SampleRatePerSec = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_samplingRate);
+						int ChannelNum = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_channel);
 						if (this.Duration == 0)
 						{
 							this.PCMSize = (int)(SampleRatePerSec * ChannelNum * sizeof(short) * ((double)this.OriginalDuration / 1000));
@@ -964,7 +964,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                     }
                     try
                     {
-                        this.FileSize = (int)this.PCFile.GetProperty(4356);
+                        this.FileSize = (int)this.PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_fileSize);
                     }
                     catch (Exception)
                     {
@@ -1532,13 +1532,13 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						{
 							try
 							{
-								int ChannelNum = (int)PCFile.GetProperty(4364);
+								int ChannelNum = (int)PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_channel);
 								if ( MediaMan.GetAudioObjectNrAudioChannels(objectID) != ChannelNum )
 								{
 									MediaMan.SetObjectAttributeValue( objectID, (int)MCGSWRAPPERLib.ATTRIBUTE.NrAudioChannels, ""+ChannelNum );
 									modify = true;
 								}
-								int SampleRatePerSec = (int)PCFile.GetProperty(4368);
+								int SampleRatePerSec = (int)PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_samplingRate);
 								if ( MediaMan.GetAudioObjectSampleFrequency(objectID) != SampleRatePerSec )
 								{
 									MediaMan.SetObjectAttributeValue( objectID, (int)MCGSWRAPPERLib.ATTRIBUTE.Samplefrequency, ""+SampleRatePerSec );

@@ -4018,9 +4018,9 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 					} catch(Exception) {ret = false;}
 				}
 				if(ret) {
-					codec = (Codec)PCFile.GetProperty(4354);
+					codec = (Codec)PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_codecId);
 					try {
-						discName = (string)PCFile.GetProperty(4620);
+						discName = (string)PCFile.GetProperty((int)McOmgWrapperLib.FILE_PROPERTYID.Prop_album);
 					} catch(Exception) {}
 				}
 			}
