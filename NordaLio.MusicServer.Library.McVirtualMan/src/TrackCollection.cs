@@ -3724,7 +3724,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 					int		tInt = (int)tracks.GetValue(i);
 					// Tracks with this codec value are skipped and reported as NotConvertedFormat.
 					// The rest of the batch still goes ahead.
-					if(this[tInt].Codec == 5) {
+					if(this[tInt].Codec == (int)Codec.AACMP4) {
 						Error = ErrorCode.NotConvertedFormat;
 						continue;
 					}
