@@ -101,14 +101,14 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			try
 			{
 
-				string lastPath = this.PCFile.GetOpenFile(2);
+				string lastPath = this.PCFile.GetOpenFile((int)FileOpenMode.PlayOpen);
 				if(lastPath != "" && lastPath != path)
 				{
 					//Aleady playing other file
 					//Stop
 					this.PCFile.Stop();
 					//Close
-					this.PCFile.Close(0);
+					this.PCFile.Close((int)FileOpenMode.BothOpen);
 				}
 				// For WMA, tags are read through a separate WMF player and cached in Metadata, so
 				// the properties read the cache rather than the OMW file. Each optional tag has
@@ -175,7 +175,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						}
 						this.Metadata.PCMSize = (long)player.Get_pcmsize();
 						player.Close();
-						this.PCFile.Open(path, 2);
+						this.PCFile.Open(path, (int)FileOpenMode.PlayOpen);
 						this.MetadataFile = true;
 					}
 					catch(System.Exception ex)
@@ -198,17 +198,17 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				}
 				else if(oFile.Extension.ToLower().Equals(".m4a"))
 				{
-					this.PCFile.Open(path, 1);
+					this.PCFile.Open(path, (int)FileOpenMode.FringeOpen);
 					int PlayDuration = (int)this.PCFile.GetProperty(OMW_PROP_PLAY_DURATION);
 					// M4A is first opened for information. A zero or negative play duration
 					// rejects it before the play open.
 					if(0 >= PlayDuration)
 					{
 						//Invalid Mpeg4 File
-						this.PCFile.Close(1);
+						this.PCFile.Close((int)FileOpenMode.FringeOpen);
 						throw new ApplicationException("non support file");
 					}
-					this.PCFile.Open(path, 2);
+					this.PCFile.Open(path, (int)FileOpenMode.PlayOpen);
 					if(M4AInfo.Metod == GetM4AMetaMethod.XML)
 					{
 						//Get metadata
@@ -273,7 +273,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						throw new ApplicationException("non support file");
 					}
 					//Open as Play
-					this.PCFile.Open(path, 2);
+					this.PCFile.Open(path, (int)FileOpenMode.PlayOpen);
 					//set Duration
 					if(format == 4097)
 					{
@@ -312,14 +312,14 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			try
 			{
 
-				string lastPath = this.PCFile.GetOpenFile(2);
+				string lastPath = this.PCFile.GetOpenFile((int)FileOpenMode.PlayOpen);
 				if(lastPath != "" && lastPath != path)
 				{
 					//Aleady playing other file
 					//Stop
 					this.PCFile.Stop();
 					//Close
-					this.PCFile.Close(0);
+					this.PCFile.Close((int)FileOpenMode.BothOpen);
 				}
 				FileInfo oFile = new System.IO.FileInfo(path);
 				if(oFile.Extension.ToLower().Equals(".wma"))
@@ -337,7 +337,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							throw new ApplicationException("duration error");
 						}
 						player.Close();
-						this.PCFile.Open(path, 2);
+						this.PCFile.Open(path, (int)FileOpenMode.PlayOpen);
 						this.Metadata = new FileMetadata(path);
 						this.MetadataFile = true;
 					}
@@ -379,19 +379,19 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					// The information handle is closed before reopening for play. Open() does not
 					// do this.
 					this.PCFile.Close(1);
-					this.PCFile.Open(path, 2);
+					this.PCFile.Open(path, (int)FileOpenMode.PlayOpen);
 					if(this.PCFile.GetDuration() <= 0)
 					{
-						this.PCFile.Close(2);
+						this.PCFile.Close((int)FileOpenMode.PlayOpen);
 						throw new ApplicationException("duration error");
 					}
 				}
 				else
 				{
-					this.PCFile.Open(path, 2);
+					this.PCFile.Open(path, (int)FileOpenMode.PlayOpen);
 					if(this.PCFile.GetDuration() <= 0)
 					{
-						this.PCFile.Close(2);
+						this.PCFile.Close((int)FileOpenMode.PlayOpen);
 						throw new ApplicationException("duration error");
 					}
 				}
@@ -568,7 +568,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			{
 				try
 				{
-					this.PCFile.Close(0);
+					this.PCFile.Close((int)FileOpenMode.BothOpen);
 					this.MetadataFile = false;
 					this.Metadata = new FileMetadata("");
 
@@ -733,11 +733,11 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			int duration;
 			// If the path is not the one currently open for play, it is opened in mode 2 and
 			// closed again. That leaves no file open in mode 2 for the caller.
-			if(!player.GetOpenFile(2).ToLower().Equals(path.ToLower()))
+			if(!player.GetOpenFile((int)FileOpenMode.PlayOpen).ToLower().Equals(path.ToLower()))
 			{
-				player.Open(path, 2);
+				player.Open(path, (int)FileOpenMode.PlayOpen);
 				duration = player.GetDuration();
-				player.Close(2);
+				player.Close((int)FileOpenMode.PlayOpen);
 			}
 			else
 			{
@@ -1184,7 +1184,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					{
 						if(this.PCFile != null)
 						{
-							path = this.PCFile.GetOpenFile(2);
+							path = this.PCFile.GetOpenFile((int)FileOpenMode.PlayOpen);
 						}
 					}
 					catch(System.Exception ex)
@@ -1296,7 +1296,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					{
 						//Omg play currently has a investigate code,
 						//so that OMW_PROP_FILE_SIZE can not acquired in no play status.
-						string openFile = this.PCFile.GetOpenFile(2);
+						string openFile = this.PCFile.GetOpenFile((int)FileOpenMode.PlayOpen);
 						if(!( openFile.Equals("") ) && System.IO.File.Exists( openFile ) )
 						{
 							System.IO.FileInfo info = new System.IO.FileInfo( openFile );

@@ -3029,7 +3029,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 					if(!track.IsNull(Property.FilePath) && track.LinkStatus) {
 						if(PCFile.GetState() != 3) {
 						PCFile.Stop();
-						PCFile.Close(2);
+						PCFile.Close((int)FileOpenMode.PlayOpen);
 						UpdateCurrent(-1);
 						stopFlag = false;
 					}
@@ -3073,7 +3073,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 					if(!track.IsNull(Property.FilePath) && track.LinkStatus) {
 						if(PCFile.GetState() != 3) {
 							PCFile.Stop();
-							PCFile.Close(2);
+							PCFile.Close((int)FileOpenMode.PlayOpen);
 							UpdateCurrent(-1);
 							stopFlag = false;
 						}
@@ -3268,7 +3268,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			if(CurrentTrack != -1 || PCFile.GetState() != 3) {
 				try {
 					PCFile.Stop();
-					PCFile.Close(2);
+					PCFile.Close((int)FileOpenMode.PlayOpen);
 					UpdateCurrent(-1);
 				}
 				catch(Exception){Error = ErrorCode.OpenMGError; ret = false;}
@@ -4027,7 +4027,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			return ret;
 		}
 		private void ImportFileClose() {
-			PCFile.Close(0);
+			PCFile.Close((int)FileOpenMode.BothOpen);
 			try {WmfPlayer.Close();}catch(Exception){}
 		}
 		#endregion
