@@ -189,9 +189,9 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 							null);
 						if (col != null && col.Count > 0)
 						{
-							ObjectItem	ito	= col[0];
-							if (ito != null)
-								id	= ito.ObjectID;
+							ObjectItem	disc	= col[0];
+							if (disc != null)
+								id	= disc.ObjectID;
 						}
 						break;
 					default:

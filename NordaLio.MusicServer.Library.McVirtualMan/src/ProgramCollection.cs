@@ -159,12 +159,12 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 		{
 			get
 			{
-				PlayStatus pris = PlayStatus.Stopped;
+				PlayStatus status = PlayStatus.Stopped;
 				if(WebRadio.CurrentStationID == ParentObjectID)
 				{
-					pris = WebStatus;
+					status = WebStatus;
 				}
-				return pris;
+				return status;
 			}
 		}
 

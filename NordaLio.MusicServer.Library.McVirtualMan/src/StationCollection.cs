@@ -90,7 +90,7 @@ public class StationCollection : ObjectCollection
 			Web_station[] tw_st;
 			// At most 99 stations fit in this buffer, counting only lines with a name.
 			tw_st = new Web_station[99];
-			string [] MEto_buf = null;
+			string [] fields = null;
 			string [] Meta = null;
 
 			while (sr.Peek() >= 0) // peek stream returns -1 when end of stream
@@ -99,12 +99,12 @@ public class StationCollection : ObjectCollection
 				// before.
 				tw_st[index].Web_TxtCodec = AsxEncoding.Default; // for more safety
 				oneline = sr.ReadLine();
-				MEto_buf = oneline.Split(',');                                    
+				fields = oneline.Split(',');                                    
 				for (int i=0;i<5;i++)
 				{
 					// The split limit of 2 keeps any further '=' inside the value, so "URL=p=q"
 					// gives the URL "p=q".
-					Meta = MEto_buf[i].Split(new char[] { '=' }, 2);
+					Meta = fields[i].Split(new char[] { '=' }, 2);
 
 					switch(Meta[0])
 					{
