@@ -375,8 +375,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			{
 				databaseSort.Add(sort.ToSortCondition());
             }
-            DataItemCollection condCollection = Collection.GetConditionalCollection(databaseFilter, databaseSort);
-            return condCollection;
+            return Collection.GetConditionalCollection(databaseFilter, databaseSort);
 		}
         
         /// <summary>

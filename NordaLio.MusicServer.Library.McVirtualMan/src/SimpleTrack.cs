@@ -172,8 +172,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		public override string Title2
 		{ 
 			get{
-				string text ="";
-				return(text);
+				return("");
 			}
 			set{}
 		}
@@ -199,8 +198,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		{
 			get{
 				// Tracks built from search rows have no order, so -1 is always returned.
-				int text = -1;
-				return(text);
+				return(-1);
 			}
 		}
 		/// <summary>
@@ -209,8 +207,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		public override DateTime ContainmentDate
 		{ 
 			get{
-				DateTime tim = new DateTime(0);
-				return(tim);
+				return(new DateTime(0));
 			}
 		}
 
@@ -331,8 +328,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		public override int SamplingRate
 		{ 
 			get{
-				int du = 0;
-				return(du);
+				return(0);
 			}
 			set{}
 		}
@@ -342,8 +338,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		public override int SamplingBit
 		{ 
 			get{
-				int du = 0;
-				return(du);
+				return(0);
 			}
 			set{}
 		}

@@ -24,8 +24,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		/// </summary>
 		protected override ObjectCollection CreateObjectCollection(DataItemCollection collection)
 		{
-			ObjectCollection ret = null;
-			return ret;
+			return null;
 		}
 
 		/// <summary>

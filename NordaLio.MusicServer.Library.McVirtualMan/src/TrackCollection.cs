@@ -424,8 +424,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 		}
 		private Track AddItem( string path, RegistType type, bool byFileTitle ) {
 			Error = ErrorCode.NoError;
-			Track ret = AddItem(path,Count,type,byFileTitle);
-			return ret;
+			return AddItem(path,Count,type,byFileTitle);
 		}
 		private Track AddItem( string path, RegistType type, bool byFileTitle, out string artist ) {
 			Error = ErrorCode.NoError;

@@ -250,8 +250,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		/// <returns>登録モード 取得できない場合はRegisterMode.Undefを返します。</returns>
 		public RegisterMode GetMacAddressRegisteredMode(int nMacAddessID)
 			{
-				RegisterMode mode = RegisterMode.Undef;
-				return mode;	
+				return RegisterMode.Undef;
 			}
 
 		/// <summary>
