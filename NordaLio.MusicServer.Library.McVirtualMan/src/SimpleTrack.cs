@@ -448,19 +448,19 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		public override int Bitrate
 		{
 			get{
-				int text = 0;
+				int bitrate = 0;
 				if (RowView != null)
 				{
 					try
 					{
 						// The row gives bytes per second; 16000 becomes 128000 bits per second.
 						// Very large values overflow int without an error.
-						text = (Int32)(RowView["res@bitrate"]) * 8;		//DIDLには byte/secで出るのでbit/secに変換
+						bitrate = (Int32)(RowView["res@bitrate"]) * 8;		//DIDLには byte/secで出るのでbit/secに変換
 					}
 					catch(COMException e)
 					{}
 				}
-				return(text);
+				return(bitrate);
 			}
 			set{}
 		}
