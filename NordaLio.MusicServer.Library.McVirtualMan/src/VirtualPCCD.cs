@@ -20,17 +20,17 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		private DiscTextInfo            PTextInfo = DiscTextInfo.CDText;
 
 		/// <summary>
-		/// Handlers are added and removed under the instance lock, but OnDeviceChangeImpl reads f
+		/// Handlers are added and removed under the instance lock, but OnDeviceChangeImpl reads PDeviceChangeEvent
 		/// without it.
 		/// </summary>
-		private event DeviceChangeEventHandler f = null;
+		private event DeviceChangeEventHandler PDeviceChangeEvent = null;
 		public event DeviceChangeEventHandler DeviceChangeEvent {
 			[System.Runtime.CompilerServices.MethodImpl( 
 				 System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-			add {f += value;}
+			add {PDeviceChangeEvent += value;}
 			[System.Runtime.CompilerServices.MethodImpl(
 				 System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-			remove {f -= value;}
+			remove {PDeviceChangeEvent -= value;}
 		}
 
 		private Thread AsyncThread = null;
@@ -389,8 +389,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 
 		private void OnDeviceChangeImpl()
 		{
-			if (f != null)
-				f(this, Args);
+			if (PDeviceChangeEvent != null)
+				PDeviceChangeEvent(this, Args);
 		}
 
 		/*
