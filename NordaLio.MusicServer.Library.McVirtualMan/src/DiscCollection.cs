@@ -484,7 +484,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             Disc retDisc = null;
 
             FilterOperation filter = new FilterOperation(Property.Title1, Operator.EqualNoCase, title); // 等しい文字列を検索
-            filter &= new FilterOperation(Property.ObjectClassID, Operator.Equal, 300);                 // かつdisc
+            filter &= new FilterOperation(Property.ObjectClassID, Operator.Equal, (int)ObjectClass.ImportDisc);                 // かつdisc
             // The exact match searches this collection, while the partial match below searches
             // MusicLib.AllDiscs.
             DiscCollection discColl = (DiscCollection)GetFilterCollection(filter, null);
@@ -497,7 +497,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             {
                 // 等しい文字列が見つからなかったら
                 filter = new FilterOperation(Property.Title1, Operator.LikeNoCase, title); // 部分一致する文字列を検索
-                filter &= new FilterOperation(Property.ObjectClassID, Operator.Equal, 300); //かつdisc
+                filter &= new FilterOperation(Property.ObjectClassID, Operator.Equal, (int)ObjectClass.ImportDisc); //かつdisc
                 discColl = (DiscCollection)MusicLib.AllDiscs.GetFilterCollection(filter, null);
                 discCount = discColl.Count;
                 if (discCount != 0)
@@ -552,7 +552,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             bool trackNoFound = false;
 
             FilterOperation filter = new FilterOperation(Property.Title1, Operator.EqualNoCase, title); // 等しい文字列を検索
-            filter &= new FilterOperation(Property.ObjectClassID, Operator.Equal, 300);                 // かつdisc
+            filter &= new FilterOperation(Property.ObjectClassID, Operator.Equal, (int)ObjectClass.ImportDisc);                 // かつdisc
             DiscCollection discColl = (DiscCollection)GetFilterCollection(filter, null);
             int discCount = discColl.Count;
             // An exact match that already holds a track with the same original track number is
@@ -583,7 +583,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                 if (discCount == 0) //等しいディスク候補が見つからない場合
                 {
                     filter = new FilterOperation(Property.Title1, Operator.EqualNoCase, title); // 等しい文字列を検索
-                    filter &= new FilterOperation(Property.ObjectClassID, Operator.Equal, 200);                 // かつCD disc
+                    filter &= new FilterOperation(Property.ObjectClassID, Operator.Equal, (int)ObjectClass.CDDisc);                 // かつCD disc
                     discColl = (DiscCollection)GetFilterCollection(filter, null);
                     if (discColl.Count == 0) //ない場合
                     {
@@ -592,8 +592,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                 }
 
                 filter = new FilterOperation(Property.Title1, Operator.LikeNoCase, title); // 部分一致する文字列を検索
-                FilterOperation filter2 = new FilterOperation(Property.ObjectClassID, Operator.Equal, 300);  
-                filter2 |= new FilterOperation(Property.ObjectClassID, Operator.Equal, 200);         // かつimport disc & cd disc
+                FilterOperation filter2 = new FilterOperation(Property.ObjectClassID, Operator.Equal, (int)ObjectClass.ImportDisc);  
+                filter2 |= new FilterOperation(Property.ObjectClassID, Operator.Equal, (int)ObjectClass.CDDisc);         // かつimport disc & cd disc
                 filter &= filter2;
                 discColl = (DiscCollection)MusicLib.AllDiscs.GetFilterCollection(filter, null);
                 discCount = discColl.Count;
@@ -720,8 +720,8 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             int index;
             ArrayList tracksList = null;
 
-            FilterOperation filter2 = new FilterOperation(Property.ObjectClassID, Operator.Equal, 300);
-            filter2 |= new FilterOperation(Property.ObjectClassID, Operator.Equal, 200);
+            FilterOperation filter2 = new FilterOperation(Property.ObjectClassID, Operator.Equal, (int)ObjectClass.ImportDisc);
+            filter2 |= new FilterOperation(Property.ObjectClassID, Operator.Equal, (int)ObjectClass.CDDisc);
 
             FilterOperation filter = new FilterOperation(Property.Title1, Operator.EqualNoCase, title); // 等しい文字列を検索
             filter &= filter2;                 // かつdisc

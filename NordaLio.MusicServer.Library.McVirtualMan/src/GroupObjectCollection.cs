@@ -58,7 +58,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             Filter filter = new Filter(Collection.GroupPropertyID, (FilterOp)op, param);
             // The query matches the group property value and, in addition, one fixed object class
             // ID.
-            filter &= new Filter(PropertyID.ObjectClassID, FilterOp.Equal, 0x64);
+            filter &= new Filter(PropertyID.ObjectClassID, FilterOp.Equal, (int)ObjectClass.Track);
             dic = MusicLib.GetCollectionDirect(filter, null);
             // Only Artist1, Genre and DiscName replace Collection. For any other group property
             // the query still runs, but Collection stays as it was.
@@ -85,7 +85,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             Error = ErrorCode.NoError;
             DataItemCollection dic = null;
             Filter filter = new Filter(Collection.GroupPropertyID, (FilterOp)op, param);
-            filter &= new Filter(PropertyID.ObjectClassID, FilterOp.Equal, 0x64);
+            filter &= new Filter(PropertyID.ObjectClassID, FilterOp.Equal, (int)ObjectClass.Track);
             dic = MusicLib.GetCollectionDirect(filter, null);
 
             // For a group property other than the three below, the returned instance has no
@@ -119,7 +119,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             // The operator is fixed to EqualNoCase here, unlike the two group filters, which take
             // it from the caller. sort must not be null, since ToSortCondition is called on it.
             Filter filter = new Filter(Collection.GroupPropertyID, FilterOp.EqualNoCase, param);
-            filter &= new Filter(PropertyID.ObjectClassID, FilterOp.Equal, 0x64);
+            filter &= new Filter(PropertyID.ObjectClassID, FilterOp.Equal, (int)ObjectClass.Track);
             dic = MusicLib.
                 GetCollectionDirect(filter, sort.ToSortCondition());
             orgCollection = new TrackCollection(MusicLib);

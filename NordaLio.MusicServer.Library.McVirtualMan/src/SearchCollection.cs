@@ -32,7 +32,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			DataItemCollection otAll;
 			Filter filter;
 			filter = new Filter("Not IsNull( FilePath )");
-			filter &= new Filter(PropertyID.ObjectClassID, FilterOp.Equal, 100);
+			filter &= new Filter(PropertyID.ObjectClassID, FilterOp.Equal, (int)ObjectClass.Track);
 			MusicLib = ppvMusicLib;
 			otAll = MusicLib.GetCollectionDirect(filter, Sort.ToSortCondition());
 			Artists = new GroupObjectCollection(MusicLib);
@@ -70,7 +70,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		public void Reading()
 		{
 			Filter queryFilter = new Filter("Not IsNull( FilePath )");
-			queryFilter &= new Filter(PropertyID.ObjectClassID, FilterOp.Equal, 100);
+			queryFilter &= new Filter(PropertyID.ObjectClassID, FilterOp.Equal, (int)ObjectClass.Track);
 			DataItemCollection otAll = MusicLib.GetCollectionDirect(queryFilter, Sort.ToSortCondition());
 			Artists.Set(otAll.AllArtists1);
 			Genres.Set(otAll.AllGenres);

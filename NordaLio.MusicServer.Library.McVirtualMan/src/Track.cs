@@ -59,7 +59,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				this.ItemData = ppvDBItem;
 				// Child items are read only when ObjectID is set and the class id is not 100. If
 				// the read throws, ChildCollection keeps its previous value.
-				if (this.ItemData.IsNull(NordaLio.MusicServer.Library.McDatabase.PropertyID.ObjectID) == false && this.ItemData.ObjectClassID != 100)
+				if (this.ItemData.IsNull(NordaLio.MusicServer.Library.McDatabase.PropertyID.ObjectID) == false && this.ItemData.ObjectClassID != (int)ObjectClass.Track)
 				{
 					try
 					{
