@@ -318,7 +318,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			PConvIndexToOMA = new ArrayList();
 			PConvFilesToOMA = new ArrayList();
 			PConvFilesTmp = new ArrayList();
-			PPCFile = (OmwPCFile)OmwMan.GetPcObject(128);
+			PPCFile = (OmwPCFile)OmwMan.GetPcObject((int)INTERFACE_ID.ID_PCFILE);
 			StateEvent = new McOmgWrapperLib._IOmwPCFileEvents_StateChangeEventHandler(OnState);
 			ConvertEvent = new McOmgWrapperLib._IOmwPCFileEvents_ConvertStateEventHandler(OnConvert);
 			PPCFile.StateChange += StateEvent;
@@ -3520,7 +3520,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		{
 			get
 			{
-				OmwPCFile native = (OmwPCFile)OmwMan.GetPcObject(128);
+				OmwPCFile native = (OmwPCFile)OmwMan.GetPcObject((int)INTERFACE_ID.ID_PCFILE);
 				LocalFile file = new LocalFile(native, MediaMan);
 				LocalFileArray.Add(file);
 

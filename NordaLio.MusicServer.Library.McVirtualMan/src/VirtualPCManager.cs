@@ -327,7 +327,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 					if (this.OmwMan == null)
 						return ret;
 					omwPCCD = null;
-					omwPCCD = (OmwPCCD)this.OmwMan.GetPcObject(129);
+					omwPCCD = (OmwPCCD)this.OmwMan.GetPcObject((int)INTERFACE_ID.ID_PCCD);
 
 					// Library, CD and server objects are created once and reused; the CDDB link is
 					// refreshed on every request.
