@@ -125,7 +125,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				{
 					for (nLoop = 0; nLoop < NowArray.Length ; nLoop++) {
 						if (this.DriveArray.IndexOf((object)NowArray[nLoop]) == -1) {
-							FolderChangeEventArg = new FolderChangeEventArgs(FolderChangeType.Add, (string)NowArray[nLoop]);
+							FolderChangeEventArg = new FolderChangeEventArgs(FolderChangeType.Add, NowArray[nLoop]);
 							if (DriveChange != null){
 								DriveChange(this, FolderChangeEventArg);
 							}

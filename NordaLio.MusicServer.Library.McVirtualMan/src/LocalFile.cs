@@ -949,7 +949,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				{
 					if(this.PCFile != null)
 					{
-						ret = (int) this.PCFile.GetPosition();
+						ret = this.PCFile.GetPosition();
 					}
 				}
 				catch(System.Exception ex)

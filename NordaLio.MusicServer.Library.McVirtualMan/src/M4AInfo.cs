@@ -216,7 +216,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			}
 			else 
 			{
-				i = (int)0;
+				i = 0;
 			}
 			j=0;
 			i = xml.IndexOf("<key>Artist</key><string>", i);
@@ -232,7 +232,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			}
 			else 
 			{
-				i = (int)0;
+				i = 0;
 			}
 			j=0;
 				i = xml.IndexOf("<key>Album</key><string>", i);
@@ -248,7 +248,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			}
 			else 
 			{
-				i = (int)0;
+				i = 0;
 			}
 			j=0;
 			i = xml.IndexOf("<key>Genre</key><string>", i);
@@ -264,7 +264,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			}
 			else 
 			{
-				i = (int)0;
+				i = 0;
 			}
 			j=0;
 			i = xml.IndexOf("<key>Track Number</key><integer>", i);

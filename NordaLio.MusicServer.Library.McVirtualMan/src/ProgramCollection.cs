@@ -332,7 +332,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				{
 					try
 					{
-						ret = (string)WebPlay.Get_title();
+						ret = WebPlay.Get_title();
 					}
 					catch(Exception)
 					{}
@@ -350,7 +350,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				{
 					try
 					{
-						ret = (string)WebPlay.Get_author();
+						ret = WebPlay.Get_author();
 					}
 					catch(Exception)
 					{}
@@ -368,7 +368,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				{
 					try
 					{
-						ret = (string)WebPlay.Get_copyright();
+						ret = WebPlay.Get_copyright();
 					}
 					catch(Exception)
 					{}
@@ -386,7 +386,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				{
 					try
 					{
-						ret = (int)WebPlay.Get_bitrate();
+						ret = WebPlay.Get_bitrate();
 					}
 					catch(Exception)
 					{}
@@ -412,7 +412,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				{
 					try
 					{
-						ret = (long)WebPlay.Get_duration();
+						ret = WebPlay.Get_duration();
 					}
 					catch(Exception)
 					{}
@@ -438,7 +438,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				{
 					try
 					{
-						ret = (long)WebPlay.Get_samplingrate();
+						ret = WebPlay.Get_samplingrate();
 					}
 					catch(Exception)
 					{}
@@ -456,7 +456,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				{
 					try
 					{
-						ret = (int)WebPlay.Get_samplingbits();
+						ret = WebPlay.Get_samplingbits();
 					}
 					catch(Exception)
 					{}
@@ -474,7 +474,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				{
 					try
 					{
-						ret = (int)WebPlay.Get_channnels();
+						ret = WebPlay.Get_channnels();
 					}
 					catch(Exception)
 					{}
@@ -2194,7 +2194,7 @@ namespace  NordaLio.MusicServer.Library.McVirtualMan
 				{
 					try
 					{
-						WebPlayTime = (long)WebPlay.Get_playedtime();
+						WebPlayTime = WebPlay.Get_playedtime();
 					}
 					catch(Exception)
 					{

@@ -814,7 +814,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 							trackNo = track.OriginalTrackNo;
 						}
 						// 同Noがあるかチェック
-						order = (int)arrayList.IndexOf(trackNo);
+						order = arrayList.IndexOf(trackNo);
 					}
 					if(order == -1) {
 						// DiscにNoの重複が無かったので、配列走査を終了し
@@ -857,7 +857,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 									tempNumberArray.Add(discNoVal);
 									continue;
 								}
-								order = (int)arrayList.IndexOf(trackNo);
+								order = arrayList.IndexOf(trackNo);
 								if(order == -1) {
 									insertCollId = (int)discObjectIDArray[i];
 									insertIdx	= arrayList.Count;
@@ -1493,7 +1493,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			if(ParentClass == ObjectClass.Unknown) {
 				Filter		filter = new Filter(	PropertyID.ObjectID,
 													FilterOp.Equal, parentObjectID );
-				DataItem	item = (DataItem)MusicLib.GetCollectionDirect(
+				DataItem	item = MusicLib.GetCollectionDirect(
 														filter, null )[0];
 				if(item != null) {
 					switch((ObjectClass)item.ObjectClassID)
@@ -1629,7 +1629,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 			if(ParentClass == ObjectClass.Unknown) {
 				Filter		filter = new Filter(	PropertyID.ObjectID,
 													FilterOp.Equal, parentObjectID );
-				DataItem	item = (DataItem)MusicLib.GetCollectionDirect(
+				DataItem	item = MusicLib.GetCollectionDirect(
 														filter, null )[0];
 				if(item != null) {
 					switch((ObjectClass)item.ObjectClassID)
@@ -4056,15 +4056,15 @@ namespace NordaLio.MusicServer.Library.McVirtualMan {
 						bool	flag = false;
 						Track	track = (Track)col[0];
 						if(!tempMetadata.Title.Equals("") && !track.Title1.Equals(tempMetadata.Title)) {
-							track.Title1 = (string)tempMetadata.Title;
+							track.Title1 = tempMetadata.Title;
 							flag = true;
 						}
 						if(!tempMetadata.Artist.Equals("") && !track.Artist1.Equals(tempMetadata.Artist)) {
-							track.Artist1 = (string)tempMetadata.Artist;
+							track.Artist1 = tempMetadata.Artist;
 							flag = true;
 						}
 						if(!tempMetadata.Genre.Equals("") && !track.Genre.Equals(tempMetadata.Genre)) {
-							track.Genre = (string)tempMetadata.Genre;
+							track.Genre = tempMetadata.Genre;
 							flag = true;
 						}
 						if(!tempMetadata.DiscName.Equals("") && !track.DiscName.Equals(tempMetadata.DiscName) ) {

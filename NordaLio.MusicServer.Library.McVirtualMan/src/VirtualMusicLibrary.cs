@@ -70,12 +70,12 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				}
                 if(!flag)
                 {
-					PSuperviseFolderEvent += (SuperviseProcEventHandler)value;
+					PSuperviseFolderEvent += value;
 				}
             }
             remove
             {
-				PSuperviseFolderEvent -= (SuperviseProcEventHandler)value;
+				PSuperviseFolderEvent -= value;
             }
         } 
         public  event StatusChangeEventHandler StatusChangeEvent 
@@ -97,12 +97,12 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				}
                 if(!flag)
                 {
-					PStatusChangeEvent += (StatusChangeEventHandler)value;
+					PStatusChangeEvent += value;
 				}
             }
             remove
             {
-				PStatusChangeEvent -= (StatusChangeEventHandler)value;
+				PStatusChangeEvent -= value;
             }
         } 
         private event PlayTimerEventHandler      PPlayTimerEvent;
@@ -125,12 +125,12 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				}
                 if(!flag)
                 {
-					PPlayTimerEvent += (PlayTimerEventHandler)value;
+					PPlayTimerEvent += value;
 				}
             }
             remove
             {
-				PPlayTimerEvent -= (PlayTimerEventHandler)value;
+				PPlayTimerEvent -= value;
             }
         }
         private event ConvEventHandler           PConvertedEvent;
@@ -153,12 +153,12 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				}
                 if(!flag)
                 {
-					PConvertedEvent += (ConvEventHandler)value;
+					PConvertedEvent += value;
 				}
             }
             remove
             {
-				PConvertedEvent -= (ConvEventHandler)value;
+				PConvertedEvent -= value;
             }
         }
 		private event SuperviseProcEventHandler  PSuperviseFolderEvent;
@@ -527,7 +527,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 			{
 				case Codec.ATRAC3:
 
-					bitrateCount = (int)3;
+					bitrateCount = 3;
 					bitrate = new int[3];
 					bitrate.SetValue(66000, 0);
 					bitrate.SetValue(105000, 1);
@@ -538,7 +538,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 
 					if(format == Format.OpenMG)
 					{
-						bitrateCount = (int)6;
+						bitrateCount = 6;
 						bitrate = new int[6];
 						bitrate.SetValue(48000, 0);
 						bitrate.SetValue(64000, 1);

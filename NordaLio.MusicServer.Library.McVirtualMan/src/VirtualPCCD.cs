@@ -214,7 +214,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 						// The low 16 bits of a file type hold the codec and the high 16 bits the
 						// container format; 0x90012 splits into format 0x9 and codec 0x12.
 						codec = (Codec)(((uint)fileType.GetValue(i)) & SubCodecBitMask);
-						format = (Format)((((uint)fileType.GetValue(i)) & (uint)0xFFFF0000) >> 16);
+						format = (Format)((((uint)fileType.GetValue(i)) & 0xFFFF0000) >> 16);
 
 						if (codec == Codec.ATRAC3 && format == Format.UnprotectedOMA)
                         {
@@ -268,7 +268,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				try
 				{
 					AvailableBitRates = PCCD.GetAvailableDstBitRates(fileType, out bitrate);
-					Codec codec = (Codec)(((uint)fileType) & ((uint)0x0000FFFF));
+					Codec codec = (Codec)(fileType & ((uint)0x0000FFFF));
 					bool isExistAt3           = false;
 
 					 // For ATRAC3plus, when the drive also offers ATRAC3, the list adds only the
@@ -494,7 +494,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 				Int16 driveNo = -1;
 				if (PCCD != null)
                 {
-					driveNo = (Int16)(PCCD.GetSelectDriveNo());
+					driveNo = PCCD.GetSelectDriveNo();
 				}
 				return driveNo;
 			}

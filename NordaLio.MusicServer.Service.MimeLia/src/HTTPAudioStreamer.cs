@@ -415,8 +415,8 @@ System.Diagnostics.Trace.WriteLine("Buffering =" + percent.ToString());
 			int result;
 			// EndEvent is at index 0, so it wins over StartEvent when both are set.
 			WaitHandle[] handles = new WaitHandle[2];
-			handles[0] = (WaitHandle)EndEvent;
-			handles[1] = (WaitHandle)StartEvent;
+			handles[0] = EndEvent;
+			handles[1] = StartEvent;
 			byte[] databuf = null;
 			byte[] buf1 = null;
 			int sendCount;

@@ -126,7 +126,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			// This endpoint is only a placeholder. ReceiveFrom overwrites it with each sender's
 			// address.
 			IPEndPoint  remoteIPEP = new IPEndPoint(IPAddress.Parse(IPAddr), 0);
-			EndPoint    remoteEP = (EndPoint)remoteIPEP;
+			EndPoint    remoteEP = remoteIPEP;
 			//スレッド
 			while (true){
 				// データ確保

@@ -190,7 +190,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Screen
 			{
 				StrLabel = LocRM.GetString("buttonXML");
 				sr = MnResource.GetXml(StrLabel);
-				PartsMan = new MnPartsManager((System.Windows.Forms.Control)this, sr);
+				PartsMan = new MnPartsManager(this, sr);
 				sr.Close();
 			}
 			catch
@@ -867,14 +867,14 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Screen
 		{
 			// 13 is the Enter key. Enter acts on whichever button has focus, through
 			// CheckButtonStatus.
-			if(((KeyEventArgs)e.ke).KeyValue == 13)
+			if(e.ke.KeyValue == 13)
 			{
 				// EnterKey受信時
 				CheckButtonStatus();
 			}
 			else
 			{
-				if (((KeyEventArgs)e.ke).Alt == true)
+				if (e.ke.Alt == true)
 				{
 					// The flag is set before ReceiveShortcutKey runs, so Alt+F4 pressed as one
 					// chord already counts.

@@ -977,7 +977,7 @@ System.EventArgs e);
             {
                 SolidBrush backBrush = new SolidBrush(backColor);
 
-                gc.FillRectangle((Brush)backBrush, rect);
+                gc.FillRectangle(backBrush, rect);
             }
         }
 

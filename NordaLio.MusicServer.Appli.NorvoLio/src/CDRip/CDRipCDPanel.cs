@@ -584,12 +584,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// ArtistName.
 			if (CDRipV.Disc!=null)
 			{
-				if(((ObjectCD)CDRipV.Disc).Artist1!=CurATTitleName.Text)
+				if(CDRipV.Disc.Artist1!=CurATTitleName.Text)
 				{
 					if( CurATTitleName.Text!="")
 					{
-						((ObjectCD)CDRipV.Disc).Artist1 = CurATTitleName.Text;
-						ArtistName = ((ObjectCD)CDRipV.Disc).Artist1;
+						CDRipV.Disc.Artist1 = CurATTitleName.Text;
+						ArtistName = CDRipV.Disc.Artist1;
 					}
 				}
 			}
@@ -611,12 +611,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// Same rules as the artist write: only changed, non-empty text reaches the disc title.
 			if (CDRipV.Disc!=null)
 			{
-				if(((ObjectCD)CDRipV.Disc).Title1!=CurDiscName.Text)
+				if(CDRipV.Disc.Title1!=CurDiscName.Text)
 				{
 					if( CurDiscName.Text!="")
 					{
-						((ObjectCD)CDRipV.Disc).Title1 = CurDiscName.Text;
-						AlbumName = ((ObjectCD)CDRipV.Disc).Title1;
+						CDRipV.Disc.Title1 = CurDiscName.Text;
+						AlbumName = CDRipV.Disc.Title1;
 					}
 				}
 			}
@@ -649,9 +649,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			if (e.Column == 1)
 			{
 				// タイトル
-				if (((ObjectCD)CDRipV.Tracks[e.Line-1]).Title1 != e.ModText)
+				if (CDRipV.Tracks[e.Line-1].Title1 != e.ModText)
 				{
-					((ObjectCD)CDRipV.Tracks[e.Line-1]).Title1 = e.ModText;
+					CDRipV.Tracks[e.Line-1].Title1 = e.ModText;
 				}
 			}
 			else if (e.Column == 2)
@@ -661,16 +661,16 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				{
 					// Column 2 edits apply only under the Artist or Genre fringe. Under Time they
 					// are dropped.
-					if (((ObjectCD)CDRipV.Tracks[e.Line-1]).Artist1 != e.ModText)
+					if (CDRipV.Tracks[e.Line-1].Artist1 != e.ModText)
 					{
-						((ObjectCD)CDRipV.Tracks[e.Line-1]).Artist1 = e.ModText;
+						CDRipV.Tracks[e.Line-1].Artist1 = e.ModText;
 					}
 				}
 				else if (DownListMan.CurFringe == Fringe.Genre)
 				{
-					if (((ObjectCD)CDRipV.Tracks[e.Line-1]).Genre != e.ModText)
+					if (CDRipV.Tracks[e.Line-1].Genre != e.ModText)
 					{
-						((ObjectCD)CDRipV.Tracks[e.Line-1]).Genre = e.ModText;
+						CDRipV.Tracks[e.Line-1].Genre = e.ModText;
 					}
 				}
 			}
@@ -1296,13 +1296,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// AllLine, and the all-select buttons are set last from the reloaded selection.
 			if (CDRipV.Disc != null)
 			{
-				AlbumName = ((ObjectCD)CDRipV.Disc).Title1;
-				ArtistName = ((ObjectCD)CDRipV.Disc).Artist1;
+				AlbumName = CDRipV.Disc.Title1;
+				ArtistName = CDRipV.Disc.Artist1;
 				DownListView.EditFinishEnd();
 				// Duration is in seconds. Minutes are not wrapped into hours: 3725 s shows as
 				// "62:05".
-				int Min = ((ObjectCD)CDRipV.Disc).Duration/60;
-				int Sec = ((ObjectCD)CDRipV.Disc).Duration%60;
+				int Min = CDRipV.Disc.Duration/60;
+				int Sec = CDRipV.Disc.Duration%60;
 				int TrackCnt = CDRipV.Disc.TrackCount;
 				string toT = MnResource.GetString("CDRip_Totaltime");
 				string toTrack = MnResource.GetString("CDRip_Tracks");

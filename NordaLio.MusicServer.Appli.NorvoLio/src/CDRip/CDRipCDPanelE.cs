@@ -394,9 +394,9 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 
 			if( e.Column == 1 )
 			{
-				if(((ObjectCD)CDRipV.Tracks[e.Line-1]).Title1 != e.ModText)
+				if(CDRipV.Tracks[e.Line-1].Title1 != e.ModText)
 				{
-					((ObjectCD)CDRipV.Tracks[e.Line-1]).Title1 = e.ModText;
+					CDRipV.Tracks[e.Line-1].Title1 = e.ModText;
 				}
 			}
 			// Column 2 is written only in the Artist and Genre modes. In Time mode the column is
@@ -405,16 +405,16 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			{
 				if( this.ListMan.CurFringe == CDRipCDPanel.Fringe.Artist)
 				{
-					if(((ObjectCD)CDRipV.Tracks[e.Line-1]).Artist1 != e.ModText)
+					if(CDRipV.Tracks[e.Line-1].Artist1 != e.ModText)
 					{
-						((ObjectCD)CDRipV.Tracks[e.Line-1]).Artist1 = e.ModText;
+						CDRipV.Tracks[e.Line-1].Artist1 = e.ModText;
 					}
 				}
 				else if( this.ListMan.CurFringe == CDRipCDPanel.Fringe.Genre)
 				{
-					if(((ObjectCD)CDRipV.Tracks[e.Line-1]).Genre != e.ModText)
+					if(CDRipV.Tracks[e.Line-1].Genre != e.ModText)
 					{
-						((ObjectCD)CDRipV.Tracks[e.Line-1]).Genre = e.ModText;
+						CDRipV.Tracks[e.Line-1].Genre = e.ModText;
 					}
 				}
 			}

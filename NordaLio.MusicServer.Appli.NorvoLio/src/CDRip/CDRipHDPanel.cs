@@ -1277,7 +1277,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 				ExecDlgOpen();
 				ObjectItem obj=MLibV.AllDiscs.GetItemFromObjectID(objid);
 
-				((ObjectCollection)MLibV.AllDiscs).DeleteItemFromObjectID(obj.ObjectID);
+				MLibV.AllDiscs.DeleteItemFromObjectID(obj.ObjectID);
 				AlbumListMan.RemoveDisc((int)indexes[0]);
 				AlbumTrackReset();
 				ExecDlgClose();

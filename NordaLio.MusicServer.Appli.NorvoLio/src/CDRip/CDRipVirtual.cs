@@ -496,7 +496,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			{
 				return "";
 			}
-			int dur = ((ObjectCD)PCCD.Disc.Tracks[trackNo]).Duration;
+			int dur = PCCD.Disc.Tracks[trackNo].Duration;
 			string timestr;
 			// Duration in seconds; 245 shows as 04'05", a negative value as a dash placeholder.
 			if(dur >= 0)
@@ -669,7 +669,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			{
 				if(Tracks.Status == PlayStatus.Playing || Tracks.Status == PlayStatus.Paused)
 				{
-					int dur = ((ObjectCD)Tracks[Tracks.CurrentTrack]).Duration;
+					int dur = Tracks[Tracks.CurrentTrack].Duration;
 					// percent × dur × 10 is (percent / 100) × dur × 1000, a position in
 					// milliseconds when dur is in seconds; 50% of a 200 s track gives 100000.
 					ret = PCCDWrap.Seek(percent*dur*10);
@@ -808,7 +808,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
 			// zero. With no ripped tracks both values are left as passed.
 			for(int cnt=0; cnt<RipTracks.GetLength(0);cnt++)
 			{
-				totaltime = totaltime + ((ObjectCD)Tracks[(int)RipTracks.GetValue(cnt)]).Duration;
+				totaltime = totaltime + Tracks[(int)RipTracks.GetValue(cnt)].Duration;
 			}
 
 			//再生時間*ビットレート／8＝バイト数

@@ -460,7 +460,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
                         // The error code is read through a cast to ObjectCD. If Disc is some other
                         // type, the cast throws, the exception is caught and logged, and the
                         // negative result is still returned.
-                        ErrorCode errcode = ((ObjectCD)PCCD.Disc).GetLastError();
+                        ErrorCode errcode = PCCD.Disc.GetLastError();
                         string message = MnResource.GetString("VErr_" + errcode);
                         string title = GetDialogTile("VErr_" + errcode);
                         if (title == null) return result;
@@ -496,7 +496,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
                     // non-empty array is returned as is, without looking at its contents.
                     if (result.Length <= 0)
                     {
-                        ErrorCode errcode = ((ObjectCD)PCCD.Disc).GetLastError();
+                        ErrorCode errcode = PCCD.Disc.GetLastError();
                         string message = MnResource.GetString("VErr_" + errcode);
                         string title = GetDialogTile("VErr_" + errcode);
                         if (title == null) return result;
@@ -532,7 +532,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.CDRip
                     result = PCCD.Disc.CreateToDatabaseSurely(mlib);
                     if (result < 0)
                     {
-                        ErrorCode errcode = ((ObjectCD)PCCD.Disc).GetLastError();
+                        ErrorCode errcode = PCCD.Disc.GetLastError();
                         string message = MnResource.GetString("VErr_" + errcode);
                         string title = GetDialogTile("VErr_" + errcode);
                         if (title == null) return result;

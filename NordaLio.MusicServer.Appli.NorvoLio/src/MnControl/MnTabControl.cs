@@ -410,7 +410,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
             {
                 Panel p = (Panel)TabObje[i];
 
-                Controls.Add((Control)p);
+                Controls.Add(p);
                 p.Location = PanelLocation;
 
                 if (i == OnTab)
@@ -646,7 +646,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MnControl
                 {
                     Panel p = (Panel)PObj[i];
 
-                    Controls.Add((Control)p);
+                    Controls.Add(p);
                     p.Location = PanelLocation;
 
                     if (i == OnTab)

@@ -182,7 +182,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 			int sec;
 			if(trackNo < 1)
 			{
-				ObjectItem discobj = (ObjectItem)this.MusicLib.AllDiscs[discNo];
+				ObjectItem discobj = this.MusicLib.AllDiscs[discNo];
 				if(discobj.IsNull(Property.Duration))
 					sec = -1;
 				else

@@ -2559,7 +2559,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 col.BeginAsyncProc(this);
                 // This registers the collection so the stop button can abort the add; the tracks
                 // are appended at the end.
-                AsyncProcCollect = (ObjectCollection)col;
+                AsyncProcCollect = col;
                 AsyncStopProcF = true;
 
                 col.AddContainments(col.Count, SelObj);
@@ -2620,7 +2620,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                 TrackCollection col = (TrackCollection)TracklistData.CurrentTracks;
                 col.AsyncProcEvent += new AsyncProcEventHandler(ObjCollect_AsyncProc);
                 col.BeginAsyncProc(this);
-                AsyncProcCollect = (ObjectCollection)col;
+                AsyncProcCollect = col;
                 AsyncStopProcF = true;
 
                 col.AddContainments(col.Count, trackIDs);
@@ -3442,7 +3442,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
             tracks.AsyncProcEvent += new AsyncProcEventHandler(ObjCollect_AsyncProc);
             tracks.BeginAsyncProc(this);
-            AsyncProcCollect = (ObjectCollection)tracks;
+            AsyncProcCollect = tracks;
             AsyncStopProcF = true;
 
             tracks.AddContainments(tracks.Count, SelObj);

@@ -404,7 +404,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
 				{
 					// The bitrate is shown as a plain number with "bps" added, without scaling to
 					// kbps.
-					SetFringeData("WebRadio_Bit_rate",((ObjectItem)((Program)item)).Bitrate.ToString() + "bps"); 
+					SetFringeData("WebRadio_Bit_rate",((Program)item).Bitrate.ToString() + "bps"); 
 				}
 			}
 		}

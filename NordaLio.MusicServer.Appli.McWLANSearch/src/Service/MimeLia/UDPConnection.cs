@@ -66,7 +66,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 			int receiveDataSize;								//受け取ったデータの数
 			byte[] responseData = null;							//受け取ったデータ
 			IPEndPoint ipe	= new IPEndPoint(IPAddress.Parse(IPAddr), 0);
-			EndPoint ep		= (EndPoint)ipe;
+			EndPoint ep		= ipe;
 			
 			while(true)
 			{

@@ -952,7 +952,7 @@ System.EventArgs e);
             {
                 SolidBrush backBrush = new SolidBrush(backColor);
 
-                gc.FillRectangle((Brush)backBrush, rect);
+                gc.FillRectangle(backBrush, rect);
             }
         }
 

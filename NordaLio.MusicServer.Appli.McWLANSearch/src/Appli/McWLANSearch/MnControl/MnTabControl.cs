@@ -409,7 +409,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
             {
                 Panel p = (Panel)TabObje[i];
 
-                Controls.Add((Control)p);
+                Controls.Add(p);
                 p.Location = PanelLocation;
 
                 if (i == OnTab)
@@ -645,7 +645,7 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.MnControl
                 {
                     Panel p = (Panel)PObj[i];
 
-                    Controls.Add((Control)p);
+                    Controls.Add(p);
                     p.Location = PanelLocation;
 
                     if (i == OnTab)

@@ -210,7 +210,7 @@ namespace NordaLio.MusicServer.Appli.McAutolink.MnControl
 				if(Max > 0 && Value > 0)
 				{
 					int iMax = Width * Value / Max;
-					brush = (Brush)new SolidBrush(LineColor);
+					brush = new SolidBrush(LineColor);
 					g.FillRectangle(brush, 0, 0, iMax, Height);
 				}
 			}
