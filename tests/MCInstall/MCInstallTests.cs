@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -138,6 +139,25 @@ namespace Tests.MCInstall
 			}
 			using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(RunKey)) Assert.Equal(Dir + "/McAutoLink.exe", rk.GetValue("AUTOLINK"));
 			b.Close();
+		}
+
+		[Fact]
+		public void StepThatCannotStartIsReportedNotFinished()
+		{
+			File.WriteAllText(Path.Combine(Dir, "Broken.exe"), "not a program");
+			File.WriteAllText(Path.Combine(Dir, "launcher.ini"), "[LANG]EN\r\n[INSTPATH]\\\r\n[INSTEXE]Broken.exe\r\n[MODULE]Programs\r\n");
+			try
+			{
+				BaseScreen b = Wizard();
+				Press(b, "INSTALLBUTTON_STR");
+				Form box = null;
+				Pump(() => Get(b, "InstStatus").ToString() == "FINISH" || (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == S("ErrorTitle_2"))) != null);
+				Assert.NotNull(box);
+				box.Invoke((MethodInvoker)box.Close);
+				Assert.Equal("INSTALLING", Get(b, "InstStatus").ToString());
+				b.Close();
+			}
+			finally { Ini("[LANG]EN"); }
 		}
 
 		[Fact]

@@ -1041,7 +1041,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Install
 
 			// Runs the parsed steps in file order from index 1 up to ModuleIndex. With no steps
 			// parsed the loop never runs and the state goes straight to THREAD_END. A failure sets
-			// ModuleIndex to 0, which ends the loop on the next check.
+			// THREAD_NG and returns, so the state stays THREAD_NG.
 			while( ProcessIndex <= ModuleIndex && ModuleIndex > 0 ) 
 			{ 
 				//存在確認 
@@ -1218,6 +1218,7 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Install
 				{ 
 					ThreadAnswer = ThreadFlag.THREAD_NG; 
 					ModuleIndex = 0; 
+					return; 
 				} 
 			} 
 			//全部起動したら 
