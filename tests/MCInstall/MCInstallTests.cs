@@ -138,6 +138,8 @@ namespace Tests.MCInstall
 				Assert.NotEmpty((string)rk.GetValue("$cx-id"));
 			}
 			using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(RunKey)) Assert.Equal(Dir + "/McAutoLink.exe", rk.GetValue("AUTOLINK"));
+			foreach (string k in new[] { "OMG_CSW03_REG_SUBKEY", "OMG_CSW1123_REG_SUBKEY" })
+				using (RegistryKey rk = Registry.LocalMachine.OpenSubKey((string)Const(typeof(InstallModule), k))) Assert.Equal(new byte[] { 0xA0, 0x03, 0x02, 0x00 }, rk.GetValue("PBR"));
 			b.Close();
 		}
 

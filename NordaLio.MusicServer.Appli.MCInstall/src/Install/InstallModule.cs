@@ -1257,14 +1257,14 @@ namespace NordaLio.MusicServer.Appli.MCInstall.Install
 				rkSCM2.SetValue( "PBR", val0102buff, RegistryValueKind.Binary ); 
 
 				rkSCM1 = Registry.LocalMachine.CreateSubKey( OMG_CSW03_REG_SUBKEY ); 
-				// Only the keys held in rkSCM2 after each reassignment receive a value. Keys
-				// opened and then replaced are still created by CreateSubKey, but they stay empty.
 				rkSCM2 = Registry.LocalMachine.CreateSubKey( OMG_CSW1123_REG_SUBKEY ); 
-				rkSCM2 = Registry.LocalMachine.CreateSubKey( OMG_CSW1124_REG_SUBKEY ); 
 				byte[] val100201buff = { 0xA0,0x03,0x02,0x00 }; 
 
+				rkSCM1.SetValue( "PBR", val100201buff, RegistryValueKind.Binary ); 
 				rkSCM2.SetValue( "PBR", val100201buff, RegistryValueKind.Binary ); 
 
+				// The 00090010 key is only created; it receives no value.
+				rkSCM2 = Registry.LocalMachine.CreateSubKey( OMG_CSW1124_REG_SUBKEY ); 
 				rkSCM2 = Registry.LocalMachine.CreateSubKey( OMG_CSW1125_REG_SUBKEY ); 
 				byte[] val100202buff = {0x80,0xBB,0x00,0x00,0x00,0xFA,0x00,0x00,0x00,0x77,0x01,0x00,0x00,0xF4,0x01,0x00,0x00,0x71,0x02,0x00,0x00,0xEE,0x02,0x00,0x00,0xE8,0x03,0x00,0x00,0xE2,0x04,0x00}; 
 
