@@ -669,15 +669,16 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
                         if (VirtualServerControl.ConvertErrorCode(exp.ErrorCode) ==
                             ServerErrorCode.ERROR_PLAYLIST_ALREADY_EXISTS)
                         {
-                            // On a name clash the next number is tried, but only while the
-                            // returned ID keeps changing; an unchanged ID ends the loop so it
-                            // cannot spin forever.
+                            // On a name clash the next number is tried while the manager hands
+                            // back no ID (it gives none on a clash) or a changed one; an unchanged
+                            // ID ends the loop as a failure so it cannot spin forever.
                             loopCnt++;
-                            if (oldid != genericID)
+                            if (genericID == 0 || oldid != genericID)
                             {
                                 oldid = genericID;
                                 continue;
                             }
+                            ret = false;
                         }
                         else
                         {

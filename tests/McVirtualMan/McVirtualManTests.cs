@@ -174,6 +174,21 @@ namespace McVirtualManTests
 			}
 		}
 
+		// The media manager creates a playlist under "0" and then renames it: a playlist named "0"
+		// makes the next one try "1".
+		[Fact]
+		public void PlaylistAfterOneNamedZero()
+		{
+			using (Lib l = new Lib())
+			{
+				Client c = l.Music.AllClients.AddItem(new ClientParam("Room", "Room", "0011AABBCCDD"));
+				Func<PlayListCollection> lists = () => (PlayListCollection)c.ChildItems[0].ChildItems;
+				Assert.NotNull(lists().AddItem(new PlayListParam(ObjectClass.NormalPlayList, "0", "0")));
+				Assert.NotNull(lists().AddItem(new PlayListParam(ObjectClass.NormalPlayList, "Mix", "Mix")));
+				Assert.NotEqual(0, lists()[1].GenericID);
+			}
+		}
+
 		[Fact]
 		public void Search()
 		{
