@@ -29,15 +29,14 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		public static readonly SortOperation	Title1Sort	=
 							new SortOperation(SortCondition.Title1Sort);
 
-		/// <summary>
-		/// Never assigned, so Title2Sort and Artist2Sort stay null.
-		/// </summary>
-		public static readonly SortOperation	Title2Sort;
+		public static readonly SortOperation	Title2Sort	=
+							new SortOperation(SortCondition.Title2Sort);
 
 		public static readonly SortOperation	Artist1Sort	=
 							new SortOperation(SortCondition.Artist1Sort);
 
-		public static readonly SortOperation	Artist2Sort;
+		public static readonly SortOperation	Artist2Sort	=
+							new SortOperation(SortCondition.Artist2Sort);
 
 		public static readonly SortOperation	GenreSort	=
 							new SortOperation(SortCondition.GenreSort);

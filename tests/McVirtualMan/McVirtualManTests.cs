@@ -189,6 +189,16 @@ namespace McVirtualManTests
 			}
 		}
 
+		// Every shared sort key can be added to a sort.
+		[Fact]
+		public void SharedSortKeys()
+		{
+			SortOperation sort = new SortOperation();
+			sort.Add(SortOperation.Title2Sort);
+			sort.Add(SortOperation.Artist2Sort);
+			Assert.False(sort.IsEmpty);
+		}
+
 		[Fact]
 		public void Search()
 		{
