@@ -13,33 +13,33 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 
 		// Empty.
 		// Return		None.
-		// Description	SortOperation型のフィールドを返す.
+		// Description	SortOperation型の新しいインスタンスを返す.
 		//				<周辺情報>
 		//				 Empty ソートを表す値
 		//				 (Order / None).
-		public static readonly SortOperation	Empty	= new SortOperation();
+		public static SortOperation	Empty	{ get{return new SortOperation();} }
 
 		/// <summary>
-		/// Shared read-only instances; Add still changes their condition lists, since the field is
-		/// only readonly as a reference.
+		/// Each read gives a new instance over a copy of the shared condition, so Add on it
+		/// changes neither this key nor the database's.
 		/// </summary>
-		public static readonly SortOperation	OrdersSort	=
-							new SortOperation(SortCondition.OrdersSort);
+		public static SortOperation	OrdersSort	{ get{return
+							new SortOperation(SortCondition.OrdersSort);} }
 
-		public static readonly SortOperation	Title1Sort	=
-							new SortOperation(SortCondition.Title1Sort);
+		public static SortOperation	Title1Sort	{ get{return
+							new SortOperation(SortCondition.Title1Sort);} }
 
-		public static readonly SortOperation	Title2Sort	=
-							new SortOperation(SortCondition.Title2Sort);
+		public static SortOperation	Title2Sort	{ get{return
+							new SortOperation(SortCondition.Title2Sort);} }
 
-		public static readonly SortOperation	Artist1Sort	=
-							new SortOperation(SortCondition.Artist1Sort);
+		public static SortOperation	Artist1Sort	{ get{return
+							new SortOperation(SortCondition.Artist1Sort);} }
 
-		public static readonly SortOperation	Artist2Sort	=
-							new SortOperation(SortCondition.Artist2Sort);
+		public static SortOperation	Artist2Sort	{ get{return
+							new SortOperation(SortCondition.Artist2Sort);} }
 
-		public static readonly SortOperation	GenreSort	=
-							new SortOperation(SortCondition.GenreSort);
+		public static SortOperation	GenreSort	{ get{return
+							new SortOperation(SortCondition.GenreSort);} }
 
 		// Constructor.
 		public	SortOperation(Property property, bool ascend)
@@ -54,7 +54,7 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 		}
 		private	SortOperation(SortCondition sort)
 		{
-			Sort	= sort;
+			Sort	= (SortCondition)sort.Clone();
 		}
 
 		// Add.

@@ -189,7 +189,8 @@ namespace McVirtualManTests
 			}
 		}
 
-		// Every shared sort key can be added to a sort.
+		// Every shared sort key can be added to a sort; an Add on one changes neither it nor the
+		// database's default order.
 		[Fact]
 		public void SharedSortKeys()
 		{
@@ -197,6 +198,11 @@ namespace McVirtualManTests
 			sort.Add(SortOperation.Title2Sort);
 			sort.Add(SortOperation.Artist2Sort);
 			Assert.False(sort.IsEmpty);
+			string orders = NordaLio.MusicServer.Library.McDatabase.SortCondition.OrdersSort.ToString();
+			SortOperation.Empty.Add(SortOperation.Title1Sort);
+			SortOperation.OrdersSort.Add(SortOperation.GenreSort);
+			Assert.True(SortOperation.Empty.IsEmpty);
+			Assert.Equal(orders, NordaLio.MusicServer.Library.McDatabase.SortCondition.OrdersSort.ToString());
 		}
 
 		[Fact]
