@@ -163,7 +163,9 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				if (httpListenSock != null)
 				{
 					//接続したのでデータを受信する処理へ移行
-					Recieve(httpListenSock, (IPEndPoint)httpListenSock.RemoteEndPoint);
+					// Each connection is read on a thread of its own, so a client that keeps its
+					// connection alive does not hold up accepting the others.
+					new Thread(delegate() { Recieve(httpListenSock, (IPEndPoint)httpListenSock.RemoteEndPoint); }) { IsBackground = true }.Start();
 				}
 				else
 				{

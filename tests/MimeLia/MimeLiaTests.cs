@@ -232,10 +232,12 @@ namespace MimeLiaTests
 			Assert.StartsWith("HTTP/1.1 412", Svc.Http(S.Soap, "UNSUBSCRIBE " + ev + " HTTP/1.1\r\nHOST: 127.0.0.1\r\nSID: " + sid + "\r\n\r\n"));
 		}
 
+		string EntryPath { get { return "/" + Regex.Match(S.Browse(Regex.Match(S.Browse("webradio_all", "BrowseDirectChildren"), "<container id=\"(\\d+)\"").Groups[1].Value, "BrowseDirectChildren"), ">http://127.0.0.1:\\d+/([^<]*)<").Groups[1].Value; } }
+
 		[Fact]
 		public void StationStreamsAsL16WithSenaEvents()
 		{
-			string path = "/" + Regex.Match(S.Browse(Regex.Match(S.Browse("webradio_all", "BrowseDirectChildren"), "<container id=\"(\\d+)\"").Groups[1].Value, "BrowseDirectChildren"), ">http://127.0.0.1:\\d+/([^<]*)<").Groups[1].Value;
+			string path = EntryPath;
 			using (TcpClient sena = new TcpClient("127.0.0.1", S.Sena)) {
 				string body = "Request SENA/1.0\r\nMethod: Subscribe\r\n\r\n";
 				byte[] q = Encoding.UTF8.GetBytes("POST " + Define.SENA_URL + " HTTP/1.1\r\nHOST: 127.0.0.1\r\nContent-Length: " + body.Length + "\r\n\r\n" + body);
@@ -256,6 +258,17 @@ namespace MimeLiaTests
 					Assert.Contains(x + "\r\n", e);
 			}
 			Assert.StartsWith("HTTP/1.1 406", Svc.Http(S.Media, "GET " + path + " HTTP/1.1\r\nHOST: 127.0.0.1\r\nRange: bytes=0-\r\n\r\n"));
+		}
+
+		[Fact]
+		public void KeptAliveConnectionHoldsUpNoOtherClient()
+		{
+			string path = EntryPath;
+			using (TcpClient a = new TcpClient("127.0.0.1", S.Media)) {
+				byte[] q = Encoding.UTF8.GetBytes("GET " + path + " HTTP/1.1\r\nHOST: 127.0.0.1\r\n\r\n");
+				a.GetStream().Write(q, 0, q.Length);
+				Assert.Contains("Content-Type: audio/L16", Svc.Http(S.Media, "GET " + path + " HTTP/1.0\r\n\r\n"));
+			}
 		}
 
 		// Assist SOAP: requests and answers XOR-masked with 'M' as the protocol does it; plain text gets 400.
