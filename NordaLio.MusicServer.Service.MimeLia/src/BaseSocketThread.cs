@@ -159,9 +159,10 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				if( RequestInfoQueue.Count != 0 ){
 					bool SendFlag = false;
 					RequestInfo info = (RequestInfo)(RequestInfoQueue.Dequeue());
-					// Requests from this adapter's own address, and every SSDP request, are always
-					// answered and skip the access check.
+					// Requests from this adapter's own address or another address of this machine,
+					// and every SSDP request, are always answered and skip the access check.
 					if( ( info.ipEP.Address.ToString().Equals( IPAddr ) ) ||
+						( Array.IndexOf( UPnPManager.AddressList, info.ipEP.Address.ToString() ) >= 0 ) ||
 						( Connection == ConnectClass.SSDPComm ) ){
 						SendFlag = true;
 					} else if( EquipmentCheck ) {
@@ -356,9 +357,9 @@ namespace NordaLio.MusicServer.Service.MimeLia
 		protected bool EquipmentCheck
 		{
 			get{
-				// Because this always returns false, the access-list branch in SendThreadProc is
-				// never taken and every request is sent.
-				return false;
+				// Every request from an address not of this machine goes through the access-list
+				// branch in SendThreadProc.
+				return true;
 			}
 		}
 		#endregion

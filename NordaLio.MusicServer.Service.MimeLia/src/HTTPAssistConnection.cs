@@ -315,7 +315,7 @@ namespace NordaLio.MusicServer.Service.MimeLia
 				{
 					bool sendok=false;
 					RequestInfo info=(RequestInfo)RequestInfoQueue.Dequeue();
-					if(info.ipEP.Address.ToString().Equals(IPAddr))
+					if(info.ipEP.Address.ToString().Equals(IPAddr) || Array.IndexOf(UPnPManager.AddressList, info.ipEP.Address.ToString())>=0)
 						sendok=true;
 					else if(EquipmentCheck)
 					{

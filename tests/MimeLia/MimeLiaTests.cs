@@ -271,6 +271,19 @@ namespace MimeLiaTests
 			}
 		}
 
+		// 127.0.0.5 is none of this machine's addresses, and no hardware address is known for it.
+		[Fact]
+		public void DeviceNotAllowedIsRefused()
+		{
+			using (TcpClient c = new TcpClient(new IPEndPoint(IPAddress.Parse("127.0.0.5"), 0))) {
+				c.Connect(IPAddress.Loopback, S.Soap);
+				c.ReceiveTimeout = 3000;
+				byte[] q = Encoding.UTF8.GetBytes("GET " + S.DescPath + " HTTP/1.1\r\n\r\n");
+				c.GetStream().Write(q, 0, q.Length);
+				Assert.StartsWith("HTTP/1.1 403 Forbidden", Encoding.UTF8.GetString(Svc.ReadAll(c.GetStream())));
+			}
+		}
+
 		// Assist SOAP: requests and answers XOR-masked with 'M' as the protocol does it; plain text gets 400.
 		string Assist(string action, string args, bool mask = true)
 		{
