@@ -43,13 +43,14 @@ namespace NordaLio.MusicServer.Service.MimeLia
 					if (this.ipAddr[i].Equals(IPAddress.Loopback.ToString()) == false)
 					{
 						this.UDPConnect[j] = new UDPConnection(this.ipAddr[i]);
+						// Attached before Create starts the threads, which may report a device at once.
+						this.UDPConnect[j].WLAN_URLGet += ServerManager_WLAN_URLGet;
 						if (this.UDPConnect[j].Create() == false)
 						{
 							// Connections already created stay in UDPConnect, and Close releases
 							// them.
 							return false;
 						}
-						this.UDPConnect[j].WLAN_URLGet += ServerManager_WLAN_URLGet;
 						j++;
 					}
 				}
