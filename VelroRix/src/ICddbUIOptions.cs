@@ -9,11 +9,11 @@ namespace VelroRix
     public interface ICddbUIOptions
     {
         /// <summary>
-        /// Flags are passed by value, so GetCurrent cannot hand a result back through this
-        /// parameter.
+        /// Flags are passed by reference, so GetCurrent hands the current flags back through
+        /// this parameter.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall), DispId(1)]
-        void GetCurrent(CDDBUIFlags Flags);
+        void GetCurrent([In, Out] ref CDDBUIFlags Flags);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(2)]
         void SetCurrent(CDDBUIFlags Flags);
     }
