@@ -259,6 +259,28 @@ namespace Tests.IcfSetting
 		}
 
 		[Fact]
+		public void CloseWhileApplyRunsWaitsForIt()
+		{
+			ICFModule2 m = new ICFModule2();
+			List<string> rows = new List<string>();
+			for (int i = 0; i < 9; i++) rows.Add("APP\t" + m.GetAppliPath(i) + "\t" + m.GetAppliName(i) + "\t1");
+			for (int i = 0; i < 20000; i++) rows.Add(Rule(6, 10000 + i, "Other" + i));	// a long table: the apply takes a while
+			Table(rows.ToArray());
+			OnMainThread(() =>
+			{
+				Base2 b = (Base2)new NordaLio.MusicServer.Appli.MCIcfSetting2.ScreenManager().MainScreen;
+				b.Show();
+				string log = Dir + "run/MCFirewallSettingGuide.log";
+				int before = File.Exists(log) ? File.ReadAllLines(log).Length : 0;
+				b.GetType().GetMethod("Btn_MnButtonClickEvent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(b, new object[] { Get(b, "SettingBtn"), new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
+				Answering(() => Call(b, "BaseClose"));
+				Assert.False(((Thread)Get(b, "ApplyThread")).IsAlive);
+				for (DateTime end = DateTime.Now.AddSeconds(30); (!File.Exists(log) || File.ReadAllLines(log).Length == before) && DateTime.Now < end; ) Thread.Sleep(100);
+				b.Dispose();
+			});
+		}
+
+		[Fact]
 		public void AProgramThatIsAbsentOrAFirewallThatIsOffIsNotAuthorised()
 		{
 			ICFModule2 m = new ICFModule2();

@@ -700,6 +700,11 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 				MessageDialog.ShowDialog(this);
 			}
 
+			// the apply thread ends before the module it calls is released
+			if(ApplyThread != null)
+			{
+				ApplyThread.Join();
+			}
 			IcfModule.UIClose();
 			IcfModule.Finish();
 			IcfModule = null;
@@ -750,6 +755,11 @@ namespace NordaLio.MusicServer.Appli.MCIcfSetting2.Screen
 				}
 			}
 
+			// the apply thread ends before the module it calls is released
+			if(ApplyThread != null)
+			{
+				ApplyThread.Join();
+			}
 			IcfModule.UIClose();
 			IcfModule.Finish();
 			IcfModule = null;
