@@ -54,7 +54,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 		private AutoResetEvent ProcWaitEvent;
 		private bool WatcherTerminate;
 		private LimitArrayList ImportErrorArray = new LimitArrayList();
-		private Queue ChangePathQueue = new Queue();
+		private Queue ChangePathQueue = Queue.Synchronized(new Queue());
 		private AutoResetEvent DatabaseAccessWait = new AutoResetEvent(true);
 
 		private System.Runtime.Remoting.Channels.Tcp.TcpChannel Channel;
@@ -67,7 +67,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 
 		private string iTunesDestPath = "";
 		private FileSystemWatcher iTunesXmlWatcher;
-		private Queue M4APathQueue = new Queue();
+		private Queue M4APathQueue = Queue.Synchronized(new Queue());
 
 		//外部プロセスで保持したままとなるリソースハンドラの解放の為にWin32APIを使用する
 		[DllImport("kernel32")]
@@ -694,7 +694,10 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 
 				if (WatcherEventQueue.Count > 0)
 				{
-					Data = (FileWatcherProcEvent)WatcherEventQueue.Dequeue();
+					lock (WatcherEventQueue)
+					{
+						Data = (FileWatcherProcEvent)WatcherEventQueue.Dequeue();
+					}
 					if (Data.ErrorEvent == true)
 					{
 						ErrorEventArgs Args;
