@@ -2667,15 +2667,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
                     TrackList.AllowDrop = false;
                     TracklistData.TitleSortAscend = false;
                 }
-                else if (e.Status == MnSingleBarBtn.SortBtnStatus.NOMAL)
+                else if (e.Status == MnSingleBarBtn.SortBtnStatus.UP)
                 {
                     TrackList.AllowDrop = false;
                     TracklistData.TitleSortAscend = true;
                 }
                 else
                 {
-                    // Only this status, the one that is neither DOWN nor NOMAL, makes the list
-                    // droppable again and reloads it.
+                    // Only NOMAL, the unsorted status, makes the list droppable again and reloads
+                    // it in the playlist's own order.
                     TrackList.AllowDrop = true;
                     TrackListUpdate();
                 }
