@@ -282,6 +282,29 @@ namespace Tests.FileImport
 			}
 		}
 
+		// Two drops on the album in a row: the second import counts the size of its own file only.
+		[Fact]
+		public void SecondDropCountsOnlyItsOwnSizes()
+		{
+			using (Fi fi = new Fi(ScreenManager.RegistMode.Manual))
+			{
+				fi.SelectFolder("a");
+				Fi.Call(fi.HDDM, "Btn_MnButtonClickEvent", Fi.Get(fi.HDDM, "NewBtn"), EventArgs.Empty);
+				ArrayList sizes = null;
+				bool done = false;
+				fi.FileM.ImportStart += (s, e) => sizes = new ArrayList(e.Size);
+				fi.FileM.ImportFinish += (s, e) => done = true;
+				// one.wav, then two.wav (lines 0 and 2 of the list)
+				foreach (int line in new[] { 0, 2 })
+				{
+					done = false;
+					TrackCollection album = (TrackCollection)((TrackCollection)fi.V.Mlib.AllDiscs[0].ChildItems).Clone();
+					Fi.Answering(() => { fi.FileM.DragDrop_ImportStart(new ArrayList { line }, album, 0, "a"); Fi.Pump(() => done); });
+				}
+				Assert.Equal(new ArrayList { (int)new FileInfo(fi.Dir + "Music/a/two.wav").Length }, sizes);
+			}
+		}
+
 		// Stop while importing: the import ends early and says so.
 		[Fact]
 		public void StopEndsImport()

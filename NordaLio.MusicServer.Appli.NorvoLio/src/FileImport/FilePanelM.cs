@@ -1440,6 +1440,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.FileImport
 		//他の場所から使われているメソッド
 		public void DragDrop_ImportStart(ArrayList file, TrackCollection HddAlbum, int Ontab, string AlbumName)
 		{
+			this.FileSize.Clear();
 			string[] path = new string[file.Count];
 
 			for(int i = 0; i < file.Count; i ++)
