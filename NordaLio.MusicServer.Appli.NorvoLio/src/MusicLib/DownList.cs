@@ -219,8 +219,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 				return ;
 			}
 
-			// Over 100 tracks, the list fills on a worker thread behind a modal dialog. When the
-			// dialog is already showing, or the list is short, it fills on this thread.
+			// Over 100 tracks, the list fills behind a modal dialog, started from a worker thread.
+			// When the dialog is already showing, or the list is short, it fills on this thread.
 			if(exedlg.Visible==false)
 			{
 				if(CurrentTracks.Count>100)
@@ -244,7 +244,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 					}
 
 					GuiMain.screenMan.exedlg.CloseAnimetionDlg();
-					// ShowDialog blocks until the worker's final InitDataListUPdateingSet(false)
+					// ShowDialog blocks until the fill's final InitDataListUPdateingSet(false)
 					// closes this dialog, so callers such as TitleSortAscend resume only after the
 					// list is refilled.
 					exedlg.ShowDialog();
@@ -269,7 +269,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 		private void InitDataListUPdateingSet(bool UPdate)
 		{
-			// Called from the fill thread, so the flag change, the dataListInvalidateHandler call and Close are moved
+			// Called from another thread, the flag change, the dataListInvalidateHandler call and Close are moved
 			// onto the dialog's thread.
 			if(this.exedlg.InvokeRequired)
 			{
@@ -291,6 +291,13 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.MusicLib
 
 		public void InitDataList()
 		{
+			// The fill thread hands the fill to the thread that owns the list and its scroll bar,
+			// where the dialog stays up until the fill closes it.
+			if(this.TrackView.InvokeRequired)
+			{
+				this.TrackView.Invoke(new System.Threading.ThreadStart(this.InitDataList)) ;
+				return;
+			}
 			try
 			{
 				InitDataListUPdateingSet(true);
