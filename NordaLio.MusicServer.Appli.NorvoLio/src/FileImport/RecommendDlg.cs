@@ -473,8 +473,8 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
                 }
                 
                 ArrayList markedLines = new ArrayList();
-                // Lines marked through a parent are saved as excluded too, exactly like directly
-                // selected lines.
+                // Lines marked through a parent are saved as On too, like directly selected lines;
+                // the library skips a folder that a watched or chosen folder already holds.
                 TopListView.GetSelectlineMask(MnListView.MaskStatus6, out markedLines);
                 
                 for (int i = 0; i < markedLines.Count; i++) {
@@ -590,7 +590,7 @@ public class RecommendDlg : NordaLio.MusicServer.Appli.NorvoLio.Screen.DialogScr
 
         // Lines marked through a parent carry MaskStatus6 and lose MaskSelect. Clicking such a
         // line changes nothing. Clicking a line that is not selected turns its subfolders back
-        // into plain selected lines, so they stay excluded on their own.
+        // into plain selected lines, so they stay watched on their own.
         if( selectedLines.Contains(e.SelectLine - 1))
         {
             for (int i = 0; i < TopListMan.Path.Count; i++ )
