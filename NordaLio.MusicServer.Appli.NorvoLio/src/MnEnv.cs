@@ -1,6 +1,8 @@
 using System;
 using Microsoft.Win32;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 namespace NordaLio.MusicServer.Appli.NorvoLio
 {
 	/// <summary>
@@ -382,6 +384,11 @@ namespace NordaLio.MusicServer.Appli.NorvoLio
 					{
 						retStr = (string)key.GetValue(ProxyPasswordKey,"");
 						key.Close();
+						// Kept encrypted for this user (DPAPI); the empty default and a value saved
+						// in plain text before are read as they are.
+						try { retStr = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(retStr), null, DataProtectionScope.CurrentUser)); }
+						catch(FormatException) {}
+						catch(CryptographicException) {}
 					}
 				}
 				else
@@ -395,7 +402,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio
 				RegistryKey key = Registry.LocalMachine.CreateSubKey(ProxyKeyName);
 				if(key!=null)
 				{
-					key.SetValue(ProxyPasswordKey,value);
+					key.SetValue(ProxyPasswordKey,Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.CurrentUser)));
 					key.Close();
 				}
 			}

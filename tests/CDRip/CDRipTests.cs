@@ -424,6 +424,18 @@ namespace Tests.CDRip
 			}
 		}
 
+		// The proxy password, as the program writes it on exit: the registry does not hold it as typed.
+		[Fact]
+		public void ProxyPasswordIsNotStoredAsTyped()
+		{
+			NordaLio.MusicServer.Appli.NorvoLio.MnEnv.SavePassword = "pa55word";
+			NordaLio.MusicServer.Appli.NorvoLio.MnEnv.SavePassF = true;
+			new NordaLio.MusicServer.Appli.NorvoLio.MnEnv().WriteProxyPassword();
+			NordaLio.MusicServer.Appli.NorvoLio.MnEnv.SavePassword = null;
+			Assert.NotEqual("pa55word", Registry.LocalMachine.OpenSubKey(Cd.Key + "\\Proxy").GetValue("Password"));
+			Assert.Equal("pa55word", new NordaLio.MusicServer.Appli.NorvoLio.MnEnv().Password);
+		}
+
 		// The settings drop-down as the mouse picks Recording settings: its list is closed while the
 		// dialog is open (Mono closes it only after the pick), so it does not lie over the dialog.
 		[Fact]
