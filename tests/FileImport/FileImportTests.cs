@@ -305,6 +305,21 @@ namespace Tests.FileImport
 			}
 		}
 
+		// New album from the menu when the library is full: the library's refusal is shown, nothing is added.
+		[Fact]
+		public void MenuNewAlbumRefusedWhenLibraryIsFull()
+		{
+			using (Fi fi = new Fi(ScreenManager.RegistMode.Manual))
+			{
+				DiscCollection discs = fi.V.Mlib.AllDiscs;
+				while (discs.Count + fi.V.Mlib.AllPlayLists.Count < VirtualMusicLibrary.MAX_ALBUM) discs.AddItemNonUpdate(ObjectClass.ImportDisc);
+				discs.Update();
+				int n = discs.Count;
+				Assert.Equal(new[] { MnResource.GetString("CDRip_ErrTitle") }, Fi.Answering(() => Fi.Call(fi.HDDM, "MenuSel_MenuSelect", null, new MnDropDown.MenuSelectEventArgs("", 0))));
+				Assert.Equal(n, discs.Count);
+			}
+		}
+
 		// Stop while importing: the import ends early and says so.
 		[Fact]
 		public void StopEndsImport()

@@ -1300,8 +1300,15 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.PanelCommon
             DiscTitle = MnResource.GetString( "MusicLib_NewDisc" );
             CDInfo    = new DiscParam( false, DiscTitle, DiscTitle );
             // The album is created and then located by ObjectID, because the sort decides its
-            // line.
+            // line. AddItem returns null on failure, shown as the New button shows it.
             objItem   = MLibV.AllDiscs.AddItem( CDInfo );
+            if( null == objItem )
+            {
+              MessageBoxDlg ErrDlg = new MessageBoxDlg(
+                               ERRORTITLE, MnResource.GetString("VErr_" + MLibV.AllDiscs.GetLastError().ToString() ), "E", DialogResult.OK, "",DialogResult.OK, OKBTN );
+              ErrDlg.ShowDialog();
+              break;
+            }
             DiscID = objItem.ObjectID;
             UpdateImportDisc();
             AlbumListMan.InitData();
