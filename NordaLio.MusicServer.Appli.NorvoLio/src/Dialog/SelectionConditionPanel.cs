@@ -134,6 +134,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
             parent.Font = new System.Drawing.Font(new System.Drawing.FontFamily("Arial"),14,System.Drawing.FontStyle.Regular,GraphicsUnit.Pixel);
 
             genericDBUse = genericDBuse;
+            exedlg = new AnimetionDlg(MnResource.GetString("MusicLib_ExeDlgMsg"),"");
             this.SelectionConditionPanelSub(parent,mvir, PLParam,objectid, newdata);
         }
 
