@@ -436,6 +436,23 @@ namespace Tests.CDRip
 			Assert.Equal("pa55word", new NordaLio.MusicServer.Appli.NorvoLio.MnEnv().Password);
 		}
 
+		// Recording settings opened while the ripper holds a codec the dialog lists no bitrate for:
+		// it opens, and OK keeps that codec and bitrate.
+		[Fact]
+		public void SettingDialogWithUnlistedCodec()
+		{
+			using (System.Windows.Forms.Form f = new System.Windows.Forms.Form())
+			using (Cd cd = new Cd())
+			{
+				CDRipCDPanelE p = new CDRipCDPanelE(cd.V, f);
+				cd.V.CodecType = Codec.ADPCM_G726;
+				Answer(f, Press(typeof(SettingCD), "OK"));
+				Menu(p, 0);
+				Assert.Equal(Codec.ADPCM_G726, cd.V.CodecType);
+				Assert.Equal(1411200, cd.V.CurBitrate);
+			}
+		}
+
 		// The settings drop-down as the mouse picks Recording settings: its list is closed while the
 		// dialog is open (Mono closes it only after the pick), so it does not lie over the dialog.
 		[Fact]

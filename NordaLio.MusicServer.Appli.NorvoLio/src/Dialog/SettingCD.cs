@@ -385,9 +385,12 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 					break;
 			}
 			// Items[SelectedIndex] needs one of the three cases above to have chosen an index. For
-			// WAVE2 or any other codec, the list stays empty and SelectedIndex is -1. Each bitrate
-			// list must also hold at least one entry, or setting SelectedIndex to 0 throws.
-			this.BitRateDrop.DownButton.ButtonName	=	this.BitRateDrop.ComboBox.Items[this.BitRateDrop.ComboBox.SelectedIndex].ToString();
+			// WAVE2 or any other codec, the list stays empty, SelectedIndex is -1 and the button
+			// keeps its text until a format is picked. Each bitrate list must also hold at least
+			// one entry, or setting SelectedIndex to 0 throws.
+			if (this.BitRateDrop.ComboBox.SelectedIndex >= 0) {
+				this.BitRateDrop.DownButton.ButtonName	=	this.BitRateDrop.ComboBox.Items[this.BitRateDrop.ComboBox.SelectedIndex].ToString();
+			}
 		
 			// The handlers are attached only after the initial selection, so setting SelectedIndex
 			// above does not fire them.
@@ -512,8 +515,14 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Dialog
 				case "OK":
 					// The bitrate is read from CurBitrateArray at the combo's index. This works
 					// only because the combo items were added from that same array in the same
-					// order. Any state that is neither WAVE nor ATRAC3 ends up as ATRAC3PLUS.
-					if (	// 選択中Btn  値の引数の取得
+					// order. With no bitrate listed (a codec the dialog opened with but does not
+					// offer, and no format picked since), the codec and bitrate stay as they were.
+					// Any other state that is neither WAVE nor ATRAC3 ends up as ATRAC3PLUS.
+					if (this.BitRateDrop.ComboBox.SelectedIndex < 0) {
+						this.CodecType				= this.CDRipV.CodecType;
+						this.CurBitrate 			= this.CDRipV.CurBitrate;
+					}
+					else if (	// 選択中Btn  値の引数の取得
 						this.Wavwbtn.CheckStatus == MnControl.MnOnOffButton.BtnStatus.On )
 					{
 						this.CodecType				= Library.McVirtualMan.Codec.PCM;
