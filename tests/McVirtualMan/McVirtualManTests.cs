@@ -227,6 +227,8 @@ namespace McVirtualManTests
 			m.SuperviseFolderEvent += h;
 			Assert.True(call());
 			Assert.True(done.WaitOne(30000));
+			// Finished is sent from the run's thread before it ends, and a next call is refused until it has.
+			((System.Threading.Thread)typeof(VirtualMusicLibrary).GetField("SuperviseProcThread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(m)).Join();
 			m.SuperviseFolderEvent -= h;
 			m.Reading();
 			return codes.ToArray();
