@@ -51,7 +51,7 @@ namespace MCGSWRAPPERLib
 			X("CREATE TABLE IF NOT EXISTS gs_mac (n INTEGER PRIMARY KEY AUTOINCREMENT, mac TEXT, name TEXT, mode LONG, date TEXT)");
 		}
 
-		public virtual void Exit() { if (db != null) db.Close(); db = null; }
+		public virtual void Exit() { lock (this) { if (db != null) db.Close(); db = null; } }
 		public virtual string GetVirsion() { return typeof(MediaManagerClass).Assembly.GetName().Version.ToString(); }
 		public virtual string GetSupportedFileTypes(int nMediaType) { return nMediaType == (int)MEDIA_TYPE._AUDIO_ONLY ? ".wav,.mp3,.wma,.m4a,.oma" : ""; }
 		public virtual void StartServer() { running = true; }
