@@ -236,22 +236,26 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
 
                 for (int i = 0; i < ObjectIDs.Length; i++)
                 {
-                    // ret is reset for each disc, so the returned value reflects the last disc
-                    // handled.
-                    ret = true;
+                    // discRet is reset for each disc, and a disc that is kept makes the whole call
+                    // return false.
+                    bool discRet = true;
                     item = GetItemFromObjectID(ObjectIDs[i]);
                     ObjectCollection children = item.ChildItems;
                     if (children != null)
                     {
-                        if (ret)
+                        if (discRet)
                         {
-                            ret = ((TrackCollection)children).DeleteItemForAll();
+                            discRet = ((TrackCollection)children).DeleteItemForAll();
                         }
                     }
-                    if (ret)
+                    if (discRet)
                     {
                         this.Collection.DeleteItemFromObjectID(ObjectIDs[i]);
                         updateOK = true;
+                    }
+                    else
+                    {
+                        ret = false;
                     }
                 }
                 if (updateOK)
@@ -314,21 +318,25 @@ namespace NordaLio.MusicServer.Library.McVirtualMan
             {
                 for (int i = 0; i < orders.Length; i++)
                 {
-                    ret = true;
+                    bool discRet = true;
                     int objectId = this[orders[i]].ObjectID;
                     ObjectItem item = GetItemFromObjectID(objectId);
                     ObjectCollection children = item.ChildItems;
                     if (children != null)
                     {
-                        if (ret)
+                        if (discRet)
                         {
-                            ret = ((TrackCollection)children).DeleteItemForAll();
+                            discRet = ((TrackCollection)children).DeleteItemForAll();
                         }
                     }
-                    if (ret)
+                    if (discRet)
                     {
                         this.Collection.DeleteItemFromObjectID(objectId);
                         updateOK = true;
+                    }
+                    else
+                    {
+                        ret = false;
                     }
                 }
 

@@ -235,6 +235,9 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 		public void Start()
 		{
 			Stop();
+			// What Stop ended is cleared, so a restart can run its import thread again.
+			ImportThread = null;
+			ImportProcTerminateF = false;
 			DriveChangeWatcher = new DriveWatcher();
 			DriveChangeWatcher.DriveChange += new FolderChangeEventHandler(DriveChange);
 			DriveChangeWatcher.Start();
@@ -921,13 +924,13 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 						stream = null;
 						try 
 						{
-							stream = File.OpenWrite(path);
+							stream = File.Open(path, FileMode.Open, FileAccess.Write);
 							stream.Close();
 						}
 						catch (IOException)
 						{
-							// 排他中
-							IsChangeF = false;
+							// 排他中. A file that is gone by now is taken off the queue.
+							IsChangeF = !File.Exists(path);
 						}
 						catch (Exception)
 						{
@@ -966,12 +969,12 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 							stream = null;
 							try 
 							{
-								stream = File.OpenWrite(path);
+								stream = File.Open(path, FileMode.Open, FileAccess.Write);
 								stream.Close();
 							}
 							catch (IOException)
 							{
-								IsChangeF = false;
+								IsChangeF = !File.Exists(path);
 							}
 							catch (Exception)
 							{
@@ -1543,7 +1546,7 @@ namespace NordaLio.MusicServer.Service.McFolderWatcher
 					DotIndex = oldPath.LastIndexOf(".");
 					if (DotIndex != -1) 
 					{
-						ext = oldPath.Substring(DotIndex,oldPath.Length - DotIndex);
+						ext = oldPath.Substring(DotIndex,oldPath.Length - DotIndex).ToLower();
 					}
 					list = new System.Collections.ArrayList(MusicLib.GetSupportedFileExtensions());
 					if (list.IndexOf(ext) == -1)

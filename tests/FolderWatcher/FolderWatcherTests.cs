@@ -158,6 +158,13 @@ namespace FolderWatcherTests
 				Assert.Equal(1, t.Count);
 				Assert.Equal(id, t[0].ObjectID);
 				Assert.Equal(0, w.Tracks(f).Count);
+				// an upper-case extension is matched as the import matches it
+				string g = Watched.Wav(w.Music, "UP.WAV", 1000);
+				id = w.WaitFor(g, 1)[0].ObjectID;
+				Watched.Rename(g, w.Music + "/DOWN.WAV");
+				t = w.WaitFor(w.Music + "/DOWN.WAV", 1);
+				Assert.Equal(1, t.Count);
+				Assert.Equal(id, t[0].ObjectID);
 			}
 		}
 
@@ -207,6 +214,33 @@ namespace FolderWatcherTests
 			stop.Start();
 			Assert.True(stop.Join(20000)); // the folder's remaining files are given up, and the database lock is passed on
 			w.Dispose();
+		}
+
+		[Fact]
+		public void StartedAgain_KeepsImporting()
+		{
+			using (Watched w = new Watched())
+			{
+				string f = Watched.Wav(w.Music, "one.wav", 1000);
+				Assert.Equal(1, w.WaitFor(f, 1).Count); // the import thread runs now
+				w.Watcher.Start(); // which stops it first
+				string g = Watched.Wav(w.Music, "two.wav", 1000);
+				Assert.Equal(1, w.WaitFor(g, 1).Count);
+			}
+		}
+
+		[Fact]
+		public void FileGoneBeforeItsImport_IsNotMadeAgain()
+		{
+			using (Watched w = new Watched())
+			{
+				string f = Watched.Wav(w.Music, "brief.wav", 1000);
+				Thread.Sleep(1500); // queued by now
+				File.Delete(f); // within the 4 s the watcher waits after a change
+				Thread.Sleep(8000);
+				Assert.False(File.Exists(f));
+				Assert.Equal(0, w.Tracks(f).Count);
+			}
 		}
 
 		[Fact]

@@ -369,6 +369,24 @@ namespace McVirtualManTests
 			}
 		}
 
+		// A WAV whose artist tag is a blank gets no artist, and its album cannot be deleted: asked
+		// for with an album that can, the call reports the one kept.
+		[Fact]
+		public void DeletingDiscsReportsOneKept()
+		{
+			using (Lib l = new Lib())
+			{
+				string blank = Lib.Wav(l.Dir + "music/a", "1.wav", 2000);
+				File.AppendAllText(blank, "LIST\x0e\0\0\0INFOIART\x02\0\0\0 \0", System.Text.Encoding.ASCII);
+				l.Import(blank, Lib.Wav(l.Dir + "music/b", "2.wav", 2000));
+				VirtualMusicLibrary m = l.Music;
+				m.Reading();
+				Assert.False(m.AllDiscs.DeleteItemsFromObjectID(new[] { m.AllDiscs[0].ObjectID, m.AllDiscs[1].ObjectID }));
+				m.Reading();
+				Assert.Equal("a", Titles(m.AllDiscs));
+			}
+		}
+
 		[Fact]
 		public void FindsTheITunesFolderAfterALongLine()
 		{

@@ -74,5 +74,23 @@ namespace Tests.NorvoLio
 				Assert.NotEqual(0, b.GetPixel(5, 5).A);
 			}
 		}
+
+		// a dialog clicked on its body with the middle button stays put when the mouse then moves
+		[Fact]
+		public void DialogStaysAfterMiddleClick()
+		{
+			MnResource.InitResource();
+			using (DialogScreen d = new DialogScreen())
+			{
+				d.StartPosition = FormStartPosition.Manual;
+				d.Bounds = new Rectangle(20, 20, 200, 150);
+				d.Show();
+				Application.DoEvents();
+				Point at = d.Location;
+				foreach (string m in new[] { "OnMouseDown", "OnMouseUp", "OnMouseMove" })
+					typeof(DialogScreen).GetMethod(m, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(d, new object[] { new MouseEventArgs(m == "OnMouseMove" ? MouseButtons.None : MouseButtons.Middle, 1, m == "OnMouseMove" ? 110 : 100, 75, 0) });
+				Assert.Equal(at, d.Location);
+			}
+		}
 	}
 }

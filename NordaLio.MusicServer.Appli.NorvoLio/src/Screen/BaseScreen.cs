@@ -876,8 +876,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
 		 */
 		//*************************************************************
 		protected override void OnMouseUp( MouseEventArgs e ) {
-			if(e.Button == MouseButtons.Left) {
-				// The left press ends here, which stops window dragging.
+			if(e.Button != MouseButtons.Right) {
+				// The press ends here, which stops window dragging.
 				this.MouseIsDown = false;
 			}	
 			// リサイズしていた時の処理

@@ -372,7 +372,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
         /// <param name="e">マウスイベントパラメータ</param>
         protected override void OnMouseUp(MouseEventArgs e) {
             // マウスイベント左ボタンを上げるストANチェック
-            if (e.Button == MouseButtons.Left) {
+            if (e.Button != MouseButtons.Right) {
                 MouseIsDown = false;
                 this.Cursor = Cursors.Default;
             }
@@ -380,8 +380,8 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
             //マウスのキャプチャを終了する
             this.Capture = false;
             LimitOverF = false;
-            // Resize state and mouse capture are cleared on any button release, while MouseIsDown
-            // is cleared only for the left button.
+            // Resize state and mouse capture are cleared on any button release, and MouseIsDown on
+            // any but the right one, which never sets it.
             ResizeDir = ResizeDirection.NONE;
 
             // The new bounds are applied only here, and only when ResizeLine.BeforeDraw is true.

@@ -284,7 +284,7 @@ namespace NordaLio.MusicServer.Appli.NorvoLio.Screen
 
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
-			if(e.Button == MouseButtons.Left)
+			if(e.Button != MouseButtons.Right)
 				MouseIsDown = false;
 
 			base.OnMouseUp (e);

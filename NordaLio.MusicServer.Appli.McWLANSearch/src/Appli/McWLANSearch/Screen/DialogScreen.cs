@@ -478,9 +478,9 @@ namespace NordaLio.MusicServer.Appli.McWLANSearch.Screen
 
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
-			// MouseIsDown is cleared only by the left button. Capture and the resize direction are
-			// reset for any button.
-			if(e.Button == MouseButtons.Left)
+			// MouseIsDown is cleared by any button but the right one, which never sets it.
+			// Capture and the resize direction are reset for any button.
+			if(e.Button != MouseButtons.Right)
 				MouseIsDown = false;
 			StartPoint = Point.Empty;
 

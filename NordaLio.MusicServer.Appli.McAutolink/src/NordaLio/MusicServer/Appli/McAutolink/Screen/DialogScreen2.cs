@@ -327,8 +327,8 @@ namespace NordaLio.MusicServer.Appli.McAutolink.Screen
 
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
-			// Only a left-button release clears the drag flag.
-			if( e.Button == MouseButtons.Left )
+			// Any release but the right button, which never sets it, clears the drag flag.
+			if( e.Button != MouseButtons.Right )
 				MouseIsDown = false;
 
 			base.OnMouseUp(e);
